@@ -1,0 +1,1737 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using MathNet.Numerics.LinearAlgebra;
+using MathNet.Numerics;
+using Ngene;
+
+public class ChoiceDesignEvaluator : ChoiceModelBase
+{
+    private bool includeRandomParameters;
+
+    private bool includeFixedParameters;
+
+    private int excludedParameterCount;
+
+    private bool[] hasSpreadParameter;
+
+    private int spreadParameterCount;
+
+    private int[] spreadParameterIndex;
+
+    private int[] meanParameterIndex;
+
+    /// <summary>
+    /// Starts at 1 so TotalCount is nonzero before Initialize counts the real parameters.
+    /// </summary>
+    private int meanParameterCount = 1;
+
+    private bool includeAllParameters = true;
+
+    private double[,,] weightedAttributes;
+
+    private double[,] expectedAttributes;
+
+    private double[,,] probabilityDerivatives;
+
+    private double[,,,] crossTerms;
+
+    private double[,,] expectedCrossTerms;
+
+    private double[,,,] secondDerivatives;
+
+    private double[,] utilitySums;
+
+    private double[,] probabilitySums;
+
+    private double[,] likelihoods;
+
+    private double[,,,] firstDerivatives;
+
+    private double[,,,,,] secondDerivativeSums;
+
+    private double[,] marginalLikelihoods;
+
+    private bool accumulateMarginals;
+
+    private double[,] drawLikelihoods;
+
+    private double[,,,] scores;
+
+    private double[,,,,] scoreDerivatives;
+
+    private bool[,,] chosen;
+
+    public double logLikelihoodTotal;
+
+    private int hiddenParameterCount;
+
+    public override string Description
+    {
+        get
+        {
+            string text = "";
+            if (IncludeRandom)
+            {
+                text += StringTable.a(19197);
+            }
+            if (IncludeFixed)
+            {
+                text += StringTable.a(19194);
+            }
+            text += StringTable.a(19191);
+            if (bf_)
+            {
+                text += StringTable.a(19184);
+            }
+            return text;
+        }
+    }
+
+    public override int Code
+    {
+        get
+        {
+            if (bf_)
+            {
+                if (IncludeRandom && IncludeFixed)
+                {
+                    return 20;
+                }
+                if (IncludeRandom)
+                {
+                    return 18;
+                }
+                if (IncludeFixed)
+                {
+                    return 19;
+                }
+                return 14;
+            }
+            if (IncludeRandom && IncludeFixed)
+            {
+                return 12;
+            }
+            if (IncludeRandom)
+            {
+                return 10;
+            }
+            if (IncludeFixed)
+            {
+                return 11;
+            }
+            return 1;
+        }
+    }
+
+    public bool IncludeRandom
+    {
+        get
+        {
+            if (bh_)
+            {
+                return ((ChoiceDesignEvaluator)bj_).IncludeRandom;
+            }
+            return includeRandomParameters;
+        }
+        set
+        {
+            includeRandomParameters = value;
+        }
+    }
+
+    public bool IncludeFixed
+    {
+        get
+        {
+            if (bh_)
+            {
+                return ((ChoiceDesignEvaluator)bj_).IncludeFixed;
+            }
+            return includeFixedParameters;
+        }
+        set
+        {
+            includeFixedParameters = value;
+        }
+    }
+
+    public bool IsRandomParameter(int parameterIndex)
+    {
+        if (bh_)
+        {
+            return ((ChoiceDesignEvaluator)bj_).IsRandomParameter(parameterIndex);
+        }
+        return hasSpreadParameter[parameterIndex];
+    }
+
+    public double LogLikelihood
+    {
+        get
+        {
+            k(null);
+            return logLikelihoodTotal;
+        }
+    }
+
+    private int ParameterCount => bc_.Dimension.aa.Count;
+
+    private int Alternatives => bc_.Dimension.ag;
+
+    /// <summary>
+    /// Choice sets come from be_; blocks come from GetResponseValue and are assumed to lie in [0,
+    /// BlockCount).
+    /// </summary>
+    private int ChoiceSetCount => be_;
+
+    private int N => bd_.el;
+
+    private int DrawCount => bc_.Dimension.@as.aa;
+
+    private int BlockCount
+    {
+        get
+        {
+            if (bc_.Model.Space.by == 0)
+            {
+                // A space without blocks is treated as one block, so per-block arrays always have
+                // at least one column.
+                return 1;
+            }
+            return bc_.Model.Space.by;
+        }
+    }
+
+    public override int TotalCount
+    {
+        get
+        {
+            if (bh_)
+            {
+                return ((ChoiceModelBase)(ChoiceDesignEvaluator)bj_).TotalCount;
+            }
+            return meanParameterCount + spreadParameterCount;
+        }
+    }
+
+    public override int EffectiveCount
+    {
+        get
+        {
+            if (bh_)
+            {
+                return ((ChoiceDesignEvaluator)bj_).EffectiveCount;
+            }
+            if (bd_.cy)
+            {
+                return meanParameterCount + spreadParameterCount - hiddenParameterCount;
+            }
+            return meanParameterCount + spreadParameterCount;
+        }
+    }
+
+    public override int Size => EffectiveCount;
+
+    protected GumbelSampler CalculationCache
+    {
+        get
+        {
+            if (bc_.Dimension.n != null)
+            {
+                return bc_.Dimension.n;
+            }
+            int blockCount = 1;
+            if (bc_.Dimension.ax.by > 0)
+            {
+                blockCount = bc_.Dimension.ax.by;
+            }
+            // Gumbel errors are generated once and cached on the design dimension. Evaluators that
+            // share it reuse the same simulated errors until it is reset.
+            GumbelSampler sampler = new GumbelSampler(bc_.Dimension, N, be_, blockCount, 6, bd_.em);
+            sampler.Generate();
+            bc_.Dimension.n = sampler;
+            return bc_.Dimension.n;
+        }
+    }
+
+    public ChoiceDesignEvaluator(Scenario scenario, bool includeRandom, bool includeFixed)
+    {
+        bb_ = scenario;
+        bh_ = false;
+        IncludeRandom = includeRandom;
+        IncludeFixed = includeFixed;
+        Initialize();
+    }
+
+    public ChoiceDesignEvaluator(Layer layer, List<ChoiceModelBase> children)
+        : base(layer, children)
+    {
+    }
+
+    public ChoiceDesignEvaluator CloneWithContext(Scenario scenario)
+    {
+        // MemberwiseClone shares the arrays, so each scratch buffer is copied to keep the clone
+        // from writing into this instance's state.
+        ChoiceDesignEvaluator clone = MemberwiseClone() as ChoiceDesignEvaluator;
+        clone.bb_ = scenario;
+        e(clone);
+        if (weightedAttributes != null)
+        {
+            clone.weightedAttributes = (double[,,])weightedAttributes.Clone();
+        }
+        if (expectedAttributes != null)
+        {
+            clone.expectedAttributes = (double[,])expectedAttributes.Clone();
+        }
+        if (probabilityDerivatives != null)
+        {
+            clone.probabilityDerivatives = (double[,,])probabilityDerivatives.Clone();
+        }
+        if (crossTerms != null)
+        {
+            clone.crossTerms = (double[,,,])crossTerms.Clone();
+        }
+        if (expectedCrossTerms != null)
+        {
+            clone.expectedCrossTerms = (double[,,])expectedCrossTerms.Clone();
+        }
+        if (secondDerivatives != null)
+        {
+            clone.secondDerivatives = (double[,,,])secondDerivatives.Clone();
+        }
+        if (probabilitySums != null)
+        {
+            clone.probabilitySums = (double[,])probabilitySums.Clone();
+        }
+        if (utilitySums != null)
+        {
+            clone.utilitySums = (double[,])utilitySums.Clone();
+        }
+        if (likelihoods != null)
+        {
+            clone.likelihoods = (double[,])likelihoods.Clone();
+        }
+        if (firstDerivatives != null)
+        {
+            clone.firstDerivatives = (double[,,,])firstDerivatives.Clone();
+        }
+        if (secondDerivativeSums != null)
+        {
+            clone.secondDerivativeSums = (double[,,,,,])secondDerivativeSums.Clone();
+        }
+        if (drawLikelihoods != null)
+        {
+            clone.drawLikelihoods = (double[,])drawLikelihoods.Clone();
+        }
+        if (scores != null)
+        {
+            clone.scores = (double[,,,])scores.Clone();
+        }
+        if (scoreDerivatives != null)
+        {
+            clone.scoreDerivatives = (double[,,,,])scoreDerivatives.Clone();
+        }
+        if (chosen != null)
+        {
+            clone.chosen = (bool[,,])chosen.Clone();
+        }
+        return clone;
+    }
+
+    public ChoiceDesignEvaluator CloneWithInputs(Layer layer)
+    {
+        ChoiceDesignEvaluator clone = MemberwiseClone() as ChoiceDesignEvaluator;
+        clone.bg_ = layer;
+        e(clone);
+        return clone;
+    }
+
+    public override void Initialize()
+    {
+        int choiceSets = ChoiceSetCount;
+        int alternatives = Alternatives;
+        int parameters = ParameterCount;
+        base.Initialize();
+        if (!bh_)
+        {
+            utilitySums = new double[alternatives, choiceSets];
+            probabilitySums = new double[alternatives, choiceSets];
+            DesignSpec spec = bb_.Dimension;
+            meanParameterIndex = new int[parameters];
+            meanParameterCount = 0;
+            excludedParameterCount = 0;
+            dtw.Clear();
+            for (int i = 0; i < parameters; i++)
+            {
+                Prior prior = spec.aa[i];
+                // dtw flags each matrix row as reported (true) or hidden. Hidden rows are
+                // non-fixed priors with t set while bd_.cy is on, and this list must match the row
+                // order used by BuildInformationMatrix.
+                if (!prior.t || !bd_.cy)
+                {
+                    if (!prior.aa)
+                    {
+                        dtw.Add(item: true);
+                    }
+                }
+                else if (!prior.aa)
+                {
+                    dtw.Add(item: false);
+                }
+                if (prior.aa)
+                {
+                    meanParameterIndex[i] = -1;
+                    excludedParameterCount++;
+                    continue;
+                }
+                meanParameterIndex[i] = meanParameterCount;
+                meanParameterCount++;
+            }
+            hasSpreadParameter = new bool[parameters];
+            spreadParameterIndex = new int[parameters];
+            spreadParameterCount = 0;
+            hiddenParameterCount = 0;
+            for (int j = 0; j < parameters; j++)
+            {
+                Prior prior = spec.aa[j];
+                if (prior.t && !prior.aa)
+                {
+                    hiddenParameterCount++;
+                }
+                GaussHermitePrior2 gaussPrior = prior as GaussHermitePrior2;
+                BlendedPrior blendedPrior = prior as BlendedPrior;
+                // Spread parameters exist only for GaussHermitePrior2 or BlendedPrior. Non-fixed
+                // priors need IncludeRandom and fixed priors need IncludeFixed.
+                bool randomMean = (gaussPrior != null || blendedPrior != null) && IncludeRandom && !prior.aa;
+                bool randomFixed = (gaussPrior != null || blendedPrior != null) && IncludeFixed && prior.aa;
+                if (randomMean || randomFixed)
+                {
+                    hasSpreadParameter[j] = true;
+                    spreadParameterIndex[j] = spreadParameterCount;
+                    spreadParameterCount++;
+                    if (!prior.t || !bd_.cy || (randomFixed && prior.aa))
+                    {
+                        dtw.Add(item: true);
+                    }
+                    else
+                    {
+                        dtw.Add(item: false);
+                    }
+                }
+                else
+                {
+                    hasSpreadParameter[j] = false;
+                    spreadParameterIndex[j] = -1;
+                }
+            }
+            h();
+            duh = new double[EffectiveCount];
+            duo = new double[EffectiveCount];
+            dui = new double[EffectiveCount];
+            dup = new double[EffectiveCount];
+        }
+    }
+
+    protected virtual void AllocateBuffers()
+    {
+        if (!bh_)
+        {
+            int choiceSets = ChoiceSetCount;
+            int alternatives = Alternatives;
+            int parameters = ParameterCount;
+            int respondents = N;
+            int blocks = BlockCount;
+            weightedAttributes = new double[parameters, alternatives, choiceSets];
+            expectedAttributes = new double[parameters, choiceSets];
+            probabilityDerivatives = new double[parameters, alternatives, choiceSets];
+            crossTerms = new double[parameters, parameters, alternatives, choiceSets];
+            expectedCrossTerms = new double[parameters, parameters, choiceSets];
+            secondDerivatives = new double[parameters, parameters, alternatives, choiceSets];
+            likelihoods = new double[respondents, blocks];
+            firstDerivatives = new double[parameters, 2, respondents, blocks];
+            secondDerivativeSums = new double[parameters, parameters, 2, 2, respondents, blocks];
+            drawLikelihoods = new double[respondents, blocks];
+            scores = new double[parameters, alternatives, choiceSets, respondents];
+            scoreDerivatives = new double[parameters, parameters, alternatives, choiceSets, respondents];
+            chosen = new bool[alternatives, choiceSets, respondents];
+        }
+    }
+
+    protected virtual void ReleaseBuffers()
+    {
+        if (!bh_)
+        {
+            weightedAttributes = null;
+            expectedAttributes = null;
+            probabilityDerivatives = null;
+            crossTerms = null;
+            expectedCrossTerms = null;
+            secondDerivatives = null;
+            likelihoods = null;
+            firstDerivatives = null;
+            secondDerivativeSums = null;
+            drawLikelihoods = null;
+            scores = null;
+            scoreDerivatives = null;
+            chosen = null;
+        }
+    }
+
+    public override bool TryEvaluate(int priorMode, int priorDraw, bool nested, int slot, CancelCheck cancel)
+    {
+        Matrix<double> matrix = aw(slot);
+        Matrix<double> covariance;
+        try
+        {
+            if (matrix == null)
+            {
+                @as();
+                return false;
+            }
+            matrix.Clear();
+            if (!bh_)
+            {
+                AllocateBuffers();
+                ClearAccumulators();
+                if (bb_.Model.Space.by > 0)
+                {
+                    bb_.Model.OptimizeWeights();
+                }
+                // Utilities, probabilities and derivatives are filled draw by draw in this order.
+                // Each step reads the arrays written by the step before it.
+                ak();
+                // Choices are fixed once per evaluation, before the draw loop. Every draw then
+                // scores the same simulated responses.
+                if (!SimulateChoices(cancel, priorMode, priorDraw))
+                {
+                    ReleaseBuffers();
+                    return false;
+                }
+                for (int i = 0; i < DrawCount; i++)
+                {
+                    if (cancel != null && cancel())
+                    {
+                        at();
+                        ReleaseBuffers();
+                        return false;
+                    }
+                    ComputeUtilities(priorDraw, priorMode, i);
+                    ComputeSoftmaxProbabilities(priorDraw, priorMode);
+                    ComputeProbabilityDerivatives(priorDraw, priorMode, i);
+                    ComputeSecondDerivatives(priorDraw, priorMode, i);
+                    AccumulateDraw(i, priorMode, priorDraw);
+                    double progress = (double)(100 * i) / (double)DrawCount;
+                    ReportProgress((int)progress);
+                }
+                ComputeLogLikelihood();
+                BuildInformationMatrix(ref matrix);
+                ApplyBoundary(matrix);
+                if (bd_.Precision)
+                {
+                    am(matrix);
+                }
+                az(slot, matrix);
+                ReleaseBuffers();
+            }
+            else
+            {
+                int index = 0;
+                foreach (ChoiceModelBase child in bi_)
+                {
+                    child.TryEvaluate(priorMode, priorDraw, !bh_, slot, cancel);
+                    // A layered model sums its children's information, weighted by each layer's
+                    // proportion.
+                    matrix += child.aw(slot) * bg_.Proportion(index);
+                    child.Refresh();
+                    index++;
+                }
+                az(slot, matrix);
+            }
+        }
+        catch (ConfigurationException)
+        {
+            @as();
+            return false;
+        }
+        try
+        {
+            covariance = cx(ref matrix);
+        }
+        catch (Exception ex) when (ex is NonConvergenceException || ex is InvalidParameterException || ex is MemoryAllocationException || ex is NativeInterfaceException || ex is NumericalBreakdownException || ex is SingularUMatrixException)
+        {
+            @as();
+            return false;
+        }
+        catch (NullReferenceException)
+        {
+            @as();
+            return false;
+        }
+        if (al(matrix, covariance))
+        {
+            @as();
+            return false;
+        }
+        cu(ref covariance);
+        // A negative variance means the inverse is not a valid covariance, so the evaluation is
+        // rejected.
+        for (int j = 0; j < EffectiveCount; j++)
+        {
+            if (covariance[j, j] < 0.0)
+            {
+                @as();
+                return false;
+            }
+        }
+        ba(slot, covariance);
+        if (slot == 2)
+        {
+            dts += matrix;
+        }
+        return true;
+    }
+
+    protected override void ApplyBoundary(Matrix<double> matrix)
+    {
+        int columnCount = matrix.ColumnCount;
+        int position = 0;
+        DesignSpec spec = bb_.Dimension;
+        // Clears rows and columns of priors flagged ae, first among the means and then among the
+        // spreads, in the same order as the matrix layout.
+        foreach (Prior item in spec.aa)
+        {
+            if (g(item))
+            {
+                if (item.ae)
+                {
+                    for (int i = 0; i < columnCount; i++)
+                    {
+                        matrix[i, position] = 0.0;
+                        matrix[position, i] = 0.0;
+                    }
+                }
+                position++;
+            }
+        }
+        for (int j = 0; j < ParameterCount; j++)
+        {
+            if (!IsRandomParameter(j))
+            {
+                continue;
+            }
+            Prior prior = spec.aa[j];
+            if (g(prior))
+            {
+                if (prior.ae)
+                {
+                    for (int k = 0; k < columnCount; k++)
+                    {
+                        matrix[k, position] = 0.0;
+                        matrix[position, k] = 0.0;
+                    }
+                }
+                position++;
+            }
+        }
+    }
+
+    private void ClearAccumulators()
+    {
+        if (!bh_)
+        {
+            int choiceSets = ChoiceSetCount;
+            int alternatives = Alternatives;
+            int parameters = ParameterCount;
+            int respondents = N;
+            int blocks = BlockCount;
+            for (int i = 0; i < respondents; i++)
+            {
+                for (int j = 0; j < blocks; j++)
+                {
+                    likelihoods[i, j] = 0.0;
+                    if (marginalLikelihoods != null)
+                    {
+                        marginalLikelihoods[i, j] = 0.0;
+                    }
+                    for (int k = 0; k < alternatives; k++)
+                    {
+                        for (int l = 0; l < parameters; l++)
+                        {
+                            firstDerivatives[l, 0, i, j] = 0.0;
+                            firstDerivatives[l, 1, i, j] = 0.0;
+                            for (int m = 0; m < parameters; m++)
+                            {
+                                for (int n = 0; n < 2; n++)
+                                {
+                                    for (int order = 0; order < 2; order++)
+                                    {
+                                        secondDerivativeSums[l, m, n, order, i, j] = 0.0;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            for (int alternative = 0; alternative < alternatives; alternative++)
+            {
+                for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+                {
+                    utilitySums[alternative, choiceSet] = 0.0;
+                    probabilitySums[alternative, choiceSet] = 0.0;
+                }
+            }
+        }
+    }
+
+    public bool IsParameterIncluded(int index)
+    {
+        if (bc_.Dimension.s)
+        {
+            return true;
+        }
+        if (includeAllParameters)
+        {
+            return true;
+        }
+        return bc_.Model.marked[index];
+    }
+
+    private bool SimulateChoices(CancelCheck cancel, int priorMode, int priorDraw)
+    {
+        int choiceSets = ChoiceSetCount;
+        int alternatives = Alternatives;
+        int respondents = N;
+        Scenario scenario = bb_;
+        DesignSpec spec = scenario.Dimension;
+        GumbelSampler sampler = CalculationCache;
+        DesignMatrix model = scenario.Model;
+        int[] blocks = new int[choiceSets];
+        for (int i = 0; i < choiceSets; i++)
+        {
+            blocks[i] = model.GetResponseValue(i);
+        }
+        for (int j = 0; j < respondents; j++)
+        {
+            if (cancel != null && cancel())
+            {
+                at();
+                ReleaseBuffers();
+                return false;
+            }
+            for (int k = 0; k < choiceSets; k++)
+            {
+                // Each respondent picks the alternative with the highest utility plus a Gumbel
+                // error, which simulates logit choices. On ties the first alternative wins because
+                // the comparison is strict.
+                double bestUtility = double.MinValue;
+                double bestAlternative = -1.0;
+                for (int l = 0; l < alternatives; l++)
+                {
+                    double utility = 0.0;
+                    List<Ngene.Attribute> list = spec.ac[l];
+                    for (int m = 0; m < list.Count; m++)
+                    {
+                        if (list[m] == null)
+                        {
+                            continue;
+                        }
+                        Prior prior = spec.aa[m];
+                        // Respondent-specific coefficients are used for simulation, while the
+                        // draws in ComputeUtilities are the integration nodes. The two sets are
+                        // kept separate.
+                        double value = GetSimulationValue(prior, j, blocks[k], priorDraw, priorMode);
+                        if (bf_)
+                        {
+                            // A zero coefficient is replaced by dx in the bf_ form, and the same
+                            // substitution is made everywhere so utilities and derivatives stay
+                            // consistent.
+                            if (value == 0.0)
+                            {
+                                value = ChoiceModelBase.dx;
+                            }
+                            double level = cs(k, l, m, value);
+                            utility -= value * level;
+                        }
+                        else
+                        {
+                            utility += value * dty[k, l, m];
+                        }
+                    }
+                    utility += sampler.values[l, k, j];
+                    if (utility > bestUtility)
+                    {
+                        bestUtility = utility;
+                        bestAlternative = l;
+                    }
+                }
+                for (int n = 0; n < alternatives; n++)
+                {
+                    if ((double)n == bestAlternative)
+                    {
+                        chosen[n, k, j] = true;
+                    }
+                    else
+                    {
+                        chosen[n, k, j] = false;
+                    }
+                }
+            }
+        }
+        return true;
+    }
+
+    private double GetSimulationValue(Prior prior, int respondent, int block, int priorDraw, int priorMode)
+    {
+        if (prior.aa)
+        {
+            if (bd_.ec)
+            {
+                return prior.GetEntry(respondent, block, priorDraw, priorMode, bb_.Counts);
+            }
+            return prior.GetEntry(respondent, 0, priorDraw, priorMode, bb_.Counts);
+        }
+        if (IncludeRandom)
+        {
+            if (bd_.ec)
+            {
+                return prior.GetEntry(respondent, block, priorDraw, priorMode, bb_.Counts);
+            }
+            return prior.GetEntry(respondent, 0, priorDraw, priorMode, bb_.Counts);
+        }
+        return prior.Evaluate(priorDraw, priorMode, bb_.Counts);
+    }
+
+    private double GetDrawValue(Prior prior, int draw, int block, int priorDraw, int priorMode)
+    {
+        if (prior.aa)
+        {
+            if (bd_.eb)
+            {
+                return prior.GetCachedValue(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+            }
+            return prior.GetCachedValue(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+        }
+        if (IncludeRandom)
+        {
+            if (bd_.eb)
+            {
+                return prior.GetCachedValue(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+            }
+            return prior.GetCachedValue(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+        }
+        return prior.Evaluate(priorDraw, priorMode, bb_.Counts);
+    }
+
+    protected virtual void ComputeUtilities(int priorDraw, int priorMode, int draw)
+    {
+        Scenario scenario = bb_;
+        DesignSpec spec = scenario.Dimension;
+        int choiceSets = be_;
+        int count = spec.y.Count;
+        for (int i = 0; i < choiceSets; i++)
+        {
+            bb_.Model.GetResponseValue(i);
+            for (int j = 0; j < count; j++)
+            {
+                double utility = 0.0;
+                List<Ngene.Attribute> list = spec.ac[j];
+                for (int k = 0; k < list.Count; k++)
+                {
+                    if (list[k] == null)
+                    {
+                        continue;
+                    }
+                    Prior prior = spec.aa[k];
+                    double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
+                    if (bf_)
+                    {
+                        if (value == 0.0)
+                        {
+                            value = ChoiceModelBase.dx;
+                        }
+                        double level = cs(i, j, k, value);
+                        utility -= value * level;
+                    }
+                    else
+                    {
+                        utility += value * dty[i, j, k];
+                    }
+                }
+                dtn[i, j] = utility;
+            }
+        }
+    }
+
+    protected override void ComputeSoftmaxProbabilities(int priorDraw, int priorMode)
+    {
+        int choiceSets = be_;
+        int alternatives = AlternativeCount;
+        for (int i = 0; i < choiceSets; i++)
+        {
+            double total = 0.0;
+            for (int j = 0; j < alternatives; j++)
+            {
+                // Exponentials are taken without subtracting the maximum utility. Large utilities
+                // can overflow to infinity and give NaN probabilities.
+                double exponent = Math.Exp(dtn[i, j]);
+                dtp[j] = exponent;
+                total += exponent;
+            }
+            for (int k = 0; k < alternatives; k++)
+            {
+                dto[i, k] = dtp[k] / total;
+            }
+        }
+    }
+
+    private void ComputeProbabilityDerivatives(int priorDraw, int priorMode, int draw)
+    {
+        int choiceSets = ChoiceSetCount;
+        int alternatives = Alternatives;
+        int parameters = ParameterCount;
+        DesignSpec spec = bb_.Dimension;
+        for (int i = 0; i < choiceSets; i++)
+        {
+            for (int j = 0; j < alternatives; j++)
+            {
+                for (int k = 0; k < parameters; k++)
+                {
+                    if (bf_)
+                    {
+                        Prior prior = spec.aa[k];
+                        double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
+                        if (value == 0.0)
+                        {
+                            value = ChoiceModelBase.dx;
+                        }
+                        double level = cs(i, j, k, value);
+                        weightedAttributes[k, j, i] = level * dto[i, j];
+                    }
+                    else
+                    {
+                        weightedAttributes[k, j, i] = dty[i, j, k] * dto[i, j];
+                    }
+                }
+            }
+        }
+        for (int l = 0; l < choiceSets; l++)
+        {
+            for (int m = 0; m < parameters; m++)
+            {
+                double sum = 0.0;
+                for (int n = 0; n < alternatives; n++)
+                {
+                    sum += weightedAttributes[m, n, l];
+                }
+                expectedAttributes[m, l] = sum;
+            }
+        }
+        for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+        {
+            for (int alternative = 0; alternative < alternatives; alternative++)
+            {
+                for (int parameter = 0; parameter < parameters; parameter++)
+                {
+                    if (bf_)
+                    {
+                        Prior prior2 = spec.aa[parameter];
+                        double value2 = GetDrawValue(prior2, draw, 0, priorDraw, priorMode);
+                        if (value2 == 0.0)
+                        {
+                            value2 = ChoiceModelBase.dx;
+                        }
+                        double level2 = cs(choiceSet, alternative, parameter, value2);
+                        // dP_j/db_k = P_j * (x_jk - sum_i P_i x_ik), the logit derivative.
+                        // expectedAttributes must be complete for the choice set before this loop,
+                        // which is why these run as separate passes.
+                        probabilityDerivatives[parameter, alternative, choiceSet] = dto[choiceSet, alternative] * (level2 - expectedAttributes[parameter, choiceSet]);
+                    }
+                    else
+                    {
+                        probabilityDerivatives[parameter, alternative, choiceSet] = dto[choiceSet, alternative] * (dty[choiceSet, alternative, parameter] - expectedAttributes[parameter, choiceSet]);
+                    }
+                }
+            }
+        }
+    }
+
+    private void ComputeSecondDerivatives(int priorDraw, int priorMode, int draw)
+    {
+        int choiceSets = ChoiceSetCount;
+        int alternatives = Alternatives;
+        int parameters = ParameterCount;
+        DesignSpec spec = bb_.Dimension;
+        for (int i = 0; i < choiceSets; i++)
+        {
+            for (int j = 0; j < alternatives; j++)
+            {
+                for (int k = 0; k < parameters; k++)
+                {
+                    for (int l = 0; l < parameters; l++)
+                    {
+                        if (bf_)
+                        {
+                            Prior prior = spec.aa[k];
+                            double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
+                            if (value == 0.0)
+                            {
+                                value = ChoiceModelBase.dx;
+                            }
+                            double level = cs(i, j, k, value);
+                            crossTerms[k, l, j, i] = probabilityDerivatives[l, j, i] * level;
+                        }
+                        else
+                        {
+                            crossTerms[k, l, j, i] = probabilityDerivatives[l, j, i] * dty[i, j, k];
+                        }
+                    }
+                }
+            }
+        }
+        for (int m = 0; m < choiceSets; m++)
+        {
+            for (int n = 0; n < parameters; n++)
+            {
+                for (int other = 0; other < parameters; other++)
+                {
+                    double sum = 0.0;
+                    for (int alternative = 0; alternative < alternatives; alternative++)
+                    {
+                        sum += crossTerms[n, other, alternative, m];
+                    }
+                    expectedCrossTerms[n, other, m] = sum;
+                }
+            }
+        }
+        for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+        {
+            for (int alternative = 0; alternative < alternatives; alternative++)
+            {
+                for (int first = 0; first < parameters; first++)
+                {
+                    for (int second = 0; second < parameters; second++)
+                    {
+                        // Second derivative of the choice probability, d2P/db_k db_l =
+                        // (dP/db_k)(dP/db_l)/P - P * sum over alternatives of x_k * dP/db_l.
+                        // Dividing by P assumes every probability is above zero; an exp overflow
+                        // or underflow in the softmax makes this infinite or NaN.
+                        double derivative = 1.0 / dto[choiceSet, alternative] * probabilityDerivatives[first, alternative, choiceSet] * probabilityDerivatives[second, alternative, choiceSet] - dto[choiceSet, alternative] * expectedCrossTerms[first, second, choiceSet];
+                        secondDerivatives[first, second, alternative, choiceSet] = derivative;
+                    }
+                }
+            }
+        }
+    }
+
+    private void AccumulateDraw(int draw, int priorMode, int priorDraw)
+    {
+        int choiceSets = ChoiceSetCount;
+        int alternatives = Alternatives;
+        int parameters = ParameterCount;
+        int respondents = N;
+        int blocks = BlockCount;
+        int[] choiceSetBlocks = new int[choiceSets];
+        bool[] randomFlags = new bool[parameters];
+        DesignSpec spec = bb_.Dimension;
+        List<Prior> priors = spec.aa;
+        double weight = GetDrawWeight(draw);
+        int drawType = spec.@as.ac;
+        DesignMatrix model = bb_.Model;
+        for (int i = 0; i < choiceSets; i++)
+        {
+            choiceSetBlocks[i] = model.GetResponseValue(i);
+        }
+        for (int j = 0; j < parameters; j++)
+        {
+            randomFlags[j] = IsRandomParameter(j);
+        }
+        double[] meanBasis = new double[parameters];
+        double[] spreadBasis = new double[parameters];
+        for (int k = 0; k < parameters; k++)
+        {
+            meanBasis[k] = priors[k].BasisValue(1, draw, drawType, priorDraw, priorMode);
+            spreadBasis[k] = priors[k].BasisValue(2, draw, drawType, priorDraw, priorMode);
+        }
+        for (int l = 0; l < alternatives; l++)
+        {
+            for (int m = 0; m < choiceSets; m++)
+            {
+                // Draw-weighted averages reported by BuildResultTable. Indexing here is
+                // [alternative, choiceSet], the transpose of dtn and dto.
+                utilitySums[l, m] += dtn[m, l] * weight;
+                probabilitySums[l, m] += dto[m, l] * weight;
+            }
+        }
+        for (int n = 0; n < respondents; n++)
+        {
+            for (int block = 0; block < blocks; block++)
+            {
+                double product = 1.0;
+                for (int alternative = 0; alternative < alternatives; alternative++)
+                {
+                    for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+                    {
+                        // Product of chosen probabilities over one respondent's choice sets in
+                        // this block. It gives the logit likelihood for this draw, or 1.0 when the
+                        // block has no choice sets.
+                        if (block == choiceSetBlocks[choiceSet] && chosen[alternative, choiceSet, n])
+                        {
+                            product *= dto[choiceSet, alternative];
+                        }
+                    }
+                }
+                drawLikelihoods[n, block] = product;
+            }
+        }
+        for (int respondent = 0; respondent < respondents; respondent++)
+        {
+            for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+            {
+                for (int alternative = 0; alternative < alternatives; alternative++)
+                {
+                    for (int parameter = 0; parameter < parameters; parameter++)
+                    {
+                        if (chosen[alternative, choiceSet, respondent])
+                        {
+                            // d ln P/db = (dP/db)/P, kept only for the simulated choice. The other
+                            // alternatives contribute nothing to the log-likelihood.
+                            scores[parameter, alternative, choiceSet, respondent] = probabilityDerivatives[parameter, alternative, choiceSet] / dto[choiceSet, alternative];
+                        }
+                        else
+                        {
+                            scores[parameter, alternative, choiceSet, respondent] = 0.0;
+                        }
+                    }
+                }
+            }
+        }
+        for (int respondent = 0; respondent < respondents; respondent++)
+        {
+            for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+            {
+                for (int alternative = 0; alternative < alternatives; alternative++)
+                {
+                    for (int first = 0; first < parameters; first++)
+                    {
+                        for (int second = 0; second < parameters; second++)
+                        {
+                            if (chosen[alternative, choiceSet, respondent])
+                            {
+                                scoreDerivatives[first, second, alternative, choiceSet, respondent] = secondDerivatives[first, second, alternative, choiceSet] / dto[choiceSet, alternative];
+                            }
+                            else
+                            {
+                                scoreDerivatives[first, second, alternative, choiceSet, respondent] = 0.0;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        for (int respondent = 0; respondent < respondents; respondent++)
+        {
+            for (int block = 0; block < blocks; block++)
+            {
+                likelihoods[respondent, block] += drawLikelihoods[respondent, block] * weight;
+                if (accumulateMarginals)
+                {
+                    marginalLikelihoods[respondent, block] += drawLikelihoods[respondent, block] * weight;
+                }
+            }
+        }
+        for (int respondent = 0; respondent < respondents; respondent++)
+        {
+            for (int block = 0; block < blocks; block++)
+            {
+                for (int parameter = 0; parameter < parameters; parameter++)
+                {
+                    double scoreSum = 0.0;
+                    for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+                    {
+                        if (block != choiceSetBlocks[choiceSet])
+                        {
+                            continue;
+                        }
+                        for (int alternative = 0; alternative < alternatives; alternative++)
+                        {
+                            scoreSum += scores[parameter, alternative, choiceSet, respondent];
+                        }
+                    }
+                    // Weighted draw contribution to dL/d(mean): weight * L_r * basis * score. The
+                    // spread derivative is kept only for random parameters.
+                    firstDerivatives[parameter, 0, respondent, block] += weight * drawLikelihoods[respondent, block] * meanBasis[parameter] * scoreSum;
+                    if (randomFlags[parameter])
+                    {
+                        firstDerivatives[parameter, 1, respondent, block] += weight * drawLikelihoods[respondent, block] * spreadBasis[parameter] * scoreSum;
+                    }
+                }
+            }
+        }
+        for (int respondent = 0; respondent < respondents; respondent++)
+        {
+            for (int block = 0; block < blocks; block++)
+            {
+                for (int first = 0; first < parameters; first++)
+                {
+                    for (int second = 0; second < parameters; second++)
+                    {
+                        double firstSum = 0.0;
+                        double secondSum = 0.0;
+                        double curvature = 0.0;
+                        for (int choiceSet = 0; choiceSet < choiceSets; choiceSet++)
+                        {
+                            if (block != choiceSetBlocks[choiceSet])
+                            {
+                                continue;
+                            }
+                            for (int alternative = 0; alternative < alternatives; alternative++)
+                            {
+                                firstSum += scores[first, alternative, choiceSet, respondent];
+                                secondSum += scores[second, alternative, choiceSet, respondent];
+                                // Per choice set, d2 ln P/db db' = (d2P/db db')/P -
+                                // (dP/db/P)(dP/db'/P). Scores for unchosen alternatives are zero,
+                                // so only the chosen one counts. Worked number: with P = 0.5,
+                                // dP/db = 0.1 and d2P = 0.02, the curvature term is 0.04 - 0.04 =
+                                // 0.
+                                curvature += scoreDerivatives[first, second, alternative, choiceSet, respondent] - scores[first, alternative, choiceSet, respondent] * scores[second, alternative, choiceSet, respondent];
+                            }
+                        }
+                        // Weighted draw contribution to the second derivative of the simulated
+                        // likelihood, L_r * (g*g' + H), where g is the summed score and H the
+                        // summed curvature of ln L_r. BuildInformationMatrix divides it by the
+                        // averaged likelihood afterwards.
+                        double term = weight * drawLikelihoods[respondent, block] * (firstSum * secondSum + curvature);
+                        // The chain rule through beta = mean + spread * draw brings in the mean
+                        // basis (index 0) or the spread basis (index 1) for each random side. A
+                        // fixed side has only index 0 and keeps no basis factor, so the slots with
+                        // index 1 stay zero.
+                        if (randomFlags[first])
+                        {
+                            if (randomFlags[second])
+                            {
+                                secondDerivativeSums[first, second, 0, 0, respondent, block] += term * meanBasis[first] * meanBasis[second];
+                                secondDerivativeSums[first, second, 0, 1, respondent, block] += term * meanBasis[first] * spreadBasis[second];
+                                secondDerivativeSums[first, second, 1, 0, respondent, block] += term * spreadBasis[first] * meanBasis[second];
+                                secondDerivativeSums[first, second, 1, 1, respondent, block] += term * spreadBasis[first] * spreadBasis[second];
+                            }
+                            else
+                            {
+                                secondDerivativeSums[first, second, 0, 0, respondent, block] += term * meanBasis[first];
+                                secondDerivativeSums[first, second, 1, 0, respondent, block] += term * spreadBasis[first];
+                            }
+                        }
+                        else if (randomFlags[second])
+                        {
+                            secondDerivativeSums[first, second, 0, 0, respondent, block] += term * meanBasis[second];
+                            secondDerivativeSums[first, second, 0, 1, respondent, block] += term * spreadBasis[second];
+                        }
+                        else
+                        {
+                            secondDerivativeSums[first, second, 0, 0, respondent, block] += term;
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    private double GetDrawWeight(int draw)
+    {
+        // Draw type 3 takes weights from products of prior probabilities, which suits quadrature
+        // nodes. Every other type uses equal 1/DrawCount weights.
+        if (bb_.Dimension.@as.ac == 3)
+        {
+            return ProductOfPriorMoments(draw);
+        }
+        return 1.0 / (double)bb_.Dimension.@as.aa;
+    }
+
+    protected virtual double ProductOfPriorMoments(int draw)
+    {
+        List<Prior> priors = bb_.Dimension.aa;
+        double product = 1.0;
+        foreach (Prior item in priors)
+        {
+            double probability = item.GetProbability(draw + 1);
+            product *= probability;
+        }
+        return product;
+    }
+
+    private void ComputeLogLikelihood()
+    {
+        logLikelihoodTotal = 0.0;
+        for (int i = 0; i < N; i++)
+        {
+            for (int j = 0; j < BlockCount; j++)
+            {
+                // Uses the log of the draw-averaged likelihood, not an average of logs, as the
+                // simulated panel likelihood requires. A zero likelihood gives negative infinity.
+                logLikelihoodTotal += Math.Log(likelihoods[i, j]);
+            }
+        }
+    }
+
+    private void BuildInformationMatrix(ref Matrix<double> information)
+    {
+        bool[] randomFlags = new bool[ParameterCount];
+        for (int i = 0; i < ParameterCount; i++)
+        {
+            randomFlags[i] = IsRandomParameter(i);
+        }
+        for (int j = 0; j < ParameterCount; j++)
+        {
+            for (int k = 0; k < ParameterCount; k++)
+            {
+                AddInformationEntry(j, k, 1, 1, ref information);
+                if (randomFlags[k])
+                {
+                    AddInformationEntry(j, k, 1, 2, ref information);
+                }
+                if (randomFlags[j])
+                {
+                    AddInformationEntry(j, k, 2, 1, ref information);
+                    if (randomFlags[k])
+                    {
+                        AddInformationEntry(j, k, 2, 2, ref information);
+                    }
+                }
+            }
+        }
+    }
+
+    private void AddInformationEntry(int row, int column, int rowOrder, int columnOrder, ref Matrix<double> information)
+    {
+        double sum = 0.0;
+        for (int i = 0; i < N; i++)
+        {
+            for (int j = 0; j < BlockCount; j++)
+            {
+                double second = secondDerivativeSums[row, column, rowOrder - 1, columnOrder - 1, i, j];
+                double product = firstDerivatives[row, rowOrder - 1, i, j] * firstDerivatives[column, columnOrder - 1, i, j];
+                double likelihood = likelihoods[i, j];
+                // Minus the second derivative of ln(averaged likelihood): -(L''/L - L'L'/L^2).
+                // Summed over respondents and blocks, this gives the observed information. A
+                // likelihood of zero gives infinity or NaN.
+                sum -= second / likelihood - product / (likelihood * likelihood);
+            }
+        }
+        // Maps the (parameter, order) pair onto matrix rows. Means take 0..meanParameterCount-1
+        // and spreads follow from meanParameterCount onward. Means of fixed priors are -1 and are
+        // skipped, but their spreads are kept when present.
+        int rowIndex = meanParameterIndex[row];
+        if (rowOrder == 2 && spreadParameterIndex[row] != -1)
+        {
+            rowIndex = meanParameterCount + spreadParameterIndex[row];
+        }
+        else if (rowIndex == -1)
+        {
+            return;
+        }
+        int columnIndex = meanParameterIndex[column];
+        if (columnOrder == 2 && spreadParameterIndex[column] != -1)
+        {
+            columnIndex = meanParameterCount + spreadParameterIndex[column];
+        }
+        else if (columnIndex == -1)
+        {
+            return;
+        }
+        // The information is averaged per respondent, so the covariance is for a single
+        // respondent. The sample-size figures in AccumulateVariance scale it back up.
+        information[rowIndex, columnIndex] += sum / (double)N;
+    }
+
+    protected override void AccumulateVariance(int slot, int priorMode, int priorDraw, double drawWeight)
+    {
+        base.AccumulateVariance(slot, priorMode, priorDraw, drawWeight);
+        Scenario scenario = bb_;
+        DesignSpec spec = scenario.Dimension;
+        List<Prior> priors = spec.aa;
+        int spreadIndex = 0;
+        for (int i = 0; i < ParameterCount; i++)
+        {
+            if (!IsRandomParameter(i))
+            {
+                continue;
+            }
+            Prior prior = priors[i];
+            if (prior.t && bd_.cy && (!IncludeFixed || !prior.aa))
+            {
+                continue;
+            }
+            double scaleMean = prior.GetScalePrior().Evaluate(priorDraw, priorMode, scenario.Counts);
+            // Spread entries are assumed to fill the last spreadParameterCount positions. The
+            // skipping rule above must match the dtw layout built in Initialize, or the positions
+            // shift.
+            int position = EffectiveCount - spreadParameterCount + spreadIndex;
+            double variance = dwb(slot)[position, position];
+            // Respondents needed for a spread parameter to reach the critical value dvd: N = dvd^2
+            // * var / mean^2. Worked number: dvd = 1.96, var = 4 and mean = 0.5 give 3.8416 * 4 /
+            // 0.25 = 61.47. A zero mean gives infinity, which is clamped only for the running
+            // maximum.
+            double sampleSize = dvd * dvd * variance / (scaleMean * scaleMean);
+            // Equal to sqrt(variance) for positive variance. TryEvaluate has already rejected
+            // negative diagonal entries before this runs.
+            double standardError = Math.Abs(variance / Math.Sqrt(variance));
+            double rawSampleSize = sampleSize;
+            if (double.IsInfinity(sampleSize))
+            {
+                sampleSize = 0.0;
+            }
+            if (priorMode == 1)
+            {
+                duh[position] = rawSampleSize;
+                dui[position] = standardError;
+                if (sampleSize > duf)
+                {
+                    duf = sampleSize;
+                }
+            }
+            else if (priorMode == 2)
+            {
+                duo[position] += rawSampleSize / (double)spec.aq.y;
+                dup[position] += standardError / (double)spec.aq.y;
+            }
+            else
+            {
+                if (priorMode != 3)
+                {
+                    throw new ConfigurationException(StringTable.a(19147));
+                }
+                duo[position] += rawSampleSize * drawWeight;
+                dup[position] += standardError * drawWeight;
+            }
+            spreadIndex++;
+        }
+    }
+
+    protected override DataTable BuildResultTable(bool probabilities)
+    {
+        int alternatives = AlternativeCount;
+        k(null);
+        DataTable dataTable = (probabilities ? new DataTable(bf(StringTable.a(18741))) : new DataTable(bf(StringTable.a(18713))));
+        dataTable.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18800))));
+        foreach (string attributeName in bb_.Dimension.y)
+        {
+            dataTable.Columns.Add(new DataColumn(attributeName, Type.GetType(StringTable.a(18755))));
+        }
+        for (int i = 0; i < ChoiceSetCount; i++)
+        {
+            object[] row = new object[alternatives + 1];
+            row[0] = i + 1;
+            for (int j = 0; j < alternatives; j++)
+            {
+                double value;
+                if (probabilities)
+                {
+                    value = probabilitySums[j, i];
+                }
+                else
+                {
+                    value = utilitySums[j, i];
+                }
+                value = Math.Round(value, ((OutputSettings)bd_).Precision);
+                row[j + 1] = value;
+            }
+            dataTable.Rows.Add(row);
+        }
+        return dataTable;
+    }
+
+    public virtual string GetExportName() => DetailDescription + StringTable.a(18773);
+
+    public virtual DataTable BuildMarginalTable()
+    {
+        if (marginalLikelihoods == null)
+        {
+            // Reruns the evaluation once with marginal accumulation on, then turns it off so later
+            // runs skip that extra work.
+            accumulateMarginals = true;
+            marginalLikelihoods = new double[N, BlockCount];
+            j(null);
+        }
+        DataTable dataTable = new DataTable(bf(StringTable.a(18877)));
+        dataTable.Columns.Add(new DataColumn(StringTable.a(18838), Type.GetType(StringTable.a(18755))));
+        dataTable.Columns.Add(new DataColumn(StringTable.a(18836), Type.GetType(StringTable.a(18755))));
+        dataTable.Columns.Add(new DataColumn(StringTable.a(18926), Type.GetType(StringTable.a(18755))));
+        for (int i = 0; i < N; i++)
+        {
+            for (int j = 0; j < BlockCount; j++)
+            {
+                object[] values = new object[3]
+                {
+                    i + 1,
+                    j + 1,
+                    Math.Round(marginalLikelihoods[i, j], ((OutputSettings)bd_).Precision)
+                };
+                dataTable.Rows.Add(values);
+            }
+        }
+        accumulateMarginals = false;
+        return dataTable;
+    }
+
+    public string GetSummaryName() => DetailDescription + StringTable.a(18921);
+
+    public DataTable BuildDetailedTable()
+    {
+        Scenario scenario = bb_;
+        DesignSpec spec = scenario.Dimension;
+        List<Prior> priors = spec.aa;
+        DesignMatrix model = scenario.Model;
+        int[] blocks = new int[ChoiceSetCount];
+        for (int i = 0; i < ChoiceSetCount; i++)
+        {
+            blocks[i] = model.GetResponseValue(i);
+        }
+        AllocateBuffers();
+        // Simulates choices for the reference prior (mode 1, draw -1), matching the values used
+        // for each row below.
+        SimulateChoices(null, 1, -1);
+        GumbelSampler sampler = CalculationCache;
+        DataTable dataTable = new DataTable(bf(StringTable.a(18914)));
+        DataColumn column = new DataColumn(StringTable.a(18938), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column);
+        DataColumn column2 = new DataColumn(StringTable.a(18836), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column2);
+        DataColumn column3 = new DataColumn(StringTable.a(18934), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column3);
+        DataColumn column4 = new DataColumn(StringTable.a(18929), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column4);
+        DataColumn column5 = new DataColumn(StringTable.a(18893), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column5);
+        DataColumn column6 = new DataColumn(StringTable.a(18887), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column6);
+        int parameterCount = 0;
+        List<string> list = new List<string>();
+        foreach (Prior item in priors)
+        {
+            if (!item.aa || IncludeFixed)
+            {
+                parameterCount++;
+                list.Add(item.b(spec));
+            }
+        }
+        foreach (string item2 in list)
+        {
+            dataTable.Columns.Add(new DataColumn(item2 + StringTable.a(18907), Type.GetType(StringTable.a(18755))));
+        }
+        foreach (string item3 in list)
+        {
+            dataTable.Columns.Add(new DataColumn(item3 + StringTable.a(18900), Type.GetType(StringTable.a(18755))));
+        }
+        DataColumn column7 = new DataColumn(StringTable.a(19759), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column7);
+        DataColumn column8 = new DataColumn(StringTable.a(18478), Type.GetType(StringTable.a(18755)));
+        dataTable.Columns.Add(column8);
+        for (int j = 0; j < N; j++)
+        {
+            for (int k = 0; k < BlockCount; k++)
+            {
+                for (int l = 0; l < ChoiceSetCount; l++)
+                {
+                    int block = blocks[l];
+                    if (block != k)
+                    {
+                        continue;
+                    }
+                    for (int m = 0; m < Alternatives; m++)
+                    {
+                        object[] row = new object[6 + parameterCount + parameterCount + 2];
+                        row[0] = (j + 1).ToString();
+                        row[1] = (block + 1).ToString();
+                        // Respondent-block sequence number, 1-based. Worked number: respondent 2
+                        // (j=1) in block 3 (block=2) with 4 blocks gives 1*4+2+1 = 7.
+                        row[2] = (j * BlockCount + block + 1).ToString();
+                        row[3] = (l + 1).ToString();
+                        row[4] = (m + 1).ToString();
+                        row[5] = (chosen[m, l, j] ? StringTable.a(18470) : StringTable.a(18468));
+                        List<double> levels = new List<double>();
+                        List<double> values = new List<double>();
+                        double utility = 0.0;
+                        List<Ngene.Attribute> attributes = spec.ac[m];
+                        for (int n = 0; n < attributes.Count; n++)
+                        {
+                            Prior prior = priors[n];
+                            if (!prior.aa || IncludeFixed)
+                            {
+                                double value = 0.0;
+                                double level = 0.0;
+                                if (attributes[n] != null)
+                                {
+                                    value = GetSimulationValue(prior, j, block, -1, 1);
+                                    if (bf_ && value == 0.0)
+                                    {
+                                        value = ChoiceModelBase.dx;
+                                    }
+                                    level = dty[l, m, n];
+                                    if (bf_)
+                                    {
+                                        level = cs(l, m, n, value);
+                                    }
+                                }
+                                values.Add(value);
+                                levels.Add(level);
+                                if (bf_)
+                                {
+                                    utility -= value * level;
+                                }
+                                else
+                                {
+                                    utility += value * level;
+                                }
+                            }
+                        }
+                        for (int index = 0; index < levels.Count; index++)
+                        {
+                            row[6 + index] = levels[index];
+                            row[6 + levels.Count + index] = Math.Round(values[index], ((OutputSettings)bd_).Precision);
+                        }
+                        utility += sampler.values[m, l, j];
+                        row[6 + levels.Count + levels.Count] = Math.Round(sampler.values[m, l, j], ((OutputSettings)bd_).Precision);
+                        row[6 + levels.Count + levels.Count + 1] = Math.Round(utility, ((OutputSettings)bd_).Precision);
+                        dataTable.Rows.Add(row);
+                    }
+                }
+            }
+        }
+        ReleaseBuffers();
+        return dataTable;
+    }
+
+    protected override void AddResultColumns(DataTable table, bool includeHidden)
+    {
+        DesignSpec spec = bc_.Dimension;
+        List<Prior> priors = spec.aa;
+        foreach (Prior item in priors)
+        {
+            if (!item.t || includeHidden)
+            {
+                if (!item.aa)
+                {
+                    table.Columns.Add(new DataColumn(item.b(spec), Type.GetType(StringTable.a(18755))));
+                }
+            }
+        }
+        for (int i = 0; i < ParameterCount; i++)
+        {
+            if (!IsRandomParameter(i))
+            {
+                continue;
+            }
+            string text = "";
+            Prior prior = priors[i];
+            if (prior is GaussHermitePrior2)
+            {
+                text = prior.b(spec) + StringTable.a(18466);
+            }
+            else if (prior is BlendedPrior)
+            {
+                text = prior.b(spec) + StringTable.a(18488);
+            }
+            table.Columns.Add(new DataColumn(text, Type.GetType(StringTable.a(18755))));
+        }
+    }
+
+    protected override List<string> GetColumnNames(bool includeHidden)
+    {
+        List<string> list = new List<string>();
+        foreach (Prior item in bc_.Dimension.aa)
+        {
+            if (!item.t || includeHidden)
+            {
+                if (!item.aa)
+                {
+                    list.Add(item.b(bc_.Dimension));
+                }
+            }
+        }
+        for (int i = 0; i < ParameterCount; i++)
+        {
+            if (!IsRandomParameter(i))
+            {
+                continue;
+            }
+            string str = "";
+            Prior prior = bc_.Dimension.aa[i];
+            if (prior is GaussHermitePrior2)
+            {
+                str = prior.b(bc_.Dimension) + StringTable.a(18466);
+            }
+            else if (prior is BlendedPrior)
+            {
+                str = prior.b(bc_.Dimension) + StringTable.a(18488);
+            }
+            list.Add(str);
+        }
+        return list;
+    }
+
+    protected override void BuildSummaryRows(bool detailed, List<List<string>> rows)
+    {
+        List<Prior> priors = bb_.Dimension.aa;
+        List<string> list = new List<string>();
+        list.Add(StringTable.a(18480));
+        foreach (string item in GetColumnNames(!bd_.cy))
+        {
+            list.Add(item);
+        }
+        rows.Add(list);
+        List<string> list2 = new List<string>();
+        list2.Add(StringTable.a(18442));
+        foreach (Prior item2 in priors)
+        {
+            if ((!item2.t || !bd_.cy) && !item2.aa)
+            {
+                list2.Add(item2.Mean.ToString());
+            }
+        }
+        for (int i = 0; i < ParameterCount; i++)
+        {
+            if (IsRandomParameter(i))
+            {
+                Prior prior = priors[i];
+                list2.Add(prior.GetScalePrior().Mean.ToString());
+            }
+        }
+        rows.Add(list2);
+        List<string> list3 = new List<string>();
+        list3.Add(StringTable.a(18456));
+        for (int j = 0; j < duh.Length; j++)
+        {
+            double value = duh[j];
+            if (value == double.MaxValue || double.IsInfinity(value))
+            {
+                list3.Add(StringTable.a(18539));
+            }
+            else
+            {
+                value = Math.Round(value, ((OutputSettings)bd_).Precision);
+                list3.Add(value.ToString());
+            }
+        }
+        rows.Add(list3);
+        List<string> list4 = new List<string>();
+        list4.Add(StringTable.a(18529));
+        for (int k = 0; k < dui.Length; k++)
+        {
+            double value2 = dui[k];
+            if (value2 == double.MaxValue || double.IsInfinity(value2))
+            {
+                list4.Add(StringTable.a(18539));
+            }
+            else
+            {
+                value2 = Math.Round(value2, ((OutputSettings)bd_).Precision);
+                list4.Add(value2.ToString());
+            }
+        }
+        rows.Add(list4);
+    }
+
+    protected void ReportProgress(int percent)
+    {
+    }
+}

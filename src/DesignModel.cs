@@ -1,0 +1,380 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+//Runs a chain of optimizer steps on a background thread and forwards their events.
+public class DesignModel
+{
+    /// <summary>
+    /// stopRequested and idleFlag are guarded by stateLock. pauseRequested is guarded by pauseLock.
+    /// </summary>
+    protected bool stopRequested;
+    protected bool runningFlag;
+    protected bool pauseRequested;
+    protected bool finishedFlag;
+    public Thread worker;
+    protected int itemIndex;
+
+    public event NotifyHandler Starting;
+    public event NotifyHandler Completed;
+    public event NotifyHandler Failed;
+    public event NotifyHandler Stopped;
+    public event Config Message;
+    public event Config Warning;
+    public event Config Notice;
+    public event ProgressHandler Summary;
+    public event ItemCompletedHandler ItemCompleted;
+    public event ReportHandler ReportReady;
+    public event StatusHandler StatusChanged;
+
+    protected readonly object stateLock = new object();
+    protected bool idleFlag = true;
+    protected readonly object pauseLock = new object();
+    protected List<OptimizerBase> items = new List<OptimizerBase>();
+    public int interval = 1;
+
+    public DesignModel()
+    {
+        Initialize();
+    }
+
+    public void AddItem(OptimizerBase item)
+    {
+        // Setting the host routes the item's messages and results through this model's events.
+        item.Host = this;
+        items.Add(item);
+    }
+
+    public OptimizerBase GetItem(int index)
+    {
+        // Returns null only when there are no items. Otherwise the index must be in range.
+        if (items.Count >= 1)
+            return items[index];
+        return null;
+    }
+
+    protected virtual bool CanReportItems
+    {
+        get { return true; }
+    }
+
+    protected virtual void Initialize()
+    {
+    }
+
+    public void Start()
+    {
+        StartThread();
+    }
+
+    public virtual void Stop()
+    {
+        if (!StopRequested)
+            MarkStopRequested();
+    }
+
+    public virtual void Pause()
+    {
+        RequestPause();
+    }
+
+    public virtual void Resume()
+    {
+        ResetPause();
+        ResumeThread();
+    }
+
+    public virtual bool CanContinue()
+    {
+        return true;
+    }
+
+    //Thread body: runs every step, handing the result of one step to the next.
+    public void Run()
+    {
+        try
+        {
+            Candidate previous = null;
+            itemIndex = 0;
+            while (itemIndex < items.Count)
+            {
+                if (itemIndex > 0)
+                {
+                    string description = items[itemIndex].Description;
+                    RaiseMessage(string.Concat(StringTable.a(28434), description));
+                }
+                // Each step after the first starts from the previous step's result. Such a step
+                // must be a DesignNode for this cast.
+                if (previous != null)
+                    ((DesignNode)items[itemIndex]).StartState = previous;
+                items[itemIndex].Run();
+                previous = items[itemIndex].CreateState();
+                itemIndex++;
+            }
+        }
+        catch (EvaluationException)
+        {
+        }
+        catch (InsufficientMemoryException)
+        {
+            RaiseMessage(StringTable.a(28529));
+            RaiseFailed(StringTable.a(28496));
+            return;
+        }
+        catch (ParseException ex)
+        {
+            RaiseMessage(ex.Detail);
+            RaiseFailed(ex.Detail);
+            return;
+        }
+        catch (Exception ex)
+        {
+            RaiseMessage(StringTable.a(28593));
+            RaiseFailed(StringTable.a(27940));
+            ag.a(ex.ToString());
+            return;
+        }
+
+        // Reached after all steps finish or after an EvaluationException. Nothing is raised if the
+        // model is already idle.
+        if (!IsIdle)
+        {
+            if (StopRequested)
+            {
+                RaiseCompleted();
+                return;
+            }
+            RaiseStopped();
+        }
+    }
+
+    public virtual void SetInterval(int value)
+    {
+        interval = value;
+    }
+
+    /// <summary>
+    /// Stop and pause are cleared before the thread exists, so Run never sees a stale request. As a
+    /// background thread it does not keep the process alive.
+    /// </summary>
+    public void StartThread()
+    {
+        lock (stateLock)
+        {
+            stopRequested = false;
+            idleFlag = false;
+        }
+        lock (pauseLock)
+        {
+            pauseRequested = false;
+        }
+        worker = new Thread(new ThreadStart(Run));
+        worker.Name = StringTable.a(27957);
+        worker.Priority = ThreadPriority.BelowNormal;
+        worker.IsBackground = true;
+        worker.Start();
+    }
+
+    public void ResumeThread()
+    {
+        if (worker != null)
+            worker.Resume();
+    }
+
+    public virtual void ResetPause()
+    {
+        lock (pauseLock)
+        {
+            pauseRequested = false;
+        }
+    }
+
+    public void MarkStopRequested()
+    {
+        lock (stateLock)
+        {
+            stopRequested = true;
+        }
+    }
+
+    public bool StopRequested
+    {
+        get
+        {
+            lock (stateLock)
+            {
+                return stopRequested;
+            }
+        }
+    }
+
+    public bool IsIdle
+    {
+        get
+        {
+            lock (stateLock)
+            {
+                return idleFlag;
+            }
+        }
+    }
+
+    /// <summary>
+    /// idleFlag is set before handlers run, so they already see IsIdle as true.
+    /// </summary>
+    public void RaiseCompleted()
+    {
+        lock (stateLock)
+        {
+            idleFlag = true;
+        }
+        OnCompleted();
+    }
+
+    public void RaiseStopped()
+    {
+        lock (stateLock)
+        {
+            idleFlag = true;
+        }
+        OnStopped();
+    }
+
+    public void RaiseFailed(string message)
+    {
+        lock (stateLock)
+        {
+            idleFlag = true;
+        }
+        OnFailed(message);
+    }
+
+    public void RequestPause()
+    {
+        lock (pauseLock)
+        {
+            pauseRequested = true;
+        }
+    }
+
+    /// <summary>
+    /// Suspends only while a pause is requested. Resume clears the request before resuming.
+    /// </summary>
+    public void SuspendThread()
+    {
+        if (IsPaused && worker != null)
+            worker.Suspend();
+    }
+
+    public bool IsPaused
+    {
+        get
+        {
+            lock (pauseLock)
+            {
+                return pauseRequested;
+            }
+        }
+    }
+
+    public void RaiseStarting()
+    {
+        if (Starting != null)
+            Starting(this);
+    }
+
+    /// <summary>
+    /// Removes every Starting subscriber at once.
+    /// </summary>
+    public void ClearStarting()
+    {
+        Starting = null;
+    }
+
+    public void OnCompleted()
+    {
+        if (Completed != null)
+            Completed(this);
+    }
+
+    public void OnFailed(string message)
+    {
+        if (Failed != null)
+            Failed(this);
+    }
+
+    public void OnStopped()
+    {
+        if (Stopped != null)
+            Stopped(this);
+    }
+
+    public void RaiseMessage(string text)
+    {
+        if (Message != null)
+            Message(this, text);
+    }
+
+    /// <summary>
+    /// The sender argument is ignored, and the model is passed as sender. Only OnMessage forwards
+    /// the original sender.
+    /// </summary>
+    public void RaiseMessageFrom(object sender, string text)
+    {
+        if (Message != null)
+            Message(this, text);
+    }
+
+    public void RaiseWarning(object sender, string text)
+    {
+        if (Warning != null)
+            Warning(this, text);
+    }
+
+    public void RaiseNotice(object sender, string text)
+    {
+        if (Notice != null)
+            Notice(this, text);
+    }
+
+    public void RaiseSummary(object sender, Dictionary<string, object> values)
+    {
+        if (Summary != null)
+            Summary(this, values);
+    }
+
+    public virtual void OnMessage(object sender, string text)
+    {
+        if (Message != null)
+            Message(sender, text);
+    }
+
+    /// <summary>
+    /// Subclasses can override CanReportItems to suppress ItemCompleted.
+    /// </summary>
+    public virtual void OnItemCompleted(object sender, Candidate candidate)
+    {
+        if (ItemCompleted != null && CanReportItems)
+            ItemCompleted(this, candidate);
+    }
+
+    public virtual void OnReportReady(object sender, ChoiceModel model)
+    {
+        if (ReportReady != null)
+            ReportReady(this, model);
+    }
+
+    public virtual void Logger(object sender, string text)
+    {
+        if (StatusChanged != null)
+            StatusChanged(this, text);
+    }
+
+    public virtual void ResetItems()
+    {
+        foreach (OptimizerBase item in items)
+        {
+            item.ResetCounter();
+        }
+    }
+}
