@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
@@ -76,7 +77,7 @@ public class AttributeCombiner
 	/// Indicates if all choice situations have alternatives inserted on them or if there are any choice situation that is empty.
 	/// </summary>
 	/// <returns>True if there is no empty choice situations</returns>
-	public bool AllItemsValid()
+	public bool a()
 	{
 		if (this.items == null)
 		{
@@ -96,7 +97,7 @@ public class AttributeCombiner
 	/// Getter for the list of choice situations
 	/// </summary>
 	/// <returns>the list of choice situations</returns>
-	public List<CoveringArrayBuilder> GetItems()
+	public List<CoveringArrayBuilder> b()
 	{
 		return this.items;
 	}
@@ -106,7 +107,7 @@ public class AttributeCombiner
 	/// </summary>
 	/// <param name="generator">the design generator holding the alternatives</param>
 	/// <returns>true on success</returns>
-	public bool Build(DesignGenerator generator)
+	public bool c(DesignGenerator generator)
 	{
 		return this.BuildWith(generator, false);
 	}
@@ -269,7 +270,7 @@ public class AttributeCombiner
 	/// <param name="depthChanged">true then the depth changed</param>
 	/// <param name="doubled">true if the depth was doubled</param>
 	/// <param name="depth">the resulting depth</param>
-	public void Evaluate(DesignGenerator generator, OptimizerBase optimizer, out bool depthChanged, out bool doubled, out int depth)
+	public void g(DesignGenerator generator, OptimizerBase optimizer, out bool depthChanged, out bool doubled, out int depth)
 	{
 		// With no builders, or any builder without candidates, nothing is filtered and depth is
 		// reported unchanged.
@@ -370,7 +371,7 @@ public class AttributeCombiner
 	/// </summary>
 	/// <param name="matrix">the design matrix</param>
 	/// <returns>false if a choice situation could not be applied</returns>
-	public bool Prepare(DesignMatrix matrix)
+	public bool h(DesignMatrix matrix)
 	{
 		// Mode 2 builds the arrays on the first builder before any candidate is applied.
 		if (this.mode == 2)
@@ -453,7 +454,7 @@ public class AttributeCombiner
 	/// </summary>
 	public bool Apply(DesignMatrix matrix, int index, List<List<int>> shifts)
 	{
-		if (!this.Prepare(matrix))
+		if (!this.h(matrix))
 		{
 			return false;
 		}
@@ -792,7 +793,7 @@ public class AttributeCombiner
 	/// <summary>
 	/// Indicates if there are more rows left from the orthogonal array index permutations
 	/// </summary>
-	public bool HasNext
+	public bool ei_
 	{
 		get
 		{
@@ -811,9 +812,9 @@ public class AttributeCombiner
 	/// </summary>
 	/// <param name="matrix">The design matrix</param>
 	/// <returns>true if there are no errrors</returns>
-	public bool Advance(DesignMatrix matrix)
+	public bool q(DesignMatrix matrix)
 	{
-		// Callers must check HasNext first, or indexing throws. Stops at the first failing
+		// Callers must check ei_ first, or indexing throws. Stops at the first failing
 		// builder, leaving earlier builders already applied.
 		this.position++;
 		List<int> row = this.combinations[this.position];
@@ -832,7 +833,7 @@ public class AttributeCombiner
 	/// <summary>
 	/// Getter for the current permutation index
 	/// </summary>
-	public int CurrentNumber
+	public int ej_
 	{
 		get
 		{
@@ -844,7 +845,7 @@ public class AttributeCombiner
 	/// <summary>
 	/// The number of permutations
 	/// </summary>
-	public int Total
+	public int ek_
 	{
 		get
 		{

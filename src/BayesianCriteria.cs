@@ -1,4 +1,4 @@
-using System.ComponentModel;
+using System.ComponentModel; using Ngene;
 
 /// <summary>
 /// Groups the five Bayesian summaries. It exists only when the model's fj flag is set.

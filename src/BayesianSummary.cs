@@ -1,5 +1,5 @@
 using System;
-using System.ComponentModel;
+using System.ComponentModel; using Ngene;
 
 /// <summary>
 /// Offers mean, median, spread and range choices for one Bayesian measure. Flags reset with the

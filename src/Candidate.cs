@@ -1,10 +1,11 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Collections.Generic;
 using System.Text;
 
 /// <summary>
-/// One candidate design. Nodes holds every design matrix, VisibleNodes only those whose Space.bp is
+/// One candidate design. Nodes holds every design matrix, VisibleNodes only those whose Space.Truncated is
 /// false. Groups holds the scenarios and Pairings the layers. Sorting is by the stored Score;
 /// IsBetterThan compares by fresh evaluation instead.
 /// </summary>
@@ -76,7 +77,7 @@ public class Candidate : ICloneable, IComparable
     {
         Nodes.Add(Design);
 
-        if (!Design.Space.bp)
+        if (!Design.Space.Truncated)
         {
             VisibleNodes.Add(Design);
         }
@@ -219,7 +220,7 @@ public class Candidate : ICloneable, IComparable
             lstNewDesigns.Add(CD);
             // VisibleNodes is rebuilt from the cloned matrices with the same rule as AddNode, so
             // it stays a subset of Nodes in the same order and holds no matrix of the original.
-            if (!CD.Space.bp)
+            if (!CD.Space.Truncated)
             {
                 lstNonDummyDesigns.Add(CD);
             }
@@ -350,7 +351,7 @@ public class Candidate : ICloneable, IComparable
             // printing the number.
             if (Model.Conditions.Count == 1 && Model.Conditions[0].Error == 4)
             {
-                return MeasureFor(Model.Conditions[0]).bs(iRandomSeed);
+                return MeasureFor(Model.Conditions[0]).FormatBEstimate(iRandomSeed);
             }
             else if (Model.Conditions.Count == 1 && Model.Conditions[0].o == 4)
             {
@@ -391,7 +392,7 @@ public class Candidate : ICloneable, IComparable
 
         foreach (Layer fFunction in Pairings)
         {
-            if (fFunction.Source.f == cCriterion.n)
+            if (fFunction.Source.Name == cCriterion.n)
             {
                 return fFunction.ComponentFor(cCriterion);
             }
@@ -418,7 +419,7 @@ public class Candidate : ICloneable, IComparable
     }
 
     /// <summary>
-    /// True as soon as any distinct measure has bp_ set.
+    /// True as soon as any distinct measure has Failed set.
     /// </summary>
     public bool HasUnsetMeasures()
     {
@@ -426,7 +427,7 @@ public class Candidate : ICloneable, IComparable
 
         foreach (ChoiceModelBase axResponse in measures)
         {
-            if (axResponse.bp_)
+            if (axResponse.Failed)
             {
                 return true;
             }
@@ -458,7 +459,7 @@ public class Candidate : ICloneable, IComparable
                 // MeasureFor.
                 foreach (Layer fFunction in Pairings)
                 {
-                    if (fFunction.Source.f == atAttribute.n)
+                    if (fFunction.Source.Name == atAttribute.n)
                     {
                         axResponse = fFunction.ComponentFor(atAttribute);
                         break;
@@ -547,17 +548,17 @@ public class Candidate : ICloneable, IComparable
         int intDesign = 0;
         foreach (DesignMatrix o in Nodes)
         {
-            string strNumber = "Att " + o.Space.av;
+            string strNumber = "Att " + o.Space.Name;
 
             string strATT = "Attribute: Name: ";
 
-            if (o.Space.av != "")
+            if (o.Space.Name != "")
             {
-                strATT += " " + o.Space.av;
+                strATT += " " + o.Space.Name;
 
-                if (o.Space.cd)
+                if (o.Space.IsWeighted)
                 {
-                    strATT += " (" + o.Space.cc;
+                    strATT += " (" + o.Space.Label;
                 }
 
                 strATT += ",";
@@ -580,7 +581,7 @@ public class Candidate : ICloneable, IComparable
             // The level count is listed only when the model is compact and not condensed.
             if (Model.IsCompact && !Model.IsCondensed)
             {
-                properties.Add(new Ngene.PropertyElement("Number of levels", order++, pe1, order, strNumber + " Levels", new Accessor(o.Space.r)));
+                properties.Add(new Ngene.PropertyElement("Number of levels", order++, pe1, order, strNumber + " Levels", new Accessor(o.Space.ToDataTable)));
             }
 
 
@@ -595,8 +596,8 @@ public class Candidate : ICloneable, IComparable
             properties.Add(new Ngene.PropertyElement("Parameter", order++, peAmount, order, strNumber + "Parameter", new Accessor(o.GetMetric7Table)));
             properties.Add(new Ngene.PropertyElement("Prefix", order++, peAmount, order, strNumber + "Prefix", new Accessor(o.GetMetric8Table)));
 
-            // The prior table is listed only when eyr is false.
-            if (!o.Space.eyr)
+            // The prior table is listed only when the space has no continuous attributes.
+            if (!o.Space.HasFactors)
             {
                 properties.Add(new Ngene.PropertyElement("Prior", order++, peAmount, order, strNumber + "Prior", new Accessor(o.BuildPairwiseTable)));
             }
@@ -1093,12 +1094,12 @@ public class Candidate : ICloneable, IComparable
 
         foreach (Layer cdFunction in this.Pairings)
         {
-            string name = "Function " + cdFunction.Source.f + " in ";
+            string name = "Function " + cdFunction.Source.Name + " in ";
             string name2 = "Custom Function";
 
-            if (cdFunction.Source.f != "")
+            if (cdFunction.Source.Name != "")
             {
-                name2 += " " + cdFunction.Source.f + ",";
+                name2 += " " + cdFunction.Source.Name + ",";
             }
 
             Ngene.PropertyElement Function = new Ngene.PropertyElement(name2, order++, null, order, name);
@@ -1216,7 +1217,7 @@ public class Candidate : ICloneable, IComparable
             // under the function header.
             foreach (SummaryReport az in cdFunction.RowItems)
             {
-                Ngene.PropertyElement peIndex = new Ngene.PropertyElement("Index of worker " + az.bk_.d + ",", order++, Function, order, az.be(), new Accessor(az.BuildSummaryTable));
+                Ngene.PropertyElement peIndex = new Ngene.PropertyElement("Index of worker " + az.bk_.Label + ",", order++, Function, order, az.be(), new Accessor(az.BuildSummaryTable));
                 properties.Add(peIndex);
 
                 if (ReferencesTerm(Model.Conditions, az))
@@ -1231,7 +1232,7 @@ public class Candidate : ICloneable, IComparable
 
             foreach (DetailReport ay in cdFunction.ColumnItems)
             {
-                Ngene.PropertyElement peIndex = new Ngene.PropertyElement("Attribute: " + ay.bk_.d + ",", order++, Function, order, ay.be(), new Accessor(ay.BuildSummaryTable));
+                Ngene.PropertyElement peIndex = new Ngene.PropertyElement("Attribute: " + ay.bk_.Label + ",", order++, Function, order, ay.be(), new Accessor(ay.BuildSummaryTable));
                 properties.Add(peIndex);
 
                 if (ReferencesTerm(Model.Conditions, ay))
@@ -1261,7 +1262,7 @@ public class Candidate : ICloneable, IComparable
 
     /// <summary>
     /// A measure counts as referenced when its Code equals the condition's o, and either its ba_
-    /// equals the condition name or it is bound (bh_) to a layer whose source name equals it. Both
+    /// equals the condition name or it is bound (IsAggregate) to a layer whose source name equals it. Both
     /// name checks are case-sensitive.
     /// </summary>
     protected bool ReferencesTerm(List<Condition> criteria, ChoiceModelBase response)
@@ -1269,7 +1270,7 @@ public class Candidate : ICloneable, IComparable
         foreach (Condition atAttribute in criteria)
         {
             bool boolCheckInputResponse = false;
-            if (response.bh_ && response.bg_.Source.f == atAttribute.n)
+            if (response.IsAggregate && response.OwnerLayer.Source.Name == atAttribute.n)
             {
                 boolCheckInputResponse = true;
             }
@@ -1311,7 +1312,7 @@ public class Candidate : ICloneable, IComparable
         // Searches visible nodes only, by exact name; returns null when none matches.
         foreach (DesignMatrix o in VisibleNodes)
         {
-            if (o.Space.av == att)
+            if (o.Space.Name == att)
             {
                 return o;
             }
@@ -1324,8 +1325,8 @@ public class Candidate : ICloneable, IComparable
         // Registers at most once, and only when the model has a LimitRange.
         if (!this.IsRegistered && model.LimitRange != null)
         {
-            model.LimitRange.h(this, true);
-            // The flag is set after the call, so if h throws, the candidate stays unregistered and
+            model.LimitRange.ApplyValues(this, true);
+            // The flag is set after the call, so if ApplyValues throws, the candidate stays unregistered and
             // a later call retries.
             this.IsRegistered = true;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics;
@@ -128,9 +129,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((ChoiceDesignEvaluator)bj_).IncludeRandom;
+                return ((ChoiceDesignEvaluator)FirstChild).IncludeRandom;
             }
             return includeRandomParameters;
         }
@@ -144,9 +145,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((ChoiceDesignEvaluator)bj_).IncludeFixed;
+                return ((ChoiceDesignEvaluator)FirstChild).IncludeFixed;
             }
             return includeFixedParameters;
         }
@@ -158,9 +159,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     public bool IsRandomParameter(int parameterIndex)
     {
-        if (bh_)
+        if (IsAggregate)
         {
-            return ((ChoiceDesignEvaluator)bj_).IsRandomParameter(parameterIndex);
+            return ((ChoiceDesignEvaluator)FirstChild).IsRandomParameter(parameterIndex);
         }
         return hasSpreadParameter[parameterIndex];
     }
@@ -169,7 +170,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            k(null);
+            EnsureUpdated(null);
             return logLikelihoodTotal;
         }
     }
@@ -182,9 +183,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     /// Choice sets come from be_; blocks come from GetResponseValue and are assumed to lie in [0,
     /// BlockCount).
     /// </summary>
-    private int ChoiceSetCount => be_;
+    private int ChoiceSetCount => ChoiceSituationCount;
 
-    private int N => bd_.el;
+    private int N => Options.BottomMargin;
 
     private int DrawCount => bc_.Dimension.@as.aa;
 
@@ -192,13 +193,13 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bc_.Model.Space.by == 0)
+            if (bc_.Model.Space.BlockCount == 0)
             {
                 // A space without blocks is treated as one block, so per-block arrays always have
                 // at least one column.
                 return 1;
             }
-            return bc_.Model.Space.by;
+            return bc_.Model.Space.BlockCount;
         }
     }
 
@@ -206,9 +207,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((ChoiceModelBase)(ChoiceDesignEvaluator)bj_).TotalCount;
+                return ((ChoiceModelBase)(ChoiceDesignEvaluator)FirstChild).TotalCount;
             }
             return meanParameterCount + spreadParameterCount;
         }
@@ -218,11 +219,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((ChoiceDesignEvaluator)bj_).EffectiveCount;
+                return ((ChoiceDesignEvaluator)FirstChild).EffectiveCount;
             }
-            if (bd_.cy)
+            if (Options.UseCache)
             {
                 return meanParameterCount + spreadParameterCount - hiddenParameterCount;
             }
@@ -241,13 +242,13 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 return bc_.Dimension.n;
             }
             int blockCount = 1;
-            if (bc_.Dimension.ax.by > 0)
+            if (bc_.Dimension.ax.BlockCount > 0)
             {
-                blockCount = bc_.Dimension.ax.by;
+                blockCount = bc_.Dimension.ax.BlockCount;
             }
             // Gumbel errors are generated once and cached on the design dimension. Evaluators that
             // share it reuse the same simulated errors until it is reset.
-            GumbelSampler sampler = new GumbelSampler(bc_.Dimension, N, be_, blockCount, 6, bd_.em);
+            GumbelSampler sampler = new GumbelSampler(bc_.Dimension, N, ChoiceSituationCount, blockCount, 6, Options.LineSpacing);
             sampler.Generate();
             bc_.Dimension.n = sampler;
             return bc_.Dimension.n;
@@ -255,9 +256,10 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     }
 
     public ChoiceDesignEvaluator(Scenario scenario, bool includeRandom, bool includeFixed)
+        : base(scenario)
     {
         bb_ = scenario;
-        bh_ = false;
+        IsAggregate = false;
         IncludeRandom = includeRandom;
         IncludeFixed = includeFixed;
         Initialize();
@@ -341,7 +343,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     public ChoiceDesignEvaluator CloneWithInputs(Layer layer)
     {
         ChoiceDesignEvaluator clone = MemberwiseClone() as ChoiceDesignEvaluator;
-        clone.bg_ = layer;
+        clone.OwnerLayer = layer;
         e(clone);
         return clone;
     }
@@ -352,7 +354,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int alternatives = Alternatives;
         int parameters = ParameterCount;
         base.Initialize();
-        if (!bh_)
+        if (!IsAggregate)
         {
             utilitySums = new double[alternatives, choiceSets];
             probabilitySums = new double[alternatives, choiceSets];
@@ -367,7 +369,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 // dtw flags each matrix row as reported (true) or hidden. Hidden rows are
                 // non-fixed priors with t set while bd_.cy is on, and this list must match the row
                 // order used by BuildInformationMatrix.
-                if (!prior.t || !bd_.cy)
+                if (!prior.t || !Options.UseCache)
                 {
                     if (!prior.aa)
                     {
@@ -409,7 +411,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                     hasSpreadParameter[j] = true;
                     spreadParameterIndex[j] = spreadParameterCount;
                     spreadParameterCount++;
-                    if (!prior.t || !bd_.cy || (randomFixed && prior.aa))
+                    if (!prior.t || !Options.UseCache || (randomFixed && prior.aa))
                     {
                         dtw.Add(item: true);
                     }
@@ -434,7 +436,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     protected virtual void AllocateBuffers()
     {
-        if (!bh_)
+        if (!IsAggregate)
         {
             int choiceSets = ChoiceSetCount;
             int alternatives = Alternatives;
@@ -459,7 +461,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     protected virtual void ReleaseBuffers()
     {
-        if (!bh_)
+        if (!IsAggregate)
         {
             weightedAttributes = null;
             expectedAttributes = null;
@@ -479,21 +481,21 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     public override bool TryEvaluate(int priorMode, int priorDraw, bool nested, int slot, CancelCheck cancel)
     {
-        Matrix<double> matrix = aw(slot);
+        Matrix<double> matrix = GetInformationMatrix(slot);
         Matrix<double> covariance;
         try
         {
             if (matrix == null)
             {
-                @as();
+                Invalidate();
                 return false;
             }
             matrix.Clear();
-            if (!bh_)
+            if (!IsAggregate)
             {
                 AllocateBuffers();
                 ClearAccumulators();
-                if (bb_.Model.Space.by > 0)
+                if (bb_.Model.Space.BlockCount > 0)
                 {
                     bb_.Model.OptimizeWeights();
                 }
@@ -526,7 +528,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 ComputeLogLikelihood();
                 BuildInformationMatrix(ref matrix);
                 ApplyBoundary(matrix);
-                if (bd_.Precision)
+                if (Options.RepeatHeader)
                 {
                     am(matrix);
                 }
@@ -536,12 +538,12 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             else
             {
                 int index = 0;
-                foreach (ChoiceModelBase child in bi_)
+                foreach (ChoiceModelBase child in Children)
                 {
-                    child.TryEvaluate(priorMode, priorDraw, !bh_, slot, cancel);
+                    child.TryEvaluate(priorMode, priorDraw, !IsAggregate, slot, cancel);
                     // A layered model sums its children's information, weighted by each layer's
                     // proportion.
-                    matrix += child.aw(slot) * bg_.Proportion(index);
+                    matrix += child.GetInformationMatrix(slot) * OwnerLayer.Proportion(index);
                     child.Refresh();
                     index++;
                 }
@@ -550,43 +552,43 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         }
         catch (ConfigurationException)
         {
-            @as();
+            Invalidate();
             return false;
         }
         try
         {
-            covariance = cx(ref matrix);
+            covariance = Invert(ref matrix);
         }
         catch (Exception ex) when (ex is NonConvergenceException || ex is InvalidParameterException || ex is MemoryAllocationException || ex is NativeInterfaceException || ex is NumericalBreakdownException || ex is SingularUMatrixException)
         {
-            @as();
+            Invalidate();
             return false;
         }
         catch (NullReferenceException)
         {
-            @as();
+            Invalidate();
             return false;
         }
         if (al(matrix, covariance))
         {
-            @as();
+            Invalidate();
             return false;
         }
-        cu(ref covariance);
+        ReduceToIncluded(ref covariance);
         // A negative variance means the inverse is not a valid covariance, so the evaluation is
         // rejected.
         for (int j = 0; j < EffectiveCount; j++)
         {
             if (covariance[j, j] < 0.0)
             {
-                @as();
+                Invalidate();
                 return false;
             }
         }
         ba(slot, covariance);
         if (slot == 2)
         {
-            dts += matrix;
+            informationAverage += UsesWeightedDraws ? matrix * DrawWeight(priorDraw) : matrix;
         }
         return true;
     }
@@ -600,7 +602,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         // spreads, in the same order as the matrix layout.
         foreach (Prior item in spec.aa)
         {
-            if (g(item))
+            if (IsEstimable(item))
             {
                 if (item.ae)
                 {
@@ -620,7 +622,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 continue;
             }
             Prior prior = spec.aa[j];
-            if (g(prior))
+            if (IsEstimable(prior))
             {
                 if (prior.ae)
                 {
@@ -637,7 +639,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     private void ClearAccumulators()
     {
-        if (!bh_)
+        if (!IsAggregate)
         {
             int choiceSets = ChoiceSetCount;
             int alternatives = Alternatives;
@@ -785,7 +787,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         if (prior.aa)
         {
-            if (bd_.ec)
+            if (Options.AllowNull)
             {
                 return prior.GetEntry(respondent, block, priorDraw, priorMode, bb_.Counts);
             }
@@ -793,41 +795,41 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         }
         if (IncludeRandom)
         {
-            if (bd_.ec)
+            if (Options.AllowNull)
             {
                 return prior.GetEntry(respondent, block, priorDraw, priorMode, bb_.Counts);
             }
             return prior.GetEntry(respondent, 0, priorDraw, priorMode, bb_.Counts);
         }
-        return prior.Evaluate(priorDraw, priorMode, bb_.Counts);
+        return prior.d(priorDraw, priorMode, bb_.Counts);
     }
 
     private double GetDrawValue(Prior prior, int draw, int block, int priorDraw, int priorMode)
     {
         if (prior.aa)
         {
-            if (bd_.eb)
+            if (Options.AllowEmpty)
             {
-                return prior.GetCachedValue(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+                return prior.bk(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
             }
-            return prior.GetCachedValue(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+            return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
         }
         if (IncludeRandom)
         {
-            if (bd_.eb)
+            if (Options.AllowEmpty)
             {
-                return prior.GetCachedValue(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+                return prior.bk(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
             }
-            return prior.GetCachedValue(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+            return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
         }
-        return prior.Evaluate(priorDraw, priorMode, bb_.Counts);
+        return prior.d(priorDraw, priorMode, bb_.Counts);
     }
 
     protected virtual void ComputeUtilities(int priorDraw, int priorMode, int draw)
     {
         Scenario scenario = bb_;
         DesignSpec spec = scenario.Dimension;
-        int choiceSets = be_;
+        int choiceSets = ChoiceSituationCount;
         int count = spec.y.Count;
         for (int i = 0; i < choiceSets; i++)
         {
@@ -865,7 +867,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     protected override void ComputeSoftmaxProbabilities(int priorDraw, int priorMode)
     {
-        int choiceSets = be_;
+        int choiceSets = ChoiceSituationCount;
         int alternatives = AlternativeCount;
         for (int i = 0; i < choiceSets; i++)
         {
@@ -875,12 +877,12 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 // Exponentials are taken without subtracting the maximum utility. Large utilities
                 // can overflow to infinity and give NaN probabilities.
                 double exponent = Math.Exp(dtn[i, j]);
-                dtp[j] = exponent;
+                expUtilities[j] = exponent;
                 total += exponent;
             }
             for (int k = 0; k < alternatives; k++)
             {
-                dto[i, k] = dtp[k] / total;
+                dto[i, k] = expUtilities[k] / total;
             }
         }
     }
@@ -1050,8 +1052,8 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         double[] spreadBasis = new double[parameters];
         for (int k = 0; k < parameters; k++)
         {
-            meanBasis[k] = priors[k].BasisValue(1, draw, drawType, priorDraw, priorMode);
-            spreadBasis[k] = priors[k].BasisValue(2, draw, drawType, priorDraw, priorMode);
+            meanBasis[k] = priors[k].bw(1, draw, drawType, priorDraw, priorMode);
+            spreadBasis[k] = priors[k].bw(2, draw, drawType, priorDraw, priorMode);
         }
         for (int l = 0; l < alternatives; l++)
         {
@@ -1253,7 +1255,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         double product = 1.0;
         foreach (Prior item in priors)
         {
-            double probability = item.GetProbability(draw + 1);
+            double probability = item.bx(draw + 1);
             product *= probability;
         }
         return product;
@@ -1357,21 +1359,21 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 continue;
             }
             Prior prior = priors[i];
-            if (prior.t && bd_.cy && (!IncludeFixed || !prior.aa))
+            if (prior.t && Options.UseCache && (!IncludeFixed || !prior.aa))
             {
                 continue;
             }
-            double scaleMean = prior.GetScalePrior().Evaluate(priorDraw, priorMode, scenario.Counts);
+            double scaleMean = prior.by().d(priorDraw, priorMode, scenario.Counts);
             // Spread entries are assumed to fill the last spreadParameterCount positions. The
             // skipping rule above must match the dtw layout built in Initialize, or the positions
             // shift.
             int position = EffectiveCount - spreadParameterCount + spreadIndex;
-            double variance = dwb(slot)[position, position];
+            double variance = GetCovarianceMatrix(slot)[position, position];
             // Respondents needed for a spread parameter to reach the critical value dvd: N = dvd^2
             // * var / mean^2. Worked number: dvd = 1.96, var = 4 and mean = 0.5 give 3.8416 * 4 /
             // 0.25 = 61.47. A zero mean gives infinity, which is clamped only for the running
             // maximum.
-            double sampleSize = dvd * dvd * variance / (scaleMean * scaleMean);
+            double sampleSize = zValue * zValue * variance / (scaleMean * scaleMean);
             // Equal to sqrt(variance) for positive variance. TryEvaluate has already rejected
             // negative diagonal entries before this runs.
             double standardError = Math.Abs(variance / Math.Sqrt(variance));
@@ -1384,15 +1386,15 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             {
                 duh[position] = rawSampleSize;
                 dui[position] = standardError;
-                if (sampleSize > duf)
+                if (sampleSize > sEstimate)
                 {
-                    duf = sampleSize;
+                    sEstimate = sampleSize;
                 }
             }
             else if (priorMode == 2)
             {
-                duo[position] += rawSampleSize / (double)spec.aq.y;
-                dup[position] += standardError / (double)spec.aq.y;
+                duo[position] += rawSampleSize / (double)spec.aq.Budget;
+                dup[position] += standardError / (double)spec.aq.Budget;
             }
             else
             {
@@ -1410,7 +1412,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     protected override DataTable BuildResultTable(bool probabilities)
     {
         int alternatives = AlternativeCount;
-        k(null);
+        EnsureUpdated(null);
         DataTable dataTable = (probabilities ? new DataTable(bf(StringTable.a(18741))) : new DataTable(bf(StringTable.a(18713))));
         dataTable.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18800))));
         foreach (string attributeName in bb_.Dimension.y)
@@ -1432,7 +1434,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     value = utilitySums[j, i];
                 }
-                value = Math.Round(value, ((OutputSettings)bd_).Precision);
+                value = Math.Round(value, ((OutputSettings)Options).Precision);
                 row[j + 1] = value;
             }
             dataTable.Rows.Add(row);
@@ -1464,7 +1466,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     i + 1,
                     j + 1,
-                    Math.Round(marginalLikelihoods[i, j], ((OutputSettings)bd_).Precision)
+                    Math.Round(marginalLikelihoods[i, j], ((OutputSettings)Options).Precision)
                 };
                 dataTable.Rows.Add(values);
             }
@@ -1587,11 +1589,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         for (int index = 0; index < levels.Count; index++)
                         {
                             row[6 + index] = levels[index];
-                            row[6 + levels.Count + index] = Math.Round(values[index], ((OutputSettings)bd_).Precision);
+                            row[6 + levels.Count + index] = Math.Round(values[index], ((OutputSettings)Options).Precision);
                         }
                         utility += sampler.values[m, l, j];
-                        row[6 + levels.Count + levels.Count] = Math.Round(sampler.values[m, l, j], ((OutputSettings)bd_).Precision);
-                        row[6 + levels.Count + levels.Count + 1] = Math.Round(utility, ((OutputSettings)bd_).Precision);
+                        row[6 + levels.Count + levels.Count] = Math.Round(sampler.values[m, l, j], ((OutputSettings)Options).Precision);
+                        row[6 + levels.Count + levels.Count + 1] = Math.Round(utility, ((OutputSettings)Options).Precision);
                         dataTable.Rows.Add(row);
                     }
                 }
@@ -1674,7 +1676,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         List<Prior> priors = bb_.Dimension.aa;
         List<string> list = new List<string>();
         list.Add(StringTable.a(18480));
-        foreach (string item in GetColumnNames(!bd_.cy))
+        foreach (string item in GetColumnNames(!Options.UseCache))
         {
             list.Add(item);
         }
@@ -1683,7 +1685,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         list2.Add(StringTable.a(18442));
         foreach (Prior item2 in priors)
         {
-            if ((!item2.t || !bd_.cy) && !item2.aa)
+            if ((!item2.t || !Options.UseCache) && !item2.aa)
             {
                 list2.Add(item2.Mean.ToString());
             }
@@ -1693,7 +1695,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             if (IsRandomParameter(i))
             {
                 Prior prior = priors[i];
-                list2.Add(prior.GetScalePrior().Mean.ToString());
+                list2.Add(prior.by().Mean.ToString());
             }
         }
         rows.Add(list2);
@@ -1708,7 +1710,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             else
             {
-                value = Math.Round(value, ((OutputSettings)bd_).Precision);
+                value = Math.Round(value, ((OutputSettings)Options).Precision);
                 list3.Add(value.ToString());
             }
         }
@@ -1724,7 +1726,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             else
             {
-                value2 = Math.Round(value2, ((OutputSettings)bd_).Precision);
+                value2 = Math.Round(value2, ((OutputSettings)Options).Precision);
                 list4.Add(value2.ToString());
             }
         }

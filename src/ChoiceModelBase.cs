@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Text;
 using MathNet.Numerics.LinearAlgebra;
@@ -15,8 +16,8 @@ public class ChoiceModelBase
     private List<ChoiceModelBase> children = new List<ChoiceModelBase>();
     private ItemSet itemSet = null;
 
-    protected double[,] utilities;
-    protected double[,] probabilities;
+    protected double[,] dtn;
+    protected double[,] dto;
     protected double[] expUtilities;
     protected Matrix<double> informationFixed;
     protected Matrix<double> informationDraw;
@@ -24,26 +25,26 @@ public class ChoiceModelBase
     protected Matrix<double> covarianceFixed;
     protected Matrix<double> covarianceDraw;
     protected Matrix<double> covarianceAverage;
-    protected double[,,] attributeScores;
+    protected double[,,] dty;
     protected double[,] levels;
     protected double[,] weightedLevels;
     protected double[,] expectedLevels;
     protected Matrix<double> scoreMatrix;
-    public List<bool> ReportedParameters = new List<bool>();
+    public List<bool> dtw = new List<bool>();
     public List<bool> EstimableParameters = new List<bool>();
     protected double dError = double.MaxValue;
     protected double aError = double.MaxValue;
     protected double sEstimate = double.MaxValue;
     protected double bEstimate = 0.00000000001;
-    protected double[] sampleSizes;
-    protected double[] tRatios;
+    protected double[] duh;
+    protected double[] dui;
     protected double attributeBalance;
     protected double dErrorDraw = double.MaxValue;
     protected double aErrorDraw = double.MaxValue;
     protected double bEstimateDraw = double.MaxValue;
     protected double sEstimateDraw = double.MaxValue;
-    protected double[] averageSampleSizes;
-    protected double[] averageTRatios;
+    protected double[] duo;
+    protected double[] dup;
     protected double[] dErrorDraws;
     protected double[] aErrorDraws;
     protected double[] bEstimateDraws;
@@ -109,12 +110,12 @@ public class ChoiceModelBase
     public const int KindDraw = 2;
     public const int KindWeighted = 3;
 
-    internal const double ZeroSubstitute = -0.000000000001;
+    internal const double dx = -0.000000000001;
 
 
-    public string Tag
+    public string az_
     {
-        get { return tag; }
+        get { return bk_ != null ? bk_.Label : tag; }
         set { tag = value; }
     }
 
@@ -124,7 +125,7 @@ public class ChoiceModelBase
     {
         get
         {
-            if (IsRelative)
+            if (bf_)
             {
                 return StringTable.a(16607);
             }
@@ -134,7 +135,7 @@ public class ChoiceModelBase
             }
         }
     }
-    public string ScenarioName
+    public string ba_
     {
         get
         {
@@ -144,7 +145,7 @@ public class ChoiceModelBase
             }
             else
             {
-                return OwnerScenario.Dimension.u;
+                return bb_.Dimension.u;
             }
         }
     }
@@ -152,7 +153,7 @@ public class ChoiceModelBase
     {
         get
         {
-            if (IsRelative)
+            if (bf_)
             {
                 return global::ChoiceModelBase.ModelType14;
             }
@@ -162,22 +163,22 @@ public class ChoiceModelBase
             }
         }
     }
-    protected Scenario OwnerScenario
+    protected Scenario bb_
     {
         get { return scenario; }
         set { scenario = value; }
     }
-    protected Scenario BaseScenario
+    protected Scenario bc_
     {
         get
         {
             if (IsAggregate)
             {
-                return FirstChild.OwnerScenario;
+                return FirstChild.bb_;
             }
             else
             {
-                return OwnerScenario;
+                return bb_;
             }
         }
     }
@@ -185,9 +186,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (OwnerScenario != null)
+            if (bb_ != null)
             {
-                return OwnerScenario.Dimension.v;
+                return bb_.Dimension.v;
             }
             else if (OwnerLayer != null)
             {
@@ -203,9 +204,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (OwnerScenario != null)
+            if (bb_ != null)
             {
-                return OwnerScenario.Dimension.ag;
+                return bb_.Dimension.ag;
             }
             else if (IsAggregate)
             {
@@ -221,9 +222,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (OwnerScenario != null)
+            if (bb_ != null)
             {
-                return OwnerScenario.Model.Space.at;
+                return bb_.Model.Space.Depth;
             }
             else if (IsAggregate)
             {
@@ -253,7 +254,7 @@ public class ChoiceModelBase
             return EffectiveCount;
         }
     }
-    public bool IsRelative
+    public bool bf_
     {
         get { return isRelative; }
         set { isRelative = value; }
@@ -292,25 +293,25 @@ public class ChoiceModelBase
 
     public void ClearSelection()
     {
-        OwnerScenario.Model.ClearSelection();
+        bb_.Model.ClearSelection();
     }
 
-    public ItemSet AssignedItemSet
+    public ItemSet bk_
     {
         get { return itemSet; }
         set { itemSet = value; }
     }
-    public void SetItemSet(ItemSet items)
+    public void b(ItemSet items)
     {
-        AssignedItemSet = items;
+        bk_ = items;
     }
     public bool UsesDraws
     {
         get
         {
-            if (OwnerScenario != null)
+            if (bb_ != null)
             {
-                return OwnerScenario.Dimension.ar;
+                return bb_.Dimension.ar;
             }
             if (IsAggregate)
             {
@@ -323,11 +324,11 @@ public class ChoiceModelBase
     {
         get
         {
-            if (OwnerScenario != null)
+            if (bb_ != null)
             {
                 // Weighted draws are chosen by matching the sampler's description against a fixed
                 // label.
-                return (OwnerScenario.Dimension.aq != null && OwnerScenario.Dimension.aq.Description == StringTable.a(24314));
+                return (bb_.Dimension.aq != null && bb_.Dimension.aq.Description == StringTable.a(24314));
             }
             if (IsAggregate)
             {
@@ -340,9 +341,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (OwnerScenario != null)
+            if (bb_ != null)
             {
-                return OwnerScenario.Dimension.aq;
+                return bb_.Dimension.aq;
             }
             if (IsAggregate)
             {
@@ -371,7 +372,7 @@ public class ChoiceModelBase
     }
     public ChoiceModelBase(Scenario owner)
     {
-        OwnerScenario = owner;
+        bb_ = owner;
         IsAggregate = false;
         foreach (ModelDefinition definition in owner.Dimension.au)
         {
@@ -392,24 +393,24 @@ public class ChoiceModelBase
         IsAggregate = true;
         Initialize();
     }
-    public ChoiceModelBase CloneFor(Scenario target)
+    public ChoiceModelBase c(Scenario target)
     {
         var result = this.MemberwiseClone() as ChoiceModelBase;
-        result.OwnerScenario = target;
-        CopyStateTo(result);
+        result.bb_ = target;
+        e(result);
         return result;
     }
     public ChoiceModelBase CloneFor(Layer target)
     {
         var result = this.MemberwiseClone() as ChoiceModelBase;
         result.OwnerLayer = target;
-        CopyStateTo(result);
+        e(result);
         return result;
     }
     /// <summary>
     /// Also do deep copying
     /// </summary>
-    protected void CopyStateTo(ChoiceModelBase target)
+    protected void e(ChoiceModelBase target)
     {
         // CloneFor uses MemberwiseClone, which shares every array and matrix. These copies detach
         // the mutable state so that evaluating the clone leaves the source untouched.
@@ -421,7 +422,7 @@ public class ChoiceModelBase
         {
             target.aErrorDraws = (double[])this.aErrorDraws.Clone();
         }
-        target.ReportedParameters = new List<bool>(ReportedParameters);
+        target.dtw = new List<bool>(dtw);
         target.EstimableParameters = new List<bool>(EstimableParameters);
         if (informationFixed != null)
         {
@@ -459,33 +460,33 @@ public class ChoiceModelBase
             {
                 target.sEstimateDraws = (double[])this.sEstimateDraws.Clone();
             }
-            if (utilities != null)
+            if (dtn != null)
             {
-                target.utilities = (double[,])this.utilities.Clone();
+                target.dtn = (double[,])this.dtn.Clone();
             }
-            if (probabilities != null)
+            if (dto != null)
             {
-                target.probabilities = (double[,])this.probabilities.Clone();
+                target.dto = (double[,])this.dto.Clone();
             }
             if (expUtilities != null)
             {
                 target.expUtilities = (double[])this.expUtilities.Clone();
             }
-            if (sampleSizes != null)
+            if (duh != null)
             {
-                target.sampleSizes = (double[])this.sampleSizes.Clone();
+                target.duh = (double[])this.duh.Clone();
             }
-            if (averageSampleSizes != null)
+            if (duo != null)
             {
-                target.averageSampleSizes = (double[])this.averageSampleSizes.Clone();
+                target.duo = (double[])this.duo.Clone();
             }
-            if (tRatios != null)
+            if (dui != null)
             {
-                target.tRatios = (double[])this.tRatios.Clone();
+                target.dui = (double[])this.dui.Clone();
             }
-            if (averageTRatios != null)
+            if (dup != null)
             {
-                target.averageTRatios = (double[])this.averageTRatios.Clone();
+                target.dup = (double[])this.dup.Clone();
             }
             if (levels != null)
             {
@@ -523,8 +524,8 @@ public class ChoiceModelBase
             EffectiveCount = 0;
             TotalCount = 0;
             EstimableParameters.Clear();
-            ReportedParameters.Clear();
-            List<Ngene.Prior> priors = OwnerScenario.Dimension.aa;
+            dtw.Clear();
+            List<Ngene.Prior> priors = bb_.Dimension.aa;
             // Priors with flag t are counted in TotalCount but left out of reporting when the
             // cache option is on. This is how TotalCount and EffectiveCount can differ.
             bool useCache = Options.UseCache;
@@ -536,11 +537,11 @@ public class ChoiceModelBase
                     TotalCount += 1;
                     if (prior.t && useCache)
                     {
-                        ReportedParameters.Add(false);
+                        dtw.Add(false);
                     }
                     else
                     {
-                        ReportedParameters.Add(true);
+                        dtw.Add(true);
                         EffectiveCount += 1;
                     }
                 }
@@ -551,11 +552,11 @@ public class ChoiceModelBase
             }
             // Buffers are sized from the scenario once. If the scenario's dimensions change,
             // Initialize must run again.
-            utilities = new double[ChoiceSituationCount, AlternativeCount];
-            probabilities = new double[ChoiceSituationCount, AlternativeCount];
+            dtn = new double[ChoiceSituationCount, AlternativeCount];
+            dto = new double[ChoiceSituationCount, AlternativeCount];
             expUtilities = new double[AlternativeCount];
             int rows = ChoiceSituationCount * AlternativeCount;
-            int columns = OwnerScenario.Dimension.aj;
+            int columns = bb_.Dimension.aj;
             levels = new double[rows, columns];
             weightedLevels = new double[rows, columns];
             expectedLevels = new double[rows, columns];
@@ -568,13 +569,13 @@ public class ChoiceModelBase
                     weightedLevels[row, column] = 0;
                 }
             }
-            ResetInformationMatrices();
+            h();
             // Per-parameter result arrays hold only reported parameters, matching the reduced
             // covariance.
-            sampleSizes = new double[EffectiveCount];
-            averageSampleSizes = new double[EffectiveCount];
-            tRatios = new double[EffectiveCount];
-            averageTRatios = new double[EffectiveCount];
+            duh = new double[EffectiveCount];
+            duo = new double[EffectiveCount];
+            dui = new double[EffectiveCount];
+            dup = new double[EffectiveCount];
         }
         else
         {
@@ -582,8 +583,8 @@ public class ChoiceModelBase
             // share one parameter layout.
             EffectiveCount = FirstChild.EffectiveCount;
             TotalCount = FirstChild.TotalCount;
-            ReportedParameters = new List<bool>(FirstChild.ReportedParameters);
-            ResetInformationMatrices();
+            dtw = new List<bool>(FirstChild.dtw);
+            h();
         }
     }
     protected bool IsEstimable(Ngene.Prior prior)
@@ -597,13 +598,13 @@ public class ChoiceModelBase
     /// <summary>
     /// Fisher information matrix
     /// </summary>
-    public void ResetInformationMatrices()
+    public void h()
     {
         informationFixed = Matrix<double>.Build.Dense(TotalCount, TotalCount);
         informationDraw = Matrix<double>.Build.Dense(TotalCount, TotalCount);
         informationAverage = Matrix<double>.Build.Dense(TotalCount, TotalCount);
     }
-    public double Evaluate(Condition condition, CancelCheck cancel)
+    public double i(Condition condition, CancelCheck cancel)
     {
         return Calculate(condition, -1, cancel);
     }
@@ -619,9 +620,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureDiscrepancy)
             {
-                if (OwnerScenario != null)
+                if (bb_ != null)
                 {
-                    return OwnerScenario.TotalDiscrepancy();
+                    return bb_.TotalDiscrepancy();
                 }
                 else
                 {
@@ -640,9 +641,9 @@ public class ChoiceModelBase
             {
                 // Willingness-to-pay lookups match the definition name case-insensitively. An
                 // unknown name yields MaxValue instead of an exception.
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return workingSets[index].StdError;
                     }
@@ -694,9 +695,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return SumOf(workingSets[index].PathWeights);
                     }
@@ -732,9 +733,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MeanOf(workingSets[index].PathWeights);
                     }
@@ -779,9 +780,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MedianOf(workingSets[index].PathWeights);
                     }
@@ -818,9 +819,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return StdDevOf(workingSets[index].PathWeights);
                     }
@@ -856,9 +857,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MinimumOf(workingSets[index].PathWeights);
                     }
@@ -894,9 +895,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < OwnerScenario.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.au.Count; index++)
                 {
-                    if (OwnerScenario.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MaximumOf(workingSets[index].PathWeights);
                     }
@@ -936,7 +937,7 @@ public class ChoiceModelBase
         }
         if (needsUpdate)
         {
-            ComputeFixed(cancel);
+            l(cancel);
             if (UsesDraws)
             {
                 if (UsesWeightedDraws)
@@ -953,9 +954,9 @@ public class ChoiceModelBase
             NeedsUpdate = false;
         }
     }
-    public void Recompute(CancelCheck cancel)
+    public void j(CancelCheck cancel)
     {
-        ComputeFixed(cancel);
+        l(cancel);
         if (UsesDraws)
         {
             if (UsesWeightedDraws)
@@ -972,7 +973,7 @@ public class ChoiceModelBase
     {
         Update(-1, cancel);
     }
-    protected void ComputeFixed(CancelCheck cancel)
+    protected void l(CancelCheck cancel)
     {
         // Fixed evaluation always runs first. It sets covarianceFixed, which HasDetails treats as
         // the signal that results exist.
@@ -1014,7 +1015,7 @@ public class ChoiceModelBase
         informationAverage.Clear();
         for (int draw = 1; draw <= DrawSampler.Budget; draw++)
         {
-            if (TryEvaluate(KindDraw, draw, IsAggregate == false, KindDraw, cancel))
+            if (TryEvaluate(KindDraw, draw, true, KindDraw, cancel))
             {
                 if (TryComputeStatistic(KindDraw))
                 {
@@ -1093,7 +1094,7 @@ public class ChoiceModelBase
         informationAverage.Clear();
         for (int draw = 1; draw <= DrawSampler.Budget; draw++)
         {
-            if (TryEvaluate(KindWeighted, draw, IsAggregate == false, KindDraw, cancel))
+            if (TryEvaluate(KindWeighted, draw, true, KindDraw, cancel))
             {
                 if (TryComputeStatistic(KindDraw))
                 {
@@ -1224,7 +1225,7 @@ public class ChoiceModelBase
     {
         double maxSize = 0;
         int index = 0;
-        List<Ngene.Prior> priors = OwnerScenario.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.aa;
         bool useCache = Options.UseCache;
         // The index counter advances only over priors that are reported and estimable. This keeps
         // it aligned with the reduced covariance produced by ReduceToIncluded and with the
@@ -1235,7 +1236,7 @@ public class ChoiceModelBase
             {
                 if (prior.aa == false)
                 {
-                    double value = prior.d(draw, drawKind, OwnerScenario.Counts);
+                    double value = prior.d(draw, drawKind, bb_.Counts);
                     double variance = GetCovarianceMatrix(matrixKind)[index, index];
                     // Sample size needed for this parameter to reach significance at zValue:
                     // z²·var/β². Example: z=1.96, var=0.04, β=0.5 gives 3.8416·0.04/0.25 ≈ 0.61.
@@ -1255,18 +1256,18 @@ public class ChoiceModelBase
                     }
                     if (drawKind == KindFixed)
                     {
-                        sampleSizes[index] = rawSize;
-                        tRatios[index] = tRatio;
+                        duh[index] = rawSize;
+                        dui[index] = tRatio;
                     }
                     else if (drawKind == KindDraw)
                     {
-                        averageSampleSizes[index] += rawSize / DrawSampler.Budget;
-                        averageTRatios[index] += tRatio / DrawSampler.Budget;
+                        duo[index] += rawSize / DrawSampler.Budget;
+                        dup[index] += tRatio / DrawSampler.Budget;
                     }
                     else if (drawKind == KindWeighted)
                     {
-                        averageSampleSizes[index] += rawSize * weight;
-                        averageTRatios[index] += tRatio * weight;
+                        duo[index] += rawSize * weight;
+                        dup[index] += tRatio * weight;
                     }
                     else
                     {
@@ -1301,7 +1302,7 @@ public class ChoiceModelBase
                 {
                     // This reads the probabilities left by the latest ComputeSoftmaxProbabilities
                     // call. It must run after TryEvaluate for the same draw.
-                    product *= probabilities[row, alternative];
+                    product *= dto[row, alternative];
                 }
                 sum += product;
             }
@@ -1326,7 +1327,7 @@ public class ChoiceModelBase
     }
     protected virtual void OnValueUpdated(int matrixKind, int drawKind, int draw, double weight)
     {
-        DesignSpec spec = OwnerScenario.Dimension;
+        DesignSpec spec = bb_.Dimension;
         List<ModelDefinition> definitions = spec.au;
         try
         {
@@ -1340,7 +1341,7 @@ public class ChoiceModelBase
                 // indexing throws and the catch below invalidates the model.
                 Ngene.Prior denominatorPrior = definition.Constraints[0];
                 int denominatorIndex = spec.f(denominatorPrior);
-                double denominator = denominatorPrior.d(draw, drawKind, OwnerScenario.Counts);
+                double denominator = denominatorPrior.d(draw, drawKind, bb_.Counts);
                 double denominatorVariance = covariance[denominatorIndex, denominatorIndex];
                 double varianceSum = 0;
                 double weightedVarianceSum = 0;
@@ -1350,7 +1351,7 @@ public class ChoiceModelBase
                 {
                     Ngene.Prior numeratorPrior = definition.Components[component];
                     double componentWeight = definition.Weights[component];
-                    double numerator = numeratorPrior.d(draw, drawKind, OwnerScenario.Counts);
+                    double numerator = numeratorPrior.d(draw, drawKind, bb_.Counts);
                     int numeratorIndex = spec.f(numeratorPrior);
                     double numeratorVariance = covariance[numeratorIndex, numeratorIndex];
                     double covarianceValue = covariance[numeratorIndex, denominatorIndex];
@@ -1436,7 +1437,7 @@ public class ChoiceModelBase
     {
         if (IsAggregate == false)
         {
-            Scenario current = OwnerScenario;
+            Scenario current = bb_;
             DesignSpec spec = current.Dimension;
             DesignMatrix design = current.Model;
             int alternativeCount = spec.y.Count;
@@ -1753,7 +1754,7 @@ public class ChoiceModelBase
         }
         if (values == null)
         {
-            return double.MinValue;
+            return double.MaxValue;
         }
         return MathNet.Numerics.Statistics.Statistics.Maximum(values);
     }
@@ -1843,15 +1844,15 @@ public class ChoiceModelBase
     /// <summary>
     /// To be run on base only
     /// </summary>
-    protected void ComputeAttributeScores()
+    protected void ak()
     {
-        Scenario current = OwnerScenario;
+        Scenario current = bb_;
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
         int priorCount = spec.aa.Count;
-        attributeScores = new double[rows, alternatives, priorCount];
+        dty = new double[rows, alternatives, priorCount];
         for (int row = 0; row < rows; row++)
         {
             for (int alternative = 0; alternative < alternatives; alternative++)
@@ -1862,11 +1863,11 @@ public class ChoiceModelBase
                     Ngene.Attribute attribute = attributes[index];
                     if (attribute != null)
                     {
-                        attributeScores[row, alternative, index] = attribute.Score(design, row, spec.ae[index], spec.ad[index]);
+                        dty[row, alternative, index] = attribute.Score(design, row, spec.ae[index], spec.ad[index]);
                     }
                     else
                     {
-                        attributeScores[row, alternative, index] = 0;
+                        dty[row, alternative, index] = 0;
                     }
                 }
             }
@@ -1875,11 +1876,11 @@ public class ChoiceModelBase
     /// <summary>
     /// To be run on base only
     /// </summary>
-    protected virtual double RelativeDifference(int row, int alternative, int attributeIndex, double coefficient)
+    protected virtual double cs(int row, int alternative, int attributeIndex, double coefficient)
     {
         double total = 0;
-        DesignMatrix design = OwnerScenario.Model;
-        DesignSpec spec = OwnerScenario.Dimension;
+        DesignMatrix design = bb_.Model;
+        DesignSpec spec = bb_.Dimension;
         int alternativeCount = spec.y.Count;
         Ngene.Attribute attribute = spec.ac[alternative][attributeIndex];
         if (attribute != null)
@@ -1891,7 +1892,7 @@ public class ChoiceModelBase
             {
                 if (other != alternative)
                 {
-                    Ngene.Attribute otherAttribute = OwnerScenario.Dimension.ac[other][attributeIndex];
+                    Ngene.Attribute otherAttribute = bb_.Dimension.ac[other][attributeIndex];
                     double value = 0;
                     if (otherAttribute != null)
                     {
@@ -1946,9 +1947,9 @@ public class ChoiceModelBase
                 ApplyBoundary(information);
                 if (Options.RepeatHeader)
                 {
-                    AddPriorVariances(information);
+                    am(information);
                 }
-                SetInformationMatrix(matrixKind, information);
+                az(matrixKind, information);
             }
             else
             {
@@ -1967,7 +1968,7 @@ public class ChoiceModelBase
                     child.Refresh();
                     index++;
                 }
-                SetInformationMatrix(matrixKind, information);
+                az(matrixKind, information);
             }
         }
         catch (ConfigurationException)
@@ -1996,7 +1997,7 @@ public class ChoiceModelBase
         }
         // The consistency check must run on the full matrices, before ReduceToIncluded drops
         // unreported parameters and changes the determinants.
-        if (IsInconsistentInverse(information, covariance))
+        if (al(information, covariance))
         {
             Invalidate();
             return false;
@@ -2012,8 +2013,8 @@ public class ChoiceModelBase
                 return false;
             }
         }
-        SetCovarianceMatrix(matrixKind, covariance);
-        // Only draw-kind evaluations on a non-aggregate call feed informationAverage. The
+        ba(matrixKind, covariance);
+        // Only draw-kind evaluations at the level where the pass started feed informationAverage. The
         // averaging step in ComputeDraws divides by Budget afterwards, while the weighted path
         // relies on pre-weighted terms.
         if (accumulate && matrixKind == KindDraw)
@@ -2030,16 +2031,16 @@ public class ChoiceModelBase
         }
         return true;
     }
-    protected bool IsInconsistentInverse(Matrix<double> information, Matrix<double> covariance)
+    protected bool al(Matrix<double> information, Matrix<double> covariance)
     {
         double determinant = information.Determinant();
         if (determinant <= 0)
         {
             return true;
         }
-        // For a true inverse, det(cov)^(1/K) equals 1/det(info)^(1/K). Any gap above 1e-11 is
-        // treated as a failed inversion, which catches near-singular matrices that invert without
-        // throwing.
+        // For a true inverse, det(cov)^(1/K) equals 1/det(info)^(1/K). A gap above 1e-11 of that
+        // value (1e-11 absolute below 1) is treated as a failed inversion, which catches
+        // near-singular matrices that invert without throwing.
         double expected = 1 / Math.Pow(determinant, 1.0 / Size);
         double inverseDeterminant = covariance.Determinant();
         if (inverseDeterminant < 0)
@@ -2047,7 +2048,7 @@ public class ChoiceModelBase
             return true;
         }
         double actual = Math.Pow(inverseDeterminant, 1.0 / Size);
-        if (Math.Abs(expected - actual) > 0.00000000001)
+        if (Math.Abs(expected - actual) > 0.00000000001 * Math.Max(1, expected))
         {
             return true;
         }
@@ -2057,7 +2058,7 @@ public class ChoiceModelBase
     {
         int size = information.ColumnCount;
         int index = 0;
-        foreach (Ngene.Prior prior in OwnerScenario.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.aa)
         {
             if (IsEstimable(prior))
             {
@@ -2073,9 +2074,9 @@ public class ChoiceModelBase
             }
         }
     }
-    protected void AddPriorVariances(Matrix<double> information)
+    protected void am(Matrix<double> information)
     {
-        List<Ngene.Prior> priors = OwnerScenario.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.aa;
         int offset = 0;
         for (int index = 0; index < priors.Count; index++)
         {
@@ -2107,9 +2108,9 @@ public class ChoiceModelBase
             }
         }
     }
-    protected bool TryEvaluateVisited(int drawKind, int draw, int matrixKind, CancelCheck cancel)
+    protected bool an(int drawKind, int draw, int matrixKind, CancelCheck cancel)
     {
-        if (OwnerScenario.TryVisit(draw))
+        if (bb_.TryVisit(draw))
         {
             return TryEvaluate(drawKind, draw, IsAggregate == false, matrixKind, cancel);
         }
@@ -2124,7 +2125,7 @@ public class ChoiceModelBase
     /// </summary>
     protected virtual void ComputeUtilities(int draw, int drawKind)
     {
-        Scenario current = OwnerScenario;
+        Scenario current = bb_;
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         int rows = ChoiceSituationCount;
@@ -2144,15 +2145,15 @@ public class ChoiceModelBase
                         int levelB = spec.ad[index];
                         int levelA = spec.ae[index];
                         double level = attribute.Score(design, row, levelA, levelB);
-                        if (IsRelative)
+                        if (bf_)
                         {
                             // A zero coefficient is replaced by a tiny negative value so that
                             // RelativeDifference still picks a sign branch.
                             if (coefficient == 0)
                             {
-                                coefficient = global::ChoiceModelBase.ZeroSubstitute;
+                                coefficient = global::ChoiceModelBase.dx;
                             }
-                            double difference = RelativeDifference(row, alternative, index, coefficient);
+                            double difference = cs(row, alternative, index, coefficient);
                             // In the relative form, utility falls by coefficient times the summed
                             // one-sided differences to the other alternatives.
                             utility -= coefficient * difference;
@@ -2163,7 +2164,7 @@ public class ChoiceModelBase
                         }
                     }
                 }
-                utilities[row, alternative] = utility;
+                dtn[row, alternative] = utility;
             }
         }
     }
@@ -2181,13 +2182,13 @@ public class ChoiceModelBase
             {
                 // Math.Exp is taken with no max-shift. Very large utilities overflow to infinity
                 // and the probabilities become NaN.
-                double value = Math.Exp(utilities[row, alternative]);
+                double value = Math.Exp(dtn[row, alternative]);
                 expUtilities[alternative] = value;
                 sum += value;
             }
             for (int alternative = 0; alternative < alternatives; alternative++)
             {
-                probabilities[row, alternative] = expUtilities[alternative] / sum;
+                dto[row, alternative] = expUtilities[alternative] / sum;
             }
         }
     }
@@ -2195,7 +2196,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        Scenario current = OwnerScenario;
+        Scenario current = bb_;
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         for (int row = 0; row < rows; row++)
@@ -2214,13 +2215,13 @@ public class ChoiceModelBase
                         int levelA = spec.ae[index];
                         int levelB = spec.ad[index];
                         double level = attribute.Score(design, row, levelA, levelB);
-                        if (IsRelative)
+                        if (bf_)
                         {
                             if (coefficient == 0)
                             {
-                                coefficient = global::ChoiceModelBase.ZeroSubstitute;
+                                coefficient = global::ChoiceModelBase.dx;
                             }
-                            double difference = RelativeDifference(row, alternative, index, coefficient);
+                            double difference = cs(row, alternative, index, coefficient);
                             levels[position, index] = difference;
                         }
                         else
@@ -2236,7 +2237,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = OwnerScenario.Dimension.aa.Count;
+        int priorCount = bb_.Dimension.aa.Count;
         int position = 0;
         for (int row = 0; row < rows; row++)
         {
@@ -2244,7 +2245,7 @@ public class ChoiceModelBase
             {
                 for (int index = 0; index < priorCount; index++)
                 {
-                    weightedLevels[position, index] = levels[position, index] * probabilities[row, alternative];
+                    weightedLevels[position, index] = levels[position, index] * dto[row, alternative];
                 }
                 position++;
             }
@@ -2254,7 +2255,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = OwnerScenario.Dimension.aa.Count;
+        int priorCount = bb_.Dimension.aa.Count;
         for (int row = 0; row < rows; row++)
         {
             for (int index = 0; index < priorCount; index++)
@@ -2278,7 +2279,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = OwnerScenario.Dimension.aa.Count;
+        int priorCount = bb_.Dimension.aa.Count;
         int position = 0;
         for (int row = 0; row < rows; row++)
         {
@@ -2291,7 +2292,7 @@ public class ChoiceModelBase
                     {
                         // Score row = (level - expected level)·√p. Only estimable priors get a
                         // column, so the column count equals TotalCount.
-                        scoreMatrix[position, column] = (levels[position, index] - expectedLevels[position, index]) * Math.Sqrt(probabilities[row, alternative]);
+                        scoreMatrix[position, column] = (levels[position, index] - expectedLevels[position, index]) * Math.Sqrt(dto[row, alternative]);
                         column++;
                     }
                 }
@@ -2305,12 +2306,12 @@ public class ChoiceModelBase
         int row = 0;
         for (int source = 0; source < TotalCount; source++)
         {
-            if (ReportedParameters[source])
+            if (dtw[source])
             {
                 int column = 0;
                 for (int other = 0; other < TotalCount; other++)
                 {
-                    if (ReportedParameters[other])
+                    if (dtw[other])
                     {
                         reduced[row, column] = matrix[source, other];
                         column++;
@@ -2345,10 +2346,10 @@ public class ChoiceModelBase
         if (IsAggregate == false)
         {
             // Only scenario-backed models own a scenario to reset.
-            OwnerScenario.Reset();
+            bb_.Reset();
         }
     }
-    protected void MarkFailed()
+    protected void at()
     {
         Invalidate();
         Failed = true;
@@ -2362,10 +2363,10 @@ public class ChoiceModelBase
     {
         if (IsAggregate == false)
         {
-            for (int index = 0; index < averageSampleSizes.Length; index++)
+            for (int index = 0; index < duo.Length; index++)
             {
-                averageSampleSizes[index] = 0;
-                averageTRatios[index] = 0;
+                duo[index] = 0;
+                dup[index] = 0;
             }
             foreach (Ngene.WorkingSet workingSet in workingSets)
             {
@@ -2379,7 +2380,7 @@ public class ChoiceModelBase
     /// </summary>
     protected virtual double DrawWeight(int draw)
     {
-        List<Ngene.Prior> priors = BaseScenario.Dimension.aa;
+        List<Ngene.Prior> priors = bc_.Dimension.aa;
         double weight = 1;
         foreach (Ngene.Prior prior in priors)
         {
@@ -2466,7 +2467,7 @@ public class ChoiceModelBase
         }
         return covariance;
     }
-    protected Matrix<double> SetInformationMatrix(int kind, Matrix<double> matrix)
+    protected Matrix<double> az(int kind, Matrix<double> matrix)
     {
         if (kind == KindFixed)
         {
@@ -2482,7 +2483,7 @@ public class ChoiceModelBase
         }
         return null;
     }
-    protected Matrix<double> SetCovarianceMatrix(int kind, Matrix<double> matrix)
+    protected Matrix<double> ba(int kind, Matrix<double> matrix)
     {
         if (kind == KindFixed)
         {
@@ -2562,12 +2563,12 @@ public class ChoiceModelBase
             if (IsAggregate)
             {
                 builder.Append(StringTable.a(22462));
-                builder.Append(OwnerLayer.Source.f);
+                builder.Append(OwnerLayer.Source.Name);
             }
             else
             {
                 builder.Append(StringTable.a(23136));
-                builder.Append(OwnerScenario.Dimension.u);
+                builder.Append(bb_.Dimension.u);
             }
             builder.Append(StringTable.a(23161));
             builder.Append(Description);
@@ -2753,9 +2754,9 @@ public class ChoiceModelBase
                 }
             }
             rows.Add(sRow);
-            for (int definitionIndex = 0; definitionIndex < OwnerScenario.Dimension.au.Count; definitionIndex++)
+            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.au.Count; definitionIndex++)
             {
-                ModelDefinition definition = OwnerScenario.Dimension.au[definitionIndex];
+                ModelDefinition definition = bb_.Dimension.au[definitionIndex];
                 Ngene.WorkingSet workingSet = workingSets[definitionIndex];
                 List<string> estimateRow = new List<string>();
                 // Dirty definitions get an extra weighted-variance row, matching StdError, which
@@ -2830,14 +2831,14 @@ public class ChoiceModelBase
             rows.Add(new List<string>());
             BuildSummaryRows(hasDraws, rows);
             int precision = ((OutputSettings)Options).Precision;
-            for (int definitionIndex = 0; definitionIndex < OwnerScenario.Dimension.au.Count; definitionIndex++)
+            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.au.Count; definitionIndex++)
             {
-                ModelDefinition definition = OwnerScenario.Dimension.au[definitionIndex];
+                ModelDefinition definition = bb_.Dimension.au[definitionIndex];
                 Ngene.WorkingSet workingSet = workingSets[definitionIndex];
                 rows.Add(new List<string>());
                 List<string> labelRow = new List<string>();
                 labelRow.Add(StringTable.a(18480));
-                foreach (string label in definition.GetLabels(OwnerScenario.Dimension))
+                foreach (string label in definition.GetLabels(bb_.Dimension))
                 {
                     labelRow.Add(label);
                 }
@@ -2956,7 +2957,7 @@ public class ChoiceModelBase
                 }
             }
         }
-        return ToDataTable(rows, GetTableName(StringTable.a(22163)));
+        return ToDataTable(rows, bf(StringTable.a(22163)));
     }
     protected virtual void BuildSummaryRows(bool hasDraws, List<List<string>> rows)
     {
@@ -2970,7 +2971,7 @@ public class ChoiceModelBase
         rows.Add(names);
         List<string> priorRow = new List<string>();
         priorRow.Add(StringTable.a(18442));
-        foreach (Ngene.Prior prior in OwnerScenario.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.aa)
         {
             if (prior.t == false || Options.UseCache == false)
             {
@@ -2980,9 +2981,9 @@ public class ChoiceModelBase
         rows.Add(priorRow);
         List<string> sizeRow = new List<string>();
         sizeRow.Add(StringTable.a(18456));
-        for (int index = 0; index < sampleSizes.Length; index++)
+        for (int index = 0; index < duh.Length; index++)
         {
-            double value = sampleSizes[index];
+            double value = duh[index];
             if (value == double.MaxValue || double.IsInfinity(value))
             {
                 sizeRow.Add(StringTable.a(18539));
@@ -2996,9 +2997,9 @@ public class ChoiceModelBase
         rows.Add(sizeRow);
         List<string> ratioRow = new List<string>();
         ratioRow.Add(StringTable.a(18529));
-        for (int index = 0; index < tRatios.Length; index++)
+        for (int index = 0; index < dui.Length; index++)
         {
-            double value = tRatios[index];
+            double value = dui[index];
             if (value == double.MaxValue || double.IsInfinity(value))
             {
                 ratioRow.Add(StringTable.a(18539));
@@ -3015,9 +3016,9 @@ public class ChoiceModelBase
             List<string> averageSizeRow = new List<string>();
             averageSizeRow.Add(StringTable.a(22271));
             // The loop bound uses sampleSizes, but both arrays share the EffectiveCount length.
-            for (int index = 0; index < sampleSizes.Length; index++)
+            for (int index = 0; index < duh.Length; index++)
             {
-                double value = averageSampleSizes[index];
+                double value = duo[index];
                 if (value == double.MaxValue || double.IsInfinity(value))
                 {
                     averageSizeRow.Add(StringTable.a(18539));
@@ -3031,9 +3032,9 @@ public class ChoiceModelBase
             rows.Add(averageSizeRow);
             List<string> averageRatioRow = new List<string>();
             averageRatioRow.Add(StringTable.a(22221));
-            for (int index = 0; index < averageTRatios.Length; index++)
+            for (int index = 0; index < dup.Length; index++)
             {
-                double value = averageTRatios[index];
+                double value = dup[index];
                 if (value == double.MaxValue || double.IsInfinity(value))
                 {
                     averageRatioRow.Add(StringTable.a(18539));
@@ -3047,11 +3048,11 @@ public class ChoiceModelBase
             rows.Add(averageRatioRow);
         }
     }
-    public string GetSummaryName()
+    public string be()
     {
         return DetailDescription + StringTable.a(22236);
     }
-    protected string GetTableName(string title)
+    protected string bf(string title)
     {
         StringBuilder builder = new StringBuilder();
         builder.Append(Description);
@@ -3059,17 +3060,17 @@ public class ChoiceModelBase
         builder.Append(title);
         if (IsAggregate)
         {
-            if (OwnerLayer.Source.f != "")
+            if (OwnerLayer.Source.Name != "")
             {
                 builder.Append(StringTable.a(26631));
-                builder.Append(OwnerLayer.Source.f);
+                builder.Append(OwnerLayer.Source.Name);
                 builder.Append(StringTable.a(24609));
             }
         }
-        else if (OwnerScenario.Dimension.u != "")
+        else if (bb_.Dimension.u != "")
         {
             builder.Append(StringTable.a(26631));
-            builder.Append(OwnerScenario.Dimension.u);
+            builder.Append(bb_.Dimension.u);
             builder.Append(StringTable.a(24609));
         }
         return builder.ToString();
@@ -3077,7 +3078,7 @@ public class ChoiceModelBase
     /// <summary>
     /// Var-cov matrix
     /// </summary>
-    public DataTable BuildCovarianceTable()
+    public DataTable bg()
     {
         return BuildInverseTable(KindFixed);
     }
@@ -3089,7 +3090,7 @@ public class ChoiceModelBase
     {
         return BuildInverseTable(KindWeighted);
     }
-    public string GetAverageCovarianceName()
+    public string bj()
     {
         return DetailDescription + StringTable.a(16768);
     }
@@ -3129,7 +3130,7 @@ public class ChoiceModelBase
             {
                 emptyTitle += StringTable.a(21775);
             }
-            DataTable empty = new DataTable(GetTableName(emptyTitle));
+            DataTable empty = new DataTable(bf(emptyTitle));
             empty.Columns.Add(new DataColumn(StringTable.a(18539), Type.GetType(StringTable.a(18755))));
             return empty;
         }
@@ -3142,7 +3143,7 @@ public class ChoiceModelBase
         {
             title += StringTable.a(21775);
         }
-        DataTable table = new DataTable(GetTableName(title));
+        DataTable table = new DataTable(bf(title));
         table.Columns.Add(new DataColumn(StringTable.a(18480), Type.GetType(StringTable.a(18755))));
         AddResultColumns(table, true);
         // Rows run over TotalCount using column names from AddResultColumns. That column set must
@@ -3160,19 +3161,19 @@ public class ChoiceModelBase
         }
         return table;
     }
-    public DataTable BuildInformationTable()
+    public DataTable bk()
     {
         return BuildMatrixTable(KindFixed);
     }
-    public string GetInformationName()
+    public string bl()
     {
         return DetailDescription + StringTable.a(16806);
     }
-    public DataTable BuildAverageInformationTable()
+    public DataTable bm()
     {
         return BuildMatrixTable(KindWeighted);
     }
-    public string GetAverageInformationName()
+    public string bn()
     {
         return DetailDescription + StringTable.a(16891);
     }
@@ -3194,7 +3195,7 @@ public class ChoiceModelBase
         {
             title += StringTable.a(21775);
         }
-        DataTable table = new DataTable(GetTableName(title));
+        DataTable table = new DataTable(bf(title));
         table.Columns.Add(new DataColumn(StringTable.a(18480), Type.GetType(StringTable.a(18755))));
         AddResultColumns(table, true);
         for (int row = 0; row < TotalCount; row++)
@@ -3210,19 +3211,19 @@ public class ChoiceModelBase
         }
         return table;
     }
-    public virtual DataTable BuildProbabilityTable()
+    public virtual DataTable db()
     {
         return BuildResultTable(true);
     }
-    public string GetProbabilityName()
+    public string bo()
     {
         return DetailDescription + StringTable.a(21778);
     }
-    public virtual DataTable BuildUtilityTable()
+    public virtual DataTable dc()
     {
         return BuildResultTable(false);
     }
-    public string GetUtilityName()
+    public string bp()
     {
         return DetailDescription + StringTable.a(16778);
     }
@@ -3233,14 +3234,14 @@ public class ChoiceModelBase
         DataTable table;
         if (asProbabilities)
         {
-            table = new DataTable(GetTableName(StringTable.a(18741)));
+            table = new DataTable(bf(StringTable.a(18741)));
         }
         else
         {
-            table = new DataTable(GetTableName(StringTable.a(18713)));
+            table = new DataTable(bf(StringTable.a(18713)));
         }
         table.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18755))));
-        foreach (string alternative in OwnerScenario.Dimension.y)
+        foreach (string alternative in bb_.Dimension.y)
         {
             table.Columns.Add(new DataColumn(alternative, Type.GetType(StringTable.a(18755))));
         }
@@ -3260,11 +3261,11 @@ public class ChoiceModelBase
                 double value;
                 if (asProbabilities)
                 {
-                    value = probabilities[row, alternative];
+                    value = dto[row, alternative];
                 }
                 else
                 {
-                    value = utilities[row, alternative];
+                    value = dtn[row, alternative];
                 }
                 value = Math.Round(value, ((OutputSettings)Options).Precision);
                 values[alternative + 1] = value;
@@ -3323,7 +3324,7 @@ public class ChoiceModelBase
     {
         List<string> lines = new List<string>();
         int valueCount = DrawSampler.ValueCount;
-        List<Ngene.Prior> priors = OwnerScenario.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.aa;
         for (int draw = 1; draw <= DrawSampler.Budget; draw++)
         {
             StringBuilder builder = new StringBuilder();
@@ -3331,7 +3332,7 @@ public class ChoiceModelBase
             {
                 if (prior.t == false)
                 {
-                    double value = prior.d(draw, valueCount, OwnerScenario.Counts);
+                    double value = prior.d(draw, valueCount, bb_.Counts);
                     builder.Append(value.ToString());
                     builder.Append(StringTable.a(18549));
                 }
@@ -3347,11 +3348,11 @@ public class ChoiceModelBase
     /// <summary>
     /// Simulated samples
     /// </summary>
-    public DataTable BuildDrawsTable()
+    public DataTable bw()
     {
         CancelCheck cancel = null;
         EnsureUpdated(cancel);
-        DataTable table = new DataTable(GetTableName(StringTable.a(21861)));
+        DataTable table = new DataTable(bf(StringTable.a(21861)));
         int drawKind;
         if (UsesWeightedDraws)
         {
@@ -3363,15 +3364,15 @@ public class ChoiceModelBase
         }
         // Five leading statistic columns come first, then one column per prior. One more column is
         // added for the weight in the weighted mode.
-        int columnCount = OwnerScenario.Dimension.aa.Count + 5;
+        int columnCount = bb_.Dimension.aa.Count + 5;
         table.Columns.Add(new DataColumn(StringTable.a(21855), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(21850), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(21842), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(23493), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(23536), Type.GetType(StringTable.a(18755))));
-        foreach (Ngene.Prior prior in OwnerScenario.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.aa)
         {
-            table.Columns.Add(new DataColumn(prior.b(OwnerScenario.Dimension), Type.GetType(StringTable.a(18755))));
+            table.Columns.Add(new DataColumn(prior.b(bb_.Dimension), Type.GetType(StringTable.a(18755))));
         }
         if (UsesWeightedDraws)
         {
@@ -3379,7 +3380,7 @@ public class ChoiceModelBase
             columnCount++;
         }
         int precision = ((OutputSettings)Options).Precision;
-        List<Ngene.Prior> priors = OwnerScenario.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.aa;
         for (int draw = 0; draw < DrawSampler.Budget; draw++)
         {
             object[] values = new object[columnCount];
@@ -3394,7 +3395,7 @@ public class ChoiceModelBase
             for (index = 0; index < priors.Count; index++)
             {
                 Ngene.Prior prior = priors[index];
-                values[index + 5] = Math.Round(prior.d(draw + 1, drawKind, OwnerScenario.Counts), precision);
+                values[index + 5] = Math.Round(prior.d(draw + 1, drawKind, bb_.Counts), precision);
             }
             if (UsesWeightedDraws)
             {
@@ -3404,7 +3405,7 @@ public class ChoiceModelBase
         }
         return table;
     }
-    public string GetDrawsName()
+    public string bx()
     {
         return DetailDescription + StringTable.a(21946);
     }
@@ -3413,11 +3414,11 @@ public class ChoiceModelBase
         DesignSpec spec;
         if (IsAggregate)
         {
-            spec = Children[0].OwnerScenario.Dimension;
+            spec = Children[0].bb_.Dimension;
         }
         else
         {
-            spec = OwnerScenario.Dimension;
+            spec = bb_.Dimension;
         }
         foreach (Ngene.Prior prior in spec.aa)
         {
@@ -3433,13 +3434,13 @@ public class ChoiceModelBase
     protected virtual List<string> GetColumnNames(bool includeAll)
     {
         List<string> names = new List<string>();
-        foreach (Ngene.Prior prior in OwnerScenario.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.aa)
         {
             if (prior.t == false || includeAll)
             {
                 if (IsEstimable(prior))
                 {
-                    names.Add(prior.b(OwnerScenario.Dimension));
+                    names.Add(prior.b(bb_.Dimension));
                 }
             }
         }

@@ -8,17 +8,17 @@ using System.Collections.Generic;
 public class Condition
 {
   #region Properties
-  public string Label
+  public string n
   {
     get { return label; }
     protected set { label = value; }
   }
-  public int Kind
+  public int o
   {
     get { return kind; }
     protected set { kind = value; }
   }
-  public string Reference
+  public string p
   {
     get { return reference; }
     private set { reference = value; }
@@ -57,7 +57,7 @@ public class Condition
     }
     set { zScoreValue = value; }
   }
-  public string ErrorParameter
+  public string t
   {
     get { return errorParameter; }
     set { errorParameter = value; }
@@ -78,9 +78,9 @@ public class Condition
   /// <summary>
   /// Defaults to kind 1, error 1 and moment 6. Label and weight are left as they are.
   /// </summary>
-  public void SetDefaults()
+  public void a()
   {
-    this.Kind = 1;
+    this.o = 1;
     this.Error = 1;
     Moment = 6;
   }
@@ -88,10 +88,10 @@ public class Condition
   /// <summary>
   /// Error 6 makes Describe replace its whole output with the error label.
   /// </summary>
-  public void SetEmpty()
+  public void b()
   {
-    this.Label = "";
-    this.Kind = 1;
+    this.n = "";
+    this.o = 1;
     Error = 6;
   }
 
@@ -99,7 +99,7 @@ public class Condition
   /// Every failure is recorded in messages and then thrown as a ParseException. Neither the
   /// properties already set nor the mode flags are rolled back.
   /// </summary>
-  public void Parse(string text,ReportOptions options,List<ParseMessage> messages)
+  public void c(string text,ReportOptions options,List<ParseMessage> messages)
   {
     #region variables
     string body = "";
@@ -151,7 +151,7 @@ public class Condition
       body = token.n;
       if (token.o.Trim() != "")
       {
-        this.Label = token.o.Trim();
+        this.n = token.o.Trim();
       }
     }
     else if (result == 7)
@@ -175,7 +175,7 @@ public class Condition
       string entry = item.Trim();
       if (entry == StringTable.a(23963))
       {
-        this.Kind = 1;
+        this.o = 1;
         // A second, different kind keyword fails here. Repeating the same keyword is allowed.
         CheckKindUnique(kindKeys, entry, messages);
       }
@@ -185,17 +185,17 @@ public class Condition
         // match only one of them.
         if (entry.StartsWith(StringTable.a(23959)))
         {
-          Kind = 3;
+          o = 3;
         }
         else
         {
-          this.Kind = 2;
+          this.o = 2;
         }
         CheckKindUnique(kindKeys, entry, messages);
         ParsedToken referenceToken = new ParsedToken(entry);
         if (referenceToken.a() == 1)
         {
-          this.Reference = referenceToken.n.Trim();
+          this.p = referenceToken.n.Trim();
         }
         else
         {
@@ -205,37 +205,37 @@ public class Condition
       }
       else if (entry == StringTable.a(24047))
       {
-        this.Kind = 7;
+        this.o = 7;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24044))
       {
-        this.Kind = 8;
+        this.o = 8;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24041))
       {
-        this.Kind = 9;
+        this.o = 9;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24036))
       {
-        this.Kind = 10;
+        this.o = 10;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24060))
       {
-        this.Kind = 11;
+        this.o = 11;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24052))
       {
-        this.Kind = 12;
+        this.o = 12;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24010))
       {
-        this.Kind = 4;
+        this.o = 4;
         CheckKindUnique(kindKeys, entry, messages);
       }
       else if (entry == StringTable.a(24006))
@@ -278,12 +278,12 @@ public class Condition
       {
         Error = 7;
         this.Rank = 1;
-        // Keyword with a parameter. Its argument is stored in ErrorParameter, and Describe shows
+        // Keyword with a parameter. Its argument is stored in t, and Describe shows
         // that instead of the label.
         ParsedToken parameterToken = new ParsedToken(entry);
         if (parameterToken.b() == 1)
         {
-          this.ErrorParameter = parameterToken.n.Trim();
+          this.t = parameterToken.n.Trim();
         }
         else
         {
@@ -430,33 +430,33 @@ public class Condition
     // 20. Other kinds are unchanged.
     if (this.IsFlagged)
     {
-      if (this.Kind == 1)
+      if (this.o == 1)
       {
-        this.Kind = 14;
+        this.o = 14;
       }
-      else if (this.Kind == 7)
+      else if (this.o == 7)
       {
-        this.Kind = 15;
+        this.o = 15;
       }
-      else if (this.Kind == 8)
+      else if (this.o == 8)
       {
-        this.Kind = 16;
+        this.o = 16;
       }
-      else if (this.Kind == 9)
+      else if (this.o == 9)
       {
-        this.Kind = 17;
+        this.o = 17;
       }
-      else if (this.Kind == 10)
+      else if (this.o == 10)
       {
-        this.Kind = 18;
+        this.o = 18;
       }
-      else if (this.Kind == 11)
+      else if (this.o == 11)
       {
-        this.Kind = 19;
+        this.o = 19;
       }
-      else if (this.Kind == 12)
+      else if (this.o == 12)
       {
-        this.Kind = 20;
+        this.o = 20;
       }
     }
   }
@@ -508,12 +508,12 @@ public class Condition
   /// Builds the moment, model, error and label text, then appends the weight when it is not 1. When
   /// the error label is that of error 6, it returns the error label alone.
   /// </summary>
-  internal string Describe(Candidate candidate)
+  internal string g(Candidate candidate)
   {
     string description = "";
 
     ChoiceModelBase model = candidate.MeasureFor(this);
-    if (model.bl_)
+    if (model.UsesDraws)
     {
       description = GetMomentLabel();
       if (description != "")
@@ -538,19 +538,19 @@ public class Condition
 
     description = description + errorLabel;
 
-    // Error 7 appends ErrorParameter, but only when a label is present.
+    // Error 7 appends t, but only when a label is present.
     if (Error == 7)
     {
-      if (Label != "")
+      if (n != "")
       {
-        description = description + StringTable.a(26631) + ErrorParameter + StringTable.a(24609);
+        description = description + StringTable.a(26631) + t + StringTable.a(24609);
       }
     }
     else
     {
-      if (Label != "")
+      if (n != "")
       {
-        description = description + StringTable.a(26631) + Label + StringTable.a(24609);
+        description = description + StringTable.a(26631) + n + StringTable.a(24609);
       }
     }
 
@@ -640,75 +640,75 @@ public class Condition
     }
   }
 
-  public string KindName
+  public string v
   {
     get 
     {
-      if (this.Kind == 1)
+      if (this.o == 1)
       {
           return StringTable.a(26763);
       }
-      else if (this.Kind == 7)
+      else if (this.o == 7)
       {
           return StringTable.a(19197);
       }
-      else if (this.Kind == 8)
+      else if (this.o == 8)
       {
           return StringTable.a(19194);
       }
-      else if (this.Kind == 9)
+      else if (this.o == 9)
       {
           return StringTable.a(16488);
       }
-      else if (this.Kind == 10)
+      else if (this.o == 10)
       {
           return StringTable.a(16459);
       }
-      else if (this.Kind == 11)
+      else if (this.o == 11)
       {
           return StringTable.a(16525);
       }
-      else if (this.Kind == 12)
+      else if (this.o == 12)
       {
           return StringTable.a(16616);
       }
-      else if (this.Kind == 2)
+      else if (this.o == 2)
       {
           return StringTable.a(23101);
       }
-      else if (this.Kind == 3)
+      else if (this.o == 3)
       {
           return StringTable.a(23096);
       }
-      else if (this.Kind == 4)
+      else if (this.o == 4)
       {
         return StringTable.a(28863);
       }
-      else if (this.Kind == 14)
+      else if (this.o == 14)
       {
           return StringTable.a(16607);
       }
-      else if (this.Kind == 15)
+      else if (this.o == 15)
       {
           return StringTable.a(24380);
       }
-      else if (this.Kind == 16)
+      else if (this.o == 16)
       {
           return StringTable.a(24347);
       }
-      else if (this.Kind == 17)
+      else if (this.o == 17)
       {
           return StringTable.a(24442);
       }
-      else if (this.Kind == 18)
+      else if (this.o == 18)
       {
           return StringTable.a(24405);
       }
-      else if (this.Kind == 19)
+      else if (this.o == 19)
       {
           return StringTable.a(24456);
       }
-      else if (this.Kind == 20)
+      else if (this.o == 20)
       {
           return StringTable.a(24571);
       }
@@ -722,7 +722,7 @@ public class Condition
   /// Returns the keyword of rank 1 for each error code, so rank is not reflected. Codes 6 and 8
   /// return an empty string.
   /// </summary>
-  public string ErrorName
+  public string w
   {
     get 
     {
@@ -756,7 +756,7 @@ public class Condition
       }
     }
   }
-  public string MomentName
+  public string x
   {
     get 
     {
@@ -795,9 +795,9 @@ public class Condition
   /// <summary>
   /// Kind 4 with error 1 at rank 2.
   /// </summary>
-  public void SetFixed()
+  public void h()
   {
-    Kind = 4;
+    o = 4;
     Error = 1;
     Rank = 2;
   }

@@ -1,4 +1,4 @@
-using System.ComponentModel;
+using System.ComponentModel; using Ngene;
 
 /// <summary>
 /// Offers one check box per fixed measure. Setting one sends its source out through the root.

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
+using System.ComponentModel; using Ngene;
 
 /// <summary>
 /// Shows each Choice as its own read-only row in a PropertyGrid by supplying one descriptor per

@@ -1368,7 +1368,7 @@ public class DesignEditorForm : DocumentForm
         // This branch runs only when a host folder is set and x does not report the current path.
         // A file outside the folder is then copied in through w, and the editor adopts the new
         // path.
-        if (base.Host.cq_ != "" && !base.Host.x(base.FilePath))
+        if (base.Host.cq_ != "" && !base.Host.IsInCurrentFolder(base.FilePath))
         {
             if (base.FilePath == "")
             {
@@ -1376,7 +1376,7 @@ public class DesignEditorForm : DocumentForm
             }
             else
             {
-                text = base.Host.w(base.FilePath);
+                text = base.Host.CopyFileToFolder(base.FilePath);
                 if (text != "")
                 {
                     base.FilePath = text;

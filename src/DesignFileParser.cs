@@ -1219,14 +1219,16 @@ internal class DesignFileParser : PatternParser
                 }
                 isDummy = false;
             }
-            Parameter parameter = new Parameter(alternatives.Count);
-            parameter.Enabled = true;
-            parameter.Locked = false;
-            parameter.Hidden = false;
-            parameter.Precision = precision;
             int rowKind = 5;
             for (int level = 0; level < count; level++)
             {
+                // Each level gets its own parameter, so labels and positions do not overwrite
+                // each other.
+                Parameter parameter = new Parameter(alternatives.Count);
+                parameter.Enabled = true;
+                parameter.Locked = false;
+                parameter.Hidden = false;
+                parameter.Precision = precision;
                 parameter.Label = name + Convert.ToString(level);
                 int column = spec.ColumnIndexes.Count;
                 parameter.MinLevel = column;
@@ -1692,7 +1694,7 @@ internal class DesignFileParser : PatternParser
             {
                 dimension = Convert.ToInt32(text);
             }
-            catch (FormatException ex)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 this.Messages.Add(new ParseMessage(StringResources.ah, StringResources.ag));
                 throw new ParseException(StringResources.ag);
@@ -1935,7 +1937,9 @@ internal class DesignFileParser : PatternParser
                     value = line.Substring(index + 1).Trim();
                 }
             }
-            string lowerKey = key.ToLower();
+            // Keys match the registered tokens whatever their case; the registered spelling is
+            // kept, because the Apply methods look the mixed-case tokens up under that spelling.
+            string lowerKey = this.Tokens.Find(token => token.ToLower() == key.ToLower()) ?? key.ToLower();
 
             string lowerLine = line.ToLower();
             // Utility lines bypass the option dictionary and collect into blocks, so several
@@ -1967,7 +1971,7 @@ internal class DesignFileParser : PatternParser
                     this.Messages.Add(new ParseMessage(StringResources.dk, message));
                     throw new ParseException(message);
                 }
-                // The dictionary is keyed by the lower-cased key, and every lookup elsewhere
+                // The dictionary is keyed by the registered token, and every lookup elsewhere
                 // indexes it with that exact string.
                 dictionary.Add(lowerKey, value);
             }

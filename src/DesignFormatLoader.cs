@@ -176,11 +176,11 @@ class DesignFormatLoader
                         result = html.n;
                         if (asLabels)
                         {
-                            this.format.j(row-1, col-1, result);
+                            this.format.j(col - 1, row - 1, result);
                         }
                         else
                         {
-                            this.format.l(row - 1, col - 1, result);
+                            this.format.l(col - 1, row - 1, result);
                         }
                     }
                 }

@@ -1,4 +1,5 @@
 using Ngene;
+using System.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -28,7 +29,7 @@ public class DetailReport : ChoiceModelBase
         get
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.u); sb.Append(StringTable.a(21892)); sb.Append(this.bk_.d); sb.Append(StringTable.a(23161));
+            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.u); sb.Append(StringTable.a(21892)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
             return sb.ToString();
         }
     }
@@ -55,7 +56,7 @@ public class SummaryReport : ChoiceModelBase
         get
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.u); sb.Append(StringTable.a(21916)); sb.Append(this.bk_.d); sb.Append(StringTable.a(23161));
+            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.u); sb.Append(StringTable.a(21916)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
             return sb.ToString();
         }
     }
@@ -232,7 +233,7 @@ public class InteractionCalculator : ChoiceModelBase
         get
         {
             // Is 0 when no scenario is set, which leaves the pair loops in BuildLaplacian empty.
-            return bb_ != null ? bb_.Model.Space.bf.Count : 0;
+            return bb_ != null ? bb_.Model.Space.Alternatives.Count : 0;
         }
     }
     public override int Code => 4;
@@ -245,7 +246,7 @@ public class InteractionCalculator : ChoiceModelBase
     {
         if (!isPrepared)
         {
-            Ngene.Alternative bf = bb_.Model.Space.bf[0];
+            Ngene.Alternative bf = bb_.Model.Space.Alternatives[0];
 
             LevelCount = bf.h;
             CellCount = 1;
@@ -272,7 +273,7 @@ public class InteractionCalculator : ChoiceModelBase
         int profileCount = combinations[0].Count;
 
         this.ContrastMatrix = Matrix<double>.Build.Dense(parameterCount, profileCount);
-        Ngene.Alternative first = bb_.Model.Space.bf[0];
+        Ngene.Alternative first = bb_.Model.Space.Alternatives[0];
         int rowOffset = 0;
         for (int attributeIndex = 0; attributeIndex < LevelCount; attributeIndex++)
         {
@@ -371,7 +372,7 @@ public class InteractionCalculator : ChoiceModelBase
     {
         this.l(cancelCheck);
         this.ReleaseMatrices();
-        return this.dud;
+        return this.dError;
     }
 
     public override bool TryEvaluate(int first, int second, bool flag, int index, CancelCheck cancelCheck)
@@ -391,7 +392,7 @@ public class InteractionCalculator : ChoiceModelBase
         }
         catch (Exception)
         {
-            this.@as();
+            this.Invalidate();
             return false;
         }
         return true;
@@ -419,7 +420,7 @@ public class InteractionCalculator : ChoiceModelBase
 
         // For every task, each pair of alternatives adds -1 between the two cells they show. This
         // records how often two profiles appear together.
-        for (int task = 0; task < be_; task++)
+        for (int task = 0; task < ChoiceSituationCount; task++)
         {
             for (int first = 0; first < this.AlternativeCount - 1; first++)
             {
@@ -451,7 +452,7 @@ public class InteractionCalculator : ChoiceModelBase
 
         // Divides by alternatives squared times tasks. With 2 alternatives and 10 tasks, the
         // divisor is 40.
-        int divisor = this.AlternativeCount * this.AlternativeCount * be_;
+        int divisor = this.AlternativeCount * this.AlternativeCount * ChoiceSituationCount;
 
         this.NormalizedLaplacian = this.Laplacian / (double)divisor;
     }
@@ -463,7 +464,7 @@ public class InteractionCalculator : ChoiceModelBase
     /// </summary>
     private int GetCellIndex(int alternativeIndex, int row, int attributeCount)
     {
-        Ngene.Alternative alternative = bb_.Model.Space.bf[alternativeIndex];
+        Ngene.Alternative alternative = bb_.Model.Space.Alternatives[alternativeIndex];
         int index = 0;
         int multiplier = 1;
         for (int attributeIndex = attributeCount - 1; attributeIndex >= 0; attributeIndex--)
@@ -487,22 +488,22 @@ public class InteractionCalculator : ChoiceModelBase
     {
         try
         {
-            Ngene.Alternative alternative = bb_.Model.Space.bf[0];
+            Ngene.Alternative alternative = bb_.Model.Space.Alternatives[0];
             double determinant = this.InformationMatrix.Determinant();
             double normalizer = this.ComputeNormalizer(alternative);
             double ratio = determinant / normalizer;
             if (ratio < 0.0)
             {
-                this.dud = 0.0;
+                this.dError = 0.0;
             }
             else
             {
-                dud = Math.Pow(ratio, 1.0 / this.ParameterCount);
+                dError = Math.Pow(ratio, 1.0 / this.ParameterCount);
             }
         }
         catch (Exception)
         {
-            this.@as();
+            this.Invalidate();
             return false;
         }
         return true;
@@ -578,19 +579,19 @@ public class InteractionCalculator : ChoiceModelBase
         this.ReleaseMatrices();
         string text = "";
         // double.MaxValue is shown as fixed text instead of as a percentage.
-        if (this.dud == double.MaxValue)
+        if (this.dError == double.MaxValue)
         {
             text = StringTable.a(18539);
         }
         else
         {
-            text = (Math.Round(this.dud * 100.0, ((OutputSettings)this.bd_).Precision)).ToString() + StringTable.a(17376);
+            text = (Math.Round(this.dError * 100.0, ((OutputSettings)this.Options).Precision)).ToString() + StringTable.a(17376);
         }
         List<string> list2 = new List<string>();
         list2.Add(StringTable.a(21653));
         list2.Add(text);
         list.Add(list2);
-        return ChoiceModelBase.by(list, this.bf(StringTable.a(21736)));
+        return ChoiceModelBase.ToDataTable(list, this.bf(StringTable.a(21736)));
     }
 
     public DataTable BuildCellTable()
@@ -611,7 +612,7 @@ public class InteractionCalculator : ChoiceModelBase
             {
                 // The raw Laplacian is shown, not the normalized one, and it is read before
                 // ReleaseMatrices clears it.
-                array[j] = Math.Round(this.Laplacian[i - 1, j - 1], ((OutputSettings)this.bd_).Precision).ToString();
+                array[j] = Math.Round(this.Laplacian[i - 1, j - 1], ((OutputSettings)this.Options).Precision).ToString();
             }
             dataTable.Rows.Add(array);
         }
@@ -642,7 +643,7 @@ public class InteractionCalculator : ChoiceModelBase
             array[0] = i.ToString();
             for (int j = 1; j <= this.ParameterCount; j++)
             {
-                array[j] = Math.Round(this.ContrastMatrix[j - 1, i - 1], ((OutputSettings)this.bd_).Precision).ToString();
+                array[j] = Math.Round(this.ContrastMatrix[j - 1, i - 1], ((OutputSettings)this.Options).Precision).ToString();
             }
             dataTable.Rows.Add(array);
         }
@@ -673,7 +674,7 @@ public class InteractionCalculator : ChoiceModelBase
             {
                 // The information matrix must be read here, before ReleaseMatrices sets it to
                 // null.
-                array[j] = Math.Round(this.InformationMatrix[i - 1, j - 1], ((OutputSettings)this.bd_).Precision).ToString();
+                array[j] = Math.Round(this.InformationMatrix[i - 1, j - 1], ((OutputSettings)this.Options).Precision).ToString();
             }
             dataTable.Rows.Add(array);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Collections.Generic;
 using System.Data;
 using Attribute = Ngene.Attribute;
@@ -500,7 +501,7 @@ public class DesignGenerator
                     }
                     if (!sameAttributes)
                     {
-                        string s = StringTable.Get(21707) + ai.Title + StringTable.Get(19872) + aj.Title + StringTable.Get(26256);
+                        string s = StringTable.Get(21707) + ai.e + StringTable.Get(19872) + aj.e + StringTable.Get(26256);
                         messageStack.Add(new ParseMessage(ParseMessage.Warning, s));
                     }
                     else
@@ -661,7 +662,7 @@ public class DesignGenerator
             {
                 // Each referenced name must be an existing attribute's FullName. That attribute
                 // gets this hidden attribute as a transform.
-                foreach (string name in attr.Evaluator.GetReferencedNames(new List<string>()))
+                foreach (string name in attr.Evaluator.ep(new List<string>()))
                 {
                     bool found = false;
                     foreach (Attribute other in this.Attributes)
@@ -842,7 +843,7 @@ public class DesignGenerator
                         {
                             // Every target in this pass is evaluated against the row as it stood
                             // before the pass began.
-                            grid[row, c] = target.Evaluator.Evaluate(values, indexByName);
+                            grid[row, c] = target.Evaluator.eo(values, indexByName);
                         }
                     }
                 }
@@ -1008,7 +1009,7 @@ public class DesignGenerator
                         {
                             // The candidate is updated in place, so a later target in the same
                             // pass sees the values already written by earlier ones.
-                            candidate[c] = target.Evaluator.Evaluate(candidate, indexByName);
+                            candidate[c] = target.Evaluator.eo(candidate, indexByName);
                         }
                     }
                 }
@@ -1200,7 +1201,7 @@ public class DesignGenerator
                 }
                 // The key combines the alternative title and the attribute name, both in lower
                 // case.
-                string key = attr.Option.Title.ToLower() + StringTable.Get(32743) + attr.Name.ToLower();
+                string key = attr.Option.e.ToLower() + StringTable.Get(32743) + attr.Name.ToLower();
                 indexByName.Add(key, position);
                 position++;
             }

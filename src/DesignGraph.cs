@@ -152,7 +152,7 @@ public class DesignGraph
 		// Queues the fixed d-error source, so the first TakeNextValue on the new tree returns it
 		// before the user has picked anything.
 		criteriaNode.PendingValue = criteriaNode.DErrorSource;
-		if (candidate.Model.fj)
+		if (candidate.Model.IsLockedState)
 		{
 			BayesianCriteria bayesian = new BayesianCriteria(criteriaNode);
 			BayesianSummary dErrorSummary = new BayesianSummary(bayesian);

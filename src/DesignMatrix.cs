@@ -1,4 +1,6 @@
 using System;
+using Ngene;
+using System.Configuration;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
@@ -150,10 +152,10 @@ public class DesignMatrix : ICloneable
         List<string> labelled = new List<string>();
         foreach (Ngene.Alternative alternative in Space.Alternatives)
         {
-            if (alternative.IsGeneric)
+            if (alternative.g)
             {
                 StringBuilder genericKey = new StringBuilder();
-                foreach (Ngene.Attribute attribute in alternative.Attributes)
+                foreach (Ngene.Attribute attribute in alternative.dnt)
                 {
                     double value = row[attribute.Locus];
                     genericKey.Append(value.ToString());
@@ -164,7 +166,7 @@ public class DesignMatrix : ICloneable
             else
             {
                 StringBuilder labelledKey = new StringBuilder();
-                foreach (Ngene.Attribute attribute in alternative.Attributes)
+                foreach (Ngene.Attribute attribute in alternative.dnt)
                 {
                     double value = row[attribute.Locus];
                     labelledKey.Append(value.ToString());
@@ -1563,7 +1565,7 @@ public class DesignMatrix : ICloneable
         int columnCount;
         foreach (DesignSpec spec in SpaceSettings.Rules)
         {
-            foreach (List<Ngene.Attribute> group in spec.AttributeGroups)
+            foreach (List<Ngene.Attribute> group in spec.ac)
             {
                 foreach (Ngene.Attribute attribute in group)
                 {

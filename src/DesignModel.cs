@@ -19,10 +19,10 @@ public class DesignModel
     public event NotifyHandler Completed;
     public event NotifyHandler Failed;
     public event NotifyHandler Stopped;
-    public event Config Message;
+    public event Config e;
     public event Config Warning;
     public event Config Notice;
-    public event ProgressHandler Summary;
+    public event ProgressHandler h;
     public event ItemCompletedHandler ItemCompleted;
     public event ReportHandler ReportReady;
     public event StatusHandler StatusChanged;
@@ -38,14 +38,14 @@ public class DesignModel
         Initialize();
     }
 
-    public void AddItem(OptimizerBase item)
+    public void a(OptimizerBase item)
     {
         // Setting the host routes the item's messages and results through this model's events.
         item.Host = this;
         items.Add(item);
     }
 
-    public OptimizerBase GetItem(int index)
+    public OptimizerBase b(int index)
     {
         // Returns null only when there are no items. Otherwise the index must be in range.
         if (items.Count >= 1)
@@ -90,7 +90,7 @@ public class DesignModel
     }
 
     //Thread body: runs every step, handing the result of one step to the next.
-    public void Run()
+    public void d()
     {
         try
         {
@@ -118,33 +118,34 @@ public class DesignModel
         catch (InsufficientMemoryException)
         {
             RaiseMessage(StringTable.a(28529));
-            RaiseFailed(StringTable.a(28496));
+            j(StringTable.a(28496));
             return;
         }
         catch (ParseException ex)
         {
             RaiseMessage(ex.Detail);
-            RaiseFailed(ex.Detail);
+            j(ex.Detail);
             return;
         }
         catch (Exception ex)
         {
             RaiseMessage(StringTable.a(28593));
-            RaiseFailed(StringTable.a(27940));
-            ag.a(ex.ToString());
+            j(StringTable.a(27940));
+            Ngene.Error.a(ex.ToString());
             return;
         }
 
         // Reached after all steps finish or after an EvaluationException. Nothing is raised if the
-        // model is already idle.
+        // model is already idle. A stop asked for through Stop ends as Stopped; steps that end on
+        // their own, or a step that finished the search itself (FinishSearch), end as Completed.
         if (!IsIdle)
         {
-            if (StopRequested)
+            if (StopRequested && !finishedFlag)
             {
-                RaiseCompleted();
+                RaiseStopped();
                 return;
             }
-            RaiseStopped();
+            RaiseCompleted();
         }
     }
 
@@ -162,13 +163,14 @@ public class DesignModel
         lock (stateLock)
         {
             stopRequested = false;
+            finishedFlag = false;
             idleFlag = false;
         }
         lock (pauseLock)
         {
             pauseRequested = false;
         }
-        worker = new Thread(new ThreadStart(Run));
+        worker = new Thread(new ThreadStart(d));
         worker.Name = StringTable.a(27957);
         worker.Priority = ThreadPriority.BelowNormal;
         worker.IsBackground = true;
@@ -194,6 +196,18 @@ public class DesignModel
         lock (stateLock)
         {
             stopRequested = true;
+        }
+    }
+
+    /// <summary>
+    /// Called by a step that ends the search itself after asking for a stop, so the run is reported
+    /// as Completed rather than Stopped.
+    /// </summary>
+    public void FinishSearch()
+    {
+        lock (stateLock)
+        {
+            finishedFlag = true;
         }
     }
 
@@ -240,7 +254,7 @@ public class DesignModel
         OnStopped();
     }
 
-    public void RaiseFailed(string message)
+    public void j(string message)
     {
         lock (stateLock)
         {
@@ -311,8 +325,8 @@ public class DesignModel
 
     public void RaiseMessage(string text)
     {
-        if (Message != null)
-            Message(this, text);
+        if (e != null)
+            e(this, text);
     }
 
     /// <summary>
@@ -321,8 +335,8 @@ public class DesignModel
     /// </summary>
     public void RaiseMessageFrom(object sender, string text)
     {
-        if (Message != null)
-            Message(this, text);
+        if (e != null)
+            e(this, text);
     }
 
     public void RaiseWarning(object sender, string text)
@@ -339,14 +353,14 @@ public class DesignModel
 
     public void RaiseSummary(object sender, Dictionary<string, object> values)
     {
-        if (Summary != null)
-            Summary(this, values);
+        if (h != null)
+            h(this, values);
     }
 
     public virtual void OnMessage(object sender, string text)
     {
-        if (Message != null)
-            Message(sender, text);
+        if (e != null)
+            e(sender, text);
     }
 
     /// <summary>
@@ -358,13 +372,13 @@ public class DesignModel
             ItemCompleted(this, candidate);
     }
 
-    public virtual void OnReportReady(object sender, ChoiceModel model)
+    public virtual void af(object sender, ChoiceModel model)
     {
         if (ReportReady != null)
             ReportReady(this, model);
     }
 
-    public virtual void Logger(object sender, string text)
+    public virtual void ag(object sender, string text)
     {
         if (StatusChanged != null)
             StatusChanged(this, text);

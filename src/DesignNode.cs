@@ -1,13 +1,13 @@
-using System;
+using System; using System.Configuration;
 
 //An optimizer step that builds a valid starting design and reports its progress.
 public class DesignNode : OptimizerBase
 {
     protected ReportOptions options;
-    protected Candidate current;
-    public Candidate best;
+    protected Candidate dme;
+    public Candidate dmf;
     protected object syncRoot;
-    protected double bestValue;
+    protected double dmh;
     public int initialRevision;
     public const int PhaseOne = 1;
     public const int PhaseTwo = 2;
@@ -32,20 +32,22 @@ public class DesignNode : OptimizerBase
     {
         get { return false; }
     }
+    public virtual bool IsRunnable { get { return false; } }
+    public virtual bool IsDeterministic { get { return false; } }
 
     public override Candidate CreateState()
     {
-        return best;
+        return dmf;
     }
 
     public DesignNode()
     {
         generator = null;
         syncRoot = new object();
-        current = null;
-        best = null;
+        dme = null;
+        dmf = null;
         // ResetCounter restores this same starting value.
-        bestValue = double.MaxValue;
+        dmh = double.MaxValue;
         prepared = false;
         finished = false;
         // Seeded from clock ticks truncated to int. Nodes created within the same tick get the
@@ -57,9 +59,9 @@ public class DesignNode : OptimizerBase
     {
         this.generator = generator;
         syncRoot = new object();
-        current = null;
-        best = null;
-        bestValue = double.MaxValue;
+        dme = null;
+        dmf = null;
+        dmh = double.MaxValue;
         prepared = false;
         finished = false;
         this.random = new Random((int)DateTime.Now.Ticks);
@@ -69,9 +71,9 @@ public class DesignNode : OptimizerBase
     {
         this.options = options;
         syncRoot = new object();
-        current = null;
-        best = null;
-        bestValue = double.MaxValue;
+        dme = null;
+        dmf = null;
+        dmh = double.MaxValue;
         this.random = new Random((int)DateTime.Now.Ticks);
     }
 
@@ -89,14 +91,14 @@ public class DesignNode : OptimizerBase
         if (this.StartState != null)
         {
             // Cloning keeps the previous step's result unchanged.
-            current = this.StartState.Clone();
+            dme = this.StartState.Clone();
             SetRevision(initialRevision);
         }
         else
         {
             // This calls the protected Run below, which builds current from options.
             Run();
-            if (current == null)
+            if (dme == null)
                 return false;
 
             bool valid = false;
@@ -105,7 +107,7 @@ public class DesignNode : OptimizerBase
             bool warned = false;
             while (!valid)
             {
-                foreach (DesignMatrix matrix in current.VisibleNodes)
+                foreach (DesignMatrix matrix in dme.VisibleNodes)
                 {
                     if (ShouldStop())
                         return false;
@@ -118,8 +120,8 @@ public class DesignNode : OptimizerBase
                         return false;
                     }
                 }
-                bestValue = current.Evaluate(new CancelCheck(ShouldStop));
-                valid = !current.HasViolations();
+                dmh = dme.Evaluate(new CancelCheck(ShouldStop));
+                valid = !dme.HasViolations();
                 attempts++;
                 // Only one warning is logged, whichever of 1000 attempts or 10 minutes comes
                 // first. The loop keeps going.
@@ -140,19 +142,19 @@ public class DesignNode : OptimizerBase
                 // On stop, the last design is still stored and reported before returning false.
                 if (ShouldStop())
                 {
-                    StoreBest();
-                    ReportBest();
+                    b();
+                    c();
                     return false;
                 }
             }
         }
 
         if (notify)
-            RecordAndReport();
+            d();
         // The design is stored whether or not notify is set. Only the reporting depends on notify.
-        StoreBest();
+        b();
         if (notify)
-            ReportBest();
+            c();
         return true;
     }
 
@@ -164,28 +166,28 @@ public class DesignNode : OptimizerBase
     {
         Config messageHandler = new Config(this.host.RaiseMessageFrom);
         ProgressHandler summaryHandler = new ProgressHandler(this.host.RaiseSummary);
-        current = options.l(this, messageHandler, summaryHandler);
+        dme = options.CreateCandidate(this, messageHandler, summaryHandler);
     }
 
-    protected void StoreBest()
+    protected void b()
     {
-        if (current == null)
+        if (dme == null)
             throw new ConfigurationException(StringTable.a(27065));
         if (base.StallLimitEnabled)
             this.lastImprovementTime = DateTime.Now;
         if (base.TrackBestState)
-            this.storedEvaluations = current.RevisionCount;
+            this.storedEvaluations = dme.RevisionCount;
         // best is a clone, so later changes to current do not affect it.
-        best = current.Clone();
-        best.Touch();
+        dmf = dme.Clone();
+        dmf.Touch();
     }
 
-    protected void ReportBest()
+    protected void c()
     {
-        if (best == null)
+        if (dmf == null)
             throw new ConfigurationException(StringTable.a(27024));
         // Each listener gets its own copy, so it cannot change best.
-        Candidate copy = best.Clone();
+        Candidate copy = dmf.Clone();
         Host.OnItemCompleted(this, copy);
     }
 
@@ -193,21 +195,21 @@ public class DesignNode : OptimizerBase
     {
         if (base.ShouldStop())
             return true;
-        if (current == null)
+        if (dme == null)
             return false;
         // Emits the final counts before stopping at ReportInterval revisions.
-        if (base.ShowProgress && current.RevisionCount >= base.ReportInterval)
+        if (base.ShowProgress && dme.RevisionCount >= base.ReportInterval)
         {
-            this.host.RaiseWarning(this, StringTable.a(27072) + current.RevisionCount.ToString());
-            this.host.RaiseNotice(this, StringTable.a(26667) + current.ViolationCount.ToString());
+            this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString());
+            this.host.RaiseNotice(this, StringTable.a(26667) + dme.ViolationCount.ToString());
             return true;
         }
         // storedEvaluations is set in StoreBest. For example, stored at 500 with CheckInterval
         // 200, this stops at 700.
-        if (base.TrackBestState && current.RevisionCount - this.storedEvaluations >= CheckInterval)
+        if (base.TrackBestState && dme.RevisionCount - this.storedEvaluations >= CheckInterval)
         {
-            this.host.RaiseWarning(this, StringTable.a(27072) + current.RevisionCount.ToString());
-            this.host.RaiseNotice(this, StringTable.a(26667) + current.ViolationCount.ToString());
+            this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString());
+            this.host.RaiseNotice(this, StringTable.a(26667) + dme.ViolationCount.ToString());
             return true;
         }
         return false;
@@ -216,13 +218,13 @@ public class DesignNode : OptimizerBase
     public override void ResetCounter()
     {
         base.ResetCounter();
-        best = null;
-        bestValue = double.MaxValue;
+        dmf = null;
+        dmh = double.MaxValue;
     }
 
-    public void RecordAndReport()
+    public void d()
     {
-        current.RecordViolation();
+        dme.RecordViolation();
         ReportProgress();
     }
 
@@ -230,65 +232,65 @@ public class DesignNode : OptimizerBase
     {
         // The first report for a candidate always goes out. Later ones are limited to one per 100
         // ms.
-        if (!current.IsValid)
+        if (!dme.IsValid)
         {
-            current.IsValid = true;
-            current.CreatedAt = DateTime.Now;
-            this.host.RaiseWarning(this, StringTable.a(27072) + current.RevisionCount.ToString());
-            this.host.RaiseNotice(this, StringTable.a(26667) + current.ViolationCount.ToString());
+            dme.IsValid = true;
+            dme.CreatedAt = DateTime.Now;
+            this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString());
+            this.host.RaiseNotice(this, StringTable.a(26667) + dme.ViolationCount.ToString());
             return;
         }
-        if ((DateTime.Now - current.CreatedAt).TotalMilliseconds > 100)
+        if ((DateTime.Now - dme.CreatedAt).TotalMilliseconds > 100)
         {
-            current.CreatedAt = DateTime.Now;
-            this.host.RaiseWarning(this, StringTable.a(27072) + current.RevisionCount.ToString());
-            this.host.RaiseNotice(this, StringTable.a(26667) + current.ViolationCount.ToString());
+            dme.CreatedAt = DateTime.Now;
+            this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString());
+            this.host.RaiseNotice(this, StringTable.a(26667) + dme.ViolationCount.ToString());
         }
     }
 
-    public void RecordAndReportPercent()
+    public void CountStep()
     {
-        current.RecordViolation();
+        dme.RecordViolation();
         ReportProgressPercent();
     }
 
     public void ReportProgressPercent()
     {
-        if (!current.IsValid)
+        if (!dme.IsValid)
         {
-            current.IsValid = true;
-            current.CreatedAt = DateTime.Now;
+            dme.IsValid = true;
+            dme.CreatedAt = DateTime.Now;
             try
             {
                 // Integer percent: 37 revisions of a Threshold of 200 gives 18. An overflow in the
                 // checked multiply becomes a ConfigurationException, and Threshold must be
                 // nonzero.
-                this.host.RaiseWarning(this, StringTable.a(27072) + current.RevisionCount.ToString() + StringTable.a(26631)
-                    + string.Format(StringTable.a(26628), (object)(checked(current.RevisionCount * 100ul) / current.Threshold))
+                this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString() + StringTable.a(26631)
+                    + string.Format(StringTable.a(26628), (object)(checked(dme.RevisionCount * 100ul) / dme.Threshold))
                     + StringTable.a(26650));
             }
             catch (OverflowException ex)
             {
                 throw new ConfigurationException(StringTable.a(26647) + ex.Message);
             }
-            this.host.RaiseNotice(this, StringTable.a(26667) + current.ViolationCount.ToString());
+            this.host.RaiseNotice(this, StringTable.a(26667) + dme.ViolationCount.ToString());
             return;
         }
         // Limited to one per 150 ms, but always reported on reaching Threshold so 100% is shown.
-        if ((DateTime.Now - current.CreatedAt).TotalMilliseconds > 150 || current.RevisionCount == current.Threshold)
+        if ((DateTime.Now - dme.CreatedAt).TotalMilliseconds > 150 || dme.RevisionCount == dme.Threshold)
         {
-            current.CreatedAt = DateTime.Now;
+            dme.CreatedAt = DateTime.Now;
             try
             {
-                this.host.RaiseWarning(this, StringTable.a(27072) + current.RevisionCount.ToString() + StringTable.a(26631)
-                    + string.Format(StringTable.a(26628), (object)(checked(current.RevisionCount * 100ul) / current.Threshold))
+                this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString() + StringTable.a(26631)
+                    + string.Format(StringTable.a(26628), (object)(checked(dme.RevisionCount * 100ul) / dme.Threshold))
                     + StringTable.a(26650));
             }
             catch (OverflowException ex)
             {
                 throw new ConfigurationException(StringTable.a(26647) + ex.Message);
             }
-            this.host.RaiseNotice(this, StringTable.a(26667) + current.ViolationCount.ToString());
+            this.host.RaiseNotice(this, StringTable.a(26667) + dme.ViolationCount.ToString());
         }
     }
 
@@ -297,7 +299,7 @@ public class DesignNode : OptimizerBase
     /// </summary>
     protected void SetRevision(int value)
     {
-        current.RevisionCount = (ulong)value;
+        dme.RevisionCount = (ulong)value;
         ReportProgress();
     }
 }

@@ -221,7 +221,7 @@ internal class DesignOptimizer : OptimizerBase
 
     private void SelectIncludedColumns(int count, DesignMatrix2 matrix, SampleSet samples)
     {
-        Spec.Assembler.IncludedColumns = new int[count];
+        matrix.IncludedColumns = new int[count];
         int n = 0;
         for (int column = 0; column < samples.MinLength; ++column) {
             if (Selection[column]) {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using Ngene;
 
 /// <summary>
 /// Turns the settings text of one design into a ReportOptions object and a DesignModel. Process
@@ -372,11 +373,11 @@ internal class DesignParser : PatternParser
                 options.Conditions.Add(condition);
                 // The q codes 1 and 2 are mutually exclusive across all parts. Whichever one
                 // appears decides options.IndentLevel.
-                if (condition.q == 1)
+                if (condition.Rank == 1)
                 {
                     hasFirst = true;
                 }
-                else if (condition.q == 2)
+                else if (condition.Rank == 2)
                 {
                     hasSecond = true;
                 }

@@ -39,24 +39,24 @@ internal class ExhaustiveSearch : DesignNode
 	}
 	protected override void Execute()
 	{
-		this.InitializeDesign();
-		if (this.Working == null)
+		this.Run();
+		if (this.dme == null)
 		{
 			return;
 		}
 		Combination combination = null;
 		bool assigned;
 		double total;
-		long totalCombinations = this.Working.VisibleNodes[0].Space.TotalCombinations;
+		long totalCombinations = this.dme.VisibleNodes[0].Space.TotalCombinations;
 		if (totalCombinations == -1L || totalCombinations > this.maxCombinations)
 		{
 			this.Log(StringTable.Get(25274));
 			return;
 		}
-		this.Incumbent = this.Working.Clone();
-		this.Working.RevisionCount = 0uL;
-		this.Combinations = this.Working.VisibleNodes[0].Space.CopyResults();
-		int depth = this.Working.VisibleNodes[0].Space.Depth;
+		this.dmf = this.dme.Clone();
+		this.dme.RevisionCount = 0uL;
+		this.Combinations = this.dme.VisibleNodes[0].Space.CopyResults();
+		int depth = this.dme.VisibleNodes[0].Space.Depth;
 		try
 		{
 			// Counting can overflow for large sets, so overflow is logged and the run ends instead
@@ -77,12 +77,12 @@ internal class ExhaustiveSearch : DesignNode
 		{
 			this.Log(StringTable.Get(24861) + total.ToString() + StringTable.Get(24957));
 		}
-		this.Working.Threshold = total;
+		this.dme.Threshold = total;
 		combination = new Combination(this.Combinations.Count, depth);
 		if (combination != null)
 		{
-			assigned = this.Working.VisibleNodes[0].TryAssign(ref this.Combinations, ref combination);
-			this.Working.Evaluate(new CancelCheck(this.ShouldStop));
+			assigned = this.dme.VisibleNodes[0].TryAssign(ref this.Combinations, ref combination);
+			this.dme.Evaluate(new CancelCheck(this.ShouldStop));
 			while (true)
 			{
 				if (this.ShouldStop())
@@ -90,22 +90,22 @@ internal class ExhaustiveSearch : DesignNode
 					return;
 				}
 				this.CountStep();
-				if (!this.Working.VisibleNodes[0].FindViolation())
+				if (!this.dme.VisibleNodes[0].FindViolation())
 				{
 					// With categorical attributes, a combination is compared only when TryAssign
 					// succeeded. Otherwise the assignment result is ignored.
-					if (this.Working.VisibleNodes[0].Space.HasCategorical)
+					if (this.dme.VisibleNodes[0].Space.HasCategorical)
 					{
-						if (assigned && this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+						if (assigned && this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 						{
-							this.RecordImprovement();
-							this.PublishBest();
+							this.b();
+							this.c();
 						}
 					}
-					else if (this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+					else if (this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 					{
-						this.RecordImprovement();
-						this.PublishBest();
+						this.b();
+						this.c();
 					}
 				}
 				// Next returns null after the last combination, which ends the enumeration.
@@ -114,12 +114,12 @@ internal class ExhaustiveSearch : DesignNode
 				{
 					break;
 				}
-				assigned = this.Working.VisibleNodes[0].TryAssign(ref this.Combinations, ref combination);
+				assigned = this.dme.VisibleNodes[0].TryAssign(ref this.Combinations, ref combination);
 			}
 		}
 		// An incumbent still at double.MaxValue after the loop means no valid design was ever
 		// scored, and that is logged.
-		if (this.Incumbent.Evaluate(new CancelCheck(this.ShouldStop)) == double.MaxValue)
+		if (this.dmf.Evaluate(new CancelCheck(this.ShouldStop)) == double.MaxValue)
 		{
 			this.Log(StringTable.Get(24899));
 		}

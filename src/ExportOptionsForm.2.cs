@@ -1334,6 +1334,7 @@ partial class ExportOptionsForm
         this.searchRadio.Size = new System.Drawing.Size(217, 55);
         this.searchRadio.TabIndex = 3;
         this.searchRadio.Tag = "";
+        this.searchRadio.SelectedIndexChanged += new System.EventHandler(this.OnSearchModeChanged);
         // 
         // algorithmsGroup
         // 

@@ -1,3 +1,4 @@
+using System.Configuration;
 /// <summary>
 /// Checks each section's generator, may adjust its depth, then builds a starting design and keeps
 /// it only if every matrix passes its check.
@@ -11,7 +12,7 @@ internal class FeasibilityStage : DesignNode {
     public override bool PrepareRun(bool notify) {
         // Any section without a report throws immediately, even after earlier sections were
         // processed.
-        foreach (DesignGenerator generator in dmd.Sections) {
+        foreach (DesignGenerator generator in options.Sections) {
             var adjusted = false;
             var halved = false;
             int code;

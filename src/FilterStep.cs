@@ -22,14 +22,14 @@ internal class FilterStep : DesignNode
 	}
 	public override bool PrepareRun(bool publish)
 	{
-		this.InitializeDesign();
-		if (this.Working == null)
+		this.Run();
+		if (this.dme == null)
 		{
 			return false;
 		}
 		// Interactive spaces are marked not optimized, and all other matrices are marked
 		// optimized.
-		foreach (DesignMatrix matrix in this.Working.Nodes)
+		foreach (DesignMatrix matrix in this.dme.Nodes)
 		{
 			if (matrix.Space.IsInteractive)
 			{
@@ -48,29 +48,29 @@ internal class FilterStep : DesignNode
 		{
 			// A non-empty message from ApplyValues means the supplied data could not be applied.
 			// It is reported and nothing is evaluated or published.
-			string message = this.Filter.ApplyValues(this.Working, false);
+			string message = this.Filter.ApplyValues(this.dme, false);
 			// Every matrix is marked changed even on failure, so later evaluations recompute from
 			// the filtered values.
-			foreach (DesignMatrix matrix in this.Working.Nodes)
+			foreach (DesignMatrix matrix in this.dme.Nodes)
 			{
 				matrix.MarkChanged();
 			}
 			if (message != "")
 			{
-				this.host.WriteMessage(message);
+				this.host.RaiseMessage(message);
 				return;
 			}
 			else
 			{
-				ProgressHandler progress = new ProgressHandler(this.host.OnProgress);
-				this.Working.SetSnapshot(progress);
-				this.CurrentValue = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-				this.CountEvaluation();
+				ProgressHandler progress = new ProgressHandler(this.host.RaiseSummary);
+				this.dme.SetSnapshot(progress);
+				this.dmh = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+				this.d();
 				// The result is published only when every measure has a value.
-				if (!this.Working.HasUnsetMeasures())
+				if (!this.dme.HasUnsetMeasures())
 				{
-					this.RecordImprovement();
-					this.PublishBest();
+					this.b();
+					this.c();
 				}
 			}
 		}

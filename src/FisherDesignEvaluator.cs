@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using MathNet.Numerics.LinearAlgebra;
 using Ngene;
@@ -100,9 +101,9 @@ public class FisherDesignEvaluator : ChoiceModelBase
         {
             // A composite model takes its settings from bj_, so values set on it directly are
             // ignored.
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((FisherDesignEvaluator)bj_).AverageMode;
+                return ((FisherDesignEvaluator)FirstChild).AverageMode;
             }
 
             return averageMode;
@@ -116,9 +117,9 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((FisherDesignEvaluator)bj_).PairedMode;
+                return ((FisherDesignEvaluator)FirstChild).PairedMode;
             }
 
             return pairedMode;
@@ -130,9 +131,9 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     public bool IsActive(int index)
     {
-        if (bh_)
+        if (IsAggregate)
         {
-            return ((FisherDesignEvaluator)bj_).IsActive(index);
+            return ((FisherDesignEvaluator)FirstChild).IsActive(index);
         }
 
         return this.isActive[index];
@@ -150,7 +151,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected int pointCount => bc_.Dimension.ag;
 
-    protected int sampleSize => be_;
+    protected int sampleSize => ChoiceSituationCount;
 
     public override int Size
     {
@@ -164,9 +165,9 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((FisherDesignEvaluator)bj_).TotalCount;
+                return ((FisherDesignEvaluator)FirstChild).TotalCount;
             }
 
             return this.freeCount + this.activeOutputCount;
@@ -177,11 +178,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bh_)
+            if (IsAggregate)
             {
-                return ((FisherDesignEvaluator)bj_).EffectiveCount;
+                return ((FisherDesignEvaluator)FirstChild).EffectiveCount;
             }
-            if (bd_.cy)
+            if (Options.UseCache)
             {
                 return freeCount + activeOutputCount - excludedCount;
             }
@@ -193,9 +194,10 @@ public class FisherDesignEvaluator : ChoiceModelBase
     protected int freeCount = 1;
 
     public FisherDesignEvaluator(Scenario scenario, bool useAverage, bool usePaired)
+        : base(scenario)
     {
         bb_ = scenario;
-        bh_ = false;
+        IsAggregate = false;
         AverageMode = useAverage;
         PairedMode = usePaired;
         Initialize();
@@ -271,7 +273,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     public FisherDesignEvaluator CloneWithData(Layer layer)
     {
         FisherDesignEvaluator clone = this.MemberwiseClone() as FisherDesignEvaluator;
-        clone.bg_ = layer;
+        clone.OwnerLayer = layer;
         e(clone);
         return clone;
     }
@@ -279,7 +281,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     public override void Initialize()
     {
         base.Initialize();
-        if (!bh_)
+        if (!IsAggregate)
         {
             this.meanGradient = new double[pointCount, sampleSize];
             this.informationMatrix = new double[pointCount, sampleSize];
@@ -288,7 +290,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             this.fixedCount = 0;
             this.dtw.Clear();
             DesignSpec spec = this.bb_.Dimension;
-            bool excludeFlagged = bd_.cy;
+            bool excludeFlagged = Options.UseCache;
             for (int index = 0; index < priorCount; index++)
             {
                 Prior prior = spec.aa[index];
@@ -370,7 +372,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     protected void AllocateBuffers()
     {
 
-        if (!bh_)
+        if (!IsAggregate)
         {
             this.gradientCube = new double[priorCount, pointCount, sampleSize];
             this.sumMatrix = new double[priorCount, sampleSize];
@@ -387,7 +389,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected void ReleaseBuffers()
     {
-        if (!bh_)
+        if (!IsAggregate)
         {
             this.gradientCube = null;
             this.sumMatrix = null;
@@ -402,25 +404,25 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     public override bool TryEvaluate(int mode, int index, bool propagate, int slot, CancelCheck cancel)
     {
-        Matrix<double> information = aw(slot);
+        Matrix<double> information = GetInformationMatrix(slot);
 
         try
         {
             if (information == null)
             {
-                @as();
+                Invalidate();
                 return false;
             }
 
             information.Clear();
-            if (!bh_)
+            if (!IsAggregate)
             {
                 AllocateBuffers();
                 ClearAccumulators();
                 ak();
                 // The five steps depend on one another in this order: utilities, probabilities,
                 // first derivatives, second derivatives, then the weighted sums.
-                for (int draw = 0; draw < bb_.Dimension.@as.y; draw++)
+                for (int draw = 0; draw < bb_.Dimension.@as.aa; draw++)
                 {
                     // Returning here skips ReleaseBuffers, so the large buffers stay allocated
                     // until the next evaluation.
@@ -440,7 +442,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 // priors end up zero regardless of the sums.
                 FillInformationMatrix(ref information);
                 ApplyBoundary(information);
-                if (bd_.ew)
+                if (Options.RepeatHeader)
                 {
                     am(information);
                 }
@@ -453,10 +455,10 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 // A composite model sums its children's information matrices, weighted by the
                 // layer proportion of each child in order.
                 int position = 0;
-                foreach (ChoiceModelBase child in this.bi_)
+                foreach (ChoiceModelBase child in this.Children)
                 {
-                    child.TryEvaluate(mode, index, !bh_, slot, cancel);
-                    information += child.aw(slot) * bg_.Proportion(position);
+                    child.TryEvaluate(mode, index, !IsAggregate, slot, cancel);
+                    information += child.GetInformationMatrix(slot) * OwnerLayer.Proportion(position);
                     child.Refresh();
                     position++;
                 }
@@ -466,40 +468,40 @@ public class FisherDesignEvaluator : ChoiceModelBase
         }
         catch (ConfigurationException)
         {
-            @as();
+            Invalidate();
             return false;
         }
 
         Matrix<double> covariance;
         try
         {
-            covariance = cx(ref information);
+            covariance = Invert(ref information);
         }
         catch (Exception ex) when (ex is MathNet.Numerics.NonConvergenceException || ex is MathNet.Numerics.InvalidParameterException || ex is MathNet.Numerics.MemoryAllocationException || ex is MathNet.Numerics.NativeInterfaceException || ex is MathNet.Numerics.NumericalBreakdownException || ex is MathNet.Numerics.SingularUMatrixException)
         {
-            @as();
+            Invalidate();
             return false;
         }
         catch (NullReferenceException)
         {
-            @as();
+            Invalidate();
             return false;
         }
 
         if (al(information, covariance))
         {
-            @as();
+            Invalidate();
             return false;
         }
 
-        cu(ref covariance);
+        ReduceToIncluded(ref covariance);
         // A negative variance on the diagonal marks the result invalid rather than producing a NaN
         // standard error later.
         for (int diagonal = 0; diagonal < EffectiveCount; diagonal++)
         {
             if (covariance[diagonal, diagonal] < 0)
             {
-                @as();
+                Invalidate();
                 return false;
             }
         }
@@ -508,7 +510,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         // Only slot 2 adds its information into the running total dts.
         if (slot == 2)
         {
-            this.dts = this.dts + information;
+            this.informationAverage = this.informationAverage + (UsesWeightedDraws ? information * DrawWeight(index) : information);
         }
 
         return true;
@@ -524,7 +526,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         {
             // Positions advance only for priors passing g, first over all priors and then over the
             // active ones, matching the mean-then-spread layout of the matrix.
-            if (g(prior))
+            if (IsEstimable(prior))
             {
                 if (prior.ae)
                 {
@@ -544,7 +546,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             if (IsActive(index))
             {
                 Prior prior = bc_.Dimension.aa[index];
-                if (g(prior))
+                if (IsEstimable(prior))
                 {
                     if (prior.ae)
                     {
@@ -567,7 +569,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         int points = this.pointCount;
         int priors = this.priorCount;
 
-        if (!bh_)
+        if (!IsAggregate)
         {
             for (int respondent = 0; respondent < respondents; respondent++)
             {
@@ -608,7 +610,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         Scenario scenario = bb_;
         DesignSpec spec = scenario.Dimension;
         int alternativeCount = spec.y.Count;
-        for (int respondent = 0; respondent < be_; respondent++)
+        for (int respondent = 0; respondent < ChoiceSituationCount; respondent++)
         {
             for (int alternative = 0; alternative < alternativeCount; alternative++)
             {
@@ -948,7 +950,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             return ComputeWeightProduct(draw);
         }
 
-        return 1d / bb_.Dimension.@as.y;
+        return 1d / bb_.Dimension.@as.aa;
     }
 
     protected virtual double ComputeWeightProduct(int draw)
@@ -1059,7 +1061,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 Prior prior = spec.aa[parameter];
                 // Same exclusion rule as Initialize uses when it fills dtw for active priors; if
                 // the two drift apart the spread columns no longer line up with the covariance.
-                if (!prior.t || !bd_.cy || (PairedMode && prior.aa))
+                if (!prior.t || !Options.UseCache || (PairedMode && prior.aa))
                 {
                     double mean = prior.by().d(index, mode, bb_.Counts);
                     // Spread parameters sit after all mean columns, so the column is offset from
@@ -1067,11 +1069,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     // the filter above, which must match the order used in AddResultColumns and
                     // GetColumnNames.
                     int column = EffectiveCount - activeOutputCount + position;
-                    double variance = dwb(slot)[column, column];
+                    double variance = GetCovarianceMatrix(slot)[column, column];
                     // Squared relative error scaled by dvd squared; with dvd = 1.96, variance 0.04
                     // and mean 0.5 the ratio is 1.96² × 0.04 / 0.25 ≈ 0.61. A zero mean gives
                     // infinity, which is kept in rawRatio but zeroed for the running maximum.
-                    double ratio = dvd * dvd * variance / (mean * mean);
+                    double ratio = zValue * zValue * variance / (mean * mean);
                     // Equals the square root of the variance, so this is the standard error; a
                     // zero variance gives NaN here, not zero.
                     double error = System.Math.Abs(variance / System.Math.Sqrt(variance));
@@ -1087,15 +1089,15 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     {
                         duh[column] = rawRatio;
                         dui[column] = error;
-                        if (ratio > duf)
+                        if (ratio > sEstimate)
                         {
-                            duf = ratio;
+                            sEstimate = ratio;
                         }
                     }
                     else if (mode == 2)
                     {
-                        duo[column] += rawRatio / spec.aq.y;
-                        dup[column] += error / spec.aq.y;
+                        duo[column] += rawRatio / spec.aq.Budget;
+                        dup[column] += error / spec.aq.Budget;
                     }
                     else if (mode == 3)
                     {
@@ -1116,11 +1118,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
     protected override DataTable BuildResultTable(bool probabilities)
     {
         List<string> alternatives = this.bb_.Dimension.y;
-        int respondents = this.be_;
+        int respondents = this.ChoiceSituationCount;
         int alternativeCount = this.AlternativeCount;
-        int precision = ((OutputSettings)this.bd_).Precision;
+        int precision = ((OutputSettings)this.Options).Precision;
         CancelCheck cancel = null;
-        this.k(cancel);
+        this.EnsureUpdated(cancel);
         DataTable table;
         if (probabilities)
         {
@@ -1140,7 +1142,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         // ct fills the utilities and the probability step overwrites them with probabilities; the
         // table reads meanGradient or informationMatrix, so it relies on those arrays already
         // holding values for each respondent.
-        this.ct(-1, 1);
+        this.ComputeUtilities(-1, 1);
         if (probabilities)
         {
             this.ComputeSoftmaxProbabilities(-1, 1);
@@ -1259,8 +1261,8 @@ public class FisherDesignEvaluator : ChoiceModelBase
     protected override void BuildSummaryRows(bool detailed, List<List<string>> rows)
     {
         List<Prior> priors = bb_.Dimension.aa;
-        bool excludeFlagged = bd_.cy;
-        int precision = ((OutputSettings)this.bd_).Precision;
+        bool excludeFlagged = Options.UseCache;
+        int precision = ((OutputSettings)this.Options).Precision;
         List<string> headerRow = new List<string>();
         headerRow.Add(StringTable.a(18480));
 

@@ -556,9 +556,7 @@ class ProbabilityModel : ChoiceModel
 			else if (num == 4)
 			{
 				double num2 = this.Design.Matrices[index][group, draw];
-				// The spread is taken as an absolute value here, so a negative trial spread gives
-				// the same utility as its positive counterpart.
-				result = Math.Abs(coefficients[this.Design.ColumnIndexes[index]]) * num2;
+				result = coefficients[this.Design.ColumnIndexes[index]] * num2;
 			}
 			else
 			{
@@ -567,7 +565,7 @@ class ProbabilityModel : ChoiceModel
 				double num5 = coefficients[this.Design.ColumnIndexes[index]];
 				if (this.Design.RowIndexes[index] == 2)
 				{
-					result = num4 + Math.Abs(num5) * num3;
+					result = num4 + num5 * num3;
 				}
 				else if (this.Design.RowIndexes[index] == 3)
 				{
@@ -754,7 +752,7 @@ class LogProbabilityModel : ProbabilityModel
 			}
 			// Subtracting P * log(R) turns each log of a sum into the log of an average. For
 			// example, with R = 100 draws, log(sum) - log(100) = log(mean).
-			this.logLikelihoodValue -= (double)this.ParameterCount * Math.Log((double)this.design.MaxIndex);
+			this.logLikelihoodValue -= (double)this.ParameterCount * Math.Log((double)this.Design.MaxIndex);
 		}
 
 		protected override double[] ProbabilitiesAt(double[] coefficients)
@@ -854,6 +852,6 @@ class LogProbabilityModel : ProbabilityModel
 					i += this.Data.RunLengths[i];
 				}
 			}
-			return num - (double)this.ParameterCount * Math.Log((double)this.design.MaxIndex);
+			return num - (double)this.ParameterCount * Math.Log((double)this.Design.MaxIndex);
 		}
 	}

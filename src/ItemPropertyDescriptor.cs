@@ -1,5 +1,5 @@
 using System;
-using System.ComponentModel;
+using System.ComponentModel; using Ngene;
 
 /// <summary>
 /// Exposes the item at a fixed index of a DescribedItemCollection as a read-only property.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Ngene;
 
 /// <summary>
 /// A labelled list of nodes; Scenario builds one summary report and one detail report from each

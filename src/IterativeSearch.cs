@@ -1,3 +1,4 @@
+using System.Configuration;
 /// <summary>
 /// Repeated random generation, keeping the best. When stallLimit is -1 it runs until ShouldStop
 /// ends it.
@@ -43,13 +44,13 @@ internal class IterativeSearch : DesignNode
 	}
 	public override bool PrepareRun(bool publish)
 	{
-		this.InitializeDesign();
-		if (this.Working == null)
+		this.Run();
+		if (this.dme == null)
 		{
 			return false;
 		}
-		this.SetPhase(this.InitialPhase);
-		foreach (DesignMatrix matrix in this.Working.VisibleNodes)
+		this.SetRevision(this.initialRevision);
+		foreach (DesignMatrix matrix in this.dme.VisibleNodes)
 		{
 			bool feasible = false;
 			// Each matrix is regenerated until the whole design has no violations. A failed
@@ -64,15 +65,15 @@ internal class IterativeSearch : DesignNode
 					}
 					return false;
 				}
-				this.CurrentValue = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-				feasible = !this.Working.HasViolations();
+				this.dmh = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+				feasible = !this.dme.HasViolations();
 			}
 		}
-		this.CountEvaluation();
-		this.Incumbent = this.Working.Clone();
+		this.d();
+		this.dmf = this.dme.Clone();
 		if (publish)
 		{
-			this.PublishBest();
+			this.c();
 		}
 		return true;
 	}
@@ -88,12 +89,12 @@ internal class IterativeSearch : DesignNode
 			{
 				return;
 			}
-			if (this.Working == null)
+			if (this.dme == null)
 			{
 				throw new ConfigurationException(StringTable.Get(32716));
 			}
 			double value;
-			foreach (DesignMatrix matrix in this.Working.VisibleNodes)
+			foreach (DesignMatrix matrix in this.dme.VisibleNodes)
 			{
 				if (!matrix.RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log)))
 				{
@@ -104,13 +105,13 @@ internal class IterativeSearch : DesignNode
 					return;
 				}
 			}
-			value = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-			this.CountEvaluation();
-			if (this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+			value = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+			this.d();
+			if (this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 			{
-				this.CurrentValue = value;
-				this.RecordImprovement();
-				this.PublishBest();
+				this.dmh = value;
+				this.b();
+				this.c();
 				// After a reset to 0 the counter is incremented straight away, so an improvement
 				// leaves it at 1.
 				this.stallCount = 0L;
@@ -122,7 +123,7 @@ internal class IterativeSearch : DesignNode
 				// asked to stop. The loop itself exits at the next ShouldStop check.
 				if (this.stallCount > this.stallLimit)
 				{
-					this.host.StopSearch();
+					this.host.Stop();
 					this.host.FinishSearch();
 				}
 			}

@@ -1,4 +1,4 @@
-using System;
+using System; using System.Configuration;
 using System.Collections.Generic;
 using System.Data;
 using Ngene;
@@ -377,15 +377,14 @@ public class Layer
             {
                 extraRoots = null;
             }
-            // The extra rows test writes to the extra roots list; neither extra list is turned
-            // into a component below.
+            // Neither extra list is turned into a component below.
             if ((scenario.ExtraRows != null) && (extraRowsList != null))
             {
-                extraRoots.Add(scenario.ExtraRows);
+                extraRowsList.Add(scenario.ExtraRows);
             }
             else
             {
-                extraRoots = null;
+                extraRowsList = null;
             }
         }
         if (roots != null)

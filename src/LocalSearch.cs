@@ -45,77 +45,77 @@ internal class LocalSearch : DesignNode
 				{
 					return;
 				}
-				this.Working.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
-				double value = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-				this.CountEvaluation();
-				if (this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+				this.dme.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
+				double value = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+				this.d();
+				if (this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 				{
-					this.CurrentValue = value;
-					this.RecordImprovement();
-					this.PublishBest();
+					this.dmh = value;
+					this.b();
+					this.c();
 				}
 			}
 			// Working is replaced by a clone of the incumbent, but its revision and violation
 			// counters are carried over so the totals keep growing across the swap.
-			this.BestSolution = this.Incumbent.Clone();
-			this.BestValue = this.CurrentValue;
-			ulong revisions = this.Working.RevisionCount;
-			int violations = this.Working.ViolationCount;
-			this.Working = this.Incumbent.Clone();
-			this.Working.RevisionCount = revisions;
-			this.Working.ViolationCount = violations;
-			double rounded = System.Math.Round(this.CurrentValue, ((OutputSettings)this.Working.Model).Precision);
+			this.BestSolution = this.dmf.Clone();
+			this.BestValue = this.dmh;
+			ulong revisions = this.dme.RevisionCount;
+			int violations = this.dme.ViolationCount;
+			this.dme = this.dmf.Clone();
+			this.dme.RevisionCount = revisions;
+			this.dme.ViolationCount = violations;
+			double rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
 			this.Log(StringTable.Get(25029) + rounded.ToString() + StringTable.Get(24609));
 			this.Log(StringTable.Get(24639));
 			while (true)
 			{
-				this.ImproveLocally(this.Working, cancel, this.extendedSearch);
+				this.ImproveLocally(this.dme, cancel, this.extendedSearch);
 				if (this.ShouldStop())
 				{
 					return;
 				}
 				this.Log(StringTable.Get(24594));
-				this.Working.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
+				this.dme.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
 				// Each restart's first design is accepted unconditionally as the new current
 				// value. The remaining iterations-1 attempts replace it only when better.
-				double restartValue = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-				this.CountEvaluation();
-				this.CurrentValue = restartValue;
-				this.RecordImprovement();
+				double restartValue = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+				this.d();
+				this.dmh = restartValue;
+				this.b();
 				for (int attempt = 1; attempt < this.iterations; attempt++)
 				{
 					if (this.ShouldStop())
 					{
 						return;
 					}
-					this.Working.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
-					double attemptValue = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-					this.CountEvaluation();
-					if (this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+					this.dme.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
+					double attemptValue = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+					this.d();
+					if (this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 					{
-						this.CurrentValue = attemptValue;
-						this.Incumbent = this.Working.Clone();
-						this.Incumbent.Touch();
+						this.dmh = attemptValue;
+						this.dmf = this.dme.Clone();
+						this.dmf.Touch();
 					}
 				}
 				// BestSolution tracks the best design across all restarts. Only an improvement on
 				// it refreshes the stall clock, so restarts that do no better still count toward
 				// the stall limit.
-				if (this.Incumbent.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
+				if (this.dmf.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
 				{
-					this.BestValue = this.CurrentValue;
-					this.BestSolution = this.Incumbent.Clone();
-					this.PublishBest();
+					this.BestValue = this.dmh;
+					this.BestSolution = this.dmf.Clone();
+					this.c();
 					if (this.StallLimitEnabled)
 					{
 						this.lastImprovementTime = System.DateTime.Now;
 					}
 					if (this.TrackBestState)
 					{
-						this.storedEvaluations = this.Working.RevisionCount;
+						this.storedEvaluations = this.dme.RevisionCount;
 					}
 				}
-				rounded = System.Math.Round(this.CurrentValue, ((OutputSettings)this.Working.Model).Precision);
+				rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
 				this.Log(StringTable.Get(24668) + rounded.ToString() + StringTable.Get(24609));
 				this.Log(StringTable.Get(24758));
 			}
@@ -129,70 +129,70 @@ internal class LocalSearch : DesignNode
 				{
 					return;
 				}
-				this.Working.VisibleNodes[0].RunThirdPassSearch(new CancelCheck(this.ShouldStop));
-				double value = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-				this.CountEvaluation();
-				if (this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+				this.dme.VisibleNodes[0].RunThirdPassSearch(new CancelCheck(this.ShouldStop));
+				double value = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+				this.d();
+				if (this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 				{
-					this.CurrentValue = value;
-					this.RecordImprovement();
-					this.PublishBest();
+					this.dmh = value;
+					this.b();
+					this.c();
 				}
 			}
-			this.BestSolution = this.Incumbent.Clone();
-			this.BestValue = this.CurrentValue;
-			ulong revisions = this.Working.RevisionCount;
-			int violations = this.Working.ViolationCount;
-			this.Working = this.Incumbent.Clone();
-			this.Working.RevisionCount = revisions;
-			this.Working.ViolationCount = violations;
-			double rounded = System.Math.Round(this.CurrentValue, ((OutputSettings)this.Working.Model).Precision);
+			this.BestSolution = this.dmf.Clone();
+			this.BestValue = this.dmh;
+			ulong revisions = this.dme.RevisionCount;
+			int violations = this.dme.ViolationCount;
+			this.dme = this.dmf.Clone();
+			this.dme.RevisionCount = revisions;
+			this.dme.ViolationCount = violations;
+			double rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
 			this.Log(StringTable.Get(25029) + rounded.ToString() + StringTable.Get(24609));
 			this.Log(StringTable.Get(24639));
 			while (true)
 			{
-				this.ImproveLocally(this.Working, cancel, this.extendedSearch);
+				this.ImproveLocally(this.dme, cancel, this.extendedSearch);
 				if (this.ShouldStop())
 				{
 					return;
 				}
 				this.Log(StringTable.Get(24594));
-				this.Working.VisibleNodes[0].RunThirdPassSearch(new CancelCheck(this.ShouldStop));
-				double restartValue = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-				this.CountEvaluation();
-				this.CurrentValue = restartValue;
-				this.RecordImprovement();
+				this.dme.VisibleNodes[0].RunThirdPassSearch(new CancelCheck(this.ShouldStop));
+				double restartValue = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+				this.d();
+				this.dmh = restartValue;
+				this.b();
 				for (int attempt = 1; attempt < this.iterations; attempt++)
 				{
 					if (this.ShouldStop())
 					{
 						return;
 					}
-					this.Working.VisibleNodes[0].RunThirdPassSearch(new CancelCheck(this.ShouldStop));
-					double attemptValue = this.Working.Evaluate(new CancelCheck(this.ShouldStop));
-					this.CountEvaluation();
-					if (this.Working.IsBetterThan(this.Incumbent, new CancelCheck(this.ShouldStop)))
+					this.dme.VisibleNodes[0].RunThirdPassSearch(new CancelCheck(this.ShouldStop));
+					double attemptValue = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
+					this.d();
+					if (this.dme.IsBetterThan(this.dmf, new CancelCheck(this.ShouldStop)))
 					{
-						this.CurrentValue = attemptValue;
-						this.Incumbent = this.Working.Clone();
-						this.Incumbent.Touch();
+						this.dmh = attemptValue;
+						this.dmf = this.dme.Clone();
+						this.dmf.Touch();
 					}
 				}
-				if (this.Incumbent.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
+				if (this.dmf.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
 				{
-					this.BestValue = this.CurrentValue;
-					this.BestSolution = this.Incumbent.Clone();
-					this.PublishBest();
+					this.BestValue = this.dmh;
+					this.BestSolution = this.dmf.Clone();
+					this.c();
 					if (this.StallLimitEnabled)
 					{
 						this.lastImprovementTime = System.DateTime.Now;
 					}
 					if (this.TrackBestState)
 					{
-						this.storedEvaluations = this.Working.RevisionCount;
+						this.storedEvaluations = this.dme.RevisionCount;
 					}
 				}
-				rounded = System.Math.Round(this.CurrentValue, ((OutputSettings)this.Working.Model).Precision);
+				rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
 				this.Log(StringTable.Get(24668) + rounded.ToString() + StringTable.Get(24609));
 				this.Log(StringTable.Get(24758));
 			}
@@ -251,13 +251,25 @@ internal class LocalSearch : DesignNode
 		}
 	}
 	/// <summary>
+	/// The same direction rule as Candidate.IsBetterThan: with IndentLevel 1 a lower score is
+	/// better, otherwise a higher one.
+	/// </summary>
+	private bool Improves(Candidate candidate, double trial, double reference)
+	{
+		if (candidate.Model.IndentLevel == 1)
+		{
+			return trial < reference;
+		}
+		return trial > reference;
+	}
+	/// <summary>
 	/// Tries every remaining level in each cell and remembers the single best change. The cell is
 	/// restored after each trial, so the scan itself never alters the candidate.
 	/// </summary>
 	private void ImproveLocally(Candidate candidate, CancelCheck cancel, bool extended)
 	{
-		// Lower scores are better throughout: a trial is kept only when it is strictly below the
-		// current score.
+		// A trial is kept only when it is strictly better than the current score, in the direction
+		// of the model (see Improves).
 		int columns = candidate.VisibleNodes[0].Space.NamedAttributes.Count;
 		int rows = candidate.VisibleNodes[0].Space.Depth;
 		System.Collections.Generic.List<double> levels = new System.Collections.Generic.List<double>();
@@ -294,8 +306,8 @@ internal class LocalSearch : DesignNode
 								if (!candidate.VisibleNodes[0].FindViolation())
 								{
 									trialScore = candidate.Evaluate(cancel);
-									this.CountEvaluation();
-									if (trialScore < score)
+									this.d();
+									if (this.Improves(candidate, trialScore, score))
 									{
 										score = trialScore;
 										bestRow = row;
@@ -346,32 +358,32 @@ internal class LocalSearch : DesignNode
 								if (!trial.VisibleNodes[0].FindViolation())
 								{
 									score = trial.Evaluate(cancel);
-									this.CountEvaluation();
-									if (score < this.CurrentValue)
+									this.d();
+									if (this.Improves(candidate, score, this.dmh))
 									{
-										ulong revisions = this.Working.RevisionCount;
-										int violations = this.Working.ViolationCount;
-										this.Working = trial.Clone();
-										this.Working.RevisionCount = revisions;
-										this.Working.ViolationCount = violations;
-										this.CurrentValue = score;
-										this.Incumbent = this.Working.Clone();
-										this.Incumbent.Touch();
+										ulong revisions = this.dme.RevisionCount;
+										int violations = this.dme.ViolationCount;
+										this.dme = trial.Clone();
+										this.dme.RevisionCount = revisions;
+										this.dme.ViolationCount = violations;
+										this.dmh = score;
+										this.dmf = this.dme.Clone();
+										this.dmf.Touch();
 										improved = true;
 										this.Log(StringTable.Get(32605) + score.ToString() + StringTable.Get(32743));
 									}
-									if (this.Incumbent.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
+									if (this.dmf.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
 									{
-										this.BestValue = this.CurrentValue;
-										this.BestSolution = this.Incumbent.Clone();
-										this.PublishBest();
+										this.BestValue = this.dmh;
+										this.BestSolution = this.dmf.Clone();
+										this.c();
 										if (this.StallLimitEnabled)
 										{
 											this.lastImprovementTime = System.DateTime.Now;
 										}
 										if (this.TrackBestState)
 										{
-											this.storedEvaluations = this.Working.RevisionCount;
+											this.storedEvaluations = this.dme.RevisionCount;
 										}
 									}
 								}
@@ -388,7 +400,7 @@ internal class LocalSearch : DesignNode
 					{
 						// The scan repeats from the improved design only when a swap actually
 						// lowered CurrentValue. A best cell change alone does not cause a repeat.
-						candidate = this.Working.Clone();
+						candidate = this.dme.Clone();
 					}
 				}
 			}
@@ -416,8 +428,8 @@ internal class LocalSearch : DesignNode
 							if (!candidate.VisibleNodes[0].FindViolation())
 							{
 								trialScore = candidate.Evaluate(cancel);
-								this.CountEvaluation();
-								if (trialScore < score)
+								this.d();
+								if (this.Improves(candidate, trialScore, score))
 								{
 									score = trialScore;
 									bestRow = row;
@@ -441,30 +453,30 @@ internal class LocalSearch : DesignNode
 				if (!candidate.VisibleNodes[0].FindViolation())
 				{
 					score = candidate.Evaluate(cancel);
-					this.CountEvaluation();
-					if (score < this.CurrentValue)
+					this.d();
+					if (this.Improves(candidate, score, this.dmh))
 					{
-						ulong revisions = this.Working.RevisionCount;
-						int violations = this.Working.ViolationCount;
-						this.Working = candidate.Clone();
-						this.Working.RevisionCount = revisions;
-						this.Working.ViolationCount = violations;
-						this.CurrentValue = score;
-						this.Incumbent = this.Working.Clone();
-						this.Incumbent.Touch();
+						ulong revisions = this.dme.RevisionCount;
+						int violations = this.dme.ViolationCount;
+						this.dme = candidate.Clone();
+						this.dme.RevisionCount = revisions;
+						this.dme.ViolationCount = violations;
+						this.dmh = score;
+						this.dmf = this.dme.Clone();
+						this.dmf.Touch();
 					}
-					if (this.Incumbent.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
+					if (this.dmf.IsBetterThan(this.BestSolution, new CancelCheck(this.ShouldStop)))
 					{
-						this.BestValue = this.CurrentValue;
-						this.BestSolution = this.Incumbent.Clone();
-						this.PublishBest();
+						this.BestValue = this.dmh;
+						this.BestSolution = this.dmf.Clone();
+						this.c();
 						if (this.StallLimitEnabled)
 						{
 							this.lastImprovementTime = System.DateTime.Now;
 						}
 						if (this.TrackBestState)
 						{
-							this.storedEvaluations = this.Working.RevisionCount;
+							this.storedEvaluations = this.dme.RevisionCount;
 						}
 					}
 				}

@@ -4,13 +4,14 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
+using Ngene;
 
 /// <summary>
 /// Navigation panel holding the members of the current package.
 /// </summary>
 public class MainForm : System.Windows.Forms.Form
 {
-    public DevExpress.XtraNavBar.NavBarControl NavBar
+    public DevExpress.XtraNavBar.NavBarControl co_
     {
         get { return navigationPane; }
     }
@@ -20,12 +21,12 @@ public class MainForm : System.Windows.Forms.Form
         get { return saveFileDialog; }
     }
 
-    public string CurrentFilePath
+    public string cq_
     {
         get { return exportFilepath; }
     }
 
-    public string CurrentFolder
+    public string cr_
     {
         get { return packageDirectory; }
     }
@@ -1157,7 +1158,7 @@ public class MainForm : System.Windows.Forms.Form
     /// in the editor i.e. by cutting or
     /// editing
     /// </summary>
-    public void MarkDirty()
+    public void t()
     {
         isEdited = true;
         UpdateTitleBar();
@@ -1167,7 +1168,7 @@ public class MainForm : System.Windows.Forms.Form
     /// Clear the changed state if every member is
     /// saved in the package directory
     /// </summary>
-    public void RefreshDirtyState()
+    public void u()
     {
         foreach (DocumentForm2 savedFunc in basFuncList)
         {
@@ -1418,7 +1419,7 @@ public class MainForm : System.Windows.Forms.Form
                 if (System.IO.Path.GetDirectoryName(
                     inputFilepath) ==
                     System.IO.Path.GetDirectoryName(
-                    CurrentFolder))
+                    cr_))
                 {
                     return true;
                 }
@@ -1440,41 +1441,41 @@ public class MainForm : System.Windows.Forms.Form
     /// Adds are skipped when an equal member is already listed, so each list holds at most one
     /// entry per document. Removes do nothing if the item is absent.
     /// </summary>
-    public void AddScriptItem(DocumentForm2 item)
+    public void y(DocumentForm2 item)
     {
-        if (FindDuplicateScript(item) == null)
+        if (ah(item) == null)
         {
             basFuncList.Add(item);
         }
     }
 
-    public void RemoveScriptItem(DocumentForm2 item)
+    public void z(DocumentForm2 item)
     {
         basFuncList.Remove(item);
     }
 
-    public void AddModelItem(TableDocumentForm item)
+    public void aa(TableDocumentForm item)
     {
-        if (FindDuplicateModel(item) == null)
+        if (ai(item) == null)
         {
             ssBlkFuncList.Add(item);
         }
     }
 
-    public void RemoveModelItem(TableDocumentForm item)
+    public void ab(TableDocumentForm item)
     {
         ssBlkFuncList.Remove(item);
     }
 
-    public void AddTableItem(DesignEditorForm item)
+    public void ac(DesignEditorForm item)
     {
-        if (FindDuplicateTable(item) == null)
+        if (aj(item) == null)
         {
             ssFuncList.Add(item);
         }
     }
 
-    public void RemoveTableItem(DesignEditorForm item)
+    public void ad(DesignEditorForm item)
     {
         ssFuncList.Remove(item);
     }
@@ -1495,7 +1496,7 @@ public class MainForm : System.Windows.Forms.Form
     /// <summary>
     /// Checks whether a member with the given file name is loaded
     /// </summary>
-    public bool HasItemNamed(string name)
+    public bool ag(string name)
     {
         string lowerName = name.ToLower();
         if (System.IO.Path.GetExtension(name).ToLower() == StringTable.a(43475))
@@ -1522,7 +1523,7 @@ public class MainForm : System.Windows.Forms.Form
         return false;
     }
 
-    public DocumentForm2 FindDuplicateScript(DocumentForm2 item)
+    public DocumentForm2 ah(DocumentForm2 item)
     {
         // Returns the first listed member that matches, or null when the list is empty or nothing
         // matches. Scripts and designs compare with IsSameDocument, while tables and results
@@ -1537,7 +1538,7 @@ public class MainForm : System.Windows.Forms.Form
         return null;
     }
 
-    public TableDocumentForm FindDuplicateModel(TableDocumentForm item)
+    public TableDocumentForm ai(TableDocumentForm item)
     {
         foreach (TableDocumentForm ssBlkFunc in ssBlkFuncList)
         {
@@ -1549,7 +1550,7 @@ public class MainForm : System.Windows.Forms.Form
         return null;
     }
 
-    public DesignEditorForm FindDuplicateTable(DesignEditorForm item)
+    public DesignEditorForm aj(DesignEditorForm item)
     {
         foreach (DesignEditorForm ssFunc in ssFuncList)
         {

@@ -626,7 +626,7 @@ public class ModelSpec : OutputSettings, ICloneable
 		}
 	}
 	private int targetIndex = -1;
-	public int TargetIndex
+	public int bq
 	{
 		get
 		{

@@ -157,7 +157,7 @@ public class OptimizerBase
 	/// </summary>
 	public void Run()
 	{
-		this.host.BeginRun();
+		this.host.RaiseStarting();
 		this.callCount = 0L;
 		this.startTime = System.DateTime.Now;
 		this.lastImprovementTime = System.DateTime.Now;
@@ -187,19 +187,17 @@ public class OptimizerBase
 		this.callCount = 0L;
 	}
 	/// <summary>
-	/// Checks run in a fixed order: host cancel first, then pending events are pumped so a stop
-	/// request from the UI can arrive, then the stop flag, elapsed time and time since the last
-	/// improvement.
+	/// Checks run in a fixed order: host cancel first, then the host's pause point, then the stop
+	/// flag, elapsed time and time since the last improvement.
 	/// </summary>
 	public virtual bool ShouldStop()
 	{
-		if (this.host.IsCancelled)
+		if (this.host.StopRequested)
 		{
 			return true;
 		}
-		// Without this pump, a stop issued from the UI during a long loop would not be seen until
-		// the loop ended.
-		this.host.ProcessEvents();
+		// The pause point: a paused run waits here until it is resumed.
+		this.host.SuspendThread();
 		if (this.StopRequested)
 		{
 			return true;
@@ -225,7 +223,7 @@ public class OptimizerBase
 	}
 	public void Log(string message)
 	{
-		this.host.WriteMessage(message);
+		this.host.RaiseMessage(message);
 	}
 	public virtual void ApplyOptions(System.Collections.Generic.Dictionary<string, string> options, System.Collections.Generic.List<ParseMessage> messages, OptionSet optionSet, bool strict)
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Configuration;
 
 /// <summary>
 /// Base for clause parsers. The root instance splits the text and delegates each clause to a

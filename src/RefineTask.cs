@@ -25,7 +25,7 @@ internal class RefineTask : DesignOptimizer
 		catch (ComputeException)
 		{
 			this.Log(StringTable.Get(25599));
-			this.host.WriteError(StringTable.Get(25599));
+			this.host.j(StringTable.Get(25599));
 			return;
 		}
 		this.Current.ReferenceLogLikelihood = this.Current.LogLikelihood;
@@ -54,7 +54,7 @@ internal class RefineTask : DesignOptimizer
 		catch (ComputeException)
 		{
 			this.Log(StringTable.Get(25599));
-			this.host.WriteError(StringTable.Get(25599));
+			this.host.j(StringTable.Get(25599));
 			return;
 		}
 		this.Current.Stamp();

@@ -1,3 +1,4 @@
+using System.Configuration;
 /// <summary>
 /// Improves the design section by section with a cycle of builders, keeping the best candidate
 /// seen.
@@ -18,7 +19,7 @@ internal class RefinementStage : DesignNode {
     /// </summary>
     public bool RunSearchPass(bool notify, int pass) {
         double score;
-        foreach (DesignGenerator generator in dmd.Sections) {
+        foreach (DesignGenerator generator in options.Sections) {
             var adjusted = false;
             var halved = false;
             int code;
@@ -94,7 +95,7 @@ internal class RefinementStage : DesignNode {
         var index = 0;
         // Sections and visible nodes are paired by position through index, so they must appear in
         // the same order.
-        foreach (DesignGenerator generator in dmd.Sections) {
+        foreach (DesignGenerator generator in options.Sections) {
             var builders = generator.Report.b();
             var done = false;
             var first = true;

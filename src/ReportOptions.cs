@@ -170,7 +170,7 @@ public class ReportOptions : OutputSettings
     {
       foreach (Condition condition in Conditions)
       {
-        if (condition.Kind == kind)
+        if (condition.o == kind)
         {
           return true;
         }
@@ -184,7 +184,7 @@ public class ReportOptions : OutputSettings
       {
         // Kinds 19 and 20 are literals because no constant exists for them. Together with 10, 11,
         // 12 and 18 they form the set this method checks for.
-        if (condition.Kind == ReportOptions.Kind11 || condition.Kind == ReportOptions.Kind10 || condition.Kind == ReportOptions.Kind12 || condition.Kind == 19 || condition.Kind == ReportOptions.Kind18 || condition.Kind == 20)
+        if (condition.o == ReportOptions.Kind11 || condition.o == ReportOptions.Kind10 || condition.o == ReportOptions.Kind12 || condition.o == 19 || condition.o == ReportOptions.Kind18 || condition.o == 20)
         {
           return true;
         }
@@ -300,7 +300,7 @@ public class ReportOptions : OutputSettings
       hasIndexes = true;
     }
 
-    public void AddIndexes(List<int> indexes)
+    public void f(List<int> indexes)
     {
       // The flag is set only when at least one index is added, so an empty list leaves HasIndexes
       // false.
@@ -395,7 +395,7 @@ public class ReportOptions : OutputSettings
       hasCodes = true;
     }
 
-    public void AddCodes(List<int> codes)
+    public void h(List<int> codes)
     {
       // An empty list leaves HasCodes false.
       foreach (int code in codes)
@@ -505,7 +505,7 @@ public class ReportOptions : OutputSettings
       get { return this.lockedValue; } set { lockedValue = value; }
     }
 
-    public bool IsMarked
+    public bool fb
     {
       get { return this.isMarked; } set { this.isMarked = value; }
     }
@@ -566,11 +566,11 @@ public class ReportOptions : OutputSettings
       // Random start values. For types 1, 2, 3 and 5, ApplyBdrawsDefaults overwrites UpperLimit,
       // not this field. This field stays random and ShowFooter stays false.
       lowerLimit = Randomizer.Next();
-      this.ApplyBdrawsDefaults();
+      this.i();
       this.GroupDepth = SettingsStore.CachedRdrawsType;
       // Raw field write, so hasSortMode stays false.
       this.Defaults = Randomizer.Next();
-      this.ApplyRdrawsDefaults();
+      this.j();
 
     }
 
@@ -578,7 +578,7 @@ public class ReportOptions : OutputSettings
     /// Picks the draw count that matches the draw type. Type 4 sets FieldCount and leaves
     /// UpperLimit at its default. An unknown type changes nothing.
     /// </summary>
-    public void ApplyBdrawsDefaults()
+    public void i()
     {
 
       if (this.Precision2 == 1)
@@ -606,7 +606,7 @@ public class ReportOptions : OutputSettings
     /// Same mapping as ApplyBdrawsDefaults, applied to GroupDepth. Type 4 sets PageSize and the
     /// others set GroupMode.
     /// </summary>
-    public void ApplyRdrawsDefaults()
+    public void j()
     {
       if (this.GroupDepth == 1)
       {
@@ -706,7 +706,7 @@ public class ReportOptions : OutputSettings
     /// Runs in the same order as CreateCandidate: rules, then sections, then steps. Each collection
     /// is processed in list order.
     /// </summary>
-    public void Validate(List<ParseMessage> messages)
+    public void k(List<ParseMessage> messages)
     {
       foreach (DesignSpec spec in this.Rules)
       {
@@ -858,7 +858,7 @@ public class ReportOptions : OutputSettings
       return false;
     }
 
-    public string FormatValue(double value,bool appendMarker)
+    public string p(double value,bool appendMarker)
     {
       // MaxValue is treated as a sentinel and shown as fixed text instead of a number.
       if (value == double.MaxValue) { return StringTable.a(18539); }
@@ -873,7 +873,7 @@ public class ReportOptions : OutputSettings
     /// Returns the single kind shared by every condition, or MixedKind when the list is empty or
     /// the kinds differ.
     /// </summary>
-    internal int GetCommonKind()
+    internal int q()
     {
       int commonKind = -1;
       bool first = true;
@@ -881,12 +881,12 @@ public class ReportOptions : OutputSettings
       {
         if (first)
         {
-          commonKind = condition.Kind;
+          commonKind = condition.o;
           first = false;
         }
         else
         {
-          if (condition.Kind != commonKind)
+          if (condition.o != commonKind)
           {
             return MixedKind;
           }
@@ -899,7 +899,7 @@ public class ReportOptions : OutputSettings
       else
       {
         // At this point every condition has the same kind, so the first one stands for all.
-        return this.Conditions[0].Kind;
+        return this.Conditions[0].o;
       }
     }
 

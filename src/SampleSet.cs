@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Configuration;
 
 using MathNet.Numerics.Statistics;
 using System.Data;
@@ -269,7 +270,7 @@ public class SampleSet
 
 
 
-                if (alternative >= matrix.Space.at)
+                if (alternative >= matrix.Space.Depth)
                 {
                     return "Alternative Number greater than the number of alternatives";
                 }
@@ -289,7 +290,7 @@ public class SampleSet
 
                 // Attribute columns beyond the matrix's attribute count are skipped silently
                 // instead of raising an error.
-                if (seriesIndex - 2 < matrix.Space.bc)
+                if (seriesIndex - 2 < matrix.Space.AttributeCount)
                 {
                     matrix.SetValue(value, target, seriesIndex - 2);
                 }

@@ -1,4 +1,4 @@
-using System;
+using System; using System.Configuration;
 using System.Collections.Generic;
 using Ngene;
 
@@ -503,7 +503,7 @@ public class Scenario
         }
         // The interaction calculator exists only when the first flag is set and the other three
         // are all clear.
-        if (this.Model.Space.cb && !this.Model.Space.bm && !this.Model.Space.eyr && !this.Model.Space.bo)
+        if (this.Model.Space.IsOrdered && !this.Model.Space.HasNestedAttributes && !this.Model.Space.HasFactors && !this.Model.Space.HasDependencies)
         {
             this.Block = new InteractionCalculator(this);
         }
@@ -747,9 +747,9 @@ public class Scenario
     internal double TotalDiscrepancy()
     {
         List<List<int>> patterns = new List<List<int>>();
-        for (int index = 0; index < this.Model.Space.ax.Count; index++)
+        for (int index = 0; index < this.Model.Space.Attributes.Count; index++)
         {
-            Ngene.Attribute attribute = this.Model.Space.ax[index];
+            Ngene.Attribute attribute = this.Model.Space.Attributes[index];
             if (attribute.IsRequired && !attribute.IsPermutable)
             {
                 patterns.Add(attribute.GetPatternIndices(this.Model));

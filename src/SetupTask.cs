@@ -21,23 +21,21 @@ internal class SetupTask : DesignNode
 	}
 	public override bool PrepareRun(bool publish)
 	{
-		Config config = new Config(this.host.Settings);
-		ProgressHandler progress = new ProgressHandler(this.host.OnProgress);
-		// The first visible node is resized before the null check, so a null result from Create
-		// would throw at that line rather than return false.
-		this.Working = SearchFactory.Create(this, config, progress);
-		this.Working.VisibleNodes[0].ResizeToRows();
-		this.SetPhase(1);
-		this.RecordImprovement();
-		if (this.Working == null)
+		Config config = new Config(this.host.RaiseMessageFrom);
+		ProgressHandler progress = new ProgressHandler(this.host.RaiseSummary);
+		this.dme = this.options.CreateCandidate(this, config, progress);
+		if (this.dme == null)
 		{
 			return false;
 		}
+		this.dme.VisibleNodes[0].ResizeToRows();
+		this.SetRevision(1);
+		this.b();
 		return true;
 	}
 	protected override void Execute()
 	{
-		Candidate snapshot = this.Working.Clone();
-		this.host.SubmitResult(this, snapshot);
+		Candidate snapshot = this.dme.Clone();
+		this.host.OnItemCompleted(this, snapshot);
 	}
 }

@@ -148,7 +148,7 @@ internal class SimplexSearchOptimizer : DesignNode {
     /// rounds wrap the restarts.
     /// </summary>
     protected override void Execute() {
-        host.r(StringTable.a(30962));
+        host.RaiseMessage(StringTable.a(30962));
         var totalSteps = 0;
         if (Seed == -1) {
             // Truncating the tick count to int can give any value, including -1, so a clock seed
@@ -177,10 +177,10 @@ internal class SimplexSearchOptimizer : DesignNode {
         while (!ShouldStop()) {
             var step = 1;
             var restart = 0;
-            host.r(StringTable.a(30932) + (round + 1));
+            host.RaiseMessage(StringTable.a(30932) + (round + 1));
             while (!ShouldStop()) {
                 var lastBest = 0;
-                host.r(StringTable.a(30511) +
+                host.RaiseMessage(StringTable.a(30511) +
                           (restart + 1) + StringTable.a(30506) + (step + (restart > 0 ? 1 : 0)));
                 for (var vertex = 0; vertex < vertexCount; vertex++) {
                     vertices[vertex] = dme.Clone();
@@ -394,7 +394,7 @@ internal class SimplexSearchOptimizer : DesignNode {
                     // UpdateBest is off, so only publishing depends on that option.
                     dme = vertices[best].Clone();
                     dme.RevisionCount = (ulong)step;
-                    e();
+                    base.ReportProgress();
                 }
 
                 // With UpdateBest off, the result is published once per restart instead of on each

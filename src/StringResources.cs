@@ -2,10 +2,10 @@ using System.Windows.Forms;
 using MathNet.Numerics.Statistics;
 
 /// <summary>
-/// Pairs each parser message text with the severity it is reported at. Most texts are MessageN and
-/// their severity is MessageNLevel. Two members break that naming: Constants is the severity for
-/// Message37, and StringLookup is the text whose severity is Message111Level. Code that pairs
-/// members by name must allow for both.
+/// Pairs each parser message text with the severity it is reported at. Members carry the short names
+/// their callers use; the comments call the Nth text MessageN and its severity MessageNLevel. Constants
+/// is the severity for Message37, and StringLookup is the text whose severity is Message111Level. Code
+/// that pairs members by name must allow for both.
 /// </summary>
 internal class StringResources
 {
@@ -14,7 +14,7 @@ internal class StringResources
     /// here. The number passed is a key into that table, not a message number. Keys are not in the
     /// same order as the messages, so renumbering a message must keep its key.
     /// </summary>
-    public static string Message1
+    public static string es_
     {
         get
         {
@@ -25,7 +25,7 @@ internal class StringResources
     /// Most severities are ParseMessage.Error, so a parse problem blocks by default. The few Info
     /// and Warning entries are the exceptions a caller can report without failing.
     /// </summary>
-    public static int Message1Level
+    public static int b
     {
         get
         {
@@ -46,14 +46,14 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message3
+    public static string e
     {
         get
         {
             return StringTable.Get(94057);
         }
     }
-    public static int Message3Level
+    public static int f
     {
         get
         {
@@ -61,126 +61,126 @@ internal class StringResources
             return ParseMessage.Info;
         }
     }
-    public static string Message4
+    public static string g
     {
         get
         {
             return StringTable.Get(94027);
         }
     }
-    public static int Message4Level
+    public static int h
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message5
+    public static string i
     {
         get
         {
             return StringTable.Get(93741);
         }
     }
-    public static int Message5Level
+    public static int j
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message6
+    public static string k
     {
         get
         {
             return StringTable.Get(93811);
         }
     }
-    public static int Message6Level
+    public static int l
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message7
+    public static string m
     {
         get
         {
             return StringTable.Get(93934);
         }
     }
-    public static int Message7Level
+    public static int n
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message8
+    public static string o
     {
         get
         {
             return StringTable.Get(93448);
         }
     }
-    public static int Message8Level
+    public static int p
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message9
+    public static string q
     {
         get
         {
             return StringTable.Get(93457);
         }
     }
-    public static int Message9Level
+    public static int r
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message10
+    public static string s
     {
         get
         {
             return StringTable.Get(93609);
         }
     }
-    public static int Message10Level
+    public static int t
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message11
+    public static string u
     {
         get
         {
             return StringTable.Get(93692);
         }
     }
-    public static int Message11Level
+    public static int v
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message12
+    public static string w
     {
         get
         {
             return StringTable.Get(93633);
         }
     }
-    public static int Message12Level
+    public static int x
     {
         get
         {
@@ -191,126 +191,126 @@ internal class StringResources
     /// Message13 and Message14 are declared before their two Level properties. They pair by name
     /// only, not by position in the file.
     /// </summary>
-    public static string Message13
+    public static string y
     {
         get
         {
             return StringTable.Get(93206);
         }
     }
-    public static string Message14
+    public static string z
     {
         get
         {
             return StringTable.Get(93345);
         }
     }
-    public static int Message13Level
+    public static int aa
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static int Message14Level
+    public static int ab
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message15
+    public static string ac
     {
         get
         {
             return StringTable.Get(93398);
         }
     }
-    public static int Message15Level
+    public static int ad
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message16
+    public static string ae
     {
         get
         {
             return StringTable.Get(92957);
         }
     }
-    public static int Message16Level
+    public static int af
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message17
+    public static string ag
     {
         get
         {
             return StringTable.Get(93052);
         }
     }
-    public static int Message17Level
+    public static int ah
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message18
+    public static string ai
     {
         get
         {
             return StringTable.Get(93110);
         }
     }
-    public static int Message18Level
+    public static int aj
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message19
+    public static string ak
     {
         get
         {
             return StringTable.Get(93159);
         }
     }
-    public static int Message19Level
+    public static int al
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message20
+    public static string am
     {
         get
         {
             return StringTable.Get(92726);
         }
     }
-    public static int Message20Level
+    public static int an
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message21
+    public static string ao
     {
         get
         {
             return StringTable.Get(92696);
         }
     }
-    public static int Message21Level
+    public static int ap
     {
         get
         {
@@ -332,84 +332,84 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message23
+    public static string @as
     {
         get
         {
             return StringTable.Get(92858);
         }
     }
-    public static int Message23Level
+    public static int at
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message24
+    public static string au
     {
         get
         {
             return StringTable.Get(92899);
         }
     }
-    public static int Message24Level
+    public static int av
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message25
+    public static string aw
     {
         get
         {
             return StringTable.Get(92478);
         }
     }
-    public static int Message25Level
+    public static int ax
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message26
+    public static string ay
     {
         get
         {
             return StringTable.Get(92522);
         }
     }
-    public static int Message26Level
+    public static int az
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message27
+    public static string ba
     {
         get
         {
             return StringTable.Get(92578);
         }
     }
-    public static int Message27Level
+    public static int bb
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message28
+    public static string bc
     {
         get
         {
             return StringTable.Get(92613);
         }
     }
-    public static int Message28Level
+    public static int bd
     {
         get
         {
@@ -430,56 +430,56 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message30
+    public static string bg
     {
         get
         {
             return StringTable.Get(92165);
         }
     }
-    public static int Message30Level
+    public static int bh
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message31
+    public static string bi
     {
         get
         {
             return StringTable.Get(92249);
         }
     }
-    public static int Message31Level
+    public static int bj
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message32
+    public static string bk
     {
         get
         {
             return StringTable.Get(92311);
         }
     }
-    public static int Message32Level
+    public static int bl
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message33
+    public static string bm
     {
         get
         {
             return StringTable.Get(92357);
         }
     }
-    public static int Message33Level
+    public static int bn
     {
         get
         {
@@ -487,49 +487,49 @@ internal class StringResources
             return ParseMessage.Warning;
         }
     }
-    public static string Message34
+    public static string bo
     {
         get
         {
             return StringTable.Get(91948);
         }
     }
-    public static int Message34Level
+    public static int bp
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message35
+    public static string bq
     {
         get
         {
             return StringTable.Get(92000);
         }
     }
-    public static int Message35Level
+    public static int br
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message36
+    public static string bs
     {
         get
         {
             return StringTable.Get(91984);
         }
     }
-    public static int Message36Level
+    public static int bt
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message37
+    public static string bu
     {
         get
         {
@@ -547,70 +547,70 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message38
+    public static string bw
     {
         get
         {
             return StringTable.Get(91704);
         }
     }
-    public static int Message38Level
+    public static int bx
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message39
+    public static string by
     {
         get
         {
             return StringTable.Get(91760);
         }
     }
-    public static int Message39Level
+    public static int bz
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message40
+    public static string ca
     {
         get
         {
             return StringTable.Get(91799);
         }
     }
-    public static int Message40Level
+    public static int cb
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message41
+    public static string cc
     {
         get
         {
             return StringTable.Get(91430);
         }
     }
-    public static int Message41Level
+    public static int cd
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message42
+    public static string ce
     {
         get
         {
             return StringTable.Get(91504);
         }
     }
-    public static int Message42Level
+    public static int cf
     {
         get
         {
@@ -618,140 +618,140 @@ internal class StringResources
             return ParseMessage.Warning;
         }
     }
-    public static string Message43
+    public static string cg
     {
         get
         {
             return StringTable.Get(91522);
         }
     }
-    public static int Message43Level
+    public static int ch
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message44
+    public static string ci
     {
         get
         {
             return StringTable.Get(91597);
         }
     }
-    public static int Message44Level
+    public static int cj
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message45
+    public static string ck
     {
         get
         {
             return StringTable.Get(91180);
         }
     }
-    public static int Message45Level
+    public static int cl
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message46
+    public static string cm
     {
         get
         {
             return StringTable.Get(91309);
         }
     }
-    public static int Message46Level
+    public static int cn
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message47
+    public static string co
     {
         get
         {
             return StringTable.Get(91270);
         }
     }
-    public static int Message47Level
+    public static int cp
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message48
+    public static string cq
     {
         get
         {
             return StringTable.Get(91378);
         }
     }
-    public static int Message48Level
+    public static int cr
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message49
+    public static string cs
     {
         get
         {
             return StringTable.Get(90924);
         }
     }
-    public static int Message49Level
+    public static int ct
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message50
+    public static string cu
     {
         get
         {
             return StringTable.Get(90984);
         }
     }
-    public static int Message50Level
+    public static int cv
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message51
+    public static string cw
     {
         get
         {
             return StringTable.Get(90960);
         }
     }
-    public static int Message51Level
+    public static int cx
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message52
+    public static string cy
     {
         get
         {
             return StringTable.Get(91018);
         }
     }
-    public static int Message52Level
+    public static int cz
     {
         get
         {
@@ -762,14 +762,14 @@ internal class StringResources
     /// Message53 and Message54 are declared before Enclose, and Message53Level comes after it.
     /// Message54 has no Level property here, so it has no severity of its own in this class.
     /// </summary>
-    public static string Message53
+    public static string da
     {
         get
         {
             return StringTable.Get(91128);
         }
     }
-    public static string Message54
+    public static string db
     {
         get
         {
@@ -785,63 +785,63 @@ internal class StringResources
     {
         return StringTable.Get(91085) + text + StringTable.Get(91096);
     }
-    public static int Message53Level
+    public static int dc
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message55
+    public static string dd
     {
         get
         {
             return StringTable.Get(90634);
         }
     }
-    public static int Message55Level
+    public static int de
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message56
+    public static string df
     {
         get
         {
             return StringTable.Get(90739);
         }
     }
-    public static int Message56Level
+    public static int dg
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message57
+    public static string dh
     {
         get
         {
             return StringTable.Get(90780);
         }
     }
-    public static int Message57Level
+    public static int di
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message58
+    public static string dj
     {
         get
         {
             return StringTable.Get(90858);
         }
     }
-    public static int Message58Level
+    public static int dk
     {
         get
         {
@@ -866,56 +866,56 @@ internal class StringResources
             return 4;
         }
     }
-    public static string Message60
+    public static string dn
     {
         get
         {
             return StringTable.Get(90413);
         }
     }
-    public static int Message60Level
+    public static int dp
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message61
+    public static string dq
     {
         get
         {
             return StringTable.Get(90473);
         }
     }
-    public static int Message61Level
+    public static int dr
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message62
+    public static string ds
     {
         get
         {
             return StringTable.Get(90532);
         }
     }
-    public static int Message62Level
+    public static int dt
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message63
+    public static string du
     {
         get
         {
             return StringTable.Get(90616);
         }
     }
-    public static int Message63Level
+    public static int dv
     {
         get
         {
@@ -923,42 +923,42 @@ internal class StringResources
             return ParseMessage.Info;
         }
     }
-    public static string Message64
+    public static string dw
     {
         get
         {
             return StringTable.Get(90150);
         }
     }
-    public static int Message64Level
+    public static int dx
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message65
+    public static string dy
     {
         get
         {
             return StringTable.Get(90118);
         }
     }
-    public static int Message65Level
+    public static int dz
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message66
+    public static string ea
     {
         get
         {
             return StringTable.Get(90177);
         }
     }
-    public static int Message66Level
+    public static int eb
     {
         get
         {
@@ -979,42 +979,42 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message68
+    public static string ee
     {
         get
         {
             return StringTable.Get(98094);
         }
     }
-    public static int Message68Level
+    public static int ef
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message69
+    public static string eg
     {
         get
         {
             return StringTable.Get(98061);
         }
     }
-    public static int Message69Level
+    public static int eh
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message70
+    public static string ei
     {
         get
         {
             return StringTable.Get(98122);
         }
     }
-    public static int Message70Level
+    public static int ej
     {
         get
         {
@@ -1035,70 +1035,70 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message72
+    public static string em
     {
         get
         {
             return StringTable.Get(98275);
         }
     }
-    public static int Message72Level
+    public static int en
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message73
+    public static string eo
     {
         get
         {
             return StringTable.Get(97827);
         }
     }
-    public static int Message73Level
+    public static int ep
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message74
+    public static string eq
     {
         get
         {
             return StringTable.Get(97916);
         }
     }
-    public static int Message74Level
+    public static int er
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message75
+    public static string es
     {
         get
         {
             return StringTable.Get(97928);
         }
     }
-    public static int Message75Level
+    public static int et
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message76
+    public static string eu
     {
         get
         {
             return StringTable.Get(97985);
         }
     }
-    public static int Message76Level
+    public static int ev
     {
         get
         {
@@ -1119,98 +1119,98 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message78
+    public static string ey
     {
         get
         {
             return StringTable.Get(97658);
         }
     }
-    public static int Message78Level
+    public static int ez
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message79
+    public static string fa
     {
         get
         {
             return StringTable.Get(97722);
         }
     }
-    public static int Message79Level
+    public static int fb
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message80
+    public static string fc
     {
         get
         {
             return StringTable.Get(97779);
         }
     }
-    public static int Message80Level
+    public static int fd
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message81
+    public static string fe
     {
         get
         {
             return StringTable.Get(97329);
         }
     }
-    public static int Message81Level
+    public static int ff
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message82
+    public static string fg
     {
         get
         {
             return StringTable.Get(97404);
         }
     }
-    public static int Message82Level
+    public static int fh
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message83
+    public static string fi
     {
         get
         {
             return StringTable.Get(97423);
         }
     }
-    public static int Message83Level
+    public static int fj
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message84
+    public static string fk
     {
         get
         {
             return StringTable.Get(97494);
         }
     }
-    public static int Message84Level
+    public static int fl
     {
         get
         {
@@ -1218,28 +1218,28 @@ internal class StringResources
             return ParseMessage.Info;
         }
     }
-    public static string Message85
+    public static string fm
     {
         get
         {
             return StringTable.Get(97053);
         }
     }
-    public static int Message85Level
+    public static int fn
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message86
+    public static string fo
     {
         get
         {
             return StringTable.Get(97187);
         }
     }
-    public static int Message86Level
+    public static int fp
     {
         get
         {
@@ -1302,14 +1302,14 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message91
+    public static string fy
     {
         get
         {
             return StringTable.Get(97013);
         }
     }
-    public static int Message91Level
+    public static int fz
     {
         get
         {
@@ -1330,42 +1330,42 @@ internal class StringResources
             return ParseMessage.Error;
         }
     }
-    public static string Message93
+    public static string gc
     {
         get
         {
             return StringTable.Get(96583);
         }
     }
-    public static int Message93Level
+    public static int gd
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message94
+    public static string ge
     {
         get
         {
             return StringTable.Get(96646);
         }
     }
-    public static int Message94Level
+    public static int gf
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message95
+    public static string gg
     {
         get
         {
             return StringTable.Get(96755);
         }
     }
-    public static int Message95Level
+    public static int gh
     {
         get
         {
@@ -1587,70 +1587,70 @@ internal class StringResources
     /// This is the text paired with Message111Level, despite its name. There is no member called
     /// Message111.
     /// </summary>
-    public static string StringLookup
+    public static string hm
     {
         get
         {
             return StringTable.Get(95161);
         }
     }
-    public static int Message111Level
+    public static int hn
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message112
+    public static string ho
     {
         get
         {
             return StringTable.Get(95222);
         }
     }
-    public static int Message112Level
+    public static int hp
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message113
+    public static string hq
     {
         get
         {
             return StringTable.Get(94768);
         }
     }
-    public static int Message113Level
+    public static int hr
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message114
+    public static string hs
     {
         get
         {
             return StringTable.Get(94793);
         }
     }
-    public static int Message114Level
+    public static int ht
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message115
+    public static string hu
     {
         get
         {
             return StringTable.Get(94863);
         }
     }
-    public static int Message115Level
+    public static int hv
     {
         get
         {
@@ -1658,42 +1658,42 @@ internal class StringResources
             return ParseMessage.Info;
         }
     }
-    public static string Message116
+    public static string hw
     {
         get
         {
             return StringTable.Get(94966);
         }
     }
-    public static int Message116Level
+    public static int hx
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message117
+    public static string hy
     {
         get
         {
             return StringTable.Get(94469);
         }
     }
-    public static int Message117Level
+    public static int hz
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message118
+    public static string ia
     {
         get
         {
             return StringTable.Get(94623);
         }
     }
-    public static int Message118Level
+    public static int ib
     {
         get
         {
@@ -1701,63 +1701,63 @@ internal class StringResources
             return ParseMessage.Warning;
         }
     }
-    public static string Message119
+    public static string ic
     {
         get
         {
             return StringTable.Get(94659);
         }
     }
-    public static int Message119Level
+    public static int id
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message120
+    public static string ie
     {
         get
         {
             return StringTable.Get(94242);
         }
     }
-    public static int Message120Level
+    public static int ig
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message121
+    public static string ih
     {
         get
         {
             return StringTable.Get(94284);
         }
     }
-    public static int Message121Level
+    public static int ii
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message122
+    public static string ij
     {
         get
         {
             return StringTable.Get(94445);
         }
     }
-    public static int Message122Level
+    public static int ik
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message123
+    public static string il
     {
         get
         {
@@ -1766,245 +1766,245 @@ internal class StringResources
             return StringTable.Get(85794);
         }
     }
-    public static int Message123Level
+    public static int im
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message124
+    public static string @in
     {
         get
         {
             return StringTable.Get(85826);
         }
     }
-    public static int Message124Level
+    public static int io
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message125
+    public static string ip
     {
         get
         {
             return StringTable.Get(86012);
         }
     }
-    public static int Message125Level
+    public static int iq
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message126
+    public static string ir
     {
         get
         {
             return StringTable.Get(85516);
         }
     }
-    public static int Message126Level
+    public static int @is
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message127
+    public static string it
     {
         get
         {
             return StringTable.Get(85678);
         }
     }
-    public static int Message127Level
+    public static int iu
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message128
+    public static string iv
     {
         get
         {
             return StringTable.Get(85751);
         }
     }
-    public static int Message128Level
+    public static int iw
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message129
+    public static string ix
     {
         get
         {
             return StringTable.Get(85248);
         }
     }
-    public static int Message129Level
+    public static int iy
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message130
+    public static string iz
     {
         get
         {
             return StringTable.Get(85417);
         }
     }
-    public static int Message130Level
+    public static int ja
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message131
+    public static string jb
     {
         get
         {
             return StringTable.Get(85461);
         }
     }
-    public static int Message131Level
+    public static int jc
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message132
+    public static string jd
     {
         get
         {
             return StringTable.Get(85112);
         }
     }
-    public static int Message132Level
+    public static int je
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message133
+    public static string jf
     {
         get
         {
             return StringTable.Get(85124);
         }
     }
-    public static int Message133Level
+    public static int jg
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message134
+    public static string jh
     {
         get
         {
             return StringTable.Get(84784);
         }
     }
-    public static int Message134Level
+    public static int ji
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message135
+    public static string jj
     {
         get
         {
             return StringTable.Get(84820);
         }
     }
-    public static int Message135Level
+    public static int jk
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message136
+    public static string jl
     {
         get
         {
             return StringTable.Get(84955);
         }
     }
-    public static int Message136Level
+    public static int jm
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message137
+    public static string jn
     {
         get
         {
             return StringTable.Get(84508);
         }
     }
-    public static int Message137Level
+    public static int jo
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message138
+    public static string jp
     {
         get
         {
             return StringTable.Get(84556);
         }
     }
-    public static int Message138Level
+    public static int jq
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message139
+    public static string jr
     {
         get
         {
             return StringTable.Get(84728);
         }
     }
-    public static int Message139Level
+    public static int js
     {
         get
         {
             return ParseMessage.Error;
         }
     }
-    public static string Message140
+    public static string jt
     {
         get
         {
             return StringTable.Get(84273);
         }
     }
-    public static int Message140Level
+    public static int ju
     {
         get
         {

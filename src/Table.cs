@@ -6,7 +6,7 @@ public class Table
     private string name;
     private List<Cell> cells = new List<Cell>();
     protected bool flagged;
-    public ReportOptions Setup
+    public ReportOptions e
     {
         get
         {
@@ -60,7 +60,7 @@ public class Table
 
     public Table(ReportOptions setup)
     {
-        this.Setup = setup;
+        this.e = setup;
     }
     /// <summary>
     /// False when any cell's linked specification has a zero value in that field; an empty table
@@ -88,7 +88,7 @@ public class Table
     {
         foreach (Cell cell in this.Cells)
         {
-            cell.LinkDimension(this.Setup);
+            cell.LinkDimension(this.e);
         }
     }
 }

@@ -1766,7 +1766,7 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
         }
         else if (stringToInsert == "Append Row*")
         {
-            DeleteSelectedColumn();
+            AppendRow();
         }
         else if (stringToInsert == "Delete Row*")
         {
@@ -1778,7 +1778,7 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
         }
         else if (stringToInsert == "Append Column*")
         {
-            AppendRow();
+            AppendColumn();
         }
         else if (stringToInsert == "Insert Column*")
         {
@@ -1786,7 +1786,7 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
         }
         else if (stringToInsert == "Delete Column*")
         {
-            AppendColumn();
+            DeleteSelectedColumn();
         }
     }
 
@@ -1856,8 +1856,8 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
         GridColumn FocusedCol = GetFocusedColumn();
         if (FocusedCol != null)
         {
-            string messageBoxText = "This will attempt to add a column to the far right. " + Environment.NewLine + "Do you want to do this?";
-            string strCaption = "Attempting to Append Column to Right";
+            string messageBoxText = "This will attempt to delete the selected column. " + Environment.NewLine + "Do you want to do this?";
+            string strCaption = "Attempting to Delete Column";
             if (MessageBox.Show(messageBoxText, strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 // Columns are removed by their field name, then the grid is rebound so it builds

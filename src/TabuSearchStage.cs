@@ -102,7 +102,7 @@ internal class TabuSearchStage : DesignNode {
         var visitedKeys = new Dictionary<string, int>();
         // Runs until a stop is requested or a rebuild fails; no other exit exists.
         for (; ;) {
-            var matrix = dme.PickVisibleNode(r);
+            var matrix = dme.PickVisibleNode(random);
             var attributeIndex = 0;
             while (attributeIndex < matrix.Space.NamedAttributes.Count) {
                 if (ShouldStop()) {
@@ -117,7 +117,7 @@ internal class TabuSearchStage : DesignNode {
 
                     var firstRow = -1;
                     var secondRow = -1;
-                    var swapped = matrix.Space.NamedAttributes[attributeIndex].SearchBySwaps(out firstRow, out secondRow, matrix, r);
+                    var swapped = matrix.Space.NamedAttributes[attributeIndex].SearchBySwaps(out firstRow, out secondRow, matrix, random);
                     var key = matrix.GetRowKey();
                     if (!visitedKeys.ContainsKey(key)) {
                         // The set is cleared once it holds more than 20000 keys, after which
@@ -153,7 +153,7 @@ internal class TabuSearchStage : DesignNode {
                         matrix.Space.NamedAttributes[attributeIndex].SwapAt(firstRow, secondRow, matrix);
                         matrix.SelectPair(firstRow, secondRow);
                         callCount++;
-                        e();
+                        ReportProgress();
                     } else {
                         dmh = newScore;
                         dmf = dme.Clone();
@@ -262,19 +262,19 @@ internal class TabuSearchStage : DesignNode {
     /// </summary>
     private void AdjustPairingCounts() {
         foreach (Layer pairing in dme.Pairings) {
-            if (!pairing.Source.g) {
+            if (!pairing.Source.HasDifference) {
                 continue;
             }
 
-            var count = pairing.Source.h.Count;
+            var count = pairing.Source.Cells.Count;
             for (var attempt = 0; attempt < 1000; attempt++) {
                 if (ShouldStop()) {
                     return;
                 }
 
-                var index = r.Next(0, count);
+                var index = random.Next(0, count);
                 var oldValue = pairing.Counts[index];
-                var maximum = pairing.Source.h[index].i;
+                var maximum = pairing.Source.Cells[index].Expected;
                 if (oldValue >= maximum) {
                     continue;
                 }
@@ -283,13 +283,13 @@ internal class TabuSearchStage : DesignNode {
                 var otherIndex = 0;
                 var otherOldValue = 0;
                 if (balanced) {
-                    otherIndex = r.Next(0, count);
+                    otherIndex = random.Next(0, count);
                     if (index == otherIndex) {
                         continue;
                     }
 
                     otherOldValue = pairing.Counts[otherIndex];
-                    var minimum = pairing.Source.h[otherIndex].h;
+                    var minimum = pairing.Source.Cells[otherIndex].Actual;
                     if (otherOldValue <= minimum) {
                         continue;
                     }
@@ -434,7 +434,7 @@ internal class TabuSearchStage : DesignNode {
             case 13:
                 OuterIterations = SettingsStore.CachedModelAveragingSwapNumIterationsForSeed;
                 InnerLoopCount = SettingsStore.CachedModelAveragingSwapNumIterationsPerColumnStart;
-                InnerLoopReset = SettingsStore.dc;
+                InnerLoopReset = SettingsStore.CachedModelAveragingSwapNumIterationsPerColumnWhenImprovement;
                 StallLimit = SettingsStore.CachedModelAveragingSwapNumIterationsBeforeReset;
                 StallIncrement = SettingsStore.CachedModelAveragingSwapNumIterationsBeforeResetIncrement;
                 break;

@@ -44,18 +44,18 @@ class SearchAlgorithm : DesignNode {
 
     }
 
-    public override string AlgorithmName => StringTable.a(32310);
+    public override string Description => StringTable.a(32310);
 
     /// <summary>
     /// Initalisation de l'algorithme
     /// </summary>
-    protected override void Reset() {
+    protected override void Initialize() {
     }
 
     /// <summary>
     /// Lance le générateur de design génétique jusqu'à son arrêt.
     /// </summary>
-    protected override void RunOptimization() {
+    protected override void Execute() {
         int generation = 0;
         // The code runs one of four variants: steady-state or generational replacement, combined
         // with column and swap operators or with row and value operators.
@@ -593,7 +593,7 @@ class SearchAlgorithm : DesignNode {
     /// <summary>
     /// Assignation des paramètres à partir de chaînes de caractères.
     /// </summary>
-    public override void ApplyParameters(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loader, bool lenient) {
+    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loader, bool lenient) {
         // Each recognised setting is removed from the dictionary once it is read, so that whatever
         // remains can be treated as unknown.
         if (parameters.ContainsKey(StringTable.a(32350))) {
@@ -790,7 +790,7 @@ class SearchAlgorithm : DesignNode {
         double threshold = random.NextDouble() * total;
         double sum = 0;
         for (int i = 0; i < candidates.Count; i++) {
-            // This must use the same weight formula as the fitness sum in RunOptimization.
+            // This must use the same weight formula as the fitness sum in Execute.
             // Otherwise the draw no longer covers the whole wheel.
             sum += 1.0 / (candidates[i].Score - offset);
             if (sum >= threshold)
@@ -815,20 +815,20 @@ class CoordinateSearch : DesignNode {
 
     }
 
-    public override string AlgorithmName => StringTable.a(32074);
+    public override string Description => StringTable.a(32074);
 
     public override bool IsDeterministic => true;
 
     /// <summary>
     /// Initialisation
     /// </summary>
-    protected override void Reset() {
+    protected override void Initialize() {
     }
 
     /// <summary>
     /// Lance la recherche par variation de chaque valeur.
     /// </summary>
-    protected override void RunOptimization() {
+    protected override void Execute() {
         Log(StringTable.a(32067));
         DesignMatrix matrix = dme.VisibleNodes[0];
         b();
@@ -869,6 +869,7 @@ class CoordinateSearch : DesignNode {
                 break;
             
             dme = dmf.Clone();
+            matrix = dme.VisibleNodes[0];
             // The design is rescored and reported only every tenth revision, to limit the cost of
             // evaluation.
             if (dme.RevisionCount % 10 == 0) {
@@ -887,7 +888,7 @@ class CoordinateSearch : DesignNode {
     /// <summary>
     /// Assignation du paramètre à partir d'une chaîne de caractères.
     /// </summary>
-    public override void ApplyParameters(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loader, bool lenient) {
+    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loader, bool lenient) {
         if (parameters.ContainsKey(StringTable.a(32188))) {
             string message = StringTable.a(32179);
             try {
@@ -934,17 +935,17 @@ class LocalSearch2 : DesignNode {
         : base(options) {
     }
 
-    public override string AlgorithmName => StringTable.a(32205);
+    public override string Description => StringTable.a(32205);
 
     /// <summary>
     /// Spécifie l'optimum initial
     /// </summary>
-    public override bool InitializeSolution(bool report) {
-        // When a stored solution s exists, it is restored and the random row selection below is
+    public override bool PrepareRun(bool report) {
+        // When a start state exists, it is restored and the random row selection below is
         // skipped.
-        bool restored = s != null;
+        bool restored = StartState != null;
         if (restored)
-            dme = s.Clone();
+            dme = StartState.Clone();
         else {
             Run();
             if (dme == null)
@@ -990,7 +991,7 @@ class LocalSearch2 : DesignNode {
     /// <summary>
     /// Optimise le plan recherché
     /// </summary>
-    protected override void RunLocalSearch() {
+    protected override void Execute() {
         Candidate best = dme.Clone();
 
         // The first pass uses the solution already initialised. Each later pass draws a new random
@@ -1004,7 +1005,7 @@ class LocalSearch2 : DesignNode {
             else {
                 ulong revisions = dme.RevisionCount;
                 // A failed restart is retried until a stop is requested.
-                if (!InitializeSolution(false)) {
+                if (!PrepareRun(false)) {
                     if (!this.ShouldStop())
                         continue;
                     return;
@@ -1085,7 +1086,7 @@ class LocalSearch2 : DesignNode {
     /// <summary>
     /// Assigne le paramètre à partir d'un string
     /// </summary>
-    public override void ApplyParameters(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loadSamples, bool lenient) {
+    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loadSamples, bool lenient) {
         if (parameters.ContainsKey(StringTable.a(30829))) {
             bool notNumber = false;
             try {
@@ -1115,7 +1116,7 @@ class LocalSearch2 : DesignNode {
     /// <summary>
     /// Détermine la taille de l'ensemble de candidats selon le modèle
     /// </summary>
-    public override void ApplyPreset(int modelType) {
+    public override void ApplyLevel(int modelType) {
         // Model types are grouped in pairs that share one cached candidate-set size. Type 13
         // stands alone, and any other type leaves the size unchanged.
         if (modelType == 1 || modelType == 14)

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using Ngene;
 
@@ -422,7 +423,7 @@ public class SampleBuffer : Sampler
                 {
                     if (!p.bq(this, config)) return false;
                     // Only top-level priors get x set from the spec. Item-set priors below do not.
-                    p.x = spec.v.df;
+                    p.x = spec.v.UpperLimit;
                     p.ab = true;
                 }
                 if (optimizer != null && optimizer.ShouldStop()) return false;

@@ -2,7 +2,7 @@ namespace Ngene
 {
     using System;
     using System.Collections;
-    using System.Collections.Generic;
+    using System.Collections.Generic; using System.Configuration;
     using System.Linq;
 
     /// <summary>
@@ -530,7 +530,7 @@ namespace Ngene
                     {
                         // Each binding maps this attribute's level indices onto its paired
                         // attribute in the indexed design, so those designs stay in step.
-                        DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                        DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                         pair.Value.ApplyMapping(bound, design, this);
                     }
                 }
@@ -632,7 +632,7 @@ namespace Ngene
                 {
                     foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                     {
-                        DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                        DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                         pair.Value.ApplyMapping(bound, design, this);
                     }
                 }
@@ -681,7 +681,7 @@ namespace Ngene
                 {
                     foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                     {
-                        DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                        DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                         pair.Value.ApplyMapping(bound, design, this);
                     }
                 }
@@ -778,7 +778,7 @@ namespace Ngene
                 {
                     foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                     {
-                        DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                        DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                         pair.Value.ApplyMapping(bound, design, this);
                     }
                 }
@@ -837,7 +837,7 @@ namespace Ngene
             {
                 foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                 {
-                    DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                    DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                     pair.Value.ApplyMapping(bound, design, this);
                 }
             }
@@ -1002,7 +1002,7 @@ namespace Ngene
             {
                 foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                 {
-                    DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                    DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                     // Bound attributes swap the same rows in their own design instead of being
                     // remapped.
                     pair.Value.SwapAt(first, second, bound);
@@ -1045,7 +1045,7 @@ namespace Ngene
             {
                 foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                 {
-                    DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                    DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                     pair.Value.TrySwap(first, second, bound);
                 }
             }
@@ -1093,7 +1093,7 @@ namespace Ngene
             {
                 foreach (KeyValuePair<int, Attribute> pair in this.Bindings)
                 {
-                    DesignMatrix bound = design.Evaluator.ap_[pair.Key];
+                    DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                     for (int i = 0; i < this.size; i++)
                     {
                         // The copy reads this attribute's locus in the bound design and writes it
@@ -1682,7 +1682,7 @@ namespace Ngene
                 this.components = value;
             }
         }
-        public void SetComponents(List<Attribute> attributes)
+        public void a(List<Attribute> attributes)
         {
             this.components = attributes;
         }

@@ -324,7 +324,7 @@ namespace Ngene
 
 			// Only runs while Host.cq_ is non-empty and Host.x(FilePath) is false. When Host.cq_
 			// is empty, the form is registered with Host.y and its FileName is returned.
-			if(Host.cq_ != "" && Host.x(FilePath) == false)
+			if(Host.cq_ != "" && Host.IsInCurrentFolder(FilePath) == false)
 			{
 				if (FilePath == "")
 				{
@@ -336,7 +336,7 @@ namespace Ngene
 				{
 					// A non-empty result from Host.w replaces the stored path and name, and the
 					// nav bar entry is synced to match.
-					path = Host.w(FilePath);
+					path = Host.CopyFileToFolder(FilePath);
 					if (path != "")
 					{
 						FilePath = path;
@@ -366,9 +366,9 @@ namespace Ngene
             //부모 이름을 같게 해준다.
             foreach (NavBarItem item in Host.co_.Items)
 			{
-				// An item tagged with our NavItem whose caption already equals our name counts as
+				// Our own NavItem whose caption already equals our name counts as
 				// already registered, so nothing is added.
-				if (item.Tag == this.NavItem && item.Caption == this.FileName)
+				if (item == this.NavItem && item.Caption == this.FileName)
 				{
                     //자기 자신과 파일이 바뀌지 않았는데 이름이 똑같은 파일이 하나 더 존재한다(부모라서).
                     found = true;
@@ -433,7 +433,7 @@ namespace Ngene
 			NavItem.SmallImageIndex = 1;
 			NavItem.LargeImageIndex = 1;
 			// The group must already exist under this exact key; this code never creates it.
-			NavBarGroup group = Host.co_.Groups["File Objects"];
+			NavBarGroup group = Host.co_.Groups[StringTable.a(45880)];
 			group.ItemLinks.Add(NavItem);
 			group.Expanded = true;
 		}

@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Generic; using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Text;
@@ -135,29 +135,29 @@ namespace Ngene
                 {
                     if (IncludeRandom && IncludeFixed)
                     {
-                        return 17;
+                        return 20;
                     }
                     if (IncludeRandom)
                     {
-                        return 15;
+                        return 18;
                     }
                     if (IncludeFixed)
                     {
-                        return 16;
+                        return 19;
                     }
                     return 14;
                 }
                 if (IncludeRandom && IncludeFixed)
                 {
-                    return 9;
+                    return 12;
                 }
                 if (IncludeRandom)
                 {
-                    return 7;
+                    return 10;
                 }
                 if (IncludeFixed)
                 {
-                    return 8;
+                    return 11;
                 }
                 return 1;
             }
@@ -183,7 +183,7 @@ namespace Ngene
         {
             get
             {
-                return be_;
+                return ChoiceSituationCount;
             }
         }
 
@@ -201,11 +201,11 @@ namespace Ngene
             {
                 // A respondent count of zero is treated as one respondent, so that the
                 // per-respondent arrays and loops are never empty.
-                if (bb_.Model.Space.by == 0)
+                if (bb_.Model.Space.BlockCount == 0)
                 {
                     return 1;
                 }
-                return bb_.Model.Space.by;
+                return bb_.Model.Space.BlockCount;
             }
         }
 
@@ -221,7 +221,7 @@ namespace Ngene
         {
             get
             {
-                if (bd_.cy)
+                if (Options.UseCache)
                 {
                     // Excluded parameters are those with t set and an estimated mean. They are
                     // removed from the count only when bd_.cy is set.
@@ -250,7 +250,7 @@ namespace Ngene
                     return this.evaluatorCache;
                 }
                 this.evaluatorCache = new BlockEvaluator(this.NumDraws, NumAlternatives, this.NumRows);
-                this.evaluatorCache.a(bd_);
+                this.evaluatorCache.a(Options);
                 return this.evaluatorCache;
             }
         }
@@ -280,7 +280,7 @@ namespace Ngene
             : base( scenario, includeRandom, includeFixed )
         {
             bb_ = scenario;
-            bh_ = false;
+            IsAggregate = false;
             IncludeRandom = includeRandom;
             IncludeFixed = includeFixed;
 
@@ -395,7 +395,7 @@ namespace Ngene
             // Shallow copy: all arrays stay shared with the original. Only the source layer is
             // replaced.
             ModelFitter clone = (this.MemberwiseClone() as ModelFitter);
-            ((ChoiceModelBase)clone).bg_ = source;
+            ((ChoiceModelBase)clone).OwnerLayer = source;
 
             return clone;
         }
@@ -411,7 +411,7 @@ namespace Ngene
             int nRows = this.NumRows;
             int nbeta = ParameterCount;
             List<Prior> priors = bb_.Dimension.aa;
-            bool excludeFixed = bd_.cy;
+            bool excludeFixed = Options.UseCache;
             SDNLog = new double[nAlternatives, nRows];
             SNLog = new double[nAlternatives, nRows];
             LogPriorsIndex = new int[nbeta];
@@ -561,7 +561,7 @@ namespace Ngene
             }
 
             // A null matrix means a stop was requested before any buffers were allocated.
-            MathNet.Numerics.LinearAlgebra.Matrix<Double> logLikelihoodPoints = this.aw(stage);
+            MathNet.Numerics.LinearAlgebra.Matrix<Double> logLikelihoodPoints = this.GetInformationMatrix(stage);
 
             MathNet.Numerics.LinearAlgebra.Matrix<Double> system;
             try
@@ -569,7 +569,7 @@ namespace Ngene
                 // If a stop was requested, return
                 if (logLikelihoodPoints == null)
                 {
-                    this.@as();
+                    this.Invalidate();
                     return false;
                 }
 
@@ -582,7 +582,7 @@ namespace Ngene
                 // Initialize general structures
                 ClearAccumulators();
 
-                if (bb_.Model.Space.by > 0)
+                if (bb_.Model.Space.BlockCount > 0)
                 {
                     bb_.Model.OptimizeWeights();
                 }
@@ -633,14 +633,14 @@ namespace Ngene
             }
             catch (ConfigurationException)
             {
-                this.@as();
+                this.Invalidate();
                 return false;
             }
 
             try
             {
                 // Invert
-                system = this.cx(ref logLikelihoodPoints);
+                system = this.Invert(ref logLikelihoodPoints);
             }
             #region inversion exceptions
             catch (Exception ex) when (ex is MathNet.Numerics.NonConvergenceException
@@ -650,23 +650,23 @@ namespace Ngene
                 || ex is MathNet.Numerics.NumericalBreakdownException
                 || ex is MathNet.Numerics.SingularUMatrixException)
             {
-                this.@as();
+                this.Invalidate();
                 return false;
             }
             catch (System.NullReferenceException)
             {
-                this.@as();
+                this.Invalidate();
                 return false;
             }
             #endregion
 
             if (this.al(logLikelihoodPoints, system))
             {
-                this.@as();
+                this.Invalidate();
                 return false;
             }
 
-            this.cu(ref system);
+            this.ReduceToIncluded(ref system);
 
             // Check if a standard error is negative
             for (int i = 0; i < this.EffectiveCount; i++)
@@ -688,7 +688,7 @@ namespace Ngene
             // Only stage 2 adds this evaluation's matrix to the running total dts.
             if (stage == 2)
             {
-                dts += logLikelihoodPoints;
+                informationAverage += logLikelihoodPoints;
             }
 
             bb_.Model.ClearSelection();
@@ -795,7 +795,7 @@ namespace Ngene
             {
                 // Per-respondent draws are used only when bd_.eb is set. Otherwise one shared draw
                 // is used, with a respondent count of 1.
-                if (bd_.eb)
+                if (Options.AllowEmpty)
                 {
                     return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.@as.ac, point, mode, bb_.Counts);
                 }
@@ -803,7 +803,7 @@ namespace Ngene
             }
             if (IncludeRandom)
             {
-                if (bd_.eb)
+                if (Options.AllowEmpty)
                 {
                     return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.@as.ac, point, mode, bb_.Counts);
                 }
@@ -817,7 +817,7 @@ namespace Ngene
         /// </summary>
         protected override void ComputeUtilities(int point, int mode, int draw)
         {
-            Int32 NRows = be_;
+            Int32 NRows = ChoiceSituationCount;
             Int32 NAlt = bb_.Dimension.y.Count;
             DesignSpec spec = bb_.Dimension;
             DesignMatrix design = bb_.Model;
@@ -859,8 +859,8 @@ namespace Ngene
         /// </summary>
         protected override void ComputeSoftmaxProbabilities(int point, int mode)
         {
-            Int32 NRows = be_;
-            Int32 NAlt = ((ChoiceModelBase)this).AlternativeCount;
+            Int32 NRows = ChoiceSituationCount;
+            Int32 NAlt = this.AlternativeCount;
             for (Int32 rowLoop = 0; rowLoop < NRows; rowLoop++)
             {
                 double my_Sum = 0.0;
@@ -870,13 +870,13 @@ namespace Ngene
                     // overflow to Infinity, which gives a probability of NaN, and very negative
                     // ones underflow to 0.
                     double my_val = System.Math.Exp(dtn[rowLoop, my_alt_count]);
-                    dtp[my_alt_count] = my_val;
+                    expUtilities[my_alt_count] = my_val;
                     my_Sum += my_val;
                 }
 
                 for (Int32 my_alt_count = 0; my_alt_count < NAlt; my_alt_count++)
                 {
-                    dto[rowLoop, my_alt_count] = dtp[my_alt_count] / my_Sum;
+                    dto[rowLoop, my_alt_count] = expUtilities[my_alt_count] / my_Sum;
                 }
             }
         }
@@ -1368,9 +1368,9 @@ namespace Ngene
         {
             base.AccumulateVariance(stage, mode, point, weight);
             int nParams = ParameterCount;
-            int drawsNeeded = bb_.Dimension.aq.y;
+            int drawsNeeded = bb_.Dimension.aq.Budget;
             List<Prior> parameterPriorArray = bb_.Dimension.aa;
-            bool excludeFixed = bd_.cy;
+            bool excludeFixed = Options.UseCache;
             int scalepos = 0;
             for (int scale = 0; scale < nParams; scale++)
             {
@@ -1387,15 +1387,14 @@ namespace Ngene
                         // Spread rows are the last n_logp rows of the effective matrix, in
                         // parameter order.
                         int index2 = this.EffectiveCount - n_logp + scalepos;
-                        double vv = dwb(stage)[index2, index2];
+                        double vv = GetCovarianceMatrix(stage)[index2, index2];
                         // dvd * dvd * variance / (point value)^2. For example, with dvd = 1.96, vv
                         // = 0.04 and a value of 0.5, this gives 3.8416 * 0.04 / 0.25, which is
                         // about 0.6147. A value of 0 gives Infinity.
-                        double v23 = dvd * dvd * vv / (draw * draw);
+                        double v23 = zValue * zValue * vv / (draw * draw);
 
-                        // vv / sqrt(vv) is sqrt(vv) for positive vv. It is NaN for negative vv and
-                        // for zero.
-                        double v4 = Math.Abs(vv / Math.Sqrt(vv));
+                        // t-ratio of the spread, |value / standard error|.
+                        double v4 = Math.Abs(draw / Math.Sqrt(vv));
                         double vJgirjn2 = v23;
                         // Infinite values are not used for the maximum.
                         if (Double.IsInfinity(v23))
@@ -1411,7 +1410,7 @@ namespace Ngene
                             duh[index2] = vJgirjn2;
                             dui[index2] = v4;
 
-                            if (v23 > duf) duf = v23;
+                            if (v23 > sEstimate) sEstimate = v23;
                         }
                         else if (mode == 2)
                         {
@@ -1448,9 +1447,9 @@ namespace Ngene
         protected override DataTable BuildResultTable(bool probabilities)
         {
             CancelCheck _progress = null;
-            this.k(_progress);
+            this.EnsureUpdated(_progress);
             DataTable dataTable;
-            Int32 numAlternatives = ((ChoiceModelBase)this).AlternativeCount;
+            Int32 numAlternatives = this.AlternativeCount;
             if (probabilities)
             {
                 dataTable = new System.Data.DataTable(this.bf(StringTable.a(18741)));
@@ -1481,7 +1480,7 @@ namespace Ngene
                         value = this.SDNLog[j, i];
                     }
 
-                    value = System.Math.Round(value, ((OutputSettings)bd_).Precision);
+                    value = System.Math.Round(value, ((OutputSettings)Options).Precision);
                     dest[j + 1] = value;
                 }
                 dataTable.Rows.Add(dest);
@@ -1523,7 +1522,7 @@ namespace Ngene
                 object[] dest = new object[2];
 
                 dest[0] = i + 1;
-                dest[1] = Math.Round(this.LogLi[i], ((OutputSettings)bd_).Precision);
+                dest[1] = Math.Round(this.LogLi[i], ((OutputSettings)Options).Precision);
 
                 dataTable.Rows.Add(dest);
             }
@@ -1622,7 +1621,7 @@ namespace Ngene
             r1.Add(StringTable.a(18480));
             // These headers are the same columns, in the same order, as the mean and spread rows
             // that AddResultColumns produces.
-            foreach (string leaname in this.GetColumnNames(!bd_.cy))
+            foreach (string leaname in this.GetColumnNames(!Options.UseCache))
             {
                 r1.Add(leaname);
             }
@@ -1634,7 +1633,7 @@ namespace Ngene
 
             foreach (Prior pri in bb_.Dimension.aa)
             {
-                if (!pri.t || !bd_.cy)
+                if (!pri.t || !Options.UseCache)
                 {
                     if (!pri.aa)
                     {
@@ -1665,7 +1664,7 @@ namespace Ngene
                 }
                 else
                 {
-                    d = System.Math.Round(d, ((OutputSettings)bd_).Precision);
+                    d = System.Math.Round(d, ((OutputSettings)Options).Precision);
                     r3.Add(d.ToString());
                 }
             }
@@ -1682,7 +1681,7 @@ namespace Ngene
                 }
                 else
                 {
-                    f = System.Math.Round(f, ((OutputSettings)bd_).Precision);
+                    f = System.Math.Round(f, ((OutputSettings)Options).Precision);
                     r4.Add(f.ToString());
                 }
             }

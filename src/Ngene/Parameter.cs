@@ -1,6 +1,6 @@
 namespace Ngene
 {
-    using System.Collections.Generic;
+    using System.Collections.Generic; using System.Configuration;
 
     /// <summary>
     /// Holds the entry lists of one parameter per level. Levels are 1-based, from 1 to the count

@@ -4,6 +4,7 @@ namespace Ngene {
 	using System.Drawing;
 	using System.Windows.Forms;
 	using System.IO;
+	using AppContext = global::AppContext;
 
 	/// <summary>
 	/// Display device that uses a DataTable to generate a grid
@@ -371,8 +372,8 @@ namespace Ngene {
 			String result = "";
 			// Asks the host for a path only when it has a folder set and does not already hold
 			// this file.
-			if(Host.cq_ != "" && Host.x(FilePath) == false) {
-				result = Host.w(FilePath);
+			if(Host.cq_ != "" && Host.IsInCurrentFolder(FilePath) == false) {
+				result = Host.CopyFileToFolder(FilePath);
 				if(result != "") {
 				FilePath = result;
 				try {

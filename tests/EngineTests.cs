@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// Runs a small design through DesignModel with each search step a script can name, and stops a
+/// running search. The design is built directly: two alternatives with two generic three-level
+/// attributes, six choice situations, fixed priors, scored by its D-error (lower is better).
+/// </summary>
+public class EngineTests
+{
+    // The D-error of the design under fixed priors: lower is better.
+    private class FixedD : Condition
+    {
+        public FixedD(string label)
+        {
+            n = label;
+            Error = ChoiceModelBase.MeasureD;
+            Moment = ChoiceModelBase.MomentFixed;
+        }
+    }
+
+    private static ReportOptions SmallDesign(bool compact)
+    {
+        ReportOptions options = new ReportOptions();
+        options.IsCompact = compact;
+        DesignGenerator generator = new DesignGenerator(options);
+        generator.Name = "";
+        generator.Depth = 6;
+        generator.Width = 6;
+        DesignSpec spec = new DesignSpec(options);
+        spec.u = "test";
+        spec.c("alt1", false);
+        spec.c("alt2", false);
+        Ngene.Prior[] priors = { new Ngene.Prior { s = "b1", Mean = 0.5 }, new Ngene.Prior { s = "b2", Mean = -0.3 } };
+        foreach (string name in new string[] { "alt1", "alt2" })
+        {
+            Ngene.Alternative alternative = new Ngene.Alternative();
+            alternative.e = name;
+            generator.Alternatives.Add(alternative);
+            for (int i = 0; i < priors.Length; i++)
+            {
+                Ngene.Attribute attribute = new Ngene.Attribute();
+                attribute.Name = "x" + (i + 1);
+                attribute.AddValue(0);
+                attribute.AddValue(1);
+                attribute.AddValue(2);
+                attribute.Option = alternative;
+                alternative.a(attribute);
+                generator.AddAttribute(attribute);
+                attribute.Context = generator;
+                spec.d(priors[i], name, attribute, 1, 0);
+            }
+        }
+        options.Sections.Add(generator);
+        options.Rules.Add(spec);
+        options.Conditions.Add(new FixedD("test"));
+        options.k(new List<ParseMessage>());
+        return options;
+    }
+
+    private static DesignNode CreateStep(string typeName, ReportOptions options)
+    {
+        Type type = typeof(DesignNode).Assembly.GetType(typeName, true);
+        return (DesignNode)Activator.CreateInstance(type, new object[] { options });
+    }
+
+    private static bool NoCancel()
+    {
+        return false;
+    }
+
+    [Theory]
+    [InlineData("IterativeSearch", false)]
+    [InlineData("TabuSearchStage", false)]
+    [InlineData("LocalSearch", false)]
+    [InlineData("SearchAlgorithm", false)]
+    [InlineData("LocalSearch2", true)]
+    [InlineData("ExhaustiveSearch", true)]
+    [InlineData("CoordinateSearch", false)]
+    [InlineData("SimplexSearchOptimizer", false)]
+    public void RunEndsWithAFiniteEfficiencyNoWorseThanTheStart(string stage, bool compact)
+    {
+        DesignNode step = CreateStep(stage, SmallDesign(compact));
+        step.TimeLimitEnabled = true;
+        step.TimeLimitSeconds = 1;
+        DesignModel model = new DesignModel();
+        model.a(step);
+        List<Candidate> published = new List<Candidate>();
+        bool failed = false;
+        model.ItemCompleted += delegate (object sender, Candidate candidate) { published.Add(candidate); };
+        model.Failed += delegate (object sender) { failed = true; };
+
+        model.d();
+
+        Assert.False(failed);
+        Assert.NotNull(step.dmf);
+        Candidate start = published.Count > 0 ? published[0] : step.dmf;
+        double end = step.dmf.Evaluate(new CancelCheck(NoCancel));
+        Assert.False(double.IsNaN(end) || double.IsInfinity(end));
+        Assert.False(start.IsBetterThan(step.dmf, new CancelCheck(NoCancel)));
+        Assert.True(end <= start.Evaluate(new CancelCheck(NoCancel)));
+    }
+
+    [Fact]
+    public void RunEndingOnItsTimeLimitIsCompleted()
+    {
+        DesignNode step = CreateStep("IterativeSearch", SmallDesign(false));
+        step.TimeLimitEnabled = true;
+        step.TimeLimitSeconds = 1;
+        DesignModel model = new DesignModel();
+        model.a(step);
+        ManualResetEvent ended = new ManualResetEvent(false);
+        bool completed = false;
+        model.Completed += delegate (object sender) { completed = true; ended.Set(); };
+        model.Stopped += delegate (object sender) { ended.Set(); };
+        model.Failed += delegate (object sender) { ended.Set(); };
+
+        model.Start();
+
+        Assert.True(ended.WaitOne(20000));
+        Assert.True(completed);
+        Assert.True(model.IsIdle);
+    }
+
+    [Fact]
+    public void StoppedRunEndsCleanly()
+    {
+        DesignNode step = CreateStep("TabuSearchStage", SmallDesign(false));
+        DesignModel model = new DesignModel();
+        model.a(step);
+        ManualResetEvent published = new ManualResetEvent(false);
+        ManualResetEvent ended = new ManualResetEvent(false);
+        bool stopped = false;
+        bool otherEnd = false;
+        model.ItemCompleted += delegate (object sender, Candidate candidate) { published.Set(); };
+        model.Stopped += delegate (object sender) { stopped = true; ended.Set(); };
+        model.Completed += delegate (object sender) { otherEnd = true; ended.Set(); };
+        model.Failed += delegate (object sender) { otherEnd = true; ended.Set(); };
+
+        model.Start();
+        published.WaitOne(10000);
+        model.Stop();
+
+        Assert.True(ended.WaitOne(10000));
+        Assert.True(stopped);
+        Assert.False(otherEnd);
+        Assert.True(model.IsIdle);
+        Assert.True(model.worker.Join(10000));
+        Assert.NotNull(step.dmf);
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+/// <summary>
+/// Fitting a logit model to choices simulated from known coefficients gives those coefficients
+/// back. Each data set has 3 alternatives per choice set and attributes drawn from N(0,1); the
+/// simulated chooser takes the alternative with the largest utility plus a Gumbel error, so the
+/// choices follow the logit model exactly.
+/// </summary>
+public class EstimationTests
+{
+    /// <summary>
+    /// Builds a spec whose data are nSets choice sets of 3 alternatives and whose parameter k
+    /// reads attribute column k. Coefficient vector trueMeans gives the mean utility weights;
+    /// trueSpread, when not null, gives a normal spread per choice set for each parameter.
+    /// </summary>
+    private static ModelSpec Simulate(int groupKind, double[] trueMeans, double[] trueSpread, int nSets, int seed)
+    {
+        const int alternatives = 3;
+        int k = trueMeans.Length;
+        int rows = nSets * alternatives;
+        Random random = new Random(seed);
+        ModelSpec spec = new ModelSpec();
+        spec.GroupKind = groupKind;
+        spec.LevelIndex = alternatives;
+        DesignMatrix2 data = new DesignMatrix2(spec);
+        data.RowCount = rows;
+        data.RunCount = nSets;
+        data.RunLengths = new int[rows];
+        data.LevelAssignments = new int[rows];
+        data.Responses = new double[rows, k];
+        data.ChoiceColumn = new double[rows];
+        data.Weight = new double[rows];
+        for (int set = 0; set < nSets; set++)
+        {
+            double[] beta = new double[k];
+            for (int p = 0; p < k; p++)
+            {
+                beta[p] = trueMeans[p] + (trueSpread == null ? 0.0 : trueSpread[p] * Normal(random));
+            }
+            int best = -1;
+            double bestUtility = double.NegativeInfinity;
+            for (int a = 0; a < alternatives; a++)
+            {
+                int row = set * alternatives + a;
+                data.RunLengths[row] = alternatives;
+                data.LevelAssignments[row] = a + 1;
+                data.Weight[row] = 1.0;
+                double utility = -Math.Log(-Math.Log(1.0 - random.NextDouble()));
+                for (int p = 0; p < k; p++)
+                {
+                    data.Responses[row, p] = Normal(random);
+                    utility += beta[p] * data.Responses[row, p];
+                }
+                if (utility > bestUtility)
+                {
+                    bestUtility = utility;
+                    best = row;
+                }
+            }
+            data.ChoiceColumn[best] = 1.0;
+        }
+        spec.Assembler = data;
+        spec.StageIndex = rows;
+        for (int p = 0; p < k; p++)
+        {
+            Ngene.Parameter parameter = new Ngene.Parameter(alternatives);
+            parameter.Label = "b" + p;
+            spec.Parameters.Add(parameter);
+        }
+        if (groupKind == 1)
+        {
+            spec.ColumnCount = k;
+            return spec;
+        }
+        // Random parameters: each takes a mean coefficient (type 2, pointing at its spread) and
+        // a spread coefficient, both reading the same draws per choice set.
+        const int draws = 100;
+        spec.MaxIndex = draws;
+        Random drawRandom = new Random(seed + 1);
+        for (int p = 0; p < k; p++)
+        {
+            int column = spec.ColumnIndexes.Count;
+            spec.ColumnIndexes.Add(column + 1);
+            spec.ColumnIndexes.Add(-1);
+            spec.RowIndexes.Add(2);
+            spec.RowIndexes.Add(2);
+            spec.ExtraParameters.Add(spec.Parameters[p]);
+            spec.ExtraParameters.Add(spec.Parameters[p]);
+            double[,] values = new double[nSets, draws];
+            for (int set = 0; set < nSets; set++)
+            {
+                for (int r = 0; r < draws; r++)
+                {
+                    values[set, r] = Normal(drawRandom);
+                }
+            }
+            spec.Matrices.Add(values);
+            spec.Matrices.Add(values);
+        }
+        spec.ColumnCount = spec.RowIndexes.Count;
+        return spec;
+    }
+
+    private static double Normal(Random random)
+    {
+        return Math.Sqrt(-2.0 * Math.Log(1.0 - random.NextDouble())) * Math.Cos(2.0 * Math.PI * random.NextDouble());
+    }
+
+    /// <summary>
+    /// The loop DesignOptimizer runs: fit, then step on until the model stalls.
+    /// </summary>
+    private static ChoiceModel FitToEnd(ChoiceModel model, int method)
+    {
+        model.Fit(method);
+        while (!model.IsStalled())
+        {
+            model = model.CreateNext();
+            model.Fit(method);
+        }
+        return model;
+    }
+
+    /// <summary>
+    /// 4000 choice sets give standard errors of about 0.03, so a tolerance of 0.15 (about five
+    /// standard errors) separates a working estimator from a broken one without flaky failures.
+    /// </summary>
+    [Fact]
+    public void LogitFitRecoversSimulatingCoefficients()
+    {
+        double[] truth = { 1.0, -0.5, 0.25 };
+        ModelSpec spec = Simulate(1, truth, null, 4000, 17);
+        ChoiceModel model = spec.CreateEvaluator();
+        model.ResetCoefficients();
+        model = FitToEnd(model, 1);
+        Assert.True(model.Iteration < 50);
+        for (int p = 0; p < truth.Length; p++)
+        {
+            Assert.InRange(model.Coefficients[p], truth[p] - 0.15, truth[p] + 0.15);
+            // The estimate also lies within 4 of its own standard errors of the truth.
+            double error = model.StandardError(p);
+            Assert.InRange(error, 0.005, 0.1);
+            Assert.InRange(Math.Abs(model.Coefficients[p] - truth[p]) / error, 0.0, 4.0);
+        }
+        // At zero coefficients each of the 3 alternatives has probability 1/3.
+        ChoiceModel reference = spec.CreateEvaluator();
+        reference.ResetCoefficients();
+        reference.Fit(1, true);
+        Assert.Equal(4000 * Math.Log(1.0 / 3.0), reference.LogLikelihood, 6);
+        Assert.True(reference.IsStalled());
+        Assert.True(model.LogLikelihood > reference.LogLikelihood);
+    }
+
+    /// <summary>
+    /// BHHH, BFGS and DFP climb to the same maximum as Newton-Raphson: estimates agree to 1e-3.
+    /// </summary>
+    [Fact]
+    public void AllMethodsReachTheSameMaximum()
+    {
+        double[] truth = { 0.8, -1.2 };
+        ModelSpec spec = Simulate(1, truth, null, 1500, 5);
+        ChoiceModel newton = spec.CreateEvaluator();
+        newton.ResetCoefficients();
+        newton = FitToEnd(newton, 1);
+        for (int method = 2; method <= 4; method++)
+        {
+            ChoiceModel other = spec.CreateEvaluator();
+            other.ResetCoefficients();
+            other = FitToEnd(other, method);
+            Assert.Equal(method, other.Method);
+            for (int p = 0; p < truth.Length; p++)
+            {
+                Assert.InRange(other.Coefficients[p], newton.Coefficients[p] - 1e-3, newton.Coefficients[p] + 1e-3);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Simulated mixed logit (ProbabilityModel) with normal coefficients: 1500 choice sets and
+    /// 100 draws give standard errors of about 0.09 for the means and 0.2 for the spreads, so the
+    /// means must come back within 0.3 and the spreads (whose sign is not identified, so in
+    /// absolute value) within 0.45.
+    /// </summary>
+    [Fact]
+    public void MixedLogitFitRecoversMeansAndSpreads()
+    {
+        double[] means = { 1.0, -1.0 };
+        double[] spreads = { 1.0, 0.5 };
+        ModelSpec spec = Simulate(5, means, spreads, 1500, 23);
+        ChoiceModel model = spec.CreateEvaluator();
+        Assert.Equal("ProbabilityModel", model.GetType().Name);
+        model.ResetCoefficients();
+        for (int p = 0; p < means.Length; p++)
+        {
+            model.Coefficients[2 * p + 1] = 0.1;
+        }
+        // Near zero spreads the log-likelihood need not be concave, so, as DesignOptimizer does
+        // when Newton-Raphson fails, the fit runs with BFGS (method 3).
+        model = FitToEnd(model, 3);
+        for (int p = 0; p < means.Length; p++)
+        {
+            Assert.InRange(model.Coefficients[2 * p], means[p] - 0.3, means[p] + 0.3);
+            Assert.InRange(Math.Abs(model.Coefficients[2 * p + 1]), spreads[p] - 0.45, spreads[p] + 0.45);
+        }
+    }
+}
