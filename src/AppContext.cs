@@ -7,7 +7,7 @@ using Ngene;
 // The program's main window: the MDI parent of every document. It keeps the current package
 // manager (MainForm, a floating window), the log panel, the status bar, the run state, the
 // active design window and the data-set lookup the parser uses.
-public class AppContext : Form
+public partial class AppContext : Form
 {
     // The licence (demo) check: it stays in force.
     public static bool IsDemo
