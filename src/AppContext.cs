@@ -120,6 +120,10 @@ public partial class AppContext : Form
     /// <summary>Stops the run that is going.</summary>
     public void aj()
     {
+        if (runModel != null)
+        {
+            runModel.Stop();
+        }
         runInProgress = false;
         status.v("Run stopped.");
     }
@@ -165,11 +169,19 @@ public partial class AppContext : Form
         activeDesign = null;
     }
 
-    /// <summary>Makes sure a package exists: a new package manager is made when there is none.</summary>
+    /// <summary>
+    /// Makes sure a package exists: a new package manager is made when there is none. With a
+    /// package it is the syntax window's Run: the active syntax window's script runs, unless the
+    /// call comes from the log panel (which has the focus then) or another window is active.
+    /// </summary>
     public void o()
     {
         if (package != null && !package.IsDisposed)
         {
+            if (!log.ContainsFocus)
+            {
+                RunActiveScript();
+            }
             return;
         }
         package = new MainForm(this);
@@ -387,6 +399,7 @@ public partial class AppContext : Form
         edit.DropDownItems.Add("&Paste", null, delegate { DocumentForm2 s = ActiveMdiChild as DocumentForm2; if (s != null) s.PasteText(); });
 
         ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
+        tools.DropDownItems.Add("&Run / stop", null, delegate { if (ef) aj(); else RunActiveScript(); });
         tools.DropDownItems.Add("&Options...", null, delegate { ShowOptions(); });
 
         ToolStripMenuItem window = new ToolStripMenuItem("&Window");

@@ -753,7 +753,7 @@ public class ChoiceModelBase
                 {
                     return double.MaxValue;
                 }
-                return 1 / value;
+                return 100 / value; // the draws hold B·100 (for the reports), the fixed B does not
             }
         }
         else if (condition.Moment == MomentMedian)
@@ -796,7 +796,7 @@ public class ChoiceModelBase
                 {
                     return double.MaxValue;
                 }
-                return 1 / value;
+                return 100 / value;
             }
         }
         else if (condition.Moment == MomentStdDev)

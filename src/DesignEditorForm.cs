@@ -375,6 +375,7 @@ public class DesignEditorForm : DocumentForm
         this.designFormat.c(argdpsClass.Model.Text);
         this.designFormat.x(argdpsClass);
         this.stylePanel.LoadDesign(this.designFormat);
+        this.tableBuilder = new AttributeTableBuilder(argdpsClass);
         this.Refresh();
         List<PropertyElement> list = new List<PropertyElement>();
         // The out list holds the elements that start shown. The handlers are attached to every
@@ -1883,6 +1884,7 @@ public class DesignEditorForm : DocumentForm
         this.resultView.GridControl = this.resultGrid;
         this.resultView.Name = StringTable.a(44322);
         this.resultView.OptionsBehavior.Editable = false;
+        this.resultView.CustomDrawCell += new DevExpress.XtraGrid.Views.Base.RowCellCustomDrawEventHandler(this.OnCustomDrawCell);
         this.resultView.OptionsCustomization.AllowColumnMoving = false;
         this.resultView.OptionsCustomization.AllowFilter = false;
         this.resultView.OptionsCustomization.AllowGroup = false;

@@ -278,7 +278,7 @@ internal class DesignFormatForm : XtraForm
         this.attributeCol.AppearanceCell.BackColor = System.Drawing.SystemColors.ControlLight;
         this.attributeCol.AppearanceCell.Options.UseBackColor = true;
         this.attributeCol.Caption = "Attribute";
-        this.attributeCol.FieldName = "Attribute";
+        this.attributeCol.FieldName = "OriginalLevel";
         this.attributeCol.MinWidth = 30;
         this.attributeCol.Name = "attributeCol";
         this.attributeCol.OptionsColumn.AllowEdit = false;

@@ -30,6 +30,18 @@ internal class LocalSearch : DesignNode
 	{
 	}
 	/// <summary>
+	/// A restart uses dmf as its own incumbent, so on leaving the step hands on the best design of
+	/// all restarts unless the current one beats it.
+	/// </summary>
+	protected override void OnFinished()
+	{
+		if (this.BestSolution != null && !this.dmf.IsBetterThan(this.BestSolution, null))
+		{
+			this.dmf = this.BestSolution;
+			this.dmh = this.BestValue;
+		}
+	}
+	/// <summary>
 	/// The two branches differ only in how a start is generated: RunWithProgress when
 	/// extendedSearch is set, RunThirdPassSearch otherwise.
 	/// </summary>
@@ -77,11 +89,13 @@ internal class LocalSearch : DesignNode
 				this.Log(StringTable.Get(24594));
 				this.dme.VisibleNodes[0].RunWithProgress(new CancelCheck(this.ShouldStop), new Build2(this.Log));
 				// Each restart's first design is accepted unconditionally as the new current
-				// value. The remaining iterations-1 attempts replace it only when better.
+				// value, without touching the stall clocks. The remaining iterations-1 attempts
+				// replace it only when better.
 				double restartValue = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
 				this.d();
 				this.dmh = restartValue;
-				this.b();
+				this.dmf = this.dme.Clone();
+				this.dmf.Touch();
 				for (int attempt = 1; attempt < this.iterations; attempt++)
 				{
 					if (this.ShouldStop())
@@ -161,7 +175,8 @@ internal class LocalSearch : DesignNode
 				double restartValue = this.dme.Evaluate(new CancelCheck(this.ShouldStop));
 				this.d();
 				this.dmh = restartValue;
-				this.b();
+				this.dmf = this.dme.Clone();
+				this.dmf.Touch();
 				for (int attempt = 1; attempt < this.iterations; attempt++)
 				{
 					if (this.ShouldStop())

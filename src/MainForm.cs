@@ -96,6 +96,7 @@ public class MainForm : System.Windows.Forms.Form
         navigationPane.Groups[StringTable.a(45880)].Expanded = true;
 
         navigationPane.MouseMove += new MouseEventHandler(NavPane_MouseMove);
+        navigationPane.MouseClick += new MouseEventHandler(NavPane_MouseClick);
     }
 
     /// <summary>
@@ -629,7 +630,7 @@ public class MainForm : System.Windows.Forms.Form
             directory = "";
             packageName = "";
             //extract the base directory of the package, to create the directory
-            int lastChar = filepath.LastIndexOf('\\');
+            int lastChar = filepath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string basePath = filepath.Substring(0,
                 lastChar + 1);
 

@@ -6,13 +6,15 @@ using Ngene;
 /// <summary>
 /// The style page of a design window: an HTML preview of the design's survey layout, with a
 /// button that opens the layout editor (TableDesignForm). When the editor saves, the preview is
-/// drawn again and DesignChanged tells the design window, which rewrites its syntax.
+/// drawn again and DesignChanged tells the design window, which rewrites its syntax. Export writes
+/// the survey pages of the layout as HTML files (HtmlPageWriter.Export).
 /// </summary>
 public class StylePreviewPanel : UserControl
 {
     private DesignFormat design;
     private WebBrowser previewBrowser;
     private Button editButton;
+    private Button exportButton;
     private Panel buttonPanel;
 
     public event DesignChangedHandler DesignChanged;
@@ -21,6 +23,7 @@ public class StylePreviewPanel : UserControl
     {
         previewBrowser = new WebBrowser();
         editButton = new Button();
+        exportButton = new Button();
         buttonPanel = new Panel();
         SuspendLayout();
         previewBrowser.Dock = DockStyle.Fill;
@@ -31,9 +34,15 @@ public class StylePreviewPanel : UserControl
         editButton.Location = new Point(4, 4);
         editButton.Enabled = false;
         editButton.Click += new EventHandler(OnEditClick);
+        exportButton.Text = "Export HTML...";
+        exportButton.AutoSize = true;
+        exportButton.Location = new Point(120, 4);
+        exportButton.Enabled = false;
+        exportButton.Click += new EventHandler(OnExportClick);
         buttonPanel.Dock = DockStyle.Top;
         buttonPanel.Height = 34;
         buttonPanel.Controls.Add(editButton);
+        buttonPanel.Controls.Add(exportButton);
         Controls.Add(previewBrowser);
         Controls.Add(buttonPanel);
         Name = "StylePreviewPanel";
@@ -49,6 +58,7 @@ public class StylePreviewPanel : UserControl
         {
             design = value;
             editButton.Enabled = design != null;
+            exportButton.Enabled = design != null;
             ShowPreview();
         }
     }
@@ -79,6 +89,23 @@ public class StylePreviewPanel : UserControl
         TableDesignForm editor = new TableDesignForm(design);
         editor.DesignSaved += new DesignChangedHandler(OnDesignSaved);
         editor.Show(FindForm());
+    }
+
+    // The pages of every choice set go next to the chosen file, which becomes the index page.
+    private void OnExportClick(object sender, EventArgs e)
+    {
+        if (design == null)
+        {
+            return;
+        }
+        using (SaveFileDialog dialog = new SaveFileDialog())
+        {
+            dialog.Filter = "HTML files (*.html)|*.html|All files (*.*)|*.*";
+            if (dialog.ShowDialog(FindForm()) == DialogResult.OK)
+            {
+                new HtmlPageWriter(design).Export(dialog.FileName);
+            }
+        }
     }
 
     private void OnDesignSaved(object sender, DesignFormat format)

@@ -2187,11 +2187,9 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
 
     protected void ShowPreviewHtml(string html)
     {
-        // Loading about:blank first gives the browser a Document to open and write into.
-        previewBrowser.Navigate("about:blank");
-        previewBrowser.Document.OpenNew(true);
-        previewBrowser.Document.Write(html);
-        previewBrowser.Refresh();
+        // The page is given as the browser's text: a browser without a loaded Document (Mono's
+        // has none right after Navigate) cannot be opened and written into.
+        previewBrowser.DocumentText = html;
     }
 
     private void OnTabPageChanged(object sender, DevExpress.XtraTab.TabPageChangedEventArgs e)

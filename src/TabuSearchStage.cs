@@ -50,6 +50,17 @@ internal class TabuSearchStage : DesignNode {
     protected override void OnStarted() {
     }
 
+    /// <summary>
+    /// A restart uses dmf as its own reference, so on leaving the step hands on the champion
+    /// unless the current design beats it.
+    /// </summary>
+    protected override void OnFinished() {
+        if (ChampionSolution != null && !dmf.IsBetterThan(ChampionSolution, null)) {
+            dmf = ChampionSolution;
+            dmh = BestValue;
+        }
+    }
+
     protected override void Execute() {
         var iteration = 0;
         // Builds OuterIterations fresh designs and keeps the best as the reference; a failed build

@@ -1008,6 +1008,8 @@ class LocalSearch2 : DesignNode {
                 if (!PrepareRun(false)) {
                     if (!this.ShouldStop())
                         continue;
+                    // A restart leaves dmf on its own design, so the best one found is handed on.
+                    dmf = best;
                     return;
                 }
                 // The revision counter is kept across restarts so that it stays cumulative.
@@ -1028,8 +1030,10 @@ class LocalSearch2 : DesignNode {
                     //Cette boucle permet d'effectuer en même temps le test de
                     //toutes les configurations possibles pour chaque ligne
                     foreach (List<double> candidate in Candidates) {
-                        if (this.ShouldStop())
+                        if (this.ShouldStop()) {
+                            dmf = best;
                             return;
+                        }
                         if (dme.VisibleNodes[0].IsFeasibleRow(row, candidate)) {
                             List<double> oldRow = dme.VisibleNodes[0].GetRow(row);
                             List<double> newRow = Candidates[index];

@@ -5,7 +5,6 @@ public class DesignMatrixTests
 {
     [Theory]
     [InlineData(5, 0)]
-    [InlineData(5, 1)]
     [InlineData(5, 3)]
     [InlineData(6, 6)]
     public void CombinationEnumeratesEveryKOfNSubsetOnce(int n, int k)

@@ -7,6 +7,8 @@ using Xunit;
 /// Runs a small design through DesignModel with each search step a script can name, and stops a
 /// running search. The design is built directly: two alternatives with two generic three-level
 /// attributes, six choice situations, fixed priors, scored by its D-error (lower is better).
+/// The fixed-run stages (FeasibilityStage, RefinementStage) need the encrypted array library, which
+/// cannot be made here (see notes/hidden-failures.md), so they have no test.
 /// </summary>
 public class EngineTests
 {
@@ -21,11 +23,13 @@ public class EngineTests
         }
     }
 
-    private static ReportOptions SmallDesign(bool compact)
+    internal static ReportOptions SmallDesign(bool compact, int blocks = 0)
     {
         ReportOptions options = new ReportOptions();
         options.IsCompact = compact;
+        options.MaxDepth = 0; // each blocking pass ends after its first draw
         DesignGenerator generator = new DesignGenerator(options);
+        generator.BlockCount = blocks;
         generator.Name = "";
         generator.Depth = 6;
         generator.Width = 6;
@@ -71,6 +75,9 @@ public class EngineTests
         return false;
     }
 
+    // The restarting stages (LocalSearch, LocalSearch2, TabuSearchStage) used to end on a restart's
+    // design, worse than one already published, whenever the time limit fell inside a restart.
+    // The end must be no worse than the start nor than any design published on the way.
     [Theory]
     [InlineData("IterativeSearch", false)]
     [InlineData("TabuSearchStage", false)]
@@ -99,16 +106,24 @@ public class EngineTests
         Candidate start = published.Count > 0 ? published[0] : step.dmf;
         double end = step.dmf.Evaluate(new CancelCheck(NoCancel));
         Assert.False(double.IsNaN(end) || double.IsInfinity(end));
-        Assert.False(start.IsBetterThan(step.dmf, new CancelCheck(NoCancel)));
+        foreach (Candidate shown in published)
+        {
+            Assert.False(shown.IsBetterThan(step.dmf, new CancelCheck(NoCancel)));
+        }
         Assert.True(end <= start.Evaluate(new CancelCheck(NoCancel)));
     }
 
-    [Fact]
-    public void RunEndingOnItsTimeLimitIsCompleted()
+    // LocalSearch's restarts used to refresh the stall clock, so a stall limit never ended it.
+    [Theory]
+    [InlineData("IterativeSearch", false)]
+    [InlineData("LocalSearch", true)]
+    public void RunEndingOnItsTimeOrStallLimitIsCompleted(string stage, bool stall)
     {
-        DesignNode step = CreateStep("IterativeSearch", SmallDesign(false));
-        step.TimeLimitEnabled = true;
+        DesignNode step = CreateStep(stage, SmallDesign(false));
+        step.TimeLimitEnabled = !stall;
+        step.StallLimitEnabled = stall;
         step.TimeLimitSeconds = 1;
+        step.StallLimitSeconds = 1;
         DesignModel model = new DesignModel();
         model.a(step);
         ManualResetEvent ended = new ManualResetEvent(false);
@@ -119,9 +134,66 @@ public class EngineTests
 
         model.Start();
 
-        Assert.True(ended.WaitOne(20000));
+        bool endedInTime = ended.WaitOne(20000);
+        model.Stop();
+        Assert.True(endedInTime);
         Assert.True(completed);
         Assert.True(model.IsIdle);
+    }
+
+    [Fact]
+    public void GivenDesignIsEvaluatedAsItIs()
+    {
+        double[][] columns =
+        {
+            new double[] { 0, 1, 2, 0, 1, 2 }, new double[] { 0, 1, 2, 1, 2, 0 },
+            new double[] { 1, 2, 0, 2, 0, 1 }, new double[] { 2, 0, 1, 0, 1, 2 },
+        };
+        SampleSet given = new SampleSet();
+        given.AddSeries("case", new double[] { 1, 1, 1, 1, 1, 1 });
+        given.AddSeries("row", new double[] { 1, 2, 3, 4, 5, 6 });
+        for (int i = 0; i < columns.Length; i++)
+        {
+            given.AddSeries("c" + i, columns[i]);
+        }
+        FilterStep step = new FilterStep(SmallDesign(false), given);
+        DesignModel model = new DesignModel();
+        model.a(step);
+        List<Candidate> published = new List<Candidate>();
+        model.ItemCompleted += delegate (object sender, Candidate candidate) { published.Add(candidate); };
+
+        model.d();
+
+        Candidate result = Assert.Single(published);
+        for (int row = 0; row < 6; row++)
+        {
+            for (int column = 0; column < columns.Length; column++)
+            {
+                Assert.Equal(columns[column][row], result.VisibleNodes[0].GetValue(row, column));
+            }
+        }
+        double value = result.Evaluate(new CancelCheck(NoCancel));
+        Assert.True(value > 0 && value < double.MaxValue);
+    }
+
+    [Fact]
+    public void BlockingAssignsEveryRowABlock()
+    {
+        DesignNode step = CreateStep("IterativeSearch", SmallDesign(false, 2));
+        step.TimeLimitEnabled = true;
+        step.TimeLimitSeconds = 1;
+        DesignModel model = new DesignModel();
+        model.a(step);
+
+        model.d();
+
+        DesignMatrix matrix = step.dmf.VisibleNodes[0];
+        int[] rowsPerBlock = new int[2];
+        for (int row = 0; row < 6; row++)
+        {
+            rowsPerBlock[matrix.GetResponseValue(row)]++;
+        }
+        Assert.Equal(new int[] { 3, 3 }, rowsPerBlock);
     }
 
     [Fact]

@@ -1,49 +1,26 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
+/// <summary>
+/// Design scripts are built from the texts of their keys (StringTable.a), so no test holds a token
+/// text. Where the parser reads a key as a regex (the line separator), the script holds the text the
+/// pattern matches. PatternParser.Parse cannot take a whole script with the stand-in texts (its
+/// ExtractName skips a fixed 6 characters of the keyword), so the tests give the body to
+/// DesignParser.Process, as Parse itself does once it has cut the body out.
+/// </summary>
 public class ParserTests
 {
-    // The parsers are internal to the program, so they are reached by name. Script keywords are
-    // the hidden strings, so the scripts are built from StringTable.a(key).
-    private static readonly Assembly App = typeof(ReportOptions).Assembly;
-
     private static string K(int key)
     {
         return StringTable.a(key);
     }
 
-    private static string Resource(string name)
+    private static string Matched(int key)
     {
-        return (string)App.GetType("StringResources", true).GetProperty(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+        return Regex.Match(K(key), K(key), RegexOptions.IgnoreCase).Value;
     }
 
-    private static object NewDesignParser(List<ParseMessage> messages)
-    {
-        return Activator.CreateInstance(App.GetType("DesignParser", true), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { messages, null }, null);
-    }
-
-    private static object Call(object target, string method, params object[] args)
-    {
-        MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        try
-        {
-            return info.Invoke(target, args);
-        }
-        catch (TargetInvocationException ex)
-        {
-            throw ex.InnerException;
-        }
-    }
-
-    /// <summary>Setting lines joined by the line separator of design scripts.</summary>
-    private static string Script(params string[] lines)
-    {
-        return string.Join(" " + K(12965) + " ", lines);
-    }
-
-    /// <summary>"name" in the script's round brackets, "levels" in its square ones.</summary>
     private static string Round(string text)
     {
         return K(23905) + text + K(24609);
@@ -54,34 +31,41 @@ public class ParserTests
         return K(12401) + text + K(12367);
     }
 
-    private static string Utility(string alternative, bool withValues)
+    /// <summary>
+    /// The README's example: simple mode, 12 rows, design "s" with alternatives alt1 and alt2, each
+    /// with the priors b1..b3 (values given once) on the attributes x1..x3 with levels 1, 2, 3.
+    /// </summary>
+    internal static string ExampleScript(params string[] extraLines)
     {
-        // b1 * x1[1,2,3] + b2 * x2[...] + b3 * x3[...]; the priors get their values once.
-        var terms = new List<string>();
-        for (int i = 1; i <= 3; i++)
+        var blocks = new List<string>();
+        foreach (string alternative in new[] { "alt1", "alt2" })
         {
-            string prior = "b" + i + (withValues ? Square("0." + i) : "");
-            terms.Add(prior + " * x" + i + Square("1,2,3"));
+            var terms = new List<string>();
+            for (int i = 1; i <= 3; i++)
+                terms.Add("b" + i + (alternative == "alt1" ? Square("0." + i) : "") + " * x" + i + Square("1,2,3"));
+            blocks.Add(K(1388) + Round(alternative) + " = " + string.Join(" + ", terms));
         }
-        return K(1388) + Round(alternative) + " = " + string.Join(" + ", terms);
+        var lines = new List<string> { K(12575), K(2647) + " = 12", K(2024) + Round("s") + " = alt1, alt2" };
+        lines.AddRange(extraLines);
+        lines.Add(K(2019) + Round("s") + " : " + string.Join(" / ", blocks));
+        return string.Join(" " + Matched(12965) + " ", lines);
+    }
+
+    private static DesignParser Parse(string body, List<ParseMessage> messages)
+    {
+        var parser = new DesignParser(messages, null);
+        parser.Process(body, "title");
+        return parser;
     }
 
     [Fact]
     public void DesignScriptGivesSpecAndPipeline()
     {
         var messages = new List<ParseMessage>();
-        object parser = NewDesignParser(messages);
-        string text = Script(
-            K(12575),
-            K(2647) + " = 12",
-            K(2024) + Round("s") + " = alt1, alt2",
-            K(2019) + Round("s") + " : " + Utility("alt1", true) + " / " + Utility("alt2", false));
+        DesignParser parser = Parse(ExampleScript(), messages);
 
-        Call(parser, "Process", text, "title");
-
-        var options = (ReportOptions)Call(parser, "GetSpec");
-        Assert.Single(options.Rules);
-        DesignSpec spec = options.Rules[0];
+        var options = (ReportOptions)parser.GetSpec();
+        DesignSpec spec = Assert.Single(options.Rules);
         Assert.Equal("s", spec.u);
         Assert.Equal(new List<string> { "alt1", "alt2" }, spec.y);
         // Three generic priors, each used by both alternatives.
@@ -89,47 +73,58 @@ public class ParserTests
         Assert.Equal(0.2, spec.aa[1].Mean, 10);
         Assert.Equal(2, spec.ac.Count);
         Assert.All(spec.ac, row => Assert.DoesNotContain(null, row));
-        Assert.Equal(2, options.Sections[0].Alternatives.Count);
+        Assert.Equal(12, options.Sections[0].Depth);
         Assert.All(options.Sections[0].Alternatives, alternative => Assert.Equal(3, alternative.dnt.Count));
         Assert.DoesNotContain(messages, m => m.GetLevelName() == K(19759));
+        // Simple mode runs one setup task over the options.
+        Assert.IsType<SetupTask>(parser.GetNode().b(0));
+    }
 
-        var model = (DesignModel)Call(parser, "GetNode");
-        Assert.NotNull(model);
+    [Fact]
+    public void RestrictionIsBoundToTheBlock()
+    {
+        string name = "alt1" + K(32743) + "x1";
+        DesignParser parser = Parse(ExampleScript(K(5655) + " = " + name + " > 2"), new List<ParseMessage>());
+
+        Condition2 rule = Assert.Single(((ReportOptions)parser.GetSpec()).Sections[0].Requirements);
+        Assert.Equal(new List<string> { name }, rule.ep(new List<string>()));
+
+        // A restriction on an attribute no block has is refused.
+        var messages = new List<ParseMessage>();
+        var ex = Assert.Throws<ParseException>(() => Parse(ExampleScript(K(5655) + " = alt1" + K(32743) + "x9 > 2"), messages));
+        Assert.Equal(ex.Detail, Assert.Single(messages).GetText());
     }
 
     [Fact]
     public void MistakeGivesErrorMessageAndException()
     {
-        // A precision outside 0 to 12 is refused with an error message.
+        // An unknown property stops the parse with an error naming it.
         var messages = new List<ParseMessage>();
-        object parser = NewDesignParser(messages);
-        string text = Script(K(12552) + " = 13", K(12575));
-
-        Exception ex = Assert.ThrowsAny<Exception>(() => Call(parser, "Process", text, "title"));
-        Assert.Equal("ParseException", ex.GetType().Name);
+        var ex = Assert.Throws<ParseException>(() => Parse(ExampleScript("nosuchproperty = 1"), messages));
         ParseMessage message = Assert.Single(messages);
         Assert.Equal(K(19759), message.GetLevelName());
-        Assert.Equal(Resource("ds"), message.GetText());
+        Assert.Equal(ex.Detail, message.GetText());
+        Assert.StartsWith(StringResources.dh, ex.Detail);
+        Assert.Contains("nosuchproperty", ex.Detail);
 
-        // A text without the clause connector is refused before any clause is read.
-        object root = Activator.CreateInstance(App.GetType("PatternParser", true), true);
-        Assert.ThrowsAny<Exception>(() => Call(root, "Parse", "no clause here", null, null, true, true));
-        var rootMessages = (List<ParseMessage>)Call(root, "GetMessages");
-        Assert.Equal(Resource("df"), Assert.Single(rootMessages).GetText());
+        // A script whose clause is never ended is refused before any clause is read.
+        var root = new PatternParser();
+        ex = Assert.Throws<ParseException>(() => root.Parse(K(17141) + " " + ExampleScript(), null, null, false, true));
+        Assert.Equal(StringResources.df, ex.Detail);
+        Assert.Equal(StringResources.df, Assert.Single(root.GetMessages()).GetText());
     }
 
     [Fact]
     public void TokenFindsDelimitedGroups()
     {
-        Type type = App.GetType("ParsedToken", true);
-        object token = Activator.CreateInstance(type, "name(a, (b)) rest", "(", ")");
-        Assert.Equal(1, (int)Call(token, "a"));
-        Assert.Equal("a, (b)", (string)type.GetField("n").GetValue(token));
-        Assert.Equal("name rest", (string)type.GetField("o").GetValue(token));
-        Assert.Equal(4, (int)type.GetField("p").GetValue(token));
-
-        Assert.Equal(7, (int)Call(Activator.CreateInstance(type, "plain", "(", ")"), "a"));
-        Assert.Equal(5, (int)Call(Activator.CreateInstance(type, "a)b(", "(", ")"), "a"));
-        Assert.Equal(6, (int)Call(Activator.CreateInstance(type, "name()", "(", ")"), "a"));
+        var token = new ParsedToken("name(a, (b)) rest", "(", ")");
+        Assert.Equal(ParsedToken.Found, token.a());
+        Assert.Equal("a, (b)", token.n);
+        Assert.Equal("name rest", token.o);
+        Assert.Equal(4, token.p);
+        // The codes the callers turn into messages: no group, closed before opened, empty group.
+        Assert.Equal(ParsedToken.None, new ParsedToken("plain", "(", ")").a());
+        Assert.Equal(ParsedToken.Unopened, new ParsedToken("a)b(", "(", ")").a());
+        Assert.Equal(ParsedToken.Empty, new ParsedToken("name()", "(", ")").a());
     }
 }

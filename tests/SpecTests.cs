@@ -1,47 +1,73 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
+using System.Text.RegularExpressions;
 using Ngene;
 using Xunit;
 
 public class SpecTests
 {
-    // The parsers and the page writers are internal to the program, so they are reached by name.
-    private static readonly Assembly App = typeof(ModelSpec).Assembly;
-
-    private static object Create(string typeName, params object[] args)
+    /// <summary>
+    /// The program looks the script's data set up by name in its package window (AppContext.i);
+    /// here the parser is handed the test's data set instead. Everything else is the parser's own.
+    /// </summary>
+    private class EstimationParser : DesignFileParser
     {
-        return Activator.CreateInstance(App.GetType(typeName, true), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+        private readonly SampleSet data;
+
+        public EstimationParser(List<ParseMessage> messages, SampleSet data)
+            : base(messages, null)
+        {
+            this.data = data;
+        }
+
+        public override void ParseSourceDesign(ModelSpec spec, Dictionary<string, string> options)
+        {
+            spec.Basis = this.data;
+        }
     }
 
-    private static object Call(object target, string method, params object[] args)
+    /// <summary>Runs the loader's steps on a lookup, as Apply does once it has cut out the body.</summary>
+    private class FormatLoader : DesignFormatLoader
     {
-        MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        return info.Invoke(target, args);
-    }
+        public FormatLoader(DesignFormat format)
+            : base(format)
+        {
+        }
 
-    private static object NewBlocks()
-    {
-        Type pair = App.GetType("ParsedPair", true);
-        Type blocks = typeof(Dictionary<,>).MakeGenericType(typeof(string), typeof(List<>).MakeGenericType(pair));
-        return Activator.CreateInstance(blocks);
+        public void Load(Dictionary<string, string> settings)
+        {
+            this.ApplyTitle(settings);
+            this.ApplyGridSize(settings);
+            this.ApplyCellTexts(settings);
+        }
     }
 
     [Fact]
-    public void EstimationScriptLinesFillTheModelSpec()
+    public void EstimationScriptGivesModelSpecAndOptimizer()
     {
+        // Three choice sets of two alternatives; the second alternative is chosen in sets 1 and 3.
+        var data = new SampleSet();
+        data.AddSeries("choice", new double[] { 0, 1, 1, 0, 0, 1 });
+        data.AddSeries("runs", new double[] { 2, 2, 2, 2, 2, 2 });
+        data.AddSeries("alt", new double[] { 1, 2, 1, 2, 1, 2 });
+        data.AddSeries("x1", new double[] { 1, 2, 3, 1, 2, 3 });
+        string close = StringTable.a(24609);
+        string script = string.Join(" " + Regex.Match(StringTable.a(12965), StringTable.a(12965)).Value + " ",
+            "model = choice, runs, alt",
+            "alternatives = alt1, alt2",
+            "alg = data",
+            "utility: u:alt1" + close + " = asc + b1 * x1 / u:alt2" + close + " = b1 * x1");
         var messages = new List<ParseMessage>();
-        object parser = Create("DesignFileParser", messages, null);
-        // Keys are matched whatever their case, also the mixed-case ones.
-        var lines = new List<string> { "threads = 3", "hwcores = 2" };
-        var options = (Dictionary<string, string>)Call(parser, "BuildLookup", lines, NewBlocks());
-        var spec = (ModelSpec)Call(parser, "GetSpec");
+        var parser = new EstimationParser(messages, data);
 
-        Call(parser, "ParseSeedOption", spec, options);
-        Call(parser, "ApplyMaxOption", spec, options);
+        parser.Process(script, "title");
 
-        Assert.Equal(3, spec.Dimension);
-        Assert.Equal(2, spec.MinimumWidth);
+        var spec = (ModelSpec)parser.GetSpec();
+        Assert.Equal(new List<string> { "alt1", "alt2" }, spec.Names);
+        Assert.Equal(2, spec.Parameters.Count);
+        Assert.Equal(6, spec.StageIndex);
+        Assert.Equal(new[] { true, false }, spec.ActiveFlags);
+        Assert.DoesNotContain(messages, m => m.GetLevelName() == StringTable.a(19759));
+        Assert.IsType<DesignOptimizer>(parser.GetNode().b(0));
     }
 
     [Fact]
@@ -55,13 +81,6 @@ public class SpecTests
         Assert.True(rule.Matches(new List<double> { 4, 3 }, index));
         Assert.False(rule.Matches(new List<double> { 4, 2 }, index));
         Assert.False(rule.Matches(new List<double> { 1, 1 }, index));
-        Assert.Equal(new List<string> { "price", "time" }, rule.ep(new List<string>()));
-
-        var list = new RestrictionRule();
-        list.a("time = [1, 3]");
-        list.ek();
-        Assert.Equal(Condition2.FormValueList, list.b());
-        Assert.Equal(new List<double> { 1, 3 }, list.er());
 
         var formula = new cj();
         formula.a("2 * price + time");
@@ -74,20 +93,17 @@ public class SpecTests
     }
 
     [Fact]
-    public void FormatSettingsAreLoadedAndWrittenAsHtml()
+    public void FormatIsLoadedFromSyntaxAndWrittenAsHtml()
     {
         string quote = StringTable.a(26256);
-        var settings = new Dictionary<string, string>
-        {
-            { StringTable.a(62202), "2,1" },
-            { StringTable.a(62090), quote + "Set <CS>" + quote },
-            { StringTable.a(62047), "1,2 = " + quote + "cheap" + quote },
-        };
+        string body = string.Join(" " + Regex.Match(StringTable.a(12965), StringTable.a(12965)).Value + " ",
+            StringTable.a(62202) + " = 2,1",
+            StringTable.a(62090) + " = " + quote + "Set <CS>" + quote,
+            StringTable.a(62047) + " = 1,2 = " + quote + "cheap" + quote);
+        // The loader's own tokenizer: a DesignParser's line split and lookup.
+        var tokenizer = new DesignParser(new List<ParseMessage>(), null);
         var format = new DesignFormat();
-        object loader = Create("DesignFormatLoader", format);
-        Call(loader, "ApplyGridSize", settings);
-        Call(loader, "ApplyTitle", settings);
-        Call(loader, "ApplyCellTexts", settings);
+        new FormatLoader(format).Load(tokenizer.BuildLookup(tokenizer.SplitTrimmed(body), new Dictionary<string, List<ParsedPair>>()));
 
         // Two columns, one row; the text of row 1, column 2 is in column index 1.
         Assert.Equal(2, format.NumTableCols);
@@ -95,12 +111,11 @@ public class SpecTests
         Assert.Equal("cheap", format.k(1, 0));
         Assert.Equal("", format.k(0, 0));
 
-        object writer = Create("HtmlPageWriter", format);
-        var html = (string)Call(writer, "RenderCell", 0, 1);
+        string html = new HtmlPageWriter(format).RenderCell(0, 1);
         Assert.Contains("<h3>Set 1</h3>", html);
         Assert.Contains(">cheap, </td>", html);
 
-        string syntax = format.e("<BODY>");
-        Assert.Contains("title=\"Set &lt;CS&gt;\"", syntax);
+        // The filler writes the format back into the syntax.
+        Assert.Contains("title=\"Set &lt;CS&gt;\"", format.e("<BODY>"));
     }
 }

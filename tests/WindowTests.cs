@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraNavBar;
 using Ngene;
 using Xunit;
 
@@ -14,63 +14,73 @@ using Xunit;
 
 public class WindowTests
 {
+    // A design file holds the design's table (rows and tab-separated cells), then the syntax, cut
+    // apart by the separators the reader splits on. (Its syntax cannot be parsed with the stand-in
+    // texts, so the design itself is not rebuilt here.)
     [Fact]
-    public void MainWindowShowsPackageWithFourGroups()
+    public void DesignFileReadsIntoDesignWindowWhichRenamesIt()
     {
+        string dir = PackageTests.NewFolder();
+        string path = Path.Combine(dir, "first.design");
+        File.WriteAllText(path, "x1\tx2" + StringTable.a(25893) + "1\t0" + StringTable.a(25893) + "2\t1" + StringTable.a(77337) + "design;");
         using (AppContext main = new AppContext())
+        using (Answers answers = new Answers())
         {
             main.Show();
             Application.DoEvents();
+            DesignEditorForm form = new DesignEditorForm(main, path);
+            Assert.True(form.TryLoadFromPath());
+            Assert.Equal(new[] { 1.0, 2.0 }, form.DocumentStore.GetSeries("x1"));
+            Assert.Equal(new[] { 0.0, 1.0 }, form.DocumentStore.GetSeries("x2"));
+            form.UpdateNavBar(false);
+            NavBarGroup designs = main.ec.co_.Groups[StringTable.a(15529)];
+            Assert.Contains(designs.ItemLinks, link => link.Item.Tag == form && link.Caption == "first.design");
 
-            MainForm package = main.ec;
-            Assert.Same(package, main.MainForm);
-            Assert.True(package.Visible);
-            Assert.Same(main, package.Owner);
-            Assert.Equal(4, package.co_.Groups.Count);
-            // The documents find their groups by the names the package window gives them.
-            Assert.NotNull(package.co_.Groups[StringTable.a(45880)]);
-            Assert.NotNull(package.co_.Groups[StringTable.a(53686)]);
-            Assert.NotNull(package.co_.Groups[StringTable.a(15529)]);
-            Assert.NotNull(package.co_.Groups[StringTable.a(36652)]);
-            Assert.Equal("", package.cq_);
-
+            string renamed = Path.Combine(dir, "second.design");
+            answers.Next.Enqueue(renamed);
+            form.Load(dir + Path.DirectorySeparatorChar);
+            Assert.True(File.Exists(renamed) && !File.Exists(path));
+            Assert.Equal(renamed, form.FilePath);
+            Assert.Contains(designs.ItemLinks, link => link.Item.Tag == form && link.Caption == "second.design");
             main.Close();
         }
     }
 
     [Fact]
-    public void CsvDataFileOpensInGrid()
+    public void LogRecordOpensAsResultDocumentOfThePackage()
     {
-        string path = Path.Combine(Path.GetTempPath(), "windowtests-" + Guid.NewGuid().ToString("N") + ".csv");
-        File.WriteAllText(path, "price,time\r\n1.5,10\r\n2.5,20\r\n3.5,30\r\n");
-        try
+        using (AppContext main = new AppContext())
+        using (Answers answers = new Answers())
         {
-            using (AppContext main = new AppContext())
-            {
-                main.Show();
-                Application.DoEvents();
+            main.Show();
+            Application.DoEvents();
+            ChoiceModel record = new ChoiceModel { Design = new ModelSpec(), Iteration = 1, LogLikelihood = -12.5 };
+            record.Allocate();
+            main.Log.AddSession("first");
+            main.Log.AppendRecord(record);
+            ListView session = All(main.Log).OfType<ListView>().Single(list => list.Visible && list.Items.Count == 1 && list.Items[0].Tag == record);
+            Assert.Equal("1", session.Items[0].Text);
 
-                TableDocumentForm form = main.OpenDataFile(path);
-                Application.DoEvents();
-
-                Assert.NotNull(form);
-                Assert.True(form.IsMdiChild);
-                Assert.Same(main, form.MdiParent);
-                Assert.Same(form, main.ec.ai(form));
-
-                DataGridView grid = form.Controls.OfType<DataGridView>().Single();
-                Assert.Equal(new[] { "price", "time" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray());
-                Assert.Equal(3, grid.Rows.Count);
-                Assert.Equal(1.5, Convert.ToDouble(grid.Rows[0].Cells[0].Value));
-                Assert.Equal(30.0, Convert.ToDouble(grid.Rows[2].Cells[1].Value));
-                Assert.Equal(new[] { 1.5, 2.5, 3.5 }, form.Table.GetSeries("price"));
-
-                main.Close();
-            }
+            // The record's context item puts it into the package as a result document.
+            session.Focus();
+            session.Items[0].Selected = true;
+            session.ContextMenu.MenuItems[0].PerformClick();
+            ResultDocumentForm result = (ResultDocumentForm)main.ec.co_.Groups[StringTable.a(36652)].ItemLinks.Single().Item.Tag;
+            Assert.Same(result, main.ec.FindDuplicateReport(result));
+            Assert.Contains(record.Title, result.ReportText);
+            main.Close();
         }
-        finally
+    }
+
+    private static IEnumerable<Control> All(Control parent)
+    {
+        foreach (Control child in parent.Controls)
         {
-            File.Delete(path);
+            yield return child;
+            foreach (Control inner in All(child))
+            {
+                yield return inner;
+            }
         }
     }
 
@@ -100,105 +110,91 @@ public class WindowTests
         + "AhQDFAAAAAgAYa2NXYwd3sTbAAAAlwEAABgAAAAAAAAAAAAAAIAB1QMAAHhsL3dvcmtzaGVldHMvc2hlZXQxLnhtbFBLBQYA"
         + "AAAABQAFAEUBAADmBAAAAAA=";
 
-    [Fact]
-    public void XlsxDataFileOpensInGrid()
+    // The same sheet as an old binary workbook: BOF, DIMENSIONS, LABEL and NUMBER cells, EOF.
+    private static byte[] SmallBinaryWorkbook()
     {
-        string path = Path.Combine(Path.GetTempPath(), "windowtests-" + Guid.NewGuid().ToString("N") + ".xlsx");
-        File.WriteAllBytes(path, Convert.FromBase64String(SmallWorkbook));
-        try
+        MemoryStream bytes = new MemoryStream();
+        BinaryWriter record = new BinaryWriter(bytes);
+        Action<ushort, byte[]> write = (id, data) => { record.Write(id); record.Write((ushort)data.Length); record.Write(data); };
+        Func<int, int, byte[]> cell = (row, column) => new byte[] { (byte)row, 0, (byte)column, 0, 0, 0, 0 };
+        write(0x0009, new byte[] { 2, 0, 0x10, 0 });
+        write(0x0000, new byte[] { 0, 0, 3, 0, 0, 0, 2, 0 });
+        string[] names = { "cost", "delay" };
+        double[,] values = { { 4, 0.5 }, { 6, 1.5 } };
+        for (int column = 0; column < 2; column++)
         {
-            using (AppContext main = new AppContext())
+            write(0x0004, cell(0, column).Concat(new[] { (byte)names[column].Length }).Concat(System.Text.Encoding.ASCII.GetBytes(names[column])).ToArray());
+            for (int row = 0; row < 2; row++)
             {
-                main.Show();
-                Application.DoEvents();
-
-                TableDocumentForm form = main.OpenDataFile(path);
-                Application.DoEvents();
-
-                Assert.NotNull(form);
-                DataGridView grid = form.Controls.OfType<DataGridView>().Single();
-                Assert.Equal(new[] { "cost", "delay" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray());
-                Assert.Equal(2, grid.Rows.Count);
-                Assert.Equal(new[] { 0.5, 1.5 }, form.Table.GetSeries("delay"));
-
-                main.Close();
+                write(0x0003, cell(row + 1, column).Concat(BitConverter.GetBytes(values[row, column])).ToArray());
             }
         }
-        finally
+        write(0x000A, new byte[0]);
+        return bytes.ToArray();
+    }
+
+    private static byte[] DataFile(string extension)
+    {
+        switch (extension)
         {
-            File.Delete(path);
+            case ".csv": return System.Text.Encoding.ASCII.GetBytes("cost,delay\r\n4,0.5\r\n6,1.5\r\n");
+            case ".xlsx": return Convert.FromBase64String(SmallWorkbook);
+            default: return SmallBinaryWorkbook();
+        }
+    }
+
+    [Theory]
+    [InlineData(".csv")]
+    [InlineData(".xlsx")]
+    [InlineData(".xls")]
+    public void DataFileOpensInGridOfThePackage(string extension)
+    {
+        string path = Path.Combine(PackageTests.NewFolder(), "data" + extension);
+        File.WriteAllBytes(path, DataFile(extension));
+        using (AppContext main = new AppContext())
+        {
+            main.Show();
+            Application.DoEvents();
+            TableDocumentForm form = main.OpenDataFile(path);
+            Application.DoEvents();
+
+            Assert.True(form.IsMdiChild);
+            Assert.Same(form, main.ec.ai(form));
+            DataGridView grid = form.Controls.OfType<DataGridView>().Single();
+            Assert.Equal(new[] { "cost", "delay" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray());
+            Assert.Equal(2, grid.Rows.Count);
+            Assert.Equal(6.0, Convert.ToDouble(grid.Rows[1].Cells[0].Value));
+            Assert.Equal(new[] { 0.5, 1.5 }, form.Table.GetSeries("delay"));
+            main.Close();
         }
     }
 
     [Fact]
     public void UnreadableDataFileGivesTheReadersError()
     {
-        string path = Path.Combine(Path.GetTempPath(), "windowtests-" + Guid.NewGuid().ToString("N") + ".csv");
+        string path = Path.Combine(PackageTests.NewFolder(), "data.csv");
         File.WriteAllText(path, "price,time\r\n1.5,ten\r\n");
-        try
+        using (AppContext main = new AppContext())
+        using (Answers answers = new Answers())
         {
-            using (AppContext main = new AppContext())
+            main.Show();
+            Application.DoEvents();
+            // The error goes to the trace output and, in an interactive session, to a message box
+            // that Answers closes.
+            List<string> shown = new List<string>();
+            RecordingListener trace = new RecordingListener(shown);
+            Trace.Listeners.Add(trace);
+            try
             {
-                main.Show();
-                Application.DoEvents();
-
-                List<string> shown = new List<string>();
-                TableDocumentForm form;
-                RecordingListener trace = new RecordingListener(shown);
-                Trace.Listeners.Add(trace);
-                try
-                {
-                    using (Timer closer = new Timer())
-                    {
-                        // The error goes to the trace output and, in an interactive session, to a
-                        // modal message window: both are recorded and the window is closed.
-                        closer.Interval = 100;
-                        closer.Tick += delegate { CloseMessageWindows(main, shown); };
-                        closer.Start();
-                        form = main.OpenDataFile(path);
-                        closer.Stop();
-                    }
-                }
-                finally
-                {
-                    Trace.Listeners.Remove(trace);
-                }
-
-                Assert.Null(form);
-                Assert.Contains(shown, text => text.Contains("cannot convert column 'time' row '1'") && text.Contains(path));
-                Assert.DoesNotContain(main.MdiChildren, child => child is TableDocumentForm);
-
-                main.Close();
+                Assert.Null(main.OpenDataFile(path));
             }
-        }
-        finally
-        {
-            File.Delete(path);
-        }
-    }
-
-    // Closes every open window other than the program's own ones, keeping the texts it shows.
-    private static void CloseMessageWindows(AppContext main, List<string> shown)
-    {
-        foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
-        {
-            if (open == main || open == main.ec || open.IsMdiChild || !open.Modal)
+            finally
             {
-                continue;
+                Trace.Listeners.Remove(trace);
             }
-            CollectTexts(open, shown);
-            for (Type type = open.GetType(); type != null && type != typeof(Form); type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    if (field.FieldType == typeof(string) && field.GetValue(open) != null)
-                    {
-                        shown.Add((string)field.GetValue(open));
-                    }
-                }
-            }
-            open.DialogResult = DialogResult.OK;
-            open.Close();
+            Assert.Contains(shown, text => text.Contains("cannot convert column 'time' row '1'") && text.Contains(path));
+            Assert.DoesNotContain(main.MdiChildren, child => child is TableDocumentForm);
+            main.Close();
         }
     }
 
@@ -219,15 +215,6 @@ public class WindowTests
         public override void WriteLine(string message)
         {
             texts.Add(message);
-        }
-    }
-
-    private static void CollectTexts(Control control, List<string> shown)
-    {
-        shown.Add(control.Text);
-        foreach (Control child in control.Controls)
-        {
-            CollectTexts(child, shown);
         }
     }
 }

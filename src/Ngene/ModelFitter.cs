@@ -1368,7 +1368,7 @@ namespace Ngene
         {
             base.AccumulateVariance(stage, mode, point, weight);
             int nParams = ParameterCount;
-            int drawsNeeded = bb_.Dimension.aq.Budget;
+            int drawsNeeded = bb_.Dimension.aq == null ? 1 : bb_.Dimension.aq.Budget;
             List<Prior> parameterPriorArray = bb_.Dimension.aa;
             bool excludeFixed = Options.UseCache;
             int scalepos = 0;

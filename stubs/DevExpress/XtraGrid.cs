@@ -177,6 +177,13 @@ namespace DevExpress.XtraGrid
             if (args.Appearance.Font != null) e.CellStyle.Font = args.Appearance.Font;
         }
 
+        /// <summary>A right click closes the cell editor, so context menu commands change a grid that is not editing.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.Button == MouseButtons.Right && IsCurrentCellInEditMode) EndEdit();
+        }
+
         protected override void OnDataError(bool displayErrorDialogIfNoHandler, DataGridViewDataErrorEventArgs e)
         {
             e.ThrowException = false;
