@@ -14,8 +14,7 @@ namespace DevExpress.Utils
 
     public class KeyShortcut
     {
-        public KeyShortcut(Keys key) { Key = key; }
-        public Keys Key { get; }
+        public KeyShortcut(Keys key) { }
     }
 
     public class AppearanceOptions

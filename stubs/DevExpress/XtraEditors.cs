@@ -355,13 +355,11 @@ namespace DevExpress.XtraEditors.Controls
     {
         public EditorButton() : this(ButtonPredefines.Combo) { }
 
-        public EditorButton(ButtonPredefines kind) { Kind = kind; }
+        public EditorButton(ButtonPredefines kind) { }
 
         public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft,
             ImageLocation imageLocation, Image image, KeyShortcut shortcut, SerializableAppearanceObject appearance,
             string toolTip, object tag, object superTip, bool enableImageTransparency) : this(kind) { }
-
-        public ButtonPredefines Kind { get; }
     }
 
     public class ButtonPressedEventArgs : EventArgs { }
@@ -380,13 +378,11 @@ namespace DevExpress.XtraEditors.Controls
 
     public class CustomDisplayTextEventArgs : EventArgs
     {
-        public CustomDisplayTextEventArgs(object value, string displayText)
+        public CustomDisplayTextEventArgs(string displayText)
         {
-            Value = value;
             DisplayText = displayText;
         }
 
-        public object Value { get; }
         public string DisplayText { get; set; }
     }
 
@@ -444,7 +440,7 @@ namespace DevExpress.XtraEditors.Repository
         internal string GetDisplayText(object value, string text)
         {
             if (CustomDisplayText == null) return text;
-            CustomDisplayTextEventArgs e = new CustomDisplayTextEventArgs(value, text);
+            CustomDisplayTextEventArgs e = new CustomDisplayTextEventArgs(text);
             CustomDisplayText(this, e);
             return e.DisplayText;
         }

@@ -89,14 +89,6 @@ namespace DevExpress.XtraLayout
 
     public class LayoutTabPageChangedEventArgs : EventArgs
     {
-        public LayoutTabPageChangedEventArgs(LayoutControlGroup prevPage, LayoutControlGroup page)
-        {
-            PrevPage = prevPage;
-            Page = page;
-        }
-
-        public LayoutControlGroup PrevPage { get; }
-        public LayoutControlGroup Page { get; }
     }
 
     public delegate void LayoutTabPageChangedEventHandler(object sender, LayoutTabPageChangedEventArgs e);
@@ -123,7 +115,7 @@ namespace DevExpress.XtraLayout
                 LayoutControlGroup page = SelectedTabPage;
                 if (page == previous) return;
                 PageChanged?.Invoke(this, EventArgs.Empty);
-                SelectedPageChanged?.Invoke(this, new LayoutTabPageChangedEventArgs(previous, page));
+                SelectedPageChanged?.Invoke(this, new LayoutTabPageChangedEventArgs());
             }
         }
 

@@ -9,14 +9,6 @@ namespace DevExpress.XtraTab
 {
     public class TabPageChangedEventArgs : EventArgs
     {
-        public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
-        {
-            PrevPage = prevPage;
-            Page = page;
-        }
-
-        public XtraTabPage PrevPage { get; }
-        public XtraTabPage Page { get; }
     }
 
     public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
@@ -42,7 +34,7 @@ namespace DevExpress.XtraTab
             base.OnSelectedIndexChanged(e);
             XtraTabPage previous = current;
             current = SelectedTabPage;
-            if (current != previous) SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(previous, current));
+            if (current != previous) SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs());
         }
 
         public void BeginInit() { }

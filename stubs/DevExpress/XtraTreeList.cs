@@ -332,7 +332,7 @@ namespace DevExpress.XtraVerticalGrid
         protected override void OnPropertyValueChanged(PropertyValueChangedEventArgs e)
         {
             base.OnPropertyValueChanged(e);
-            CellValueChanged?.Invoke(this, new DevExpress.XtraVerticalGrid.Events.CellValueChangedEventArgs(e.ChangedItem == null ? null : e.ChangedItem.Value));
+            CellValueChanged?.Invoke(this, new DevExpress.XtraVerticalGrid.Events.CellValueChangedEventArgs());
         }
 
         public void BeginInit() { }
@@ -347,12 +347,7 @@ namespace DevExpress.XtraVerticalGrid.Rows
     {
         public DefaultEditor(Type type, RepositoryItem editor)
         {
-            EditingType = type;
-            Editor = editor;
         }
-
-        public Type EditingType { get; }
-        public RepositoryItem Editor { get; }
     }
 }
 
@@ -360,9 +355,6 @@ namespace DevExpress.XtraVerticalGrid.Events
 {
     public class CellValueChangedEventArgs : EventArgs
     {
-        public CellValueChangedEventArgs(object value) { Value = value; }
-
-        public object Value { get; }
     }
 
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);

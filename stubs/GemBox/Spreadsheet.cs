@@ -335,6 +335,6 @@ namespace GemBox.Spreadsheet
             Value = value;
         }
 
-        public object Value { get; set; }
+        public object Value { get; }
     }
 }
