@@ -170,8 +170,8 @@ public class EvaluationTests
     /// <summary>
     /// A normal random parameter b1 ~ N(0.5, σ²) next to the fixed b2 = -0.3: the
     /// expected-information (Fisher) and simulated-panel (ChoiceDesignEvaluator, ModelFitter)
-    /// evaluators give a finite D-error with σ = 0.3, and with σ = 0 the first two carry the
-    /// logit information for the means.
+    /// evaluators give a finite D-error with σ = 0.3, and with σ = 0 each carries the logit
+    /// information for the means.
     /// </summary>
     [Fact]
     public void RandomParameterEvaluatorsGiveFiniteValues()
@@ -180,14 +180,11 @@ public class EvaluationTests
         Scenario spread = RandomParameter(Wide, 0.3, false);
         Assert.InRange(spread.Rows.i(d, null), 0.01, 100);
         Assert.InRange(spread.RowsScalar.i(d, null), 0.01, 100);
-        // When highlighted, ModelFitter takes the simulated-panel slot. Its information is not
-        // positive definite on most designs (hCombinedMatrices weights the outer product of the
-        // scores by the sequence probability), so this design is one where it is.
-        double[,] five = { { 2, 1, 0, 1 }, { 1, 1, 0, 2 }, { 2, 0, 0, 2 }, { 1, 2, 1, 1 }, { 2, 1, 2, 0 } };
-        Assert.InRange(RandomParameter(five, 0.3, true).RowsScalar.i(d, null), 0.01, 100);
+        // When highlighted, ModelFitter takes the simulated-panel slot.
+        Assert.InRange(RandomParameter(Wide, 0.3, true).RowsScalar.i(d, null), 0.01, 100);
         Scenario none = RandomParameter(Wide, 0, false);
         double[] hand = Hand(Wide, 0.5, -0.3);
-        foreach (ChoiceModelBase model in new ChoiceModelBase[] { none.Rows, none.RowsScalar })
+        foreach (ChoiceModelBase model in new ChoiceModelBase[] { none.Rows, none.RowsScalar, RandomParameter(Wide, 0, true).RowsScalar })
         {
             model.i(d, null);
             var information = model.GetInformationMatrix(ChoiceModelBase.KindFixed);

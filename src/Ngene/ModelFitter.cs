@@ -1325,10 +1325,10 @@ namespace Ngene
             for (int ind = 0; ind < this.NumRespondents; ind++)
             {
                 double val = this.d2vnlog[i, j, k - 1, l - 1, ind];
-                // The outer product of the first derivatives is weighted by the respondent's
-                // sequence probability. The second-derivative term val is subtracted from it, so
-                // each draw adds (grad * grad' * p - d2) weighted by the draw weight h.
-                double t_dR = seqProbs[ind] * this.dvnlog[i, k - 1, ind] * this.dvnlog[j, l - 1, ind];
+                // The outer product of the first derivatives of log L less the second-derivative
+                // term val (d2L / L), so each draw adds (grad * grad' - d2) weighted by the draw
+                // weight h.
+                double t_dR = this.dvnlog[i, k - 1, ind] * this.dvnlog[j, l - 1, ind];
 
                 valj += (t_dR - val) * h;
             }
