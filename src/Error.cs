@@ -6,12 +6,14 @@ namespace Ngene
 {
     /// <summary>
     /// Tells the user about an error that the code reporting it has already handled (a file that
-    /// cannot be read or written, a failed export). It shows a message box when a user can see it;
-    /// without an interactive session the text goes to the trace output instead, so batch callers
-    /// never block on a dialog.
+    /// cannot be read or written, a failed export). The text always goes to the trace output; the
+    /// running program (Program.Main sets Interactive) also shows it in a message box, so callers
+    /// outside the program never block on a dialog.
     /// </summary>
     public static class Error
     {
+        public static bool Interactive;
+
         /// <summary>Reports an error text.</summary>
         public static void a(string text)
         {
@@ -27,7 +29,7 @@ namespace Ngene
         private static void Show(string text, MessageBoxIcon icon)
         {
             Trace.WriteLine(text);
-            if (Environment.UserInteractive && Application.OpenForms.Count > 0)
+            if (Interactive && Application.OpenForms.Count > 0)
             {
                 MessageBox.Show(text, StringTable.a(19759), MessageBoxButtons.OK, icon);
             }

@@ -10,6 +10,7 @@ static class Program
     {
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
+        Ngene.Error.Interactive = true;
         Application.Run(new AppContext());
     }
 }
