@@ -4,10 +4,9 @@ using Xunit;
 
 /// <summary>
 /// Design scripts are built from the texts of their keys (StringTable.a), so no test holds a token
-/// text. Where the parser reads a key as a regex (the line separator), the script holds the text the
-/// pattern matches. PatternParser.Parse cannot take a whole script with the stand-in texts (its
-/// ExtractName skips a fixed 6 characters of the keyword), so the tests give the body to
-/// DesignParser.Process, as Parse itself does once it has cut the body out.
+/// text. Where the parser reads a key as a regex (the line separator, the clause end), the script
+/// holds the text the pattern matches. Whole scripts are parsed with PatternParser.Parse, as
+/// AppContext.ParseScript does.
 /// </summary>
 public class ParserTests
 {
@@ -51,18 +50,23 @@ public class ParserTests
         return string.Join(" " + Matched(12965) + " ", lines);
     }
 
-    private static DesignParser Parse(string body, List<ParseMessage> messages)
+    /// <summary>The whole script: the design keyword, the example's body and the clause end.</summary>
+    internal static string WholeScript(params string[] extraLines)
     {
-        var parser = new DesignParser(messages, null);
-        parser.Process(body, "title");
+        return K(17141) + " " + ExampleScript(extraLines) + " " + Matched(12814);
+    }
+
+    private static PatternParser Parse(string script)
+    {
+        var parser = new PatternParser();
+        parser.Parse(script, null, null, false, false);
         return parser;
     }
 
     [Fact]
     public void DesignScriptGivesSpecAndPipeline()
     {
-        var messages = new List<ParseMessage>();
-        DesignParser parser = Parse(ExampleScript(), messages);
+        PatternParser parser = Parse(WholeScript());
 
         var options = (ReportOptions)parser.GetSpec();
         DesignSpec spec = Assert.Single(options.Rules);
@@ -75,7 +79,7 @@ public class ParserTests
         Assert.All(spec.ac, row => Assert.DoesNotContain(null, row));
         Assert.Equal(12, options.Sections[0].Depth);
         Assert.All(options.Sections[0].Alternatives, alternative => Assert.Equal(3, alternative.dnt.Count));
-        Assert.DoesNotContain(messages, m => m.GetLevelName() == K(19759));
+        Assert.DoesNotContain(parser.GetMessages(), m => m.GetLevelName() == K(19759));
         // Simple mode runs one setup task over the options.
         Assert.IsType<SetupTask>(parser.GetNode().b(0));
     }
@@ -84,31 +88,31 @@ public class ParserTests
     public void RestrictionIsBoundToTheBlock()
     {
         string name = "alt1" + K(32743) + "x1";
-        DesignParser parser = Parse(ExampleScript(K(5655) + " = " + name + " > 2"), new List<ParseMessage>());
+        PatternParser parser = Parse(WholeScript(K(5655) + " = " + name + " > 2"));
 
         Condition2 rule = Assert.Single(((ReportOptions)parser.GetSpec()).Sections[0].Requirements);
         Assert.Equal(new List<string> { name }, rule.ep(new List<string>()));
 
         // A restriction on an attribute no block has is refused.
-        var messages = new List<ParseMessage>();
-        var ex = Assert.Throws<ParseException>(() => Parse(ExampleScript(K(5655) + " = alt1" + K(32743) + "x9 > 2"), messages));
-        Assert.Equal(ex.Detail, Assert.Single(messages).GetText());
+        var root = new PatternParser();
+        var ex = Assert.Throws<ParseException>(() => root.Parse(WholeScript(K(5655) + " = alt1" + K(32743) + "x9 > 2"), null, null, false, false));
+        Assert.Equal(ex.Detail, Assert.Single(root.GetMessages()).GetText());
     }
 
     [Fact]
     public void MistakeGivesErrorMessageAndException()
     {
         // An unknown property stops the parse with an error naming it.
-        var messages = new List<ParseMessage>();
-        var ex = Assert.Throws<ParseException>(() => Parse(ExampleScript("nosuchproperty = 1"), messages));
-        ParseMessage message = Assert.Single(messages);
+        var root = new PatternParser();
+        var ex = Assert.Throws<ParseException>(() => root.Parse(WholeScript("nosuchproperty = 1"), null, null, false, false));
+        ParseMessage message = Assert.Single(root.GetMessages());
         Assert.Equal(K(19759), message.GetLevelName());
         Assert.Equal(ex.Detail, message.GetText());
         Assert.StartsWith(StringResources.dh, ex.Detail);
         Assert.Contains("nosuchproperty", ex.Detail);
 
         // A script whose clause is never ended is refused before any clause is read.
-        var root = new PatternParser();
+        root = new PatternParser();
         ex = Assert.Throws<ParseException>(() => root.Parse(K(17141) + " " + ExampleScript(), null, null, false, true));
         Assert.Equal(StringResources.df, ex.Detail);
         Assert.Equal(StringResources.df, Assert.Single(root.GetMessages()).GetText());

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Ngene;
@@ -11,10 +12,10 @@ using Xunit;
 
 /// <summary>
 /// Runs through the main window: a script of a syntax window is parsed and its model runs on its
-/// own thread, its events reaching the log, a design window and a result document. Real scripts
-/// cannot be parsed with the stand-in strings (the parser skips fixed lengths after its keywords),
-/// so the runs that must parse are started with a model built as EngineTests and EstimationTests
-/// build one, handed to the run code the parse step hands its model to.
+/// own thread, its events reaching the log, a design window and a result document. Design runs
+/// start from a syntax window's script, as Tools > Run / stop does. An estimation script cannot
+/// find its data set by name under the stand-in strings, so the estimation run is started with a
+/// model built as EstimationTests builds one, handed to the run code the parse step hands it to.
 /// </summary>
 public class RunTests
 {
@@ -66,27 +67,18 @@ public class RunTests
         return main;
     }
 
-    [Fact]
-    public void ScriptWithAMistakeShowsItsMessagesAndRunsNothing()
+    /// <summary>Opens the script in a syntax window and runs it (Tools > Run / stop); gives the run's name.</summary>
+    private static string RunScript(AppContext main, string script)
     {
-        // A design clause without the clause connector.
-        string path = TempFile(".txt", StringTable.a(17141) + " " + StringTable.a(2647) + " = 12");
+        string path = TempFile(".txt", script);
         try
         {
-            using (AppContext main = Open())
-            {
-                Assert.NotNull(main.OpenSyntaxFile(path));
-                Application.DoEvents();
-
-                main.o();
-                Application.DoEvents();
-
-                Assert.True(LogShows(main, StringResources.df));
-                Assert.False(main.ef);
-                Assert.Null(main.RunningModel);
-                Assert.Empty(main.MdiChildren.OfType<DesignEditorForm>());
-                main.Close();
-            }
+            DocumentForm2 syntax = main.OpenSyntaxFile(path);
+            Assert.NotNull(syntax);
+            Application.DoEvents();
+            main.o();
+            Application.DoEvents();
+            return syntax.FileName;
         }
         finally
         {
@@ -95,28 +87,38 @@ public class RunTests
     }
 
     [Fact]
-    public void GeneratedDesignOpensInADesignWindowOfThePackage()
+    public void EstimationScriptWithoutItsDataSetShowsItsMessageAndRunsNothing()
+    {
+        string separator = " " + Regex.Match(StringTable.a(12965), StringTable.a(12965)).Value + " ";
+        string script = StringTable.a(12891) + " " + string.Join(separator, "model = choice, n, alt", "alternatives = walk, tram", "alg = nodata")
+            + " " + StringTable.a(12814);
+        using (AppContext main = Open())
+        {
+            RunScript(main, script);
+
+            Assert.True(LogShows(main, StringResources.ac + " Known value: nodata."));
+            Assert.False(main.ef);
+            Assert.Null(main.RunningModel);
+            Assert.Empty(main.MdiChildren.OfType<DesignEditorForm>());
+            main.Close();
+        }
+    }
+
+    [Fact]
+    public void DesignScriptOpensItsDesignInADesignWindowOfThePackage()
     {
         using (AppContext main = Open())
         {
-            ReportOptions options = EngineTests.SmallDesign(false);
-            options.Text = "the design's script";
-            DesignNode step = new IterativeSearch(options);
-            step.TimeLimitEnabled = true;
-            step.TimeLimitSeconds = 1;
-            DesignModel model = new DesignModel();
-            model.a(step);
-
-            main.StartRun(model, "design");
-            Assert.True(main.ef);
+            string script = ParserTests.WholeScript();
+            string name = RunScript(main, script);
             Assert.True(PumpUntil(() => main.RunningModel == null, 30000));
 
             Assert.False(main.ef);
-            Assert.True(LogShows(main, "Run finished: design"));
+            Assert.True(LogShows(main, "Run finished: " + name));
             DesignEditorForm form = Assert.Single(main.MdiChildren.OfType<DesignEditorForm>());
             Assert.True(form.Visible);
             Assert.Same(form, main.ec.aj(form));
-            Assert.Contains(All(form).OfType<TextBoxBase>(), box => box.Text == "the design's script");
+            Assert.Contains(All(form).OfType<TextBoxBase>(), box => box.Text == script);
             main.Close();
         }
     }
@@ -167,19 +169,22 @@ public class RunTests
     {
         using (AppContext main = Open())
         {
-            DesignModel model = new DesignModel();
-            model.a(new TabuSearchStage(EngineTests.SmallDesign(false)));
+            // With a criterion (the D-error of design s) in place of simple mode, the script runs
+            // the default search, until it is stopped.
+            string criterion = StringTable.a(12570) + " = s" + StringTable.a(23905) + StringTable.a(23963) + ", " + StringTable.a(24006) + StringTable.a(24609);
+            string name = RunScript(main, ParserTests.WholeScript().Replace(StringTable.a(12575), criterion));
+            DesignModel model = main.RunningModel;
+            Assert.NotNull(model);
+            // The search publishes each better design it finds.
             ManualResetEvent published = new ManualResetEvent(false);
             model.ItemCompleted += delegate (object sender, Candidate design) { published.Set(); };
-
-            main.StartRun(model, "long");
             Assert.True(PumpUntil(() => published.WaitOne(0), 10000));
             main.aj();
 
             Assert.False(main.ef);
             Assert.True(PumpUntil(() => main.RunningModel == null, 10000));
             Assert.True(model.worker.Join(10000));
-            Assert.True(LogShows(main, "Run stopped: long"));
+            Assert.True(LogShows(main, "Run stopped: " + name));
             // The design found before the stop is shown, and the window takes the next command.
             Assert.Single(main.MdiChildren.OfType<DesignEditorForm>());
             Assert.NotNull(main.NewSyntax());
