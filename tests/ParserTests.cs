@@ -15,7 +15,7 @@ public class ParserTests
         return StringTable.a(key);
     }
 
-    private static string Matched(int key)
+    internal static string Matched(int key)
     {
         return Regex.Match(K(key), K(key), RegexOptions.IgnoreCase).Value;
     }

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Ngene;
@@ -89,7 +88,7 @@ public class RunTests
     [Fact]
     public void EstimationScriptWithoutItsDataSetShowsItsMessageAndRunsNothing()
     {
-        string separator = " " + Regex.Match(StringTable.a(12965), StringTable.a(12965)).Value + " ";
+        string separator = " " + ParserTests.Matched(12965) + " ";
         string script = StringTable.a(12891) + " " + string.Join(separator, "model = choice, n, alt", "alternatives = walk, tram", "alg = nodata")
             + " " + StringTable.a(12814);
         using (AppContext main = Open())
