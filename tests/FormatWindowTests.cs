@@ -78,40 +78,48 @@ public class FormatWindowTests
         string first = format.k(0, 0), below = format.k(0, 1), right = format.k(1, 0);
         Assert.NotEqual("", right);
 
-        using (Form host = new Form())
-        {
-            StylePreviewPanel panel = new StylePreviewPanel();
-            host.Controls.Add(panel);
-            DesignFormat saved = null;
-            panel.DesignChanged += delegate (object sender, DesignFormat changed) { saved = changed; };
-            panel.LoadDesign(format);
-            host.Show();
-            Descendants(panel).OfType<Button>().Single(b => b.Text == "Edit layout...").PerformClick();
-            TableDesignForm editor = Application.OpenForms.OfType<TableDesignForm>().Single();
-            GridControl grid = Descendants(editor).OfType<GridControl>().Single();
-
-            // An empty row goes below the first, an empty column right of the first; then the
-            // (moved) second column is deleted after the user says yes.
-            grid.CurrentCell = grid.Rows[0].Cells[0];
-            Menu(grid, "Append Row*");
-            Menu(grid, "Append Column*");
-            grid.CurrentCell = grid.Rows[0].Cells[2];
-            WithDialogs<Form>(() => Menu(grid, "Delete Column*"), f => { }, DialogResult.Yes);
-            // The layout shown on the style page keeps its table until Save.
-            Assert.Equal(2, format.NumTableRows);
-
-            Descendants(editor).OfType<Button>().Single(b => b.Text == "Save").PerformClick();
-            Assert.NotNull(saved);
-            Assert.Equal(3, format.NumTableRows);
-            Assert.Equal(2, format.NumTableCols);
-            Assert.Equal(new[] { first, "", below }, new[] { format.k(0, 0), format.k(0, 1), format.k(0, 2) });
-            Assert.Equal(new[] { "", "", "" }, new[] { format.k(1, 0), format.k(1, 1), format.k(1, 2) });
-            host.Close();
-        }
-
+        // The program reads its sheets from style_sheets/ in its own folder (Application.StartupPath),
+        // which under the test host is the host's: the sheets built beside DesignApp.exe go there.
+        string sheets = Path.Combine(Application.StartupPath, "style_sheets");
+        Directory.CreateDirectory(sheets);
+        foreach (string shipped in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "style_sheets")))
+            File.Copy(shipped, Path.Combine(sheets, Path.GetFileName(shipped)), true);
         string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "formattests-" + Guid.NewGuid().ToString("N"))).FullName;
         try
         {
+            using (Form host = new Form())
+            {
+                StylePreviewPanel panel = new StylePreviewPanel();
+                host.Controls.Add(panel);
+                DesignFormat saved = null;
+                panel.DesignChanged += delegate (object sender, DesignFormat changed) { saved = changed; };
+                panel.LoadDesign(format);
+                host.Show();
+                Descendants(panel).OfType<Button>().Single(b => b.Text == "Edit layout...").PerformClick();
+                TableDesignForm editor = Application.OpenForms.OfType<TableDesignForm>().Single();
+                // The sheets shipped in style_sheets/ next to the program are listed, the default one selected.
+                Assert.Equal("3-column_style_horiz_chart", Named<ListBox>(editor, "listBoxStyleSheet").SelectedItem);
+                GridControl grid = Descendants(editor).OfType<GridControl>().Single();
+
+                // An empty row goes below the first, an empty column right of the first; then the
+                // (moved) second column is deleted after the user says yes.
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                Menu(grid, "Append Row*");
+                Menu(grid, "Append Column*");
+                grid.CurrentCell = grid.Rows[0].Cells[2];
+                WithDialogs<Form>(() => Menu(grid, "Delete Column*"), f => { }, DialogResult.Yes);
+                // The layout shown on the style page keeps its table until Save.
+                Assert.Equal(2, format.NumTableRows);
+
+                Descendants(editor).OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                Assert.NotNull(saved);
+                Assert.Equal(3, format.NumTableRows);
+                Assert.Equal(2, format.NumTableCols);
+                Assert.Equal(new[] { first, "", below }, new[] { format.k(0, 0), format.k(0, 1), format.k(0, 2) });
+                Assert.Equal(new[] { "", "", "" }, new[] { format.k(1, 0), format.k(1, 1), format.k(1, 2) });
+                host.Close();
+            }
+
             new HtmlPageWriter(format).Export(Path.Combine(dir, "survey.html"));
             string index = File.ReadAllText(Path.Combine(dir, "survey.html"));
             Assert.Equal(format.numChoiceSets, Directory.GetFiles(dir, "survey_*.html").Length);
@@ -119,10 +127,14 @@ public class FormatWindowTests
             string page = File.ReadAllText(Path.Combine(dir, "survey_1.html"));
             Assert.Equal(3, page.Split(new[] { "<tr>" }, StringSplitOptions.None).Length - 1);
             Assert.Equal(6, page.Split(new[] { "<td" }, StringSplitOptions.None).Length - 1);
+            string sheet = Path.Combine(dir, "3-column_style_horiz_chart.css");
+            Assert.True(File.Exists(sheet));
+            Assert.Contains("href=\"" + sheet + "\"", page);
         }
         finally
         {
             Directory.Delete(dir, true);
+            Directory.Delete(sheets, true);
         }
     }
 
