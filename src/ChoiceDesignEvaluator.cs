@@ -651,7 +651,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 for (int j = 0; j < blocks; j++)
                 {
                     likelihoods[i, j] = 0.0;
-                    if (marginalLikelihoods != null)
+                    if (accumulateMarginals && marginalLikelihoods != null)
                     {
                         marginalLikelihoods[i, j] = 0.0;
                     }
@@ -833,7 +833,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int count = spec.y.Count;
         for (int i = 0; i < choiceSets; i++)
         {
-            bb_.Model.GetResponseValue(i);
+            int block = bb_.Model.GetResponseValue(i);
             for (int j = 0; j < count; j++)
             {
                 double utility = 0.0;
@@ -845,7 +845,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         continue;
                     }
                     Prior prior = spec.aa[k];
-                    double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
+                    double value = GetDrawValue(prior, draw, block, priorDraw, priorMode);
                     if (bf_)
                     {
                         if (value == 0.0)
@@ -1583,6 +1583,22 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                                 else
                                 {
                                     utility += value * level;
+                                }
+                            }
+                            else if (attributes[n] != null)
+                            {
+                                double value = GetSimulationValue(prior, j, block, -1, 1);
+                                if (bf_)
+                                {
+                                    if (value == 0.0)
+                                    {
+                                        value = ChoiceModelBase.dx;
+                                    }
+                                    utility -= value * cs(l, m, n, value);
+                                }
+                                else
+                                {
+                                    utility += value * dty[l, m, n];
                                 }
                             }
                         }
