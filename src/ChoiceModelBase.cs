@@ -2517,11 +2517,11 @@ public class ChoiceModelBase
             AddStatistic(StringTable.a(24001), StringTable.a(22387), StandardDeviation(MeasureA, UsesWeightedDraws), values);
             AddStatistic(StringTable.a(24001), StringTable.a(23616), Minimum(MeasureA), values);
             AddStatistic(StringTable.a(24001), StringTable.a(23644), Maximum(MeasureA), values);
-            AddStatistic(StringTable.a(24028), StringTable.a(23664), Mean(MeasureB) * 100, values);
-            AddStatistic(StringTable.a(24028), StringTable.a(23627), Median(MeasureB) * 100, values);
-            AddStatistic(StringTable.a(24028), StringTable.a(22387), StandardDeviation(MeasureB, UsesWeightedDraws) * 100, values);
-            AddStatistic(StringTable.a(24028), StringTable.a(23616), Minimum(MeasureB) * 100, values);
-            AddStatistic(StringTable.a(24028), StringTable.a(23644), Maximum(MeasureB) * 100, values);
+            AddStatistic(StringTable.a(24028), StringTable.a(23664), Mean(MeasureB), values);
+            AddStatistic(StringTable.a(24028), StringTable.a(23627), Median(MeasureB), values);
+            AddStatistic(StringTable.a(24028), StringTable.a(22387), StandardDeviation(MeasureB, UsesWeightedDraws), values);
+            AddStatistic(StringTable.a(24028), StringTable.a(23616), Minimum(MeasureB), values);
+            AddStatistic(StringTable.a(24028), StringTable.a(23644), Maximum(MeasureB), values);
             AddStatistic(StringTable.a(23653), StringTable.a(23664), Mean(MeasureS), values);
             AddStatistic(StringTable.a(23653), StringTable.a(23627), Median(MeasureS), values);
             AddStatistic(StringTable.a(23653), StringTable.a(22387), StandardDeviation(MeasureS, UsesWeightedDraws), values);
