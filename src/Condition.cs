@@ -122,9 +122,8 @@ public class Condition
       body = parts[1].Trim();
       try
       {
-        // Converted with the current culture, unlike the value-type parse below, which uses
-        // options.NumberFormat.
-        this.Weight = System.Convert.ToDouble(weightText);
+        // Converted with options.NumberFormat, like the value-type parse below.
+        this.Weight = System.Convert.ToDouble(weightText, options.NumberFormat);
       }
       catch (FormatException)
       {
