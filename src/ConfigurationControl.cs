@@ -68,7 +68,7 @@ class ConfigurationControl : UserControl
     }
 
     /// <summary>
-    /// Lists the main section's spins from top to bottom as they sit on screen, starting with
+    /// Reads the main section's spins from top to bottom as they sit on screen, starting with
     /// mainSpinFive (y = 28) and ending with mainSpinOne (y = 124), not in field-name order.
     /// </summary>
     protected String TooltipText
@@ -82,7 +82,7 @@ class ConfigurationControl : UserControl
             String thirdValue = mainSpinThree.Value.ToString();
             String secondValue = mainSpinTwo.Value.ToString();
             String firstValue = mainSpinOne.Value.ToString();
-            return "Onde outlet control parameters:\n Control Threshold Depth for Peak = " + fifthValue + "m\n Control Threshold Depth for Agjusted Outlet Capacity Design = " + fourthValue + "m\n Control Depth Decrement = " + thirdValue + "ft\n Control Depth Increment = " + secondValue + "ft\n Control Submergence Ratio Threshold = " + firstValue + "\n";
+            return "Onde outlet control parameters:\n Control Threshold Depth for Peak = " + fifthValue + "m\n Control Threshold Depth for Agjusted Outlet Capacity Design = " + thirdValue + "m\n Control Depth Decrement = " + firstValue + "ft\n Control Depth Increment = " + secondValue + "ft\n Control Submergence Ratio Threshold = " + fourthValue + "\n";
         }
     }
 
