@@ -461,6 +461,11 @@ public class CoveringArrayBuilder
     {
         bool changed = false;
 
+        // When there are at least as many rows as columns, every column holds the same set of
+        // values, so sorted keys always match and no swap can separate them.
+        if (rows >= columns)
+            return changed;
+
         bool repeat = true;
         while (repeat)
         {
