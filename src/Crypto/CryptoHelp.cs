@@ -79,6 +79,16 @@ namespace Crypto
                 return result;
         }
 
+        //Read up to count bytes, stopping early only at end of stream.
+        static private int ReadFull(Stream s, byte[] buffer, int count)
+        {
+            int total = 0;
+            int n;
+            while (total < count && (n = s.Read(buffer, total, count - total)) > 0)
+                total += n;
+            return total;
+        }
+
         public CryptoHelp()
         {}
 
@@ -90,7 +100,7 @@ namespace Crypto
                                        string password, CryptoProgressCallBack callback)
         {
             using (FileStream inFileStream = File.OpenRead(inFile))
-            using (FileStream outFileStream = File.OpenWrite(outFile))
+            using (FileStream outFileStream = File.Create(outFile))
             {
                 long lFileLen = inFileStream.Length;
                 // Progress counts plaintext bytes against the input length.
@@ -163,14 +173,14 @@ namespace Crypto
                                        string password, CryptoProgressCallBack callback)
         {
             using (FileStream inFileStream = File.OpenRead(inFile))
-            using (FileStream outFileStream = File.OpenWrite(outFile))
+            using (FileStream outFileStream = File.Create(outFile))
             {
                 // Progress here is measured against the encrypted file size.
                 int nProggressMax = (int)inFileStream.Length;
 
                 byte[] StreamBuffer = new byte[nBufferSize];
                 int bytesRead = -1;
-                int bytesReadTotal = 0;
+                long bytesReadTotal = 0;
                 int bytesReadInt = 0;
 
                 byte[] IV = new byte[16];
@@ -211,7 +221,7 @@ namespace Crypto
                     long l2 = lFileLen % nBufferSize;
                     for (int i = 0; i < l; i++)
                     {
-                       bytesRead = inStreamDecrypted.Read(StreamBuffer, 0,
+                       bytesRead = ReadFull(inStreamDecrypted, StreamBuffer,
                                               StreamBuffer.Length);
                        outFileStream.Write(StreamBuffer, 0, bytesRead);
                        sha256Stream.Write(StreamBuffer, 0, bytesRead);
@@ -223,7 +233,7 @@ namespace Crypto
                     if (l2 > 0)
                     {
                         //the left-over bytes
-                        bytesRead = inStreamDecrypted.Read(StreamBuffer, 0, (int)l2);
+                        bytesRead = ReadFull(inStreamDecrypted, StreamBuffer, (int)l2);
                         outFileStream.Write(StreamBuffer, 0, bytesRead);
                         sha256Stream.Write(StreamBuffer, 0, bytesRead);
                         bytesReadInt += bytesRead;
@@ -247,7 +257,7 @@ namespace Crypto
                     byte[] hashOld = new byte[sha256.HashSize / 8];
 
                     //Read the hash if the file
-                    int l3 = inStreamDecrypted.Read(hashOld, 0, hashOld.Length);
+                    int l3 = ReadFull(inStreamDecrypted, hashOld, hashOld.Length);
                     //Compare the hash of the file we are
                     //reading with the hash we read out from
                     //the original file before encryption.
@@ -310,7 +320,7 @@ namespace Crypto
                     long l2 = lFileLen % nBufferSize;
                     for (int i = 0; i < l; i++)
                     {
-                        bytesRead = inStreamDecrypted.Read(StreamBuffer, 0,
+                        bytesRead = ReadFull(inStreamDecrypted, StreamBuffer,
                                                StreamBuffer.Length);
                         memStream.Write(StreamBuffer, 0, bytesRead);
                         sha256Stream.Write(StreamBuffer, 0, bytesRead);
@@ -322,7 +332,7 @@ namespace Crypto
                     if (l2 > 0)
                     {
                         //the left-over bytes
-                        bytesRead = inStreamDecrypted.Read(StreamBuffer, 0, (int)l2);
+                        bytesRead = ReadFull(inStreamDecrypted, StreamBuffer, (int)l2);
                         memStream.Write(StreamBuffer, 0, bytesRead);
                         sha256Stream.Write(StreamBuffer, 0, bytesRead);
                         bytesReadInt += bytesRead;
@@ -340,7 +350,7 @@ namespace Crypto
                     byte[] hashOld = new byte[sha256.HashSize / 8];
 
                     //Read the hash if the file
-                    int l3 = inStreamDecrypted.Read(hashOld, 0, hashOld.Length);
+                    int l3 = ReadFull(inStreamDecrypted, hashOld, hashOld.Length);
                     //Compare the hash of the file we are
                     //reading with the hash we read out from
                     //the original file before encryption.
