@@ -503,6 +503,11 @@ internal class TableFileSource : DataSource
             Ngene.Error.a(StringTable.a(77422) + FilePath + StringTable.a(26256));
             return false;
         }
+        catch (IndexOutOfRangeException)
+        {
+            Ngene.Error.a(StringTable.a(77422) + FilePath + StringTable.a(26256));
+            return false;
+        }
 
         return true;
     }
