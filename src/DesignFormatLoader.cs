@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using System.IO;
 using Ngene;
 
@@ -226,7 +227,7 @@ class DesignFormatLoader
                             double threshold = 0;
                             try
                             {
-                                threshold = Convert.ToDouble(num);
+                                threshold = Convert.ToDouble(num, CultureInfo.InvariantCulture);
                             }
                             catch (FormatException) { colerror = true; break; }
                             catch (OverflowException) { colerror = true; break; }
