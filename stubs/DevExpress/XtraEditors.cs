@@ -364,6 +364,8 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ButtonPressedEventArgs : EventArgs { }
 
+    public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
+
     public class RadioGroupItem
     {
         public RadioGroupItem(object value, string description)
@@ -452,6 +454,8 @@ namespace DevExpress.XtraEditors.Repository
     {
         public List<EditorButton> Buttons { get; } = new List<EditorButton>();
         public TextEditStyles TextEditStyle { get; set; }
+
+        public event ButtonPressedEventHandler ButtonPressed;
     }
 
     public class RepositoryItemComboBox : RepositoryItemButtonEdit
