@@ -1331,7 +1331,7 @@ public class DesignMatrix : ICloneable
         }
         cube = Math.Pow(count, 3d) - count;
         numerator = cube - 6d * squaredDifferences - (firstTies + secondTies) / 2;
-        denominator = Math.Pow(cube, 2d) - (firstTies + secondTies) * cube + firstTies * secondTies;
+        denominator = Math.Pow(cube, 2d) - (firstTies + secondTies) * cube + (double)firstTies * secondTies;
         denominator = Math.Sqrt(denominator);
         if (denominator == 0d)
         {
