@@ -384,6 +384,11 @@ public class DesignMatrix2
         while (start < samples.MinLength) {
             int runLength = this.runLengths[start];
             int runEnd = start + runLength;
+            if (runLength < 1) {
+                string text = StringResources.cq + " §" + runLength.ToString() + StringTable.a(39993) + StringResources.da + StringTable.a(19753) + (start + 2).ToString() + StringTable.a(2841) + StringResources.db + " §" + this.Spec.Label2 + "§.";
+                messages.Add(new ParseMessage(StringResources.cr, text));
+                throw new ParseException(text);
+            }
             if (runEnd > samples.MinLength) {
                 messages.Add(new ParseMessage(StringResources.cl, StringResources.ck));
                 throw new ParseException(StringResources.ck);
