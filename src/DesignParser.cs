@@ -2186,8 +2186,8 @@ internal class DesignParser : PatternParser
             {
                 string group = StringTable.a(1386) + token.n.Replace(StringTable.a(1383), StringTable.a(1381)) + StringTable.a(24609);
                 int position = token.p;
+                text = text.Remove(position, remaining.Length - token.o.Length).Insert(position, group);
                 remaining = token.o;
-                text = token.o.Insert(position, group);
             }
             else
             {
@@ -3322,7 +3322,7 @@ internal class DesignParser : PatternParser
                 attribute.MinCounts.Add(min);
                 minTotal += min;
                 attribute.MaxCounts.Add(max);
-                maxTotal += max;
+                maxTotal += max == -999 ? generator.Depth : max;
             }
             if (minTotal > generator.Depth)
             {
@@ -3330,8 +3330,8 @@ internal class DesignParser : PatternParser
                 Messages.Add(new ParseMessage(ParseMessage.Error, message));
                 throw new ParseException(message);
             }
-            // The -999 entries are included in this sum, so one open maximum is enough to fail
-            // this check.
+            // An open maximum (-999) counts as the whole depth, so one is enough to pass this
+            // check.
             if (maxTotal < generator.Depth)
             {
                 string message = StringTable.a(265) + attribute.FullName + StringTable.a(6997);
