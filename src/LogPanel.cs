@@ -217,6 +217,11 @@ public class LogPanel : FormatEditorControl
         // The cast assumes every openable row carries its ChoiceModel in Tag, as MeasurementRow
         // rows do.
         record = (ChoiceModel)item.Tag;
+        if (record == null)
+        {
+            return;
+        }
+
         ResultDocumentForm form = new ResultDocumentForm(Owner);
         form.ShowRecord(record);
         form.MdiParent = (Form)Owner;
@@ -436,9 +441,11 @@ public class LogPanel : FormatEditorControl
             }
 
             listView.Items.Clear();
+            this.sessionsSplit.Panel2.Controls.Remove(listView);
         }
 
-        resultViews = null;
+        resultViews.Clear();
+        this.sessionsListView.Items.Clear();
         activeListView = null;
         shownListView = null;
     }
