@@ -480,8 +480,11 @@ public class MainForm : System.Windows.Forms.Form
                     savedFunc.FilePath);
 
                 //update Source property of package
-                savedFunc.FilePath =
-                    newname;
+                if (newname != "")
+                {
+                    savedFunc.FilePath =
+                        newname;
+                }
             }
         }
 
@@ -495,8 +498,11 @@ public class MainForm : System.Windows.Forms.Form
                     savedFunc.FilePath);
 
                 //update Source property of package
-                savedFunc.FilePath =
-                    newname;
+                if (newname != "")
+                {
+                    savedFunc.FilePath =
+                        newname;
+                }
             }
         }
 
@@ -518,8 +524,11 @@ public class MainForm : System.Windows.Forms.Form
                     savedFunc.FilePath);
 
                 //update Source property of package
-                savedFunc.FilePath =
-                    newname;
+                if (newname != "")
+                {
+                    savedFunc.FilePath =
+                        newname;
+                }
             }
         }
 
@@ -538,8 +547,11 @@ public class MainForm : System.Windows.Forms.Form
                     savedFunc.FilePath);
 
                 //update Source property of package
-                savedFunc.FilePath =
-                    newname;
+                if (newname != "")
+                {
+                    savedFunc.FilePath =
+                        newname;
+                }
             }
         }
 
@@ -662,51 +674,51 @@ public class MainForm : System.Windows.Forms.Form
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                // These path errors return the chosen path rather than an empty string, so
-                // SaveProject and CanClose treat the attempt as a completed save.
-                return (filepath);
+                // These path errors return an empty string, so SaveProject and CanClose treat
+                // the attempt as a save that did not complete.
+                return "";
             }
             catch (ArgumentException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             catch (DirectoryNotFoundException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             catch (PathTooLongException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             catch (IOException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             catch (System.Security.SecurityException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             catch (NotSupportedException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             catch (ObjectDisposedException)
             {
                 //PATH ERROR
                 Ngene.Error.a(StringTable.a(45969));
-                return (filepath);
+                return "";
             }
             #endregion
 
