@@ -78,7 +78,7 @@ public class ModelSpec : OutputSettings, ICloneable
 	}
 	protected double[][] QuadratureNodes;
 	protected double[][] QuadratureWeights;
-	protected int fixedLevel;
+	protected int fixedLevel = -1;
 	public int FixedLevel
 	{
 		get
