@@ -86,8 +86,8 @@ namespace Ngene
             this.offsets.Add(new int[] { -11, -9, -7, -3, -1, 0, 1, 3, 7, 9, 11 });
             this.offsets.Add(new int[] { -13, -11, -9, -7, -3, -1, 1, 3, 7, 9, 11, 13 });
             this.offsets.Add(new int[] { -13, -11, -9, -7, -3, -1, 0, 1, 3, 7, 9, 11, 13 });
-            this.offsets.Add(new int[] { -15, -11, -9, -7, -3, -1, 1, 3, 7, 9, 11, 15 });
-            this.offsets.Add(new int[] { -15, -11, -9, -7, -3, -1, 0, 1, 3, 7, 9, 11, 15 });
+            this.offsets.Add(new int[] { -15, -13, -11, -9, -7, -3, -1, 1, 3, 7, 9, 11, 13, 15 });
+            this.offsets.Add(new int[] { -15, -13, -11, -9, -7, -3, -1, 0, 1, 3, 7, 9, 11, 13, 15 });
         }
 
         public static Attribute CreateFixed()
@@ -803,7 +803,7 @@ namespace Ngene
                 // The pool holds each level's spare occurrences above its minimum, and rows are
                 // drawn from it without replacement up to Capacity. The minimums plus the pool
                 // must cover Capacity, or Random.Next gets an empty range.
-                int extra = this.maxCounts[k] - this.minCounts[k];
+                int extra = this.GetMaxCount(k) - this.minCounts[k];
                 for (int m = 0; m < extra; m++)
                 {
                     list.Add(this.values[k]);
