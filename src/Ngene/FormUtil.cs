@@ -295,10 +295,9 @@ namespace Ngene
 			// An unset location (0,0) keeps the default placement.
 			if(!startLocation.IsEmpty)
 			{
-				// X is assigned to Top and Y to Left, so the form appears with the two coordinates
-				// swapped.
-				this.Top = this.startLocation.X;
-				this.Left = this.startLocation.Y;
+				// X is assigned to Left and Y to Top.
+				this.Top = this.startLocation.Y;
+				this.Left = this.startLocation.X;
 			}
 		}
 		
