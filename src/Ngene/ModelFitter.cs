@@ -707,9 +707,9 @@ namespace Ngene
             int n_rows = this.NumRows;
             for (int fr = 0; fr < nRespondents; fr++)
             {
-                // LogLi is reset only when the marginal table allocated it.
+                // LogLi is reset only while the marginal table is collecting it.
                 this.ALog[fr] = 0;
-                if (this.LogLi != null)
+                if (this.LogLi != null && collectMarginals)
                 {
                     this.LogLi[fr] = 0;
                 }
@@ -824,7 +824,7 @@ namespace Ngene
 
             for (Int32 rowLoop = 0; rowLoop < NRows; rowLoop++)
             {
-                bb_.Model.GetResponseValue(rowLoop);
+                int respondent = bb_.Model.GetResponseValue(rowLoop);
 
                 for (Int32 my_alt_count = 0; my_alt_count < NAlt; my_alt_count++)
                 {
@@ -837,9 +837,9 @@ namespace Ngene
                             {
                                 Prior my_Prior = spec.aa[Attribut_count];
 
-                                // The respondent is always passed as 0, so per-respondent weights
-                                // from GetWeight are not used for the utilities here.
-                                double Weight = GetWeight(my_Prior, draw, 0, point, mode);
+                                // The row's respondent is passed, so per-respondent weights
+                                // from GetWeight are used for the utilities here.
+                                double Weight = GetWeight(my_Prior, draw, respondent, point, mode);
 
                                 Int32 indMat = spec.ad[Attribut_count];
                                 Int32 indEq = spec.ae[Attribut_count];
