@@ -268,10 +268,12 @@ namespace Ngene {
 		protected override string GetContent(string path) {
 			// Saving to the form's own path copies nothing and just returns that path.
 			if(path.ToLower() != FilePath.ToLower()) {
+				bool copied = false;
 				try {
 					// Overwrite is false, so an existing target file raises IOException and is
 					// reported.
 					System.IO.File.Copy(FilePath , path , false);
+					copied = true;
 				}
 				catch(System.UnauthorizedAccessException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
 				catch(System.ArgumentException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
@@ -281,6 +283,9 @@ namespace Ngene {
 				catch(System.Security.SecurityException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
 				catch(System.NotSupportedException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
 				catch(System.ObjectDisposedException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
+				if(!copied) {
+					return "";
+				}
 
 				try {
 					// When the target folder differs from the host's folder the result is empty,
