@@ -123,7 +123,7 @@ internal class PatternParser
 
     /// <summary>
     /// Each clause found between connector matches is parsed by a fresh handler so that its errors
-    /// are recorded. The messages are then cleared and the whole text is parsed once more by
+    /// are recorded. The first clause's messages are then dropped and the whole text is parsed once more by
     /// Parent, which is what the getters forward to.
     /// </summary>
     public void Parse(string text, SampleSet rules, AppContext context, bool raw, bool strict)
@@ -163,6 +163,7 @@ internal class PatternParser
             string str2;
 
             string str3;
+            int firstClauseCount = this.Messages.Count;
 
             if (num2 > 1)
             {
@@ -209,12 +210,14 @@ internal class PatternParser
 
                     this.Handler.Context = context;
                     this.Handler.Process(Loperator, str1);
+                    if (index1 == 0)
+                        firstClauseCount = this.Messages.Count;
                 }
             }
 
-            // Messages from the per-clause pass are dropped here, so only what the Parent reports
-            // survives into GetMessages.
-            this.Messages.Clear();
+            // Messages from the first clause are dropped here, since the Parent parses that clause
+            // again and reports them itself.
+            this.Messages.RemoveRange(0, firstClauseCount);
             text = PatternParser.RemoveBracketed(text);
 
             if (raw)
