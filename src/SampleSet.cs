@@ -238,6 +238,11 @@ public class SampleSet
             return "No cases loaded";
         }
 
+        if (this.values.Count < 2)
+        {
+            return "Case ID and alternative number columns are required!";
+        }
+
         double[] caseIds = this.values[0];
         double[] alternativeIds = this.values[1];
 
