@@ -128,7 +128,7 @@ class TemplateFiller
         }
 
         // Remove trailing chars
-        header = header.Remove(header.Length - 4, 4);
+        header = header.Remove(header.Length - LineBreak.Length, LineBreak.Length);
 
         // Add to pair
         Entries.Add(new KeyValuePair<string, string>("\"</td>", header.ToString()));
@@ -164,7 +164,7 @@ class TemplateFiller
         }
 
         // Remove trailing texts
-        header = header.Remove(header.Length - 4, 4);
+        header = header.Remove(header.Length - LineBreak.Length, LineBreak.Length);
 
         // Add new pair
         Entries.Add(new KeyValuePair<string, string>("</td>", header.ToString()));
@@ -214,7 +214,7 @@ class TemplateFiller
         }
 
         // Remove trailing split chars
-        attributeFormats = attributeFormats.Remove(attributeFormats.Length - 4, 4);
+        attributeFormats = attributeFormats.Remove(attributeFormats.Length - LineBreak.Length, LineBreak.Length);
 
         // Add pair containing format data
         Entries.Add(new KeyValuePair<string, string>("attrs=", attributeFormats.ToString()));
@@ -274,7 +274,8 @@ class TemplateFiller
         words.Add("footer=");
         words.Add("dims=");
         words.Add("options=");
-        words.Add("<TABLE");
+        words.Add("<td id=\"");
+        words.Add("<td nowrap=\"1\">");
         words.Add("css=");
         words.Add("attrs=");
         words.Add("\"</td>");

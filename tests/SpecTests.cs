@@ -115,7 +115,9 @@ public class SpecTests
         Assert.Contains("<h3>Set 1</h3>", html);
         Assert.Contains(">cheap, </td>", html);
 
-        // The filler writes the format back into the syntax.
-        Assert.Contains("title=\"Set &lt;CS&gt;\"", format.e("<BODY>"));
+        // The filler writes the format back into the syntax; the last cell keeps its whole text.
+        string syntax = format.e("<BODY>");
+        Assert.Contains("title=\"Set &lt;CS&gt;\"", syntax);
+        Assert.Contains("2;1;cheap;", syntax);
     }
 }
