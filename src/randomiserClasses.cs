@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Globalization;
 using Ngene;
 
 //base class for any RNGs we use to calculate the probabilities.
@@ -34,7 +35,7 @@ class FileBackedSampleSource : Sampler
                     {
                         // One number per line. A blank or non-numeric line raises FormatException
                         // and fails the whole load, not just that line.
-                        double value = Convert.ToDouble(line);
+                        double value = Convert.ToDouble(line, CultureInfo.InvariantCulture);
                         this.values.Add(value);
                     }
                     randomNumFile.Close();
@@ -400,7 +401,7 @@ public class SampleBuffer : Sampler
         {
             try
             {
-                double value = Convert.ToDouble(st);
+                double value = Convert.ToDouble(st, CultureInfo.InvariantCulture);
                 this.Channels[cl].Add(value);
             }
             catch (System.FormatException) { throw new ConfigurationException(StringTable.a(36944)); }
