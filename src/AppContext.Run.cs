@@ -206,8 +206,8 @@ public partial class AppContext
             ResultDocumentForm result = new ResultDocumentForm(this);
             result.ShowRecord(runRecord);
             result.MdiParent = this;
-            result.GetTitle();
-            result.HasChanges();
+            result.AddToPackage();
+            result.ShowDocument();
             runRecord = null;
         }
     }

@@ -229,10 +229,10 @@ public partial class AppContext : Form
         if (open != null)
         {
             form.Dispose();
-            open.HasChanges();
+            open.ShowDocument();
             return open;
         }
-        if (!form.HasChanges())
+        if (!form.ShowDocument())
         {
             form.Dispose();
             return null;
@@ -249,10 +249,10 @@ public partial class AppContext : Form
         if (open != null)
         {
             form.Dispose();
-            open.HasChanges();
+            open.ShowDocument();
             return open;
         }
-        if (!form.HasChanges())
+        if (!form.ShowDocument())
         {
             form.Dispose();
             return null;
@@ -463,7 +463,7 @@ public partial class AppContext : Form
         DocumentForm document = ActiveMdiChild as DocumentForm;
         if (document != null)
         {
-            document.GetContent();
+            document.Save();
         }
     }
 
@@ -472,7 +472,7 @@ public partial class AppContext : Form
         DocumentForm document = ActiveMdiChild as DocumentForm;
         if (document != null)
         {
-            document.GetSummary();
+            document.SaveAs();
         }
     }
 

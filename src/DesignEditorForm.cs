@@ -267,7 +267,7 @@ public class DesignEditorForm : DocumentForm
     /// 重命名文档
     /// </summary>
     /// <param name="xmlFolder"></param>
-    public override void Load(string xmlFolder)
+    public override void Rename(string xmlFolder)
     {
         // An unsaved document has no file to move, so renaming only changes the display name and
         // the navigation caption. An empty answer from the input dialog keeps the old name.
@@ -644,18 +644,18 @@ public class DesignEditorForm : DocumentForm
     /// 保存文档
     /// </summary>
     /// <returns></returns>
-    public override string GetContent()
+    public override string Save()
     {
         string text = "";
         // An unsaved document goes through Save As. A non-empty result means the file was written,
         // and only then is the path recorded.
         if (base.FilePath == "")
         {
-            text = this.GetSummary();
+            text = this.SaveAs();
         }
         else
         {
-            text = this.GetContent(base.FilePath);
+            text = this.SaveTo(base.FilePath);
         }
         if (text != "")
         {
@@ -670,7 +670,7 @@ public class DesignEditorForm : DocumentForm
     /// <param name="string_">文件路径</param>
     /// <returns></returns>
     /// </summary>
-    protected override string GetContent(string string_)
+    protected override string SaveTo(string string_)
     {
         // Returns the written path on success and an empty string otherwise, including when no
         // design is loaded. Callers use an empty string to mean the save did not happen.
@@ -777,7 +777,7 @@ public class DesignEditorForm : DocumentForm
     /// 将文档另存为
     /// </summary>
     /// <returns></returns>
-    public override string GetSummary()
+    public override string SaveAs()
     {
         string text = "";
         this.saveAsDialog.FileName = base.FileName;
@@ -802,7 +802,7 @@ public class DesignEditorForm : DocumentForm
             Error.a(StringTable.a(26256) + text + StringTable.a(53467));
             return "";
         }
-        string text2 = this.GetContent(text);
+        string text2 = this.SaveTo(text);
         if (text2 != "")
         {
             // FilePath and FileName are taken from the path that was actually written, and only
@@ -834,11 +834,11 @@ public class DesignEditorForm : DocumentForm
         // name with no dialog. Otherwise Save As opens in that folder.
         if (bool_)
         {
-            this.GetContent(string_3 + Path.DirectorySeparatorChar + string_2);
+            this.SaveTo(string_3 + Path.DirectorySeparatorChar + string_2);
             return;
         }
         this.saveAsDialog.InitialDirectory = string_3;
-        this.GetSummary();
+        this.SaveAs();
     }
 
     private Candidate ParseDesign(string syntax, SampleSet data)
@@ -955,7 +955,7 @@ public class DesignEditorForm : DocumentForm
                 string text2 = StringTable.a(45041);
                 if (System.Windows.Forms.MessageBox.Show(text, text2, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    this.GetContent();
+                    this.Save();
                 }
             }
         }
@@ -966,7 +966,7 @@ public class DesignEditorForm : DocumentForm
             DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(text3, text4, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             if (dialogResult == DialogResult.Yes)
             {
-                this.GetContent();
+                this.Save();
             }
             else if (dialogResult == DialogResult.Cancel)
             {
@@ -1292,7 +1292,7 @@ public class DesignEditorForm : DocumentForm
     /// 打开并显示文档
     /// </summary>
     /// <returns></returns>
-    public override bool HasChanges()
+    public override bool ShowDocument()
     {
         // The file is read before anything is shown. If reading fails, the method returns false
         // and the editor stays as it is.
@@ -1301,8 +1301,8 @@ public class DesignEditorForm : DocumentForm
             if (base.Host.aj(this) == null)
             {
                 // When the host holds no entry for this editor, the document must first be saved
-                // through GetTitle. An empty result stops it from opening.
-                if (this.GetTitle() != "")
+                // through AddToPackage. An empty result stops it from opening.
+                if (this.AddToPackage() != "")
                 {
                     if (this.EnsureLoaded())
                     {
@@ -1363,7 +1363,7 @@ public class DesignEditorForm : DocumentForm
     /// 保存
     /// </summary>
     /// <returns></returns>
-    public override string GetTitle()
+    public override string AddToPackage()
     {
         string text = "";
         // This branch runs only when a host folder is set and x does not report the current path.
@@ -1373,7 +1373,7 @@ public class DesignEditorForm : DocumentForm
         {
             if (base.FilePath == "")
             {
-                text = this.GetContent();
+                text = this.Save();
             }
             else
             {
@@ -1404,7 +1404,7 @@ public class DesignEditorForm : DocumentForm
         // When the item belonging to this editor already shows the current name, nothing changes.
         // With argBool set, that item is renamed in place. An item showing another editor's name
         // with this file name is taken over by this editor. If no item matches, a new one is added
-        // through Save.
+        // through AddToNavBar.
         foreach (NavBarItem navBarItem in base.Host.co_.Items)
         {
             if (navBarItem == base.NavItem && navBarItem.Caption == base.FileName)
@@ -1442,14 +1442,14 @@ public class DesignEditorForm : DocumentForm
         }
         if (!flag)
         {
-            this.Save();
+            this.AddToNavBar();
         }
     }
 
     /// <summary>
     /// 记录当前文件状态
     /// </summary>
-    public override void Save()
+    public override void AddToNavBar()
     {
         base.Host.ac(this);
         // A new navigation item is added to the fixed group. Its tag points back to this editor,
@@ -1476,7 +1476,7 @@ public class DesignEditorForm : DocumentForm
         if (navBarItem.Tag != null)
         {
             DesignEditorForm childFrame = navBarItem.Tag as DesignEditorForm;
-            // A minimized child is only restored. Otherwise HasChanges reopens the document or
+            // A minimized child is only restored. Otherwise ShowDocument reopens the document or
             // brings it to the front.
             if (childFrame.IsMdiChild)
             {
@@ -1486,12 +1486,12 @@ public class DesignEditorForm : DocumentForm
                 }
                 else
                 {
-                    childFrame.HasChanges();
+                    childFrame.ShowDocument();
                 }
             }
             else
             {
-                childFrame.HasChanges();
+                childFrame.ShowDocument();
             }
         }
     }

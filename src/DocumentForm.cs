@@ -110,35 +110,35 @@ public class DocumentForm : System.Windows.Forms.Form
 	/// Base hooks return empty strings, false or do nothing, so subclasses override only what they
 	/// support.
 	/// </summary>
-	public virtual string GetTitle()
+	public virtual string AddToPackage()
 	{
 		return "";
 	}
 
-	public virtual bool HasChanges()
+	public virtual bool ShowDocument()
 	{
 		return false;
 	}
 
-	public virtual void Save()
+	public virtual void AddToNavBar()
 	{
 	}
 
-	public virtual void Load(string dstPath)
+	public virtual void Rename(string dstPath)
 	{
 	}
 
-	public virtual string GetContent()
-	{
-		return "";
-	}
-
-	protected virtual string GetContent(string path)
+	public virtual string Save()
 	{
 		return "";
 	}
 
-	public virtual string GetSummary()
+	protected virtual string SaveTo(string path)
+	{
+		return "";
+	}
+
+	public virtual string SaveAs()
 	{
 		return "";
 	}

@@ -268,7 +268,7 @@ public class LogPanel : FormatEditorControl
                 form.Host = form.CurrentDocument.ec;
             }
 
-            form.GetTitle();
+            form.AddToPackage();
         }
     }
 

@@ -102,7 +102,7 @@ public class MainForm : System.Windows.Forms.Form
     /// <summary>
     /// The last mouse position is kept because the context-menu click handler receives no
     /// coordinates and hit-tests this stored point instead. Menu items are enabled only while the
-    /// pointer is over a link, so Load and Remove cannot run against empty space.
+    /// pointer is over a link, so Rename and Remove cannot run against empty space.
     /// </summary>
     private void NavPane_MouseMove(object sender, MouseEventArgs e)
     {
@@ -175,7 +175,7 @@ public class MainForm : System.Windows.Forms.Form
             {
                 navItem = navLink.Item;
 
-                LoadNavBarItem(navItem);
+                RenameNavBarItem(navItem);
             }
         }
     }
@@ -198,7 +198,7 @@ public class MainForm : System.Windows.Forms.Form
     /// The item's Tag holds the form that owns the member; items with no Tag, or a Tag of another
     /// type, are ignored.
     /// </summary>
-    private void LoadNavBarItem(DevExpress.XtraNavBar.NavBarItem navItem)
+    private void RenameNavBarItem(DevExpress.XtraNavBar.NavBarItem navItem)
     {
         if (navItem.Tag != null)
         {
@@ -224,7 +224,7 @@ public class MainForm : System.Windows.Forms.Form
 
             if (loadedFunc != null)
             {
-                loadedFunc.Load(packageDirectory);
+                loadedFunc.Rename(packageDirectory);
             }
         }
     }
@@ -470,7 +470,7 @@ public class MainForm : System.Windows.Forms.Form
                 //target directory is the package directory
                 if (savedFunc.IsModified)
                 {
-                    savedFunc.GetContent();
+                    savedFunc.Save();
                 }
             }
             else
@@ -514,7 +514,7 @@ public class MainForm : System.Windows.Forms.Form
                 //target directory is the package directory
                 if (savedFunc.IsModified)
                 {
-                    savedFunc.GetContent();
+                    savedFunc.Save();
                 }
             }
             else
@@ -538,7 +538,7 @@ public class MainForm : System.Windows.Forms.Form
             if (IsInCurrentFolder(savedFunc.FilePath))
             {
                 //target directory is the package directory
-                savedFunc.GetContent();
+                savedFunc.Save();
             }
             else
             {
@@ -1006,7 +1006,7 @@ public class MainForm : System.Windows.Forms.Form
                 }
 
                 //load the package UI
-                package.Save();
+                package.AddToNavBar();
             }
 
             return true;

@@ -9,9 +9,9 @@ using Ngene;
 
 /// <summary>
 /// A document window that shows one search or estimation record from the log as a text report.
-/// It follows the life cycle of the other documents: GetTitle puts it into the package, HasChanges
-/// opens and shows it, Save makes its nav bar item, Load renames it, GetContent saves it and
-/// GetSummary is Save As. Saved results are plain text files with the results extension.
+/// It follows the life cycle of the other documents: AddToPackage puts it into the package,
+/// ShowDocument opens and shows it, AddToNavBar makes its nav bar item, Rename renames it, Save
+/// saves it and SaveAs is Save As. Saved results are plain text files with the results extension.
 /// </summary>
 public class ResultDocumentForm : DocumentForm
 {
@@ -101,7 +101,7 @@ public class ResultDocumentForm : DocumentForm
 
     /// <summary>Puts the document into the package: it is saved into the package folder when the
     /// package is saved, else it is registered as it is. Returns its path or name.</summary>
-    public override string GetTitle()
+    public override string AddToPackage()
     {
         string result = "";
         if (Host.cq_ != "" && !Host.IsInCurrentFolder(FilePath))
@@ -131,7 +131,7 @@ public class ResultDocumentForm : DocumentForm
     }
 
     /// <summary>Opens and shows the document, reading its file when it has one.</summary>
-    public override bool HasChanges()
+    public override bool ShowDocument()
     {
         if (FilePath != "" && !modified && !ReadFile())
         {
@@ -151,7 +151,7 @@ public class ResultDocumentForm : DocumentForm
     }
 
     /// <summary>Registers the document in the package and makes its nav bar item.</summary>
-    public override void Save()
+    public override void AddToNavBar()
     {
         Host.AddReportItem(this);
         NavItem = Host.co_.Items.Add();
@@ -168,7 +168,7 @@ public class ResultDocumentForm : DocumentForm
     }
 
     /// <summary>Renames the document: an unsaved one in memory, a saved one by moving its file.</summary>
-    public override void Load(string directory)
+    public override void Rename(string directory)
     {
         if (FilePath == "")
         {
@@ -217,9 +217,9 @@ public class ResultDocumentForm : DocumentForm
     }
 
     /// <summary>Saves to the document's file, or through Save As when it has none. Returns the path.</summary>
-    public override string GetContent()
+    public override string Save()
     {
-        string result = FilePath != "" ? GetContent(FilePath) : GetSummary();
+        string result = FilePath != "" ? SaveTo(FilePath) : SaveAs();
         if (result != "")
         {
             CurrentDocument.ehw.o(result);
@@ -227,14 +227,8 @@ public class ResultDocumentForm : DocumentForm
         return result;
     }
 
-    /// <summary>Writes the report to the given path. Returns the path, or "" when it failed.</summary>
-    protected override string GetContent(string path)
-    {
-        return SaveTo(path);
-    }
-
     /// <summary>Save As: asks for a path and saves there. Returns the path, or "" when nothing was saved.</summary>
-    public override string GetSummary()
+    public override string SaveAs()
     {
         saveFileDialog.FileName = FileName;
         if (Host.cr_ != "")
@@ -274,10 +268,11 @@ public class ResultDocumentForm : DocumentForm
                 return;
             }
         }
-        Save();
+        AddToNavBar();
     }
 
-    private string SaveTo(string path)
+    /// <summary>Writes the report to the given path. Returns the path, or "" when it failed.</summary>
+    protected override string SaveTo(string path)
     {
         try
         {
@@ -368,7 +363,7 @@ public class ResultDocumentForm : DocumentForm
             form.WindowState = FormWindowState.Normal;
             return;
         }
-        form.HasChanges();
+        form.ShowDocument();
     }
 
     /// <summary>A document of the package is hidden instead of closed, so its nav item can show it again.</summary>

@@ -83,13 +83,13 @@ public class PackageTests
 
             string path = Path.Combine(dir, "mine.cs");
             answers.Next.Enqueue(path);
-            Assert.Equal(path, document.GetSummary());
+            Assert.Equal(path, document.SaveAs());
             Assert.Equal(text.Text, File.ReadAllText(path));
             Assert.False(document.IsModified);
             Assert.Contains(scripts.ItemLinks, link => link.Item.Tag == document && link.Caption == "mine.cs");
 
             text.Text = "beta";
-            Assert.Equal(path, document.GetContent());
+            Assert.Equal(path, document.Save());
             Assert.Equal("beta", File.ReadAllText(path));
             main.Close();
         }

@@ -38,7 +38,7 @@ public class WindowTests
 
             string renamed = Path.Combine(dir, "second.design");
             answers.Next.Enqueue(renamed);
-            form.Load(dir + Path.DirectorySeparatorChar);
+            form.Rename(dir + Path.DirectorySeparatorChar);
             Assert.True(File.Exists(renamed) && !File.Exists(path));
             Assert.Equal(renamed, form.FilePath);
             Assert.Contains(designs.ItemLinks, link => link.Item.Tag == form && link.Caption == "second.design");

@@ -210,7 +210,7 @@ namespace Ngene
 		/// <summary>액티브 화일로 지정한다.</summary>
 		public void ShowAsChild()
 		{
-			if(GetTitle() != "")
+			if(AddToPackage() != "")
 			{
 				MdiParent = (Form) CurrentDocument;
 				Show();
@@ -218,7 +218,7 @@ namespace Ngene
 		}
 
 		/// <summary>열기</summary>
-		public override bool HasChanges()
+		public override bool ShowDocument()
 		{
 			// When the read fails, nothing is shown and false is returned; ReadFile reports the
 			// error itself.
@@ -226,9 +226,9 @@ namespace Ngene
 			{
 				if(Host.ah(this) == null)
 				{
-					// An empty GetTitle result means no file was found, so no window is shown for
+					// An empty AddToPackage result means no file was found, so no window is shown for
 					// an unsaved blank code form.
-					if(GetTitle() != "")//코드 자동 저장시 파일 없는 빈 코드가 나타나지 않도록 함
+					if(AddToPackage() != "")//코드 자동 저장시 파일 없는 빈 코드가 나타나지 않도록 함
 						this.Show();
 					else
 						return false;
@@ -318,7 +318,7 @@ namespace Ngene
 		}
 
 		/// <summary>프로젝트 화일에 종속된다.</summary>
-		public override string GetTitle()
+		public override string AddToPackage()
 		{
 			String path = "";
 
@@ -328,9 +328,9 @@ namespace Ngene
 			{
 				if (FilePath == "")
 				{
-					// An unsaved form goes through GetContent, which may open the Save As dialog;
+					// An unsaved form goes through Save, which may open the Save As dialog;
 					// the path it returns becomes the result.
-					path = GetContent();                        
+					path = Save();                        
 				}
 				else
 				{
@@ -359,7 +359,7 @@ namespace Ngene
 		/// <summary>새 화일로 지정하거나 부모 파일명 바꾸기</summary>
 		public void RegisterInNavBar(bool renamed)
 		{
-            // When no branch sets this, Save adds a new nav item at the end, so each branch that
+            // When no branch sets this, AddToNavBar adds a new nav item at the end, so each branch that
             // handles an existing item must set it.
             bool found = false;//이미 같은 이름의 항목이 있는지 확인하는 변수
 
@@ -414,11 +414,11 @@ namespace Ngene
             }
 
             if (!found)
-                this.Save();            
+                this.AddToNavBar();            
 		}
 
 		/// <summary>파일 항목을 내비게이션 바에 등록한다.</summary>
-		public override void Save()
+		public override void AddToNavBar()
 		{
 			//파일 집합에 등록한다.
 			Host.y(this);
@@ -449,18 +449,18 @@ namespace Ngene
             if (form.IsMdiChild == true)
             {
                 // A minimized child is restored first; a later click reloads the file through
-                // HasChanges.
+                // ShowDocument.
                 if (form.WindowState == FormWindowState.Minimized)
                 {
                     form.WindowState = FormWindowState.Normal;
                 }
                 else
                 {
-                    form.HasChanges();
+                    form.ShowDocument();
                 }
             }
             else
-			    form.HasChanges();
+			    form.ShowDocument();
 		}
 
 		/// <summary>같은 파일인지</summary>
@@ -482,7 +482,7 @@ namespace Ngene
 		public bool ConfirmClose(bool noCancel)
 		{
 			// With noCancel set, the prompt only offers Yes or No and the method always returns
-			// true. Choosing Yes saves through GetContent; a failed save still lets the close go
+			// true. Choosing Yes saves through Save; a failed save still lets the close go
 			// ahead.
 			if(noCancel == true)//취소 없음
 			{
@@ -491,7 +491,7 @@ namespace Ngene
 					string message = "'" + FileName + "'를(을) 저장 하시겠습니까?";
 					string caption = "Ngene";
 					if(MessageBox.Show(message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-						GetContent();
+						Save();
 				}
 			}
 			else
@@ -503,7 +503,7 @@ namespace Ngene
 					DialogResult result = MessageBox.Show(message, caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
 					if(result == DialogResult.Yes)
-						GetContent();
+						Save();
 					else if(result == DialogResult.Cancel)
 						return false;
 				}
@@ -512,16 +512,16 @@ namespace Ngene
 		}
 
 		/// <summary>저장</summary>
-		public override string GetContent()
+		public override string Save()
 		{
 			string savedPath = "";
 
 			// A form with a path is saved there; one without a path goes through the Save As
 			// dialog.
 			if(FilePath != "")
-				savedPath = GetContent(FilePath);
+				savedPath = SaveTo(FilePath);
 			else
-				savedPath = GetSummary();
+				savedPath = SaveAs();
 			if(savedPath != "")
 			{
 				CurrentDocument.eht.o(savedPath);
@@ -531,7 +531,7 @@ namespace Ngene
 		}
 
 		/// <summary>저장</summary>
-		protected override string GetContent(string path)
+		protected override string SaveTo(string path)
 		{
 			string content = codeTextBox.Text;
 			StreamWriter writer = null;
@@ -622,7 +622,7 @@ namespace Ngene
 		}
 
 		/// <summary>다른 화일로 저장</summary>
-		public override string GetSummary()
+		public override string SaveAs()
 		{
 			string path = "";
 			saveFileDialog.FileName = FileName;
@@ -643,7 +643,7 @@ namespace Ngene
 			}
 
 			//저장한다.
-			string savedPath = GetContent(path);
+			string savedPath = SaveTo(path);
 
 			//저장에 성공하면
 			if(savedPath != "")
@@ -672,11 +672,11 @@ namespace Ngene
 		internal void SaveToDirectory(bool noDialog, string directory)
 		{
 			if(noDialog == true)//다이얼로그 없음
-				GetContent(directory + Path.DirectorySeparatorChar + FileName);
+				SaveTo(directory + Path.DirectorySeparatorChar + FileName);
 			else//다이얼로그 있음
 			{
 				saveFileDialog.InitialDirectory = directory;
-				GetSummary();
+				SaveAs();
 			}
 		}
 
@@ -692,7 +692,7 @@ namespace Ngene
 		}
 
 		/// <summary>파일 이름을 바꾼다.</summary>
-		public override void Load(string directory)
+		public override void Rename(string directory)
 		{
 			// An unsaved file is only renamed in memory: the user types a new name and the nav
 			// item caption is updated.

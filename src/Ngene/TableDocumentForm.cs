@@ -52,7 +52,7 @@ namespace Ngene {
 		/// Overrides display device implementation of the "Save As" modal
 		/// </summary>
 		/// <param name="directory">Initial directory of the dialog</param>
-		public override void Load(string directory) {
+		public override void Rename(string directory) {
 			/* get current display device file name*/
 			if(FilePath != null && FilePath != "") {
 				/* extract file name extension*/
@@ -130,13 +130,13 @@ namespace Ngene {
 		/// Base type implementation of display invokation
 		/// </summary>
 		/// <returns>Success of operation to display</returns>
-		public override bool HasChanges() {
+		public override bool ShowDocument() {
 			// Returns false without showing anything when the file cannot be read.
 			if(LoadData()) {
-				// A form the host does not know yet must first get a path from GetTitle; an empty
+				// A form the host does not know yet must first get a path from AddToPackage; an empty
 				// result means none was assigned, so the window stays hidden.
 				if(Host.ai(this) == null) {
-					if(GetTitle() != "")
+					if(AddToPackage() != "")
 						Show();
 					else
 						return false;
@@ -243,13 +243,13 @@ namespace Ngene {
 		/// Base type Save implementation
 		/// </summary>
 		/// <returns>Name of the file saved to (empty string if none)</returns>
-		public override String GetContent() {
+		public override String Save() {
 			String result = "";
 			// With no path yet, saving goes through the Save As dialog instead.
 			if(FilePath != "") {
-				result = GetContent(FilePath);
+				result = SaveTo(FilePath);
 			} else {
-				result = GetSummary();
+				result = SaveAs();
 			}
 
 			// The status bar is only updated when something was saved.
@@ -265,7 +265,7 @@ namespace Ngene {
 		/// </summary>
 		/// <param name="path">Name of the file to save to</param>
 		/// <returns>Name of the file saved to (empty string if none)</returns>
-		protected override string GetContent(string path) {
+		protected override string SaveTo(string path) {
 			// Saving to the form's own path copies nothing and just returns that path.
 			if(path.ToLower() != FilePath.ToLower()) {
 				bool copied = false;
@@ -313,7 +313,7 @@ namespace Ngene {
 		/// Base type Save As modal display and handling
 		/// </summary>
 		/// <returns>Name of the file saved to (empty string if none)</returns>
-		public override String GetSummary() {
+		public override String SaveAs() {
 			String result = "";
 			saveFileDialog.FileName = FileName;
 			// An empty host folder leaves the dialog's own default directory.
@@ -334,7 +334,7 @@ namespace Ngene {
 				return "";
 			}
 
-			String savedPath = GetContent(result);
+			String savedPath = SaveTo(result);
 
 			// FilePath and FileName only move to the new file when the copy returned a path.
 			if(savedPath != "") {
@@ -373,7 +373,7 @@ namespace Ngene {
 		/// Assign a file path from the host to this object if needed
 		/// </summary>
 		/// <returns>Name of the file saved to (empty string if none)</returns>
-		public override String GetTitle() {
+		public override String AddToPackage() {
 			String result = "";
 			// Asks the host for a path only when it has a folder set and does not already hold
 			// this file.
@@ -442,14 +442,14 @@ namespace Ngene {
 
 			// With no matching item a new one is created in the default group.
 			if(!found) {
-				Save();
+				AddToNavBar();
 			}
 		}
 
 		/// <summary>
 		/// Add new open file to nav item list (default group)
 		/// </summary>
-		public override void Save() {
+		public override void AddToNavBar() {
 			Host.aa(this);
 			// Tag holds this form so a click on the item can find and show it again.
 			NavItem = Host.co_.Items.Add();
@@ -477,10 +477,10 @@ namespace Ngene {
 						form.WindowState = System.Windows.Forms.FormWindowState.Normal;
 						return;
 					}
-					// Both branches reload and show the form through HasChanges.
-					form.HasChanges();
+					// Both branches reload and show the form through ShowDocument.
+					form.ShowDocument();
 				} else {
-					form.HasChanges();
+					form.ShowDocument();
 				}
 			}
 		}
