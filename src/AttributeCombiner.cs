@@ -435,7 +435,7 @@ public class AttributeCombiner
 			period *= sizes[column];
 		}
 		List<List<int>> result = new List<List<int>>();
-		for (int row = 0; (long)row < total; row++)
+		for (int row = 0; row < total; row++)
 		{
 			List<int> entry = new List<int>();
 			for (int column = 0; column < sizes.Count; column++)
@@ -661,7 +661,7 @@ public class AttributeCombiner
 			}
 			period *= option.Count;
 		}
-		for (int row = 0; (long)row < total; row++)
+		for (int row = 0; row < total; row++)
 		{
 			List<int> entry = new List<int>();
 			for (int column = 0; column < columns; column++)
@@ -735,7 +735,7 @@ public class AttributeCombiner
 			period *= levels;
 		}
 		List<List<int>> result = new List<List<int>>();
-		for (int row = 0; (long)row < total; row++)
+		for (int row = 0; row < total; row++)
 		{
 			List<int> entry = new List<int>();
 			for (int column = 0; column < length + 1; column++)

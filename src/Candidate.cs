@@ -358,11 +358,11 @@ public class Candidate : ICloneable, IComparable
                 // A single condition with o equal to 4 is shown as a percentage. Example: 0.1234
                 // with precision 2 gives 12.34%. Model must be an OutputSettings here, or the cast
                 // throws InvalidCastException.
-                double round = Math.Round((Satisfaction * 100), ((OutputSettings)Model).Precision);
+                double round = Math.Round((Satisfaction * 100), Model.Precision);
                 return round.ToString() + "%";
             } else
             { 
-            return Math.Round(Satisfaction, ((OutputSettings)Model).Precision).ToString();
+            return Math.Round(Satisfaction, Model.Precision).ToString();
             }
         }
     }
@@ -1366,16 +1366,16 @@ public class Candidate : ICloneable, IComparable
             row[2] = o.w;
             row[3] = o.x;
             row[4] = o.Weight.ToString();
-            row[5] = Math.Round(SV, ((OutputSettings)Model).Precision).ToString();
-            row[6] = Math.Round(SVW, ((OutputSettings)Model).Precision).ToString();
+            row[5] = Math.Round(SV, Model.Precision).ToString();
+            row[6] = Math.Round(SVW, Model.Precision).ToString();
             dt.Rows.Add(row);
         }
 
         // The totals row fills only the Utility and Total columns; the other cells stay empty
         // (DBNull) in the table.
         totals = new object[7];
-        totals[5] = Math.Round(S, ((OutputSettings)Model).Precision).ToString();
-        totals[6] = Math.Round(SU, ((OutputSettings)Model).Precision).ToString();
+        totals[5] = Math.Round(S, Model.Precision).ToString();
+        totals[6] = Math.Round(SU, Model.Precision).ToString();
         dt.Rows.Add(totals);
 
         return dt;

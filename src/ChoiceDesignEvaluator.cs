@@ -209,7 +209,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             if (IsAggregate)
             {
-                return ((ChoiceModelBase)(ChoiceDesignEvaluator)FirstChild).TotalCount;
+                return ((ChoiceDesignEvaluator)FirstChild).TotalCount;
             }
             return meanParameterCount + spreadParameterCount;
         }
@@ -522,7 +522,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                     ComputeProbabilityDerivatives(priorDraw, priorMode, i);
                     ComputeSecondDerivatives(priorDraw, priorMode, i);
                     AccumulateDraw(i, priorMode, priorDraw);
-                    double progress = (double)(100 * i) / (double)DrawCount;
+                    double progress = 100 * i / (double)DrawCount;
                     ReportProgress((int)progress);
                 }
                 ComputeLogLikelihood();
@@ -769,7 +769,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 }
                 for (int n = 0; n < alternatives; n++)
                 {
-                    if ((double)n == bestAlternative)
+                    if (n == bestAlternative)
                     {
                         chosen[n, k, j] = true;
                     }
@@ -1246,7 +1246,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             return ProductOfPriorMoments(draw);
         }
-        return 1.0 / (double)bb_.Dimension.@as.aa;
+        return 1.0 / bb_.Dimension.@as.aa;
     }
 
     protected virtual double ProductOfPriorMoments(int draw)
@@ -1342,7 +1342,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         }
         // The information is averaged per respondent, so the covariance is for a single
         // respondent. The sample-size figures in AccumulateVariance scale it back up.
-        information[rowIndex, columnIndex] += sum / (double)N;
+        information[rowIndex, columnIndex] += sum / N;
     }
 
     protected override void AccumulateVariance(int slot, int priorMode, int priorDraw, double drawWeight)
@@ -1393,8 +1393,8 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             else if (priorMode == 2)
             {
-                duo[position] += rawSampleSize / (double)spec.aq.Budget;
-                dup[position] += standardError / (double)spec.aq.Budget;
+                duo[position] += rawSampleSize / spec.aq.Budget;
+                dup[position] += standardError / spec.aq.Budget;
             }
             else
             {
@@ -1434,7 +1434,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     value = utilitySums[j, i];
                 }
-                value = Math.Round(value, ((OutputSettings)Options).Precision);
+                value = Math.Round(value, Options.Precision);
                 row[j + 1] = value;
             }
             dataTable.Rows.Add(row);
@@ -1466,7 +1466,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     i + 1,
                     j + 1,
-                    Math.Round(marginalLikelihoods[i, j], ((OutputSettings)Options).Precision)
+                    Math.Round(marginalLikelihoods[i, j], Options.Precision)
                 };
                 dataTable.Rows.Add(values);
             }
@@ -1605,11 +1605,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         for (int index = 0; index < levels.Count; index++)
                         {
                             row[6 + index] = levels[index];
-                            row[6 + levels.Count + index] = Math.Round(values[index], ((OutputSettings)Options).Precision);
+                            row[6 + levels.Count + index] = Math.Round(values[index], Options.Precision);
                         }
                         utility += sampler.values[m, l, j];
-                        row[6 + levels.Count + levels.Count] = Math.Round(sampler.values[m, l, j], ((OutputSettings)Options).Precision);
-                        row[6 + levels.Count + levels.Count + 1] = Math.Round(utility, ((OutputSettings)Options).Precision);
+                        row[6 + levels.Count + levels.Count] = Math.Round(sampler.values[m, l, j], Options.Precision);
+                        row[6 + levels.Count + levels.Count + 1] = Math.Round(utility, Options.Precision);
                         dataTable.Rows.Add(row);
                     }
                 }
@@ -1726,7 +1726,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             else
             {
-                value = Math.Round(value, ((OutputSettings)Options).Precision);
+                value = Math.Round(value, Options.Precision);
                 list3.Add(value.ToString());
             }
         }
@@ -1742,7 +1742,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             else
             {
-                value2 = Math.Round(value2, ((OutputSettings)Options).Precision);
+                value2 = Math.Round(value2, Options.Precision);
                 list4.Add(value2.ToString());
             }
         }

@@ -1309,7 +1309,7 @@ public class ChoiceModelBase
             // This divisor is the largest possible sum of per-row probability products, reached
             // when every alternative has probability 1/J. The ratio is therefore 1 for perfectly
             // balanced utilities. Example: 10 rows and J=2 give 10·0.25 = 2.5.
-            double maximum = rows * Math.Pow(1.0 / alternatives, (double)alternatives);
+            double maximum = rows * Math.Pow(1.0 / alternatives, alternatives);
             if (kind == KindFixed)
             {
                 bEstimate = sum / maximum;
@@ -2830,7 +2830,7 @@ public class ChoiceModelBase
             }
             rows.Add(new List<string>());
             BuildSummaryRows(hasDraws, rows);
-            int precision = ((OutputSettings)Options).Precision;
+            int precision = Options.Precision;
             for (int definitionIndex = 0; definitionIndex < bb_.Dimension.au.Count; definitionIndex++)
             {
                 ModelDefinition definition = bb_.Dimension.au[definitionIndex];
@@ -2961,7 +2961,7 @@ public class ChoiceModelBase
     }
     protected virtual void BuildSummaryRows(bool hasDraws, List<List<string>> rows)
     {
-        int precision = ((OutputSettings)Options).Precision;
+        int precision = Options.Precision;
         List<string> names = new List<string>();
         names.Add(StringTable.a(18480));
         foreach (string name in GetColumnNames(Options.UseCache == false))
@@ -3154,7 +3154,7 @@ public class ChoiceModelBase
             values[0] = table.Columns[row + 1].ColumnName;
             for (int column = 0; column < TotalCount; column++)
             {
-                string cell = Math.Round(covariance[row, column], ((OutputSettings)Options).Precision).ToString();
+                string cell = Math.Round(covariance[row, column], Options.Precision).ToString();
                 values[column + 1] = cell;
             }
             table.Rows.Add(values);
@@ -3204,7 +3204,7 @@ public class ChoiceModelBase
             values[0] = table.Columns[row + 1].ColumnName;
             for (int column = 0; column < TotalCount; column++)
             {
-                string cell = Math.Round(information[row, column], ((OutputSettings)Options).Precision).ToString();
+                string cell = Math.Round(information[row, column], Options.Precision).ToString();
                 values[column + 1] = cell;
             }
             table.Rows.Add(values);
@@ -3267,7 +3267,7 @@ public class ChoiceModelBase
                 {
                     value = dtn[row, alternative];
                 }
-                value = Math.Round(value, ((OutputSettings)Options).Precision);
+                value = Math.Round(value, Options.Precision);
                 values[alternative + 1] = value;
             }
             table.Rows.Add(values);
@@ -3281,7 +3281,7 @@ public class ChoiceModelBase
         {
             return StringTable.a(18539);
         }
-        return Math.Round(dError, ((OutputSettings)Options).Precision).ToString();
+        return Math.Round(dError, Options.Precision).ToString();
     }
     public string FormatAError(CancelCheck cancel)
     {
@@ -3290,7 +3290,7 @@ public class ChoiceModelBase
         {
             return StringTable.a(18539);
         }
-        return Math.Round(aError, ((OutputSettings)Options).Precision).ToString();
+        return Math.Round(aError, Options.Precision).ToString();
     }
     public string FormatBEstimate(CancelCheck cancel)
     {
@@ -3300,7 +3300,7 @@ public class ChoiceModelBase
         {
             return StringTable.a(18539);
         }
-        return Math.Round(bEstimate * 100, ((OutputSettings)Options).Precision).ToString();
+        return Math.Round(bEstimate * 100, Options.Precision).ToString();
     }
     public string FormatValue(CancelCheck cancel, double value)
     {
@@ -3309,7 +3309,7 @@ public class ChoiceModelBase
         {
             return StringTable.a(18539);
         }
-        return Math.Round(value, ((OutputSettings)Options).Precision).ToString();
+        return Math.Round(value, Options.Precision).ToString();
     }
     public string FormatSEstimate(CancelCheck cancel)
     {
@@ -3318,7 +3318,7 @@ public class ChoiceModelBase
         {
             return StringTable.a(18539);
         }
-        return Math.Round(sEstimate, ((OutputSettings)Options).Precision).ToString();
+        return Math.Round(sEstimate, Options.Precision).ToString();
     }
     public List<string> DescribeDraws()
     {
@@ -3379,7 +3379,7 @@ public class ChoiceModelBase
             table.Columns.Add(new DataColumn(StringTable.a(21930), Type.GetType(StringTable.a(18755))));
             columnCount++;
         }
-        int precision = ((OutputSettings)Options).Precision;
+        int precision = Options.Precision;
         List<Ngene.Prior> priors = bb_.Dimension.aa;
         for (int draw = 0; draw < DrawSampler.Budget; draw++)
         {

@@ -623,7 +623,7 @@ internal sealed class Fnv1aHash
         // A null string hashes to 0 and skips the loop.
         if (s != null)
         {
-            hash = (uint)2166136261; // 32 bit FNV_offset_basis
+            hash = 2166136261; // 32 bit FNV_offset_basis
             for (int i = 0; i < s.Length; i++)
                 unchecked
                 {
@@ -631,7 +631,7 @@ internal sealed class Fnv1aHash
                     // multiplying first would give FNV-1 and different hashes. Each UTF-16 char is
                     // one step, not each byte, and the unchecked block lets the product wrap
                     // modulo 2^32 instead of throwing.
-                    hash = ((uint)s[i] ^ hash) * (uint)16777619; // 32 bit FNV_prime
+                    hash = (s[i] ^ hash) * 16777619; // 32 bit FNV_prime
                 }
         }
         return hash;

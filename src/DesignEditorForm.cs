@@ -350,15 +350,15 @@ public class DesignEditorForm : DocumentForm
         string s;
         // The title box shows the label, with a suffix added while IsEnabled is true. It is empty
         // when there is no label.
-        if (((OutputSettings)this.design.Model).Label != null)
+        if (this.design.Model.Label != null)
         {
-            if (((OutputSettings)this.design.Model).IsEnabled)
+            if (this.design.Model.IsEnabled)
             {
-                s = ((OutputSettings)this.design.Model).Label + StringTable.a(57215);
+                s = this.design.Model.Label + StringTable.a(57215);
             }
             else
             {
-                s = ((OutputSettings)this.design.Model).Label;
+                s = this.design.Model.Label;
             }
         }
         else

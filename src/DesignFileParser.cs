@@ -1731,7 +1731,7 @@ internal class DesignFileParser : PatternParser
                 this.Messages.Add(new ParseMessage(StringResources.aj, StringResources.ai));
                 throw new ParseException(StringResources.ai);
             }
-            ((OutputSettings)spec).Precision = precision;
+            spec.Precision = precision;
             return true;
         }
         return false;

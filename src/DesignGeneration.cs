@@ -21,7 +21,7 @@ public class DetailReport : ChoiceModelBase
         DetailReport o = this.MemberwiseClone() as DetailReport;
         o.bb_ = scenario;
 
-        return (DetailReport)o;
+        return o;
     }
 
     public override string DetailDescription
@@ -48,7 +48,7 @@ public class SummaryReport : ChoiceModelBase
         SummaryReport o = this.MemberwiseClone() as SummaryReport;
         o.bb_ = scenario;
 
-        return (SummaryReport)o;
+        return o;
     }
 
     public override string DetailDescription
@@ -447,14 +447,14 @@ public class InteractionCalculator : ChoiceModelBase
                     sum += (int)this.Laplacian[row, column];
                 }
             }
-            this.Laplacian[row, row] = (double)(sum * -1);
+            this.Laplacian[row, row] = sum * -1;
         }
 
         // Divides by alternatives squared times tasks. With 2 alternatives and 10 tasks, the
         // divisor is 40.
         int divisor = this.AlternativeCount * this.AlternativeCount * ChoiceSituationCount;
 
-        this.NormalizedLaplacian = this.Laplacian / (double)divisor;
+        this.NormalizedLaplacian = this.Laplacian / divisor;
     }
 
     /// <summary>
@@ -532,7 +532,7 @@ public class InteractionCalculator : ChoiceModelBase
             }
             int denominator = scale * otherCells;
             double factor = numerator / (double)denominator;
-            factor = Math.Pow(factor, (double)(attribute.ValueCount - 1));
+            factor = Math.Pow(factor, attribute.ValueCount - 1);
             normalizer *= factor;
         }
         return normalizer;
@@ -585,7 +585,7 @@ public class InteractionCalculator : ChoiceModelBase
         }
         else
         {
-            text = (Math.Round(this.dError * 100.0, ((OutputSettings)this.Options).Precision)).ToString() + StringTable.a(17376);
+            text = (Math.Round(this.dError * 100.0, this.Options.Precision)).ToString() + StringTable.a(17376);
         }
         List<string> list2 = new List<string>();
         list2.Add(StringTable.a(21653));
@@ -612,7 +612,7 @@ public class InteractionCalculator : ChoiceModelBase
             {
                 // The raw Laplacian is shown, not the normalized one, and it is read before
                 // ReleaseMatrices clears it.
-                array[j] = Math.Round(this.Laplacian[i - 1, j - 1], ((OutputSettings)this.Options).Precision).ToString();
+                array[j] = Math.Round(this.Laplacian[i - 1, j - 1], this.Options.Precision).ToString();
             }
             dataTable.Rows.Add(array);
         }
@@ -643,7 +643,7 @@ public class InteractionCalculator : ChoiceModelBase
             array[0] = i.ToString();
             for (int j = 1; j <= this.ParameterCount; j++)
             {
-                array[j] = Math.Round(this.ContrastMatrix[j - 1, i - 1], ((OutputSettings)this.Options).Precision).ToString();
+                array[j] = Math.Round(this.ContrastMatrix[j - 1, i - 1], this.Options.Precision).ToString();
             }
             dataTable.Rows.Add(array);
         }
@@ -674,7 +674,7 @@ public class InteractionCalculator : ChoiceModelBase
             {
                 // The information matrix must be read here, before ReleaseMatrices sets it to
                 // null.
-                array[j] = Math.Round(this.InformationMatrix[i - 1, j - 1], ((OutputSettings)this.Options).Precision).ToString();
+                array[j] = Math.Round(this.InformationMatrix[i - 1, j - 1], this.Options.Precision).ToString();
             }
             dataTable.Rows.Add(array);
         }

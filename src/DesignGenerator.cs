@@ -406,7 +406,7 @@ public class DesignGenerator
             block.IsPermutable = true;
             for (int i = 0; i < this.BlockCount; i++)
             {
-                block.AddValue((double)(i + 1));
+                block.AddValue(i + 1);
             }
             block.IsNormalized = true;
             this.AddAttribute(block);

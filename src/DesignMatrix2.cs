@@ -793,9 +793,9 @@ public class DesignMatrix2
             }
             object[] objs = new object[8];
             objs[0] = this.Spec.Parameters[i].Label;
-            objs[1] = Math.Round(MathNet.Numerics.Statistics.Statistics.Mean(values), ((OutputSettings)this.Spec).Precision);
-            objs[2] = Math.Round(MathNet.Numerics.Statistics.Statistics.StandardDeviation(values), ((OutputSettings)this.Spec).Precision);
-            objs[3] = Math.Round(MathNet.Numerics.Statistics.Statistics.Median(values), ((OutputSettings)this.Spec).Precision);
+            objs[1] = Math.Round(MathNet.Numerics.Statistics.Statistics.Mean(values), this.Spec.Precision);
+            objs[2] = Math.Round(MathNet.Numerics.Statistics.Statistics.StandardDeviation(values), this.Spec.Precision);
+            objs[3] = Math.Round(MathNet.Numerics.Statistics.Statistics.Median(values), this.Spec.Precision);
             objs[4] = MathNet.Numerics.Statistics.Statistics.Minimum(values);
             objs[5] = MathNet.Numerics.Statistics.Statistics.Maximum(values);
             objs[6] = validCount;

@@ -266,7 +266,7 @@ public class DesignNode : OptimizerBase
                 // checked multiply becomes a ConfigurationException, and Threshold must be
                 // nonzero.
                 this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString() + StringTable.a(26631)
-                    + string.Format(StringTable.a(26628), (object)(checked(dme.RevisionCount * 100ul) / dme.Threshold))
+                    + string.Format(StringTable.a(26628), checked(dme.RevisionCount * 100ul) / dme.Threshold)
                     + StringTable.a(26650));
             }
             catch (OverflowException ex)
@@ -283,7 +283,7 @@ public class DesignNode : OptimizerBase
             try
             {
                 this.host.RaiseWarning(this, StringTable.a(27072) + dme.RevisionCount.ToString() + StringTable.a(26631)
-                    + string.Format(StringTable.a(26628), (object)(checked(dme.RevisionCount * 100ul) / dme.Threshold))
+                    + string.Format(StringTable.a(26628), checked(dme.RevisionCount * 100ul) / dme.Threshold)
                     + StringTable.a(26650));
             }
             catch (OverflowException ex)

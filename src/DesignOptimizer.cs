@@ -628,7 +628,7 @@ internal class DesignOptimizer : OptimizerBase
                     streamWriter.Write(Convert.ToString(level + 1) + StringTable.a(25895));
                     // The reported value is the share of the fold's sets in which the level was
                     // chosen.
-                    streamWriter.Write(Convert.ToString((double)choiceCounts[fold, level] / (double)foldSets[fold]) + StringTable.a(25893));
+                    streamWriter.Write(Convert.ToString(choiceCounts[fold, level] / (double)foldSets[fold]) + StringTable.a(25893));
                 }
             }
             streamWriter.Flush();
@@ -1301,7 +1301,7 @@ internal class DesignOptimizer : OptimizerBase
                     // The coefficient is scaled by a random percentage whose range widens with
                     // each attempt. With StartIndex 2 at attempt 3, the factor is (100 +
                     // U[0..70]/5 − 6)/100, which ranges from 0.94 to 1.08.
-                    values[i] *= (100.0 + random.Next(10 * (attempt * Spec.StartIndex + 1) + 1) / 5.0 - (double)(attempt * Spec.StartIndex)) / 100.0;
+                    values[i] *= (100.0 + random.Next(10 * (attempt * Spec.StartIndex + 1) + 1) / 5.0 - attempt * Spec.StartIndex) / 100.0;
                     // Parameters that are not continuous are kept strictly positive.
                     if (!Spec.IsContinuous(i)) {
                         values[i] = Math.Max(values[i], 0.0001);

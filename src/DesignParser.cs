@@ -3807,7 +3807,7 @@ internal class DesignParser : PatternParser
                             }
                             // The rule is added once per name it refers to, not once per
                             // generator. A rule that uses two names appears twice.
-                            generator.Requirements.Add((Condition2)rule);
+                            generator.Requirements.Add(rule);
                         }
                     }
                 }
@@ -3893,7 +3893,7 @@ internal class DesignParser : PatternParser
                                 Messages.Add(new ParseMessage(ParseMessage.Error, message));
                                 throw new ParseException(message);
                             }
-                            generator.Prohibitions.Add((Condition2)rule);
+                            generator.Prohibitions.Add(rule);
                         }
                     }
                 }

@@ -153,7 +153,7 @@ internal partial class ExportOptionsForm : Form {
     /// field added here must be read back there from the same control.
     /// </summary>
     protected void PopulateControls() {
-        this.precisionSpin.Value = (decimal)this.CurrentSettings.Precision;
+        this.precisionSpin.Value = this.CurrentSettings.Precision;
         // -1 is the "no limit" sentinel, shown as the first radio item. The count box then keeps
         // whatever value it last held.
         if (this.CurrentSettings.NumSearchItemsRetainedInMemory == -1) {
@@ -161,12 +161,12 @@ internal partial class ExportOptionsForm : Form {
         }
         else {
             this.searchRadio.SelectedIndex = 1;
-            this.searchSpin.Value = (decimal)this.CurrentSettings.NumSearchItemsRetainedInMemory;
+            this.searchSpin.Value = this.CurrentSettings.NumSearchItemsRetainedInMemory;
         }
-        this.recentSyntaxSpin.Value = (decimal)this.CurrentSettings.NumRecentlyUsedSyntax;
-        this.recentDataSpin.Value = (decimal)this.CurrentSettings.NumRecentlyUsedData;
-        this.recentDesignsSpin.Value = (decimal)this.CurrentSettings.NumRecentlyUsedDesigns;
-        this.recentProjectsSpin.Value = (decimal)this.CurrentSettings.NumRecentlyUsedProjects;
+        this.recentSyntaxSpin.Value = this.CurrentSettings.NumRecentlyUsedSyntax;
+        this.recentDataSpin.Value = this.CurrentSettings.NumRecentlyUsedData;
+        this.recentDesignsSpin.Value = this.CurrentSettings.NumRecentlyUsedDesigns;
+        this.recentProjectsSpin.Value = this.CurrentSettings.NumRecentlyUsedProjects;
         // this.settings is the field behind CurrentSettings, so these lines read the same object
         // as the rest.
         this.columnHeadersCheck.Checked = this.settings.OpenDataFilesWithColumnHeaders;
@@ -187,136 +187,136 @@ internal partial class ExportOptionsForm : Form {
         // Throws KeyNotFoundException when the stored type is not in 1–5; see the tables built in
         // the constructor.
         this.bdrawsTypeRadio.SelectedIndex = this.sheetIndexByValue[this.CurrentSettings.BdrawsType];
-        this.bdrawsRandomSpin.Value = (decimal)this.CurrentSettings.BdrawsNumRandom;
-        this.bdrawsHaltonSpin.Value = (decimal)this.CurrentSettings.BdrawsNumHalton;
-        this.bdrawsSobolSpin.Value = (decimal)this.CurrentSettings.BdrawsNumSobol;
-        this.bdrawsMlhsSpin.Value = (decimal)this.CurrentSettings.BdrawsNumMLHS;
-        this.bdrawsGaussSpin.Value = (decimal)this.CurrentSettings.BdrawsNumGauss;
-        this.bdrawsRemoveHaltonSpin.Value = (decimal)this.CurrentSettings.BdrawsNumRemoveHalton;
-        this.bdrawsRemoveSobolSpin.Value = (decimal)this.CurrentSettings.BdrawsNumRemoveSobol;
-        this.bdrawsRemoveMlhsSpin.Value = (decimal)this.CurrentSettings.BdrawsNumRemoveMLHS;
-        this.redrawsPercentSpin.Value = (decimal)this.CurrentSettings.BdrawsRedrawsPercentage;
+        this.bdrawsRandomSpin.Value = this.CurrentSettings.BdrawsNumRandom;
+        this.bdrawsHaltonSpin.Value = this.CurrentSettings.BdrawsNumHalton;
+        this.bdrawsSobolSpin.Value = this.CurrentSettings.BdrawsNumSobol;
+        this.bdrawsMlhsSpin.Value = this.CurrentSettings.BdrawsNumMLHS;
+        this.bdrawsGaussSpin.Value = this.CurrentSettings.BdrawsNumGauss;
+        this.bdrawsRemoveHaltonSpin.Value = this.CurrentSettings.BdrawsNumRemoveHalton;
+        this.bdrawsRemoveSobolSpin.Value = this.CurrentSettings.BdrawsNumRemoveSobol;
+        this.bdrawsRemoveMlhsSpin.Value = this.CurrentSettings.BdrawsNumRemoveMLHS;
+        this.redrawsPercentSpin.Value = this.CurrentSettings.BdrawsRedrawsPercentage;
         this.rdrawsTypeRadio.SelectedIndex = this.sheetIndexByValue[this.CurrentSettings.RdrawsType];
-        this.rdrawsRandomSpin.Value = (decimal)this.CurrentSettings.RdrawsNumRandom;
-        this.rdrawsHaltonSpin.Value = (decimal)this.CurrentSettings.RdrawsNumHalton;
-        this.rdrawsSobolSpin.Value = (decimal)this.CurrentSettings.RdrawsNumSobol;
-        this.rdrawsMlhsSpin.Value = (decimal)this.CurrentSettings.RdrawsNumMLHS;
-        this.rdrawsGaussSpin.Value = (decimal)this.CurrentSettings.RdrawsNumGauss;
-        this.rdrawsRemoveHaltonSpin.Value = (decimal)this.CurrentSettings.RdrawsNumRemoveHalton;
-        this.rdrawsRemoveSobolSpin.Value = (decimal)this.CurrentSettings.RdrawsNumRemoveSobol;
-        this.rdrawsRemoveMlhsSpin.Value = (decimal)this.CurrentSettings.RdrawsNumRemoveMLHS;
+        this.rdrawsRandomSpin.Value = this.CurrentSettings.RdrawsNumRandom;
+        this.rdrawsHaltonSpin.Value = this.CurrentSettings.RdrawsNumHalton;
+        this.rdrawsSobolSpin.Value = this.CurrentSettings.RdrawsNumSobol;
+        this.rdrawsMlhsSpin.Value = this.CurrentSettings.RdrawsNumMLHS;
+        this.rdrawsGaussSpin.Value = this.CurrentSettings.RdrawsNumGauss;
+        this.rdrawsRemoveHaltonSpin.Value = this.CurrentSettings.RdrawsNumRemoveHalton;
+        this.rdrawsRemoveSobolSpin.Value = this.CurrentSettings.RdrawsNumRemoveSobol;
+        this.rdrawsRemoveMlhsSpin.Value = this.CurrentSettings.RdrawsNumRemoveMLHS;
         // This spin-to-property mapping is repeated for all eight model tabs and mirrored in
         // ReadControls. mainSpinFive down to mainSpinOne follow the swap counts in order,
         // upperSpin and hiddenSpin take the Federov pair, middleSpin the greedy step, and
         // bottomSpin and bottomCountSpin the Nelder–Mead pair.
-        this.mnlControl.mainSpinFive.Value = (decimal)this.CurrentSettings.Mnl.SwapNumIterationsForSeed;
-        this.mnlControl.mainSpinFour.Value = (decimal)this.CurrentSettings.Mnl.SwapNumIterationsPerColumnStart;
-        this.mnlControl.mainSpinThree.Value = (decimal)this.CurrentSettings.Mnl.SwapNumIterationsPerColumnWhenImprovement;
-        this.mnlControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.Mnl.SwapNumIterationsBeforeReset;
-        this.mnlControl.mainSpinOne.Value = (decimal)this.CurrentSettings.Mnl.SwapNumIterationsBeforeResetIncrement;
-        this.mnlControl.upperSpin.Value = (decimal)this.CurrentSettings.Mnl.FederovCandidateSetSize;
-        this.mnlControl.hiddenSpin.Value = (decimal)this.CurrentSettings.Mnl.FederovMaxIterations;
+        this.mnlControl.mainSpinFive.Value = this.CurrentSettings.Mnl.SwapNumIterationsForSeed;
+        this.mnlControl.mainSpinFour.Value = this.CurrentSettings.Mnl.SwapNumIterationsPerColumnStart;
+        this.mnlControl.mainSpinThree.Value = this.CurrentSettings.Mnl.SwapNumIterationsPerColumnWhenImprovement;
+        this.mnlControl.mainSpinTwo.Value = this.CurrentSettings.Mnl.SwapNumIterationsBeforeReset;
+        this.mnlControl.mainSpinOne.Value = this.CurrentSettings.Mnl.SwapNumIterationsBeforeResetIncrement;
+        this.mnlControl.upperSpin.Value = this.CurrentSettings.Mnl.FederovCandidateSetSize;
+        this.mnlControl.hiddenSpin.Value = this.CurrentSettings.Mnl.FederovMaxIterations;
         this.mnlControl.middleSpin.Value = (decimal)this.CurrentSettings.Mnl.GreedyStepSize;
         this.mnlControl.bottomSpin.Value = (decimal)this.CurrentSettings.Mnl.NelderMeadConvergence;
-        this.mnlControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.Mnl.NelderMeadMaxRuns;
+        this.mnlControl.bottomCountSpin.Value = this.CurrentSettings.Mnl.NelderMeadMaxRuns;
         if (this.CurrentSettings.Mnl.NelderMeadPostInterimDesigns)
             this.mnlControl.enabledCheck.Checked = true;
         else
             this.mnlControl.enabledCheck.Checked = false;
-        this.rpControl.mainSpinFive.Value = (decimal)this.CurrentSettings.Rp.SwapNumIterationsForSeed;
-        this.rpControl.mainSpinFour.Value = (decimal)this.CurrentSettings.Rp.SwapNumIterationsPerColumnStart;
-        this.rpControl.mainSpinThree.Value = (decimal)this.CurrentSettings.Rp.SwapNumIterationsPerColumnWhenImprovement;
-        this.rpControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.Rp.SwapNumIterationsBeforeReset;
-        this.rpControl.mainSpinOne.Value = (decimal)this.CurrentSettings.Rp.SwapNumIterationsBeforeResetIncrement;
-        this.rpControl.upperSpin.Value = (decimal)this.CurrentSettings.Rp.FederovCandidateSetSize;
-        this.rpControl.hiddenSpin.Value = (decimal)this.CurrentSettings.Rp.FederovMaxIterations;
+        this.rpControl.mainSpinFive.Value = this.CurrentSettings.Rp.SwapNumIterationsForSeed;
+        this.rpControl.mainSpinFour.Value = this.CurrentSettings.Rp.SwapNumIterationsPerColumnStart;
+        this.rpControl.mainSpinThree.Value = this.CurrentSettings.Rp.SwapNumIterationsPerColumnWhenImprovement;
+        this.rpControl.mainSpinTwo.Value = this.CurrentSettings.Rp.SwapNumIterationsBeforeReset;
+        this.rpControl.mainSpinOne.Value = this.CurrentSettings.Rp.SwapNumIterationsBeforeResetIncrement;
+        this.rpControl.upperSpin.Value = this.CurrentSettings.Rp.FederovCandidateSetSize;
+        this.rpControl.hiddenSpin.Value = this.CurrentSettings.Rp.FederovMaxIterations;
         this.rpControl.middleSpin.Value = (decimal)this.CurrentSettings.Rp.GreedyStepSize;
         this.rpControl.bottomSpin.Value = (decimal)this.CurrentSettings.Rp.NelderMeadConvergence;
-        this.rpControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.Rp.NelderMeadMaxRuns;
+        this.rpControl.bottomCountSpin.Value = this.CurrentSettings.Rp.NelderMeadMaxRuns;
         if (this.CurrentSettings.Rp.NelderMeadPostInterimDesigns)
             this.rpControl.enabledCheck.Checked = true;
         else
             this.rpControl.enabledCheck.Checked = false;
-        this.rpPanelControl.mainSpinFive.Value = (decimal)this.CurrentSettings.RpPanel.SwapNumIterationsForSeed;
-        this.rpPanelControl.mainSpinFour.Value = (decimal)this.CurrentSettings.RpPanel.SwapNumIterationsPerColumnStart;
-        this.rpPanelControl.mainSpinThree.Value = (decimal)this.CurrentSettings.RpPanel.SwapNumIterationsPerColumnWhenImprovement;
-        this.rpPanelControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.RpPanel.SwapNumIterationsBeforeReset;
-        this.rpPanelControl.mainSpinOne.Value = (decimal)this.CurrentSettings.RpPanel.SwapNumIterationsBeforeResetIncrement;
-        this.rpPanelControl.upperSpin.Value = (decimal)this.CurrentSettings.RpPanel.FederovCandidateSetSize;
-        this.rpPanelControl.hiddenSpin.Value = (decimal)this.CurrentSettings.RpPanel.FederovMaxIterations;
+        this.rpPanelControl.mainSpinFive.Value = this.CurrentSettings.RpPanel.SwapNumIterationsForSeed;
+        this.rpPanelControl.mainSpinFour.Value = this.CurrentSettings.RpPanel.SwapNumIterationsPerColumnStart;
+        this.rpPanelControl.mainSpinThree.Value = this.CurrentSettings.RpPanel.SwapNumIterationsPerColumnWhenImprovement;
+        this.rpPanelControl.mainSpinTwo.Value = this.CurrentSettings.RpPanel.SwapNumIterationsBeforeReset;
+        this.rpPanelControl.mainSpinOne.Value = this.CurrentSettings.RpPanel.SwapNumIterationsBeforeResetIncrement;
+        this.rpPanelControl.upperSpin.Value = this.CurrentSettings.RpPanel.FederovCandidateSetSize;
+        this.rpPanelControl.hiddenSpin.Value = this.CurrentSettings.RpPanel.FederovMaxIterations;
         this.rpPanelControl.middleSpin.Value = (decimal)this.CurrentSettings.RpPanel.GreedyStepSize;
         this.rpPanelControl.bottomSpin.Value = (decimal)this.CurrentSettings.RpPanel.NelderMeadConvergence;
-        this.rpPanelControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.RpPanel.NelderMeadMaxRuns;
+        this.rpPanelControl.bottomCountSpin.Value = this.CurrentSettings.RpPanel.NelderMeadMaxRuns;
         if (this.CurrentSettings.RpPanel.NelderMeadPostInterimDesigns)
             this.rpPanelControl.enabledCheck.Checked = true;
         else
             this.rpPanelControl.enabledCheck.Checked = false;
-        this.ecControl.mainSpinFive.Value = (decimal)this.CurrentSettings.Ec.SwapNumIterationsForSeed;
-        this.ecControl.mainSpinFour.Value = (decimal)this.CurrentSettings.Ec.SwapNumIterationsPerColumnStart;
-        this.ecControl.mainSpinThree.Value = (decimal)this.CurrentSettings.Ec.SwapNumIterationsPerColumnWhenImprovement;
-        this.ecControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.Ec.SwapNumIterationsBeforeReset;
-        this.ecControl.mainSpinOne.Value = (decimal)this.CurrentSettings.Ec.SwapNumIterationsBeforeResetIncrement;
-        this.ecControl.upperSpin.Value = (decimal)this.CurrentSettings.Ec.FederovCandidateSetSize;
-        this.ecControl.hiddenSpin.Value = (decimal)this.CurrentSettings.Ec.FederovMaxIterations;
+        this.ecControl.mainSpinFive.Value = this.CurrentSettings.Ec.SwapNumIterationsForSeed;
+        this.ecControl.mainSpinFour.Value = this.CurrentSettings.Ec.SwapNumIterationsPerColumnStart;
+        this.ecControl.mainSpinThree.Value = this.CurrentSettings.Ec.SwapNumIterationsPerColumnWhenImprovement;
+        this.ecControl.mainSpinTwo.Value = this.CurrentSettings.Ec.SwapNumIterationsBeforeReset;
+        this.ecControl.mainSpinOne.Value = this.CurrentSettings.Ec.SwapNumIterationsBeforeResetIncrement;
+        this.ecControl.upperSpin.Value = this.CurrentSettings.Ec.FederovCandidateSetSize;
+        this.ecControl.hiddenSpin.Value = this.CurrentSettings.Ec.FederovMaxIterations;
         this.ecControl.middleSpin.Value = (decimal)this.CurrentSettings.Ec.GreedyStepSize;
         this.ecControl.bottomSpin.Value = (decimal)this.CurrentSettings.Ec.NelderMeadConvergence;
-        this.ecControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.Ec.NelderMeadMaxRuns;
+        this.ecControl.bottomCountSpin.Value = this.CurrentSettings.Ec.NelderMeadMaxRuns;
         if (this.CurrentSettings.Ec.NelderMeadPostInterimDesigns)
             this.ecControl.enabledCheck.Checked = true;
         else
             this.ecControl.enabledCheck.Checked = false;
-        this.ecPanelControl.mainSpinFive.Value = (decimal)this.CurrentSettings.EcPanel.SwapNumIterationsForSeed;
-        this.ecPanelControl.mainSpinFour.Value = (decimal)this.CurrentSettings.EcPanel.SwapNumIterationsPerColumnStart;
-        this.ecPanelControl.mainSpinThree.Value = (decimal)this.CurrentSettings.EcPanel.SwapNumIterationsPerColumnWhenImprovement;
-        this.ecPanelControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.EcPanel.SwapNumIterationsBeforeReset;
-        this.ecPanelControl.mainSpinOne.Value = (decimal)this.CurrentSettings.EcPanel.SwapNumIterationsBeforeResetIncrement;
-        this.ecPanelControl.upperSpin.Value = (decimal)this.CurrentSettings.EcPanel.FederovCandidateSetSize;
-        this.ecPanelControl.hiddenSpin.Value = (decimal)this.CurrentSettings.EcPanel.FederovMaxIterations;
+        this.ecPanelControl.mainSpinFive.Value = this.CurrentSettings.EcPanel.SwapNumIterationsForSeed;
+        this.ecPanelControl.mainSpinFour.Value = this.CurrentSettings.EcPanel.SwapNumIterationsPerColumnStart;
+        this.ecPanelControl.mainSpinThree.Value = this.CurrentSettings.EcPanel.SwapNumIterationsPerColumnWhenImprovement;
+        this.ecPanelControl.mainSpinTwo.Value = this.CurrentSettings.EcPanel.SwapNumIterationsBeforeReset;
+        this.ecPanelControl.mainSpinOne.Value = this.CurrentSettings.EcPanel.SwapNumIterationsBeforeResetIncrement;
+        this.ecPanelControl.upperSpin.Value = this.CurrentSettings.EcPanel.FederovCandidateSetSize;
+        this.ecPanelControl.hiddenSpin.Value = this.CurrentSettings.EcPanel.FederovMaxIterations;
         this.ecPanelControl.middleSpin.Value = (decimal)this.CurrentSettings.EcPanel.GreedyStepSize;
         this.ecPanelControl.bottomSpin.Value = (decimal)this.CurrentSettings.EcPanel.NelderMeadConvergence;
-        this.ecPanelControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.EcPanel.NelderMeadMaxRuns;
+        this.ecPanelControl.bottomCountSpin.Value = this.CurrentSettings.EcPanel.NelderMeadMaxRuns;
         if (this.CurrentSettings.EcPanel.NelderMeadPostInterimDesigns)
             this.ecPanelControl.enabledCheck.Checked = true;
         else
             this.ecPanelControl.enabledCheck.Checked = false;
-        this.rpEcControl.mainSpinFive.Value = (decimal)this.CurrentSettings.RpEc.SwapNumIterationsForSeed;
-        this.rpEcControl.mainSpinFour.Value = (decimal)this.CurrentSettings.RpEc.SwapNumIterationsPerColumnStart;
-        this.rpEcControl.mainSpinThree.Value = (decimal)this.CurrentSettings.RpEc.SwapNumIterationsPerColumnWhenImprovement;
-        this.rpEcControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.RpEc.SwapNumIterationsBeforeReset;
-        this.rpEcControl.mainSpinOne.Value = (decimal)this.CurrentSettings.RpEc.SwapNumIterationsBeforeResetIncrement;
-        this.rpEcControl.upperSpin.Value = (decimal)this.CurrentSettings.RpEc.FederovCandidateSetSize;
-        this.rpEcControl.hiddenSpin.Value = (decimal)this.CurrentSettings.RpEc.FederovMaxIterations;
+        this.rpEcControl.mainSpinFive.Value = this.CurrentSettings.RpEc.SwapNumIterationsForSeed;
+        this.rpEcControl.mainSpinFour.Value = this.CurrentSettings.RpEc.SwapNumIterationsPerColumnStart;
+        this.rpEcControl.mainSpinThree.Value = this.CurrentSettings.RpEc.SwapNumIterationsPerColumnWhenImprovement;
+        this.rpEcControl.mainSpinTwo.Value = this.CurrentSettings.RpEc.SwapNumIterationsBeforeReset;
+        this.rpEcControl.mainSpinOne.Value = this.CurrentSettings.RpEc.SwapNumIterationsBeforeResetIncrement;
+        this.rpEcControl.upperSpin.Value = this.CurrentSettings.RpEc.FederovCandidateSetSize;
+        this.rpEcControl.hiddenSpin.Value = this.CurrentSettings.RpEc.FederovMaxIterations;
         this.rpEcControl.middleSpin.Value = (decimal)this.CurrentSettings.RpEc.GreedyStepSize;
         this.rpEcControl.bottomSpin.Value = (decimal)this.CurrentSettings.RpEc.NelderMeadConvergence;
-        this.rpEcControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.RpEc.NelderMeadMaxRuns;
+        this.rpEcControl.bottomCountSpin.Value = this.CurrentSettings.RpEc.NelderMeadMaxRuns;
         if (this.CurrentSettings.RpEc.NelderMeadPostInterimDesigns)
             this.rpEcControl.enabledCheck.Checked = true;
         else
             this.rpEcControl.enabledCheck.Checked = false;
-        this.rpEcPanelControl.mainSpinFive.Value = (decimal)this.CurrentSettings.RpEcPanel.SwapNumIterationsForSeed;
-        this.rpEcPanelControl.mainSpinFour.Value = (decimal)this.CurrentSettings.RpEcPanel.SwapNumIterationsPerColumnStart;
-        this.rpEcPanelControl.mainSpinThree.Value = (decimal)this.CurrentSettings.RpEcPanel.SwapNumIterationsPerColumnWhenImprovement;
-        this.rpEcPanelControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.RpEcPanel.SwapNumIterationsBeforeReset;
-        this.rpEcPanelControl.mainSpinOne.Value = (decimal)this.CurrentSettings.RpEcPanel.SwapNumIterationsBeforeResetIncrement;
-        this.rpEcPanelControl.upperSpin.Value = (decimal)this.CurrentSettings.RpEcPanel.FederovCandidateSetSize;
-        this.rpEcPanelControl.hiddenSpin.Value = (decimal)this.CurrentSettings.RpEcPanel.FederovMaxIterations;
+        this.rpEcPanelControl.mainSpinFive.Value = this.CurrentSettings.RpEcPanel.SwapNumIterationsForSeed;
+        this.rpEcPanelControl.mainSpinFour.Value = this.CurrentSettings.RpEcPanel.SwapNumIterationsPerColumnStart;
+        this.rpEcPanelControl.mainSpinThree.Value = this.CurrentSettings.RpEcPanel.SwapNumIterationsPerColumnWhenImprovement;
+        this.rpEcPanelControl.mainSpinTwo.Value = this.CurrentSettings.RpEcPanel.SwapNumIterationsBeforeReset;
+        this.rpEcPanelControl.mainSpinOne.Value = this.CurrentSettings.RpEcPanel.SwapNumIterationsBeforeResetIncrement;
+        this.rpEcPanelControl.upperSpin.Value = this.CurrentSettings.RpEcPanel.FederovCandidateSetSize;
+        this.rpEcPanelControl.hiddenSpin.Value = this.CurrentSettings.RpEcPanel.FederovMaxIterations;
         this.rpEcPanelControl.middleSpin.Value = (decimal)this.CurrentSettings.RpEcPanel.GreedyStepSize;
         this.rpEcPanelControl.bottomSpin.Value = (decimal)this.CurrentSettings.RpEcPanel.NelderMeadConvergence;
-        this.rpEcPanelControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.RpEcPanel.NelderMeadMaxRuns;
+        this.rpEcPanelControl.bottomCountSpin.Value = this.CurrentSettings.RpEcPanel.NelderMeadMaxRuns;
         if (this.CurrentSettings.RpEcPanel.NelderMeadPostInterimDesigns)
             this.rpEcPanelControl.enabledCheck.Checked = true;
         else
             this.rpEcPanelControl.enabledCheck.Checked = false;
-        this.modelAveragingControl.mainSpinFive.Value = (decimal)this.CurrentSettings.ModelAveraging.SwapNumIterationsForSeed;
-        this.modelAveragingControl.mainSpinFour.Value = (decimal)this.CurrentSettings.ModelAveraging.SwapNumIterationsPerColumnStart;
-        this.modelAveragingControl.mainSpinThree.Value = (decimal)this.CurrentSettings.ModelAveraging.SwapNumIterationsPerColumnWhenImprovement;
-        this.modelAveragingControl.mainSpinTwo.Value = (decimal)this.CurrentSettings.ModelAveraging.SwapNumIterationsBeforeReset;
-        this.modelAveragingControl.mainSpinOne.Value = (decimal)this.CurrentSettings.ModelAveraging.SwapNumIterationsBeforeResetIncrement;
-        this.modelAveragingControl.upperSpin.Value = (decimal)this.CurrentSettings.ModelAveraging.FederovCandidateSetSize;
-        this.modelAveragingControl.hiddenSpin.Value = (decimal)this.CurrentSettings.ModelAveraging.FederovMaxIterations;
+        this.modelAveragingControl.mainSpinFive.Value = this.CurrentSettings.ModelAveraging.SwapNumIterationsForSeed;
+        this.modelAveragingControl.mainSpinFour.Value = this.CurrentSettings.ModelAveraging.SwapNumIterationsPerColumnStart;
+        this.modelAveragingControl.mainSpinThree.Value = this.CurrentSettings.ModelAveraging.SwapNumIterationsPerColumnWhenImprovement;
+        this.modelAveragingControl.mainSpinTwo.Value = this.CurrentSettings.ModelAveraging.SwapNumIterationsBeforeReset;
+        this.modelAveragingControl.mainSpinOne.Value = this.CurrentSettings.ModelAveraging.SwapNumIterationsBeforeResetIncrement;
+        this.modelAveragingControl.upperSpin.Value = this.CurrentSettings.ModelAveraging.FederovCandidateSetSize;
+        this.modelAveragingControl.hiddenSpin.Value = this.CurrentSettings.ModelAveraging.FederovMaxIterations;
         this.modelAveragingControl.middleSpin.Value = (decimal)this.CurrentSettings.ModelAveraging.GreedyStepSize;
         this.modelAveragingControl.bottomSpin.Value = (decimal)this.CurrentSettings.ModelAveraging.NelderMeadConvergence;
-        this.modelAveragingControl.bottomCountSpin.Value = (decimal)this.CurrentSettings.ModelAveraging.NelderMeadMaxRuns;
+        this.modelAveragingControl.bottomCountSpin.Value = this.CurrentSettings.ModelAveraging.NelderMeadMaxRuns;
         if (this.CurrentSettings.ModelAveraging.NelderMeadPostInterimDesigns)
             this.modelAveragingControl.enabledCheck.Checked = true;
         else

@@ -1120,7 +1120,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         List<string> alternatives = this.bb_.Dimension.y;
         int respondents = this.ChoiceSituationCount;
         int alternativeCount = this.AlternativeCount;
-        int precision = ((OutputSettings)this.Options).Precision;
+        int precision = this.Options.Precision;
         CancelCheck cancel = null;
         this.EnsureUpdated(cancel);
         DataTable table;
@@ -1262,7 +1262,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         List<Prior> priors = bb_.Dimension.aa;
         bool excludeFlagged = Options.UseCache;
-        int precision = ((OutputSettings)this.Options).Precision;
+        int precision = this.Options.Precision;
         List<string> headerRow = new List<string>();
         headerRow.Add(StringTable.a(18480));
 

@@ -72,8 +72,8 @@ class PairCorrelation
 					num2 += list[j];
 					num3 += list2[j];
 				}
-				double num4 = num2 / (double)this.sampleCount;
-				double num5 = num3 / (double)this.sampleCount;
+				double num4 = num2 / this.sampleCount;
+				double num5 = num3 / this.sampleCount;
 				double num6 = 0.0;
 				double num7 = 0.0;
 				double num8 = 0.0;
@@ -168,7 +168,7 @@ class PairCorrelation
 		{
 			get
 			{
-				double num = this.correlation * Math.Sqrt((double)(this.sampleCount - 2));
+				double num = this.correlation * Math.Sqrt(this.sampleCount - 2);
 				double num2 = Math.Sqrt(1.0 - this.correlation * this.correlation);
 				double result;
 				if (num2 <= 1E-06)
@@ -187,7 +187,7 @@ class PairCorrelation
 		{
 			get
 			{
-				double num = this.correlation * Math.Sqrt((double)(this.sampleCount - 2));
+				double num = this.correlation * Math.Sqrt(this.sampleCount - 2);
 				double num2 = 1.0 - this.correlation * this.correlation;
 				string result;
 				if (num2 <= 1E-06)
@@ -268,7 +268,7 @@ class ProbabilityModel : ChoiceModel
 			{
 				// Turns the per-draw sums into an average. For example, probabilities of 0.3 and
 				// 0.5 over 2 draws give 0.4.
-				this.probabilities[j] /= (double)this.Design.MaxIndex;
+				this.probabilities[j] /= this.Design.MaxIndex;
 				for (int k = 0; k < this.parameterCount; k++)
 				{
 					// A row whose chosen-weight sum stays zero (an unchosen alternative) keeps its
@@ -502,7 +502,7 @@ class ProbabilityModel : ChoiceModel
 			}
 			for (int num10 = 0; num10 < this.rowCount; num10++)
 			{
-				array[num10] /= (double)this.Design.MaxIndex;
+				array[num10] /= this.Design.MaxIndex;
 			}
 			return array;
 		}
@@ -604,7 +604,7 @@ class ProbabilityModel : ChoiceModel
 			{
 				num4 += this.GetVariableUtility(num, j, group);
 			}
-			return num4 / (double)this.Design.MaxIndex;
+			return num4 / this.Design.MaxIndex;
 		}
 
 		public override void SetCoefficients(ChoiceModel source)
@@ -638,7 +638,7 @@ class ProbabilityModel : ChoiceModel
 				{
 					// Gives a random sign of ±0.01 so that symmetric parameters do not start at
 					// exactly the same point.
-					this.Coefficients[i] = (double)(random.Next() % 2 * 2 - 1) * 0.01;
+					this.Coefficients[i] = (random.Next() % 2 * 2 - 1) * 0.01;
 				}
 				else
 				{
@@ -752,7 +752,7 @@ class LogProbabilityModel : ProbabilityModel
 			}
 			// Subtracting P * log(R) turns each log of a sum into the log of an average. For
 			// example, with R = 100 draws, log(sum) - log(100) = log(mean).
-			this.logLikelihoodValue -= (double)this.ParameterCount * Math.Log((double)this.Design.MaxIndex);
+			this.logLikelihoodValue -= this.ParameterCount * Math.Log(this.Design.MaxIndex);
 		}
 
 		protected override double[] ProbabilitiesAt(double[] coefficients)
@@ -852,6 +852,6 @@ class LogProbabilityModel : ProbabilityModel
 					i += this.Data.RunLengths[i];
 				}
 			}
-			return num - (double)this.ParameterCount * Math.Log((double)this.Design.MaxIndex);
+			return num - this.ParameterCount * Math.Log(this.Design.MaxIndex);
 		}
 	}

@@ -42,7 +42,7 @@ public class Layer
 
     public double Proportion(int index)
     {
-        return (double)(this.Counts[index]) / (double)this.Scale;
+        return this.Counts[index] / (double)this.Scale;
     }
 
     public int Total
@@ -290,7 +290,7 @@ public class Layer
             int remaining = this.Scale - assigned;
             for (int i = 0; i < cellCount; i++)
             {
-                int share = (int)Math.Floor((double)(gaps[i]) / (double)(totalGap) * remaining);
+                int share = (int)Math.Floor(gaps[i] / (double)(totalGap) * remaining);
                 this.Counts[i] = this.Counts[i] + share;
             }
         }

@@ -76,7 +76,7 @@ internal class LocalSearch : DesignNode
 			this.dme = this.dmf.Clone();
 			this.dme.RevisionCount = revisions;
 			this.dme.ViolationCount = violations;
-			double rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
+			double rounded = System.Math.Round(this.dmh, this.dme.Model.Precision);
 			this.Log(StringTable.Get(25029) + rounded.ToString() + StringTable.Get(24609));
 			this.Log(StringTable.Get(24639));
 			while (true)
@@ -129,7 +129,7 @@ internal class LocalSearch : DesignNode
 						this.storedEvaluations = this.dme.RevisionCount;
 					}
 				}
-				rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
+				rounded = System.Math.Round(this.dmh, this.dme.Model.Precision);
 				this.Log(StringTable.Get(24668) + rounded.ToString() + StringTable.Get(24609));
 				this.Log(StringTable.Get(24758));
 			}
@@ -160,7 +160,7 @@ internal class LocalSearch : DesignNode
 			this.dme = this.dmf.Clone();
 			this.dme.RevisionCount = revisions;
 			this.dme.ViolationCount = violations;
-			double rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
+			double rounded = System.Math.Round(this.dmh, this.dme.Model.Precision);
 			this.Log(StringTable.Get(25029) + rounded.ToString() + StringTable.Get(24609));
 			this.Log(StringTable.Get(24639));
 			while (true)
@@ -207,7 +207,7 @@ internal class LocalSearch : DesignNode
 						this.storedEvaluations = this.dme.RevisionCount;
 					}
 				}
-				rounded = System.Math.Round(this.dmh, ((OutputSettings)this.dme.Model).Precision);
+				rounded = System.Math.Round(this.dmh, this.dme.Model.Precision);
 				this.Log(StringTable.Get(24668) + rounded.ToString() + StringTable.Get(24609));
 				this.Log(StringTable.Get(24758));
 			}

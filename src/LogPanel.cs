@@ -224,7 +224,7 @@ public class LogPanel : FormatEditorControl
 
         ResultDocumentForm form = new ResultDocumentForm(Owner);
         form.ShowRecord(record);
-        form.MdiParent = (Form)Owner;
+        form.MdiParent = Owner;
         form.Show();
     }
 

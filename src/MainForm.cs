@@ -1516,7 +1516,7 @@ public class MainForm : System.Windows.Forms.Form
         {
             foreach (DocumentForm2 basFunc in basFuncList)
             {
-                if (((DocumentForm)basFunc).FileName.ToLower() == lowerName)
+                if (basFunc.FileName.ToLower() == lowerName)
                 {
                     return true;
                 }

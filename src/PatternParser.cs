@@ -444,7 +444,7 @@ internal class PatternParser
         Regex regex = new Regex(StringTable.a(12965), RegexOptions.IgnoreCase);
         // Entries are trimmed in place first and the empty ones removed afterwards. Remove("") is
         // called count times, which is at least the number of empty strings.
-        List<string> list = new List<string>((IEnumerable<string>)regex.Split(text));
+        List<string> list = new List<string>(regex.Split(text));
         int count = list.Count;
         for (int index = 0; index < count; ++index)
         {
@@ -532,7 +532,7 @@ internal class PatternParser
             }
         }
 
-        return new List<string>((IEnumerable<string>)strArray);
+        return new List<string>(strArray);
     }
 
     public bool IsKnownToken(string token)

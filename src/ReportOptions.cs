@@ -270,7 +270,7 @@ public class ReportOptions : OutputSettings
     {
       // Multiplier is a percentage of UpperLimit, rounded to the nearest integer with banker's
       // rounding. Example: 50% of 200 gives 100, and 25% of 2 gives 0.5, which rounds to 0.
-      get { return Convert.ToInt32(Math.Round((((double)Multiplier / 100.0) * UpperLimit), 0)); }
+      get { return Convert.ToInt32(Math.Round(((Multiplier / 100.0) * UpperLimit), 0)); }
     }
 
     public int FieldCount

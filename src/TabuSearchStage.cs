@@ -105,7 +105,7 @@ internal class TabuSearchStage : DesignNode {
         dme.RevisionCount = revisionCount;
         dme.ViolationCount = violationCount;
         dme.Evaluate(new CancelCheck(ShouldStop));
-        var rounded = Math.Round(dmh, ((OutputSettings)dme.Model).Precision);
+        var rounded = Math.Round(dmh, dme.Model.Precision);
         Log(StringTable.a(25029) + rounded + StringTable.a(24609));
         Log(StringTable.a(29477) + StallLimit + StringTable.a(29462));
         // Row keys already visited; a repeated key undoes the swap so the same arrangement is not
@@ -260,7 +260,7 @@ internal class TabuSearchStage : DesignNode {
                     }
                 }
 
-                var roundedScore = Math.Round(dmh, ((OutputSettings)dme.Model).Precision);
+                var roundedScore = Math.Round(dmh, dme.Model.Precision);
                 Log(StringTable.a(24668) + roundedScore + StringTable.a(24609));
                 Log(StringTable.a(29606) + StallLimit + StringTable.a(29462));
             }

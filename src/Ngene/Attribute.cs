@@ -1219,7 +1219,7 @@ namespace Ngene
         public double ComputeChiSquare(DesignMatrix design)
         {
             // Example: Size 12 and 3 levels give an expected count of 4 per level.
-            double expected = ((double)this.Size) / ((double)this.ValueCount);
+            double expected = this.Size / ((double)this.ValueCount);
             double sum = 0.0;
             Hashtable hashtable = new Hashtable();
             foreach (double level in this.Values)

@@ -212,7 +212,7 @@ namespace Ngene
 		{
 			if(AddToPackage() != "")
 			{
-				MdiParent = (Form) CurrentDocument;
+				MdiParent = CurrentDocument;
 				Show();
 			}
 		}
@@ -240,7 +240,7 @@ namespace Ngene
 					else
 						this.Show();
 				}
-				MdiParent = (Form) CurrentDocument;
+				MdiParent = CurrentDocument;
 				CurrentDocument.eht.o(FilePath);
 				CurrentDocument.eht.v("파일이 로드되었습니다.");
 				return true;

@@ -71,17 +71,17 @@ namespace Ngene
 			//X축 문구
 			if(this.XAxisTitle != "")
 			{
-				((DevExpress.XtraCharts.XYDiagram) chart.Diagram).AxisX.Title.Text = this.XAxisTitle;
-				((DevExpress.XtraCharts.XYDiagram) chart.Diagram).AxisX.Title.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
-				((DevExpress.XtraCharts.XYDiagram) chart.Diagram).AxisX.Title.Visible = true;
+                chart.Diagram.AxisX.Title.Text = this.XAxisTitle;
+                chart.Diagram.AxisX.Title.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
+                chart.Diagram.AxisX.Title.Visible = true;
 			}
 
 			//Y축 문구
 			if(this.YAxisTitle != "")
 			{
-				((DevExpress.XtraCharts.XYDiagram) chart.Diagram).AxisY.Title.Text = this.YAxisTitle;
-				((DevExpress.XtraCharts.XYDiagram) chart.Diagram).AxisY.Title.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
-				((DevExpress.XtraCharts.XYDiagram) chart.Diagram).AxisY.Title.Visible = true;
+                chart.Diagram.AxisY.Title.Text = this.YAxisTitle;
+                chart.Diagram.AxisY.Title.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
+                chart.Diagram.AxisY.Title.Visible = true;
 			}
             
             return chart;

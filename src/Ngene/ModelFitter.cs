@@ -395,7 +395,7 @@ namespace Ngene
             // Shallow copy: all arrays stay shared with the original. Only the source layer is
             // replaced.
             ModelFitter clone = (this.MemberwiseClone() as ModelFitter);
-            ((ChoiceModelBase)clone).OwnerLayer = source;
+            clone.OwnerLayer = source;
 
             return clone;
         }
@@ -1480,7 +1480,7 @@ namespace Ngene
                         value = this.SDNLog[j, i];
                     }
 
-                    value = System.Math.Round(value, ((OutputSettings)Options).Precision);
+                    value = System.Math.Round(value, Options.Precision);
                     dest[j + 1] = value;
                 }
                 dataTable.Rows.Add(dest);
@@ -1522,7 +1522,7 @@ namespace Ngene
                 object[] dest = new object[2];
 
                 dest[0] = i + 1;
-                dest[1] = Math.Round(this.LogLi[i], ((OutputSettings)Options).Precision);
+                dest[1] = Math.Round(this.LogLi[i], Options.Precision);
 
                 dataTable.Rows.Add(dest);
             }
@@ -1664,7 +1664,7 @@ namespace Ngene
                 }
                 else
                 {
-                    d = System.Math.Round(d, ((OutputSettings)Options).Precision);
+                    d = System.Math.Round(d, Options.Precision);
                     r3.Add(d.ToString());
                 }
             }
@@ -1681,7 +1681,7 @@ namespace Ngene
                 }
                 else
                 {
-                    f = System.Math.Round(f, ((OutputSettings)Options).Precision);
+                    f = System.Math.Round(f, Options.Precision);
                     r4.Add(f.ToString());
                 }
             }

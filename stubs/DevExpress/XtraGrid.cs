@@ -107,7 +107,7 @@ namespace DevExpress.XtraGrid
             {
                 PropertyDescriptor field = column.FieldName == null ? null : fields.Find(column.FieldName, true);
                 bool check = column.ColumnEdit is RepositoryItemCheckEdit || (field != null && field.PropertyType == typeof(bool));
-                DataGridViewColumn gridColumn = check ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                DataGridViewColumn gridColumn = check ? new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                 column.Link(gridColumn, view);
                 Columns.Add(gridColumn);
             }
