@@ -271,12 +271,12 @@ public partial class AppContext : Form
         }
         catch (IOException e)
         {
-            Error.a(e.Message);
+            Error.Report(e.Message);
             return false;
         }
         catch (UnauthorizedAccessException e)
         {
-            Error.a(e.Message);
+            Error.Report(e.Message);
             return false;
         }
         if (package != null && !package.IsDisposed)

@@ -218,39 +218,39 @@ public class AttributeCombiner
 		}
 		catch (UnauthorizedAccessException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (ArgumentException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (DirectoryNotFoundException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (PathTooLongException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (IOException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (System.Security.SecurityException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (NotSupportedException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (ObjectDisposedException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		catch (CryptoHelpException)
 		{
-			Ngene.Error.a(StringTable.a(38322) + path + StringTable.a(26256));
+			Ngene.Error.Report(StringTable.a(38322) + path + StringTable.a(26256));
 		}
 		return null;
 	}

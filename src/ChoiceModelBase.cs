@@ -2357,7 +2357,7 @@ public class ChoiceModelBase
     protected void InvalidateWithError(string message)
     {
         Invalidate();
-        Ngene.Error.a(message);
+        Ngene.Error.Report(message);
     }
     protected void ResetAverages()
     {

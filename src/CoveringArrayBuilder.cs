@@ -91,7 +91,7 @@ public class CoveringArrayBuilder
 		}
 		catch (XmlException)
 		{
-			Error.a(StringTable.a(37668));
+			Error.Report(StringTable.a(37668));
 			return false;
 		}
 

@@ -27,7 +27,7 @@ internal class ExcelSource : DataSource
 
         if (!(new FileInfo(FilePath)).Exists)
         {
-            Ngene.Error.a("File '" + FilePath + "' does not exist.");
+            Ngene.Error.Report("File '" + FilePath + "' does not exist.");
             return false;
         }
 
@@ -70,12 +70,12 @@ internal class ExcelSource : DataSource
         }
         catch (SourceException e)
         {
-            Ngene.Error.a("Unable to load "+FilePath+" "+e.Message);
+            Ngene.Error.Report("Unable to load "+FilePath+" "+e.Message);
             return false;
         }
         catch (System.IO.IOException e)
         {
-            Ngene.Error.a("Unable to load " + FilePath + " " + e.Message);
+            Ngene.Error.Report("Unable to load " + FilePath + " " + e.Message);
             return false;
         }
 
@@ -111,7 +111,7 @@ internal class ExcelSource : DataSource
                     // if one of the rows is empty but next one is not, error
                     if (emptyRowFlag)
                     {
-                        Ngene.Error.a("There are empty rows in the file!");
+                        Ngene.Error.Report("There are empty rows in the file!");
                         return false;
                     }
                     rowEmpty = false;
@@ -135,7 +135,7 @@ internal class ExcelSource : DataSource
         // would leave zero data values.
         if (rows < 1 || SettingsStore.CachedOpenDataFilesWithColumnHeaders && rows < 2)
         {
-            Ngene.Error.a("Wrong number of rows!");
+            Ngene.Error.Report("Wrong number of rows!");
             return false;
         }
 
@@ -146,7 +146,7 @@ internal class ExcelSource : DataSource
         {
             if (ws.Rows[t].AllocatedCells.Count != cols)
             {
-                Ngene.Error.a("Rows column numbers do not match!");
+                Ngene.Error.Report("Rows column numbers do not match!");
                 return false;
             }
         }
@@ -165,7 +165,7 @@ internal class ExcelSource : DataSource
                 }
                 else
                 {
-                    Ngene.Error.a("Data file '" + FilePath + "': empty column header");
+                    Ngene.Error.Report("Data file '" + FilePath + "': empty column header");
                     return false;
                 }
 
@@ -187,18 +187,18 @@ internal class ExcelSource : DataSource
                         {
                             // The reported row is the sheet row index counted from 0, with the
                             // header at 0.
-                            Ngene.Error.a("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
+                            Ngene.Error.Report("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
                             return false;
                         }
                         catch (OverflowException)
                         {
-                            Ngene.Error.a("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
+                            Ngene.Error.Report("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
                             return false;
                         }
                     }
                     else
                     {
-                        Ngene.Error.a("Data file '" + FilePath + "': empty data in column '" + name + "' row '" + n.ToString() + "'");
+                        Ngene.Error.Report("Data file '" + FilePath + "': empty data in column '" + name + "' row '" + n.ToString() + "'");
                         return false;
                     }
                 }
@@ -224,18 +224,18 @@ internal class ExcelSource : DataSource
                         }
                         catch (FormatException)
                         {
-                            Ngene.Error.a("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
+                            Ngene.Error.Report("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
                             return false;
                         }
                         catch (OverflowException)
                         {
-                            Ngene.Error.a("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
+                            Ngene.Error.Report("Data file '" + FilePath + "': cannot convert column '" + name + "' row '" + n.ToString() + "'");
                             return false;
                         }
                     }
                     else
                     {
-                        Ngene.Error.a("Data file '" + FilePath + "': empty data in column '" + name + "' row '" + n.ToString() + "'");
+                        Ngene.Error.Report("Data file '" + FilePath + "': empty data in column '" + name + "' row '" + n.ToString() + "'");
                         return false;
                     }
                 }
@@ -279,43 +279,43 @@ internal class SeriesFileSource : DataSource
         }
         catch (UnauthorizedAccessException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (ArgumentException)
         {
             // this happens when there is no file name entered
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (DirectoryNotFoundException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (PathTooLongException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (IOException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (System.Security.SecurityException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (NotSupportedException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         catch (ObjectDisposedException)
         {
-            Ngene.Error.a("Error reading input file '" + FilePath + "'!");
+            Ngene.Error.Report("Error reading input file '" + FilePath + "'!");
             return false;
         }
         finally
@@ -359,12 +359,12 @@ internal class SeriesFileSource : DataSource
         }
         catch (FormatException)
         {
-            Ngene.Error.a("MLJOB data file '" + FilePath + "' is of wrong format.");
+            Ngene.Error.Report("MLJOB data file '" + FilePath + "' is of wrong format.");
             return false;
         }
         catch (OverflowException)
         {
-            Ngene.Error.a("MLJOB data file '" + FilePath + "' is of wrong format.");
+            Ngene.Error.Report("MLJOB data file '" + FilePath + "' is of wrong format.");
             return false;
         }
 
@@ -400,47 +400,47 @@ internal class TableFileSource : DataSource
         }
         catch (UnauthorizedAccessException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (ArgumentException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (DirectoryNotFoundException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (NotSupportedException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (PathTooLongException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (FileNotFoundException)
         {
-            Ngene.Error.a(StringTable.a(77475) + FilePath + StringTable.a(77489));
+            Ngene.Error.Report(StringTable.a(77475) + FilePath + StringTable.a(77489));
             return false;
         }
         catch (IOException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (System.Security.SecurityException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (ObjectDisposedException)
         {
-            Ngene.Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         finally
@@ -495,17 +495,17 @@ internal class TableFileSource : DataSource
         }
         catch (FormatException)
         {
-            Ngene.Error.a(StringTable.a(77422) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77422) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (OverflowException)
         {
-            Ngene.Error.a(StringTable.a(77422) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77422) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (IndexOutOfRangeException)
         {
-            Ngene.Error.a(StringTable.a(77422) + FilePath + StringTable.a(26256));
+            Ngene.Error.Report(StringTable.a(77422) + FilePath + StringTable.a(26256));
             return false;
         }
 
@@ -558,43 +558,43 @@ internal class DataSource
         }
         catch (UnauthorizedAccessException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (ArgumentException)
         {
             // this happens when there is no file name entered
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (DirectoryNotFoundException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (PathTooLongException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (IOException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (System.Security.SecurityException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (NotSupportedException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
         catch (ObjectDisposedException)
         {
-            Ngene.Error.a("Cannot read file" + FilePath + "!");
+            Ngene.Error.Report("Cannot read file" + FilePath + "!");
             return 0;
         }
     }

@@ -116,35 +116,35 @@ public class DesignEditorForm : DocumentForm
         {
             // styleSheetPath is still empty here because no style has been selected yet. The
             // message therefore carries no path, and the editor opens without a style list.
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (ArgumentException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (DirectoryNotFoundException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (PathTooLongException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (IOException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (System.Security.SecurityException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (NotSupportedException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (ObjectDisposedException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
     }
 
@@ -182,35 +182,35 @@ public class DesignEditorForm : DocumentForm
         }
         catch (UnauthorizedAccessException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (ArgumentException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (DirectoryNotFoundException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (PathTooLongException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (IOException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (System.Security.SecurityException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (NotSupportedException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
         catch (ObjectDisposedException)
         {
-            Error.a(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
+            Error.Report(StringTable.a(50108) + this.styleSheetPath + StringTable.a(26256));
         }
     }
 
@@ -307,35 +307,35 @@ public class DesignEditorForm : DocumentForm
             }
             catch (UnauthorizedAccessException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (ArgumentException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (DirectoryNotFoundException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (PathTooLongException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (IOException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (System.Security.SecurityException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (NotSupportedException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
             catch (ObjectDisposedException)
             {
-                Error.a(StringTable.a(55919));
+                Error.Report(StringTable.a(55919));
             }
         }
     }
@@ -697,42 +697,42 @@ public class DesignEditorForm : DocumentForm
             }
             catch (UnauthorizedAccessException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (ArgumentException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (DirectoryNotFoundException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (PathTooLongException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (IOException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (System.Security.SecurityException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (NotSupportedException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             catch (ObjectDisposedException)
             {
-                Error.a(StringTable.a(53475) + string_ + StringTable.a(26256));
+                Error.Report(StringTable.a(53475) + string_ + StringTable.a(26256));
                 return "";
             }
             finally
@@ -757,12 +757,12 @@ public class DesignEditorForm : DocumentForm
             }
             catch (ArgumentException)
             {
-                Error.a(StringTable.a(53579));
+                Error.Report(StringTable.a(53579));
                 return "";
             }
             catch (PathTooLongException)
             {
-                Error.a(StringTable.a(53585));
+                Error.Report(StringTable.a(53585));
                 return "";
             }
             this.isModified = false;
@@ -799,7 +799,7 @@ public class DesignEditorForm : DocumentForm
         // written in that case.
         if (base.CurrentDocument.r(text))
         {
-            Error.a(StringTable.a(26256) + text + StringTable.a(53467));
+            Error.Report(StringTable.a(26256) + text + StringTable.a(53467));
             return "";
         }
         string text2 = this.SaveTo(text);
@@ -814,7 +814,7 @@ public class DesignEditorForm : DocumentForm
             }
             catch (ArgumentException)
             {
-                Error.a(StringTable.a(51100));
+                Error.Report(StringTable.a(51100));
             }
             this.UpdateNavBar(false);
             this.UpdateTitle();

@@ -131,7 +131,7 @@ public class DesignModel
         {
             RaiseMessage(StringTable.a(28593));
             j(StringTable.a(27940));
-            Ngene.Error.a(ex.ToString());
+            Ngene.Error.Report(ex.ToString());
             return;
         }
 

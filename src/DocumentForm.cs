@@ -102,7 +102,7 @@ public class DocumentForm : System.Windows.Forms.Form
 		}
 		catch (ArgumentException)
 		{
-			Ngene.Error.a("Write file name error" + file + "File");
+			Ngene.Error.Report("Write file name error" + file + "File");
 		}
 	}
 

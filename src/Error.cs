@@ -14,7 +14,7 @@ namespace Ngene
         public static bool Interactive;
 
         /// <summary>Reports an error text.</summary>
-        public static void a(string text)
+        public static void Report(string text)
         {
             Show(text, MessageBoxIcon.Error);
         }

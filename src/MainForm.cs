@@ -353,42 +353,42 @@ public class MainForm : System.Windows.Forms.Form
             catch (UnauthorizedAccessException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (ArgumentException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (DirectoryNotFoundException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (PathTooLongException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (IOException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (System.Security.SecurityException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (NotSupportedException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
             catch (ObjectDisposedException)
             {
                 //FILE NOT MOVED
-                Ngene.Error.a(StringTable.a(45845));
+                Ngene.Error.Report(StringTable.a(45845));
             }
         }
     }
@@ -619,7 +619,7 @@ public class MainForm : System.Windows.Forms.Form
             }
             catch (System.ArgumentException)
             {
-                Ngene.Error.a(StringTable.a(51100));
+                Ngene.Error.Report(StringTable.a(51100));
                 return ("");
             }
             // The same four-character cut gives the base name. A trimmed name of four characters
@@ -661,7 +661,7 @@ public class MainForm : System.Windows.Forms.Form
                 }
                 else
                 {
-                    Ngene.Error.a(StringTable.a(45894) +
+                    Ngene.Error.Report(StringTable.a(45894) +
                         saveDirectory.ToString() +
                         StringTable.a(26256));
                     continue;
@@ -673,7 +673,7 @@ public class MainForm : System.Windows.Forms.Form
             catch (UnauthorizedAccessException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 // These path errors return an empty string, so SaveProject and CanClose treat
                 // the attempt as a save that did not complete.
                 return "";
@@ -681,43 +681,43 @@ public class MainForm : System.Windows.Forms.Form
             catch (ArgumentException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             catch (DirectoryNotFoundException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             catch (PathTooLongException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             catch (IOException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             catch (System.Security.SecurityException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             catch (NotSupportedException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             catch (ObjectDisposedException)
             {
                 //PATH ERROR
-                Ngene.Error.a(StringTable.a(45969));
+                Ngene.Error.Report(StringTable.a(45969));
                 return "";
             }
             #endregion
@@ -739,49 +739,49 @@ public class MainForm : System.Windows.Forms.Form
         catch (UnauthorizedAccessException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (ArgumentException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (DirectoryNotFoundException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (PathTooLongException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (IOException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (System.Security.SecurityException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (NotSupportedException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         catch (ObjectDisposedException)
         {
             //EXPORT PATH ERROR
-            Ngene.Error.a(StringTable.a(46024));
+            Ngene.Error.Report(StringTable.a(46024));
             return "";
         }
         #endregion
@@ -810,7 +810,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (UnauthorizedAccessException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -818,7 +818,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (ArgumentException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -826,7 +826,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (DirectoryNotFoundException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -834,7 +834,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (PathTooLongException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -842,7 +842,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (IOException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -850,7 +850,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (System.Security.SecurityException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -858,7 +858,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (NotSupportedException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -866,7 +866,7 @@ public class MainForm : System.Windows.Forms.Form
         catch (ObjectDisposedException)
         {
             //ERROR - FILE NOT SAVED
-            Ngene.Error.a(StringTable.a(45626) +
+            Ngene.Error.Report(StringTable.a(45626) +
                 filepath +
                 StringTable.a(26256));
             return "";
@@ -1014,49 +1014,49 @@ public class MainForm : System.Windows.Forms.Form
         catch (UnauthorizedAccessException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (ArgumentException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (DirectoryNotFoundException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (PathTooLongException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (IOException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (System.Security.SecurityException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (NotSupportedException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
         catch (ObjectDisposedException)
         {
             //LOAD ERROR
-            Ngene.Error.a(StringTable.a(45805));
+            Ngene.Error.Report(StringTable.a(45805));
             return false;
         }
     }
@@ -1257,7 +1257,7 @@ public class MainForm : System.Windows.Forms.Form
                     // returned instead of picking one.
                     if (matches > 1)
                     {
-                        Ngene.Error.a(StringTable.a(45393) + inputFilepath + StringTable.a(26256));
+                        Ngene.Error.Report(StringTable.a(45393) + inputFilepath + StringTable.a(26256));
                         return null;
                     }
                     foundFunc = ssBlkFunc;
@@ -1294,7 +1294,7 @@ public class MainForm : System.Windows.Forms.Form
                     matches++;
                     if (matches > 1)
                     {
-                        Ngene.Error.a(StringTable.a(45393) + inputFilepath + StringTable.a(26256));
+                        Ngene.Error.Report(StringTable.a(45393) + inputFilepath + StringTable.a(26256));
                         return null;
                     }
                     foundFunc = ssFunc;
@@ -1366,49 +1366,49 @@ public class MainForm : System.Windows.Forms.Form
         catch (UnauthorizedAccessException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (ArgumentException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (DirectoryNotFoundException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (PathTooLongException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (IOException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (System.Security.SecurityException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (NotSupportedException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
         catch (ObjectDisposedException)
         {
             //OPEN ERROR
-            Ngene.Error.a(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
+            Ngene.Error.Report(StringTable.a(45118) + inputFilepath + StringTable.a(45104));
             return "";
         }
 
@@ -1439,11 +1439,11 @@ public class MainForm : System.Windows.Forms.Form
             }
             catch (ArgumentException ex)
             {
-                Ngene.Error.a(StringTable.a(45152) + ex.Message);
+                Ngene.Error.Report(StringTable.a(45152) + ex.Message);
             }
             catch (PathTooLongException ex)
             {
-                Ngene.Error.a(StringTable.a(45152) + ex.Message);
+                Ngene.Error.Report(StringTable.a(45152) + ex.Message);
             }
         }
 

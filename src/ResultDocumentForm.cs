@@ -200,19 +200,19 @@ public class ResultDocumentForm : DocumentForm
         }
         catch (IOException e)
         {
-            Error.a(e.Message);
+            Error.Report(e.Message);
         }
         catch (UnauthorizedAccessException e)
         {
-            Error.a(e.Message);
+            Error.Report(e.Message);
         }
         catch (ArgumentException e)
         {
-            Error.a(e.Message);
+            Error.Report(e.Message);
         }
         catch (NotSupportedException e)
         {
-            Error.a(e.Message);
+            Error.Report(e.Message);
         }
     }
 
@@ -242,7 +242,7 @@ public class ResultDocumentForm : DocumentForm
         string path = saveFileDialog.FileName;
         if (CurrentDocument.r(path))
         {
-            Error.a(StringTable.a(26256) + path + StringTable.a(56313));
+            Error.Report(StringTable.a(26256) + path + StringTable.a(56313));
             return "";
         }
         string saved = SaveTo(path);
@@ -280,27 +280,27 @@ public class ResultDocumentForm : DocumentForm
         }
         catch (IOException)
         {
-            Error.a(StringTable.a(53521) + path + StringTable.a(26256));
+            Error.Report(StringTable.a(53521) + path + StringTable.a(26256));
             return "";
         }
         catch (UnauthorizedAccessException)
         {
-            Error.a(StringTable.a(53521) + path + StringTable.a(26256));
+            Error.Report(StringTable.a(53521) + path + StringTable.a(26256));
             return "";
         }
         catch (ArgumentException)
         {
-            Error.a(StringTable.a(53521) + path + StringTable.a(26256));
+            Error.Report(StringTable.a(53521) + path + StringTable.a(26256));
             return "";
         }
         catch (NotSupportedException)
         {
-            Error.a(StringTable.a(53521) + path + StringTable.a(26256));
+            Error.Report(StringTable.a(53521) + path + StringTable.a(26256));
             return "";
         }
         catch (System.Security.SecurityException)
         {
-            Error.a(StringTable.a(53521) + path + StringTable.a(26256));
+            Error.Report(StringTable.a(53521) + path + StringTable.a(26256));
             return "";
         }
         modified = false;
@@ -317,27 +317,27 @@ public class ResultDocumentForm : DocumentForm
         }
         catch (IOException)
         {
-            Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (UnauthorizedAccessException)
         {
-            Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (ArgumentException)
         {
-            Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (NotSupportedException)
         {
-            Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         catch (System.Security.SecurityException)
         {
-            Error.a(StringTable.a(77388) + FilePath + StringTable.a(26256));
+            Error.Report(StringTable.a(77388) + FilePath + StringTable.a(26256));
             return false;
         }
         modified = false;

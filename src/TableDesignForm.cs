@@ -1663,14 +1663,14 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
                 if (extension.ToLower() == ".css") styleSheetListBox.Items.Add(file);
             }
         }
-        catch (UnauthorizedAccessException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (ArgumentException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (DirectoryNotFoundException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (PathTooLongException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (IOException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (System.Security.SecurityException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (NotSupportedException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
-        catch (ObjectDisposedException) { Error.a("Unable to read from your style sheet folder " + sheetPath); }
+        catch (UnauthorizedAccessException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (ArgumentException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (DirectoryNotFoundException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (PathTooLongException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (IOException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (System.Security.SecurityException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (NotSupportedException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
+        catch (ObjectDisposedException) { Error.Report("Unable to read from your style sheet folder " + sheetPath); }
 
         // With no sheets found, the design's StyleSheet is not touched.
         if (styleSheetListBox.Items.Count > 0)

@@ -53,7 +53,7 @@ class FileBackedSampleSource : Sampler
             catch (ObjectDisposedException) { ioError = true; }
             // Any load failure is both reported and thrown, so a FileBackedSampleSource of type 2
             // never exists with a partial table.
-            if (ioError) { Error.a(StringTable.a(37231)); throw new ConfigurationException(StringTable.a(37231)); }
+            if (ioError) { Error.Report(StringTable.a(37231)); throw new ConfigurationException(StringTable.a(37231)); }
         }
     }
 

@@ -262,42 +262,42 @@ namespace Ngene
 			}
 			catch(UnauthorizedAccessException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(ArgumentException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(DirectoryNotFoundException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(PathTooLongException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(IOException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(System.Security.SecurityException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(NotSupportedException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			catch(ObjectDisposedException)
 			{
-				Error.a("코드 파일을 열 수 없습니다: '" + FilePath + "'");
+				Error.Report("코드 파일을 열 수 없습니다: '" + FilePath + "'");
 				return false;
 			}
 			finally
@@ -544,42 +544,42 @@ namespace Ngene
 			}
 			catch(UnauthorizedAccessException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(ArgumentException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(DirectoryNotFoundException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(PathTooLongException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(IOException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(System.Security.SecurityException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(NotSupportedException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			catch(ObjectDisposedException)
 			{
-				Error.a("코드 파일을 저장할 수 없습니다: '" + path + "'");
+				Error.Report("코드 파일을 저장할 수 없습니다: '" + path + "'");
 				return "";
 			}
 			finally
@@ -605,12 +605,12 @@ namespace Ngene
 			}
 			catch(ArgumentException)
 			{
-				Error.a("파일 경로는 빈 문자열, 공백만 포함된 문자열, 잘못된 문자(형식이 잘못된 문자 포함) 또는 null일 수 없습니다.");
+				Error.Report("파일 경로는 빈 문자열, 공백만 포함된 문자열, 잘못된 문자(형식이 잘못된 문자 포함) 또는 null일 수 없습니다.");
 				return "";
 			}
 			catch(PathTooLongException)
 			{
-				Error.a("지정된 경로 또는 파일 이름이 시스템에 정의된 최대 길이를 초과합니다.");
+				Error.Report("지정된 경로 또는 파일 이름이 시스템에 정의된 최대 길이를 초과합니다.");
 				return "";
 			}
 
@@ -638,7 +638,7 @@ namespace Ngene
 			//참조하고 있는 곳 예외
 			if(CurrentDocument.r(path))
 			{
-				Error.a("'" + path + "'은(는) 프로젝트 참조 중이므로 해당 경로로 저장할 수 없습니다.");
+				Error.Report("'" + path + "'은(는) 프로젝트 참조 중이므로 해당 경로로 저장할 수 없습니다.");
 				return "";
 			}
 
@@ -658,7 +658,7 @@ namespace Ngene
 				}
 				catch(ArgumentException)
 				{
-					Error.a("지정된 경로 문자열이 형식에 맞지 않습니다.");
+					Error.Report("지정된 경로 문자열이 형식에 맞지 않습니다.");
 					return "";
 				}
 
@@ -732,35 +732,35 @@ namespace Ngene
 				}
 				catch(UnauthorizedAccessException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(ArgumentException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(DirectoryNotFoundException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(PathTooLongException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(IOException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(System.Security.SecurityException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(NotSupportedException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 				catch(ObjectDisposedException)
 				{
-					Error.a("파일의 이름을 바꿀 수 없습니다.");
+					Error.Report("파일의 이름을 바꿀 수 없습니다.");
 				}
 			}
 		}

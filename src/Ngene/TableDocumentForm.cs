@@ -65,7 +65,7 @@ namespace Ngene {
 					extension = Path.GetExtension(FilePath).ToLower();
 				}
 				catch(ArgumentException) {
-					Error.a(StringTable.a(51100));
+					Error.Report(StringTable.a(51100));
 				}
 
 				/* set default extension on save as dialog*/
@@ -115,14 +115,14 @@ namespace Ngene {
 							SyncNavBarItem(true);
 				}
 				}
-				catch(System.UnauthorizedAccessException) {	Error.a(StringTable.a(55919));}
-				catch(System.ArgumentException){Error.a(StringTable.a(55919));}
-				catch(System.IO.DirectoryNotFoundException){Error.a(StringTable.a(55919));}
-				catch(System.IO.PathTooLongException){Error.a(StringTable.a(55919));}
-				catch(System.IO.IOException){Error.a(StringTable.a(55919));}
-				catch(System.Security.SecurityException){Error.a(StringTable.a(55919));}
-				catch(System.NotSupportedException){Error.a(StringTable.a(55919));}
-				catch(System.ObjectDisposedException){Error.a(StringTable.a(55919));}
+				catch(System.UnauthorizedAccessException) {	Error.Report(StringTable.a(55919));}
+				catch(System.ArgumentException){Error.Report(StringTable.a(55919));}
+				catch(System.IO.DirectoryNotFoundException){Error.Report(StringTable.a(55919));}
+				catch(System.IO.PathTooLongException){Error.Report(StringTable.a(55919));}
+				catch(System.IO.IOException){Error.Report(StringTable.a(55919));}
+				catch(System.Security.SecurityException){Error.Report(StringTable.a(55919));}
+				catch(System.NotSupportedException){Error.Report(StringTable.a(55919));}
+				catch(System.ObjectDisposedException){Error.Report(StringTable.a(55919));}
 			}
 		}
 
@@ -275,14 +275,14 @@ namespace Ngene {
 					System.IO.File.Copy(FilePath , path , false);
 					copied = true;
 				}
-				catch(System.UnauthorizedAccessException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.ArgumentException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.IO.DirectoryNotFoundException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.IO.PathTooLongException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.IO.IOException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.Security.SecurityException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.NotSupportedException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
-				catch(System.ObjectDisposedException){Error.a(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.UnauthorizedAccessException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.ArgumentException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.IO.DirectoryNotFoundException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.IO.PathTooLongException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.IO.IOException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.Security.SecurityException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.NotSupportedException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
+				catch(System.ObjectDisposedException){Error.Report(StringTable.a(53521) + path + StringTable.a(26256));}
 				if(!copied) {
 					return "";
 				}
@@ -296,10 +296,10 @@ namespace Ngene {
 						return "";
 					}
 				} catch(ArgumentException) {
-					Error.a(StringTable.a(53579));
+					Error.Report(StringTable.a(53579));
 					return "";
 				} catch(PathTooLongException) {
-					Error.a(StringTable.a(53585));
+					Error.Report(StringTable.a(53585));
 					return "";
 				}
 
@@ -330,7 +330,7 @@ namespace Ngene {
 
 			/*  check if there is any open file with the same name and path, if so display error and return*/
 			if(CurrentDocument.r(result) == true) {
-				Error.a(StringTable.a(26256) + result + StringTable.a(56313));
+				Error.Report(StringTable.a(26256) + result + StringTable.a(56313));
 				return "";
 			}
 
@@ -342,7 +342,7 @@ namespace Ngene {
 				try {
 					FileName = Path.GetFileName(savedPath);
 				} catch(ArgumentException) {
-					Error.a(StringTable.a(53579));
+					Error.Report(StringTable.a(53579));
 					return "";
 				}
 
@@ -384,7 +384,7 @@ namespace Ngene {
 				try {
 					FileName = Path.GetFileName(result);
 				} catch(ArgumentException) {
-					Error.a(StringTable.a(53579));
+					Error.Report(StringTable.a(53579));
 					return "";
 				}
 
