@@ -200,7 +200,7 @@ public partial class AppContext : Form
         {
             return false;
         }
-        if (SamePath(path, ec.cq_))
+        if (SamePath(path, ec.PackageFilePath))
         {
             return true;
         }
@@ -225,7 +225,7 @@ public partial class AppContext : Form
     public TableDocumentForm OpenDataFile(string path)
     {
         TableDocumentForm form = new TableDocumentForm(this, path);
-        TableDocumentForm open = ec.ai(form);
+        TableDocumentForm open = ec.FindDuplicateTable(form);
         if (open != null)
         {
             form.Dispose();
@@ -245,7 +245,7 @@ public partial class AppContext : Form
     public DocumentForm2 OpenSyntaxFile(string path)
     {
         DocumentForm2 form = new DocumentForm2(this, path);
-        DocumentForm2 open = ec.ah(form);
+        DocumentForm2 open = ec.FindDuplicateScript(form);
         if (open != null)
         {
             form.Dispose();

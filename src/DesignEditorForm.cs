@@ -75,7 +75,7 @@ public class DesignEditorForm : DocumentForm
         for (; ; )
         {
             base.FileName = StringTable.a(53372) + DesignEditorForm.documentCounter.ToString() + StringTable.a(54462);
-            if (!base.Host.ag(base.FileName))
+            if (!base.Host.IsMemberLoaded(base.FileName))
             {
                 DesignEditorForm.documentCounter++;
                 break;
@@ -217,17 +217,17 @@ public class DesignEditorForm : DocumentForm
     private ContextMenu contextMenu;
     private MenuItem closeMenuItem;
     /// <summary>
-    /// The close item is enabled when the host has no folder set, or when aj returns null for this
-    /// editor. It is disabled only when a folder is set and aj returns an entry.
+    /// The close item is enabled when the host has no folder set, or when FindDuplicateDesign returns null for
+    /// this editor. It is disabled only when a folder is set and it returns an entry.
     /// </summary>
     private void OnContextMenuPopup(object sender, EventArgs e)
     {
-        if (base.Host.cq_ == "")
+        if (base.Host.PackageFilePath == "")
         {
             this.closeMenuItem.Enabled = true;
             return;
         }
-        if (base.Host.aj(this) != null)
+        if (base.Host.FindDuplicateDesign(this) != null)
         {
             this.closeMenuItem.Enabled = false;
             return;
@@ -539,14 +539,14 @@ public class DesignEditorForm : DocumentForm
             }
             // With no host folder, the editor is removed from the host and the shared reset below
             // is skipped.
-            if (base.Host.cq_ == "")
+            if (base.Host.PackageFilePath == "")
             {
-                base.Host.ad(this);
+                base.Host.RemoveDesignItem(this);
                 return;
             }
             // While the host still holds an entry for this editor, closing only hides it. The
             // modified flag is still cleared below.
-            if (base.Host.aj(this) != null)
+            if (base.Host.FindDuplicateDesign(this) != null)
             {
                 this.Visible = false;
                 e.Cancel = true;
@@ -554,7 +554,7 @@ public class DesignEditorForm : DocumentForm
         }
         this.isModified = false;
         this.UpdateTitle();
-        base.Host.u();
+        base.Host.ClearEditedIfAllSaved();
     }
     /// <summary>
     /// 设置状态
@@ -747,11 +747,11 @@ public class DesignEditorForm : DocumentForm
                 // A file written outside the host folder still counts as saved, so the modified
                 // flag is cleared. The empty result stops callers from adopting that path as the
                 // document's location.
-                if (base.Host.cr_ != "" && Path.GetDirectoryName(string_) != Path.GetDirectoryName(base.Host.cr_))
+                if (base.Host.PackageDirectory != "" && Path.GetDirectoryName(string_) != Path.GetDirectoryName(base.Host.PackageDirectory))
                 {
                     this.isModified = false;
                     this.UpdateTitle();
-                    base.Host.u();
+                    base.Host.ClearEditedIfAllSaved();
                     return "";
                 }
             }
@@ -767,7 +767,7 @@ public class DesignEditorForm : DocumentForm
             }
             this.isModified = false;
             this.UpdateTitle();
-            base.Host.u();
+            base.Host.ClearEditedIfAllSaved();
             return string_;
         }
         return "";
@@ -782,9 +782,9 @@ public class DesignEditorForm : DocumentForm
         string text = "";
         this.saveAsDialog.FileName = base.FileName;
         // The dialog starts in the host folder only when one is set.
-        if (base.Host.cr_ != "")
+        if (base.Host.PackageDirectory != "")
         {
-            this.saveAsDialog.InitialDirectory = base.Host.cr_;
+            this.saveAsDialog.InitialDirectory = base.Host.PackageDirectory;
         }
         // Cancelling the dialog returns an empty string and changes nothing.
         if (this.saveAsDialog.ShowDialog() == DialogResult.OK)
@@ -1298,7 +1298,7 @@ public class DesignEditorForm : DocumentForm
         // and the editor stays as it is.
         if (this.TryLoadFromPath())
         {
-            if (base.Host.aj(this) == null)
+            if (base.Host.FindDuplicateDesign(this) == null)
             {
                 // When the host holds no entry for this editor, the document must first be saved
                 // through AddToPackage. An empty result stops it from opening.
@@ -1369,7 +1369,7 @@ public class DesignEditorForm : DocumentForm
         // This branch runs only when a host folder is set and x does not report the current path.
         // A file outside the folder is then copied in through w, and the editor adopts the new
         // path.
-        if (base.Host.cq_ != "" && !base.Host.IsInCurrentFolder(base.FilePath))
+        if (base.Host.PackageFilePath != "" && !base.Host.IsInCurrentFolder(base.FilePath))
         {
             if (base.FilePath == "")
             {
@@ -1386,9 +1386,9 @@ public class DesignEditorForm : DocumentForm
                 }
             }
         }
-        else if (base.Host.cq_ == "")
+        else if (base.Host.PackageFilePath == "")
         {
-            base.Host.ac(this);
+            base.Host.AddDesignItem(this);
             return base.FileName;
         }
         return text;
@@ -1405,7 +1405,7 @@ public class DesignEditorForm : DocumentForm
         // With argBool set, that item is renamed in place. An item showing another editor's name
         // with this file name is taken over by this editor. If no item matches, a new one is added
         // through AddToNavBar.
-        foreach (NavBarItem navBarItem in base.Host.co_.Items)
+        foreach (NavBarItem navBarItem in base.Host.NavigationPane.Items)
         {
             if (navBarItem == base.NavItem && navBarItem.Caption == base.FileName)
             {
@@ -1426,18 +1426,18 @@ public class DesignEditorForm : DocumentForm
                 DesignEditorForm oldForm = navBarItem.Tag as DesignEditorForm;
                 DesignEditorForm newForm = new DesignEditorForm(base.CurrentDocument, navBarItem.Hint);
                 newForm.NavItem = oldForm.NavItem;
-                base.Host.ad(oldForm);
+                base.Host.RemoveDesignItem(oldForm);
                 navBarItem.Tag = newForm;
-                base.Host.ac(newForm);
+                base.Host.AddDesignItem(newForm);
             }
             if (navBarItem != base.NavItem && navBarItem.Caption == base.FileName)
             {
                 flag = true;
                 DesignEditorForm otherForm = navBarItem.Tag as DesignEditorForm;
-                base.Host.ad(otherForm);
+                base.Host.RemoveDesignItem(otherForm);
                 navBarItem.Tag = this;
                 base.NavItem = navBarItem;
-                base.Host.ac(this);
+                base.Host.AddDesignItem(this);
             }
         }
         if (!flag)
@@ -1451,17 +1451,17 @@ public class DesignEditorForm : DocumentForm
     /// </summary>
     public override void AddToNavBar()
     {
-        base.Host.ac(this);
+        base.Host.AddDesignItem(this);
         // A new navigation item is added to the fixed group. Its tag points back to this editor,
         // which OnNavLinkPressed uses to reopen it.
-        base.NavItem = base.Host.co_.Items.Add();
+        base.NavItem = base.Host.NavigationPane.Items.Add();
         base.NavItem.Caption = base.FileName;
         base.NavItem.Tag = this;
         base.NavItem.Hint = base.FilePath;
         base.NavItem.LinkPressed += new NavBarLinkEventHandler(this.OnNavLinkPressed);
         base.NavItem.SmallImageIndex = 3;
         base.NavItem.LargeImageIndex = 3;
-        NavBarGroup navBarGroup = base.Host.co_.Groups[StringTable.a(15529)];
+        NavBarGroup navBarGroup = base.Host.NavigationPane.Groups[StringTable.a(15529)];
         navBarGroup.ItemLinks.Add(base.NavItem);
         navBarGroup.Expanded = true;
     }

@@ -4433,7 +4433,7 @@ internal class DesignParser : PatternParser
             string text = values[StringTable.a(60435)];
             if (text.Trim() == "")
             {
-                if (Context.ec.cq_ == "" && options.Prefix == "")
+                if (Context.ec.PackageFilePath == "" && options.Prefix == "")
                 {
                     string message = StringResources.jl;
                     Messages.Add(new ParseMessage(StringResources.jm, message));
@@ -4494,7 +4494,7 @@ internal class DesignParser : PatternParser
                     }
                 }
             }
-            if (Context.ec.cq_ == "" && options.Prefix == "")
+            if (Context.ec.PackageFilePath == "" && options.Prefix == "")
             {
                 string message = StringResources.jl;
                 Messages.Add(new ParseMessage(StringResources.jm, message));

@@ -262,7 +262,7 @@ public class LogPanel : FormatEditorControl
             form.ShowRecord(record);
             // When that value is empty, the opened document's own context becomes the form's host
             // before the title is read.
-            if (Owner.ec.cq_ == "")
+            if (Owner.ec.PackageFilePath == "")
             {
                 form.CurrentDocument.o();
                 form.Host = form.CurrentDocument.ec;

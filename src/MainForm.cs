@@ -11,7 +11,7 @@ using Ngene;
 /// </summary>
 public class MainForm : System.Windows.Forms.Form
 {
-    public DevExpress.XtraNavBar.NavBarControl co_
+    public DevExpress.XtraNavBar.NavBarControl NavigationPane
     {
         get { return navigationPane; }
     }
@@ -21,12 +21,12 @@ public class MainForm : System.Windows.Forms.Form
         get { return saveFileDialog; }
     }
 
-    public string cq_
+    public string PackageFilePath
     {
         get { return exportFilepath; }
     }
 
-    public string cr_
+    public string PackageDirectory
     {
         get { return packageDirectory; }
     }
@@ -1181,7 +1181,7 @@ public class MainForm : System.Windows.Forms.Form
     /// Clear the changed state if every member is
     /// saved in the package directory
     /// </summary>
-    public void u()
+    public void ClearEditedIfAllSaved()
     {
         foreach (DocumentForm2 savedFunc in basFuncList)
         {
@@ -1432,7 +1432,7 @@ public class MainForm : System.Windows.Forms.Form
                 if (System.IO.Path.GetDirectoryName(
                     inputFilepath) ==
                     System.IO.Path.GetDirectoryName(
-                    cr_))
+                    PackageDirectory))
                 {
                     return true;
                 }
@@ -1454,41 +1454,41 @@ public class MainForm : System.Windows.Forms.Form
     /// Adds are skipped when an equal member is already listed, so each list holds at most one
     /// entry per document. Removes do nothing if the item is absent.
     /// </summary>
-    public void y(DocumentForm2 item)
+    public void AddScriptItem(DocumentForm2 item)
     {
-        if (ah(item) == null)
+        if (FindDuplicateScript(item) == null)
         {
             basFuncList.Add(item);
         }
     }
 
-    public void z(DocumentForm2 item)
+    public void RemoveScriptItem(DocumentForm2 item)
     {
         basFuncList.Remove(item);
     }
 
-    public void aa(TableDocumentForm item)
+    public void AddTableItem(TableDocumentForm item)
     {
-        if (ai(item) == null)
+        if (FindDuplicateTable(item) == null)
         {
             ssBlkFuncList.Add(item);
         }
     }
 
-    public void ab(TableDocumentForm item)
+    public void RemoveTableItem(TableDocumentForm item)
     {
         ssBlkFuncList.Remove(item);
     }
 
-    public void ac(DesignEditorForm item)
+    public void AddDesignItem(DesignEditorForm item)
     {
-        if (aj(item) == null)
+        if (FindDuplicateDesign(item) == null)
         {
             ssFuncList.Add(item);
         }
     }
 
-    public void ad(DesignEditorForm item)
+    public void RemoveDesignItem(DesignEditorForm item)
     {
         ssFuncList.Remove(item);
     }
@@ -1509,7 +1509,7 @@ public class MainForm : System.Windows.Forms.Form
     /// <summary>
     /// Checks whether a member with the given file name is loaded
     /// </summary>
-    public bool ag(string name)
+    public bool IsMemberLoaded(string name)
     {
         string lowerName = name.ToLower();
         if (System.IO.Path.GetExtension(name).ToLower() == StringTable.a(43475))
@@ -1536,7 +1536,7 @@ public class MainForm : System.Windows.Forms.Form
         return false;
     }
 
-    public DocumentForm2 ah(DocumentForm2 item)
+    public DocumentForm2 FindDuplicateScript(DocumentForm2 item)
     {
         // Returns the first listed member that matches, or null when the list is empty or nothing
         // matches. Scripts and designs compare with IsSameDocument, while tables and results
@@ -1551,7 +1551,7 @@ public class MainForm : System.Windows.Forms.Form
         return null;
     }
 
-    public TableDocumentForm ai(TableDocumentForm item)
+    public TableDocumentForm FindDuplicateTable(TableDocumentForm item)
     {
         foreach (TableDocumentForm ssBlkFunc in ssBlkFuncList)
         {
@@ -1563,7 +1563,7 @@ public class MainForm : System.Windows.Forms.Form
         return null;
     }
 
-    public DesignEditorForm aj(DesignEditorForm item)
+    public DesignEditorForm FindDuplicateDesign(DesignEditorForm item)
     {
         foreach (DesignEditorForm ssFunc in ssFuncList)
         {

@@ -104,11 +104,11 @@ public class ResultDocumentForm : DocumentForm
     public override string AddToPackage()
     {
         string result = "";
-        if (Host.cq_ != "" && !Host.IsInCurrentFolder(FilePath))
+        if (Host.PackageFilePath != "" && !Host.IsInCurrentFolder(FilePath))
         {
             if (FilePath == "")
             {
-                result = SaveTo(Path.Combine(Path.GetDirectoryName(Host.cr_), FileName));
+                result = SaveTo(Path.Combine(Path.GetDirectoryName(Host.PackageDirectory), FileName));
             }
             else
             {
@@ -122,7 +122,7 @@ public class ResultDocumentForm : DocumentForm
                 SyncNavBarItem(false);
             }
         }
-        else if (Host.cq_ == "")
+        else if (Host.PackageFilePath == "")
         {
             SyncNavBarItem(false);
             return FileName;
@@ -154,14 +154,14 @@ public class ResultDocumentForm : DocumentForm
     public override void AddToNavBar()
     {
         Host.AddReportItem(this);
-        NavItem = Host.co_.Items.Add();
+        NavItem = Host.NavigationPane.Items.Add();
         NavItem.Caption = FileName;
         NavItem.Tag = this;
         NavItem.Hint = FilePath;
         NavItem.LinkPressed += new NavBarLinkEventHandler(OnNavItemLinkPressed);
         NavItem.SmallImageIndex = 4;
         NavItem.LargeImageIndex = 4;
-        NavBarGroup group = Host.co_.Groups[StringTable.a(36652)];
+        NavBarGroup group = Host.NavigationPane.Groups[StringTable.a(36652)];
         group.ItemLinks.Add(NavItem);
         group.Visible = true;
         group.Expanded = true;
@@ -231,9 +231,9 @@ public class ResultDocumentForm : DocumentForm
     public override string SaveAs()
     {
         saveFileDialog.FileName = FileName;
-        if (Host.cr_ != "")
+        if (Host.PackageDirectory != "")
         {
-            saveFileDialog.InitialDirectory = Path.GetDirectoryName(Host.cr_);
+            saveFileDialog.InitialDirectory = Path.GetDirectoryName(Host.PackageDirectory);
         }
         if (saveFileDialog.ShowDialog() != DialogResult.OK)
         {
@@ -259,7 +259,7 @@ public class ResultDocumentForm : DocumentForm
     /// <summary>Updates the nav bar item of this document, or makes one when it has none.</summary>
     public void SyncNavBarItem(bool captionChanged)
     {
-        foreach (NavBarItem item in Host.co_.Items)
+        foreach (NavBarItem item in Host.NavigationPane.Items)
         {
             if (item == NavItem)
             {
@@ -305,7 +305,7 @@ public class ResultDocumentForm : DocumentForm
         }
         modified = false;
         UpdateTitle();
-        Host.u();
+        Host.ClearEditedIfAllSaved();
         return path;
     }
 

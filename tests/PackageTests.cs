@@ -23,7 +23,7 @@ public class PackageTests
             main.Show();
             Application.DoEvents();
             MainForm package = main.ec;
-            Assert.Equal("", package.cq_);
+            Assert.Equal("", package.PackageFilePath);
             DocumentForm2 document = main.OpenSyntaxFile(script);
             Assert.Same(package, document.Host);
             Assert.True(main.r(script));
@@ -41,15 +41,15 @@ public class PackageTests
             Assert.Equal(Path.Combine(folder, "trip.pkg"), saved);
             Assert.Equal("trip" + StringTable.a(45941), File.ReadAllText(saved));
             Assert.True(Directory.Exists(Path.Combine(folder, "trip" + StringTable.a(45941))));
-            Assert.Equal(saved, package.cq_);
+            Assert.Equal(saved, package.PackageFilePath);
             Assert.Equal("trip.pkg", package.Text);
             Assert.True(main.r(saved));
 
-            string members = package.cr_;
+            string members = package.PackageDirectory;
             main.OpenPackage(saved);
             Assert.NotSame(package, main.ec);
-            Assert.Equal(saved, main.ec.cq_);
-            Assert.Equal(members, main.ec.cr_);
+            Assert.Equal(saved, main.ec.PackageFilePath);
+            Assert.Equal(members, main.ec.PackageDirectory);
             main.Close();
         }
     }
@@ -65,7 +65,7 @@ public class PackageTests
             Application.DoEvents();
             DocumentForm2 document = main.NewSyntax();
             Assert.True(document.IsMdiChild);
-            NavBarGroup scripts = main.ec.co_.Groups[StringTable.a(45880)];
+            NavBarGroup scripts = main.ec.NavigationPane.Groups[StringTable.a(45880)];
             Assert.Contains(scripts.ItemLinks, link => link.Item.Tag == document && link.Caption == document.FileName);
 
             RichTextBox text = document.Controls.OfType<RichTextBox>().Single();
@@ -109,7 +109,7 @@ public class PackageTests
             MainForm package = main.ec;
             package.Activate();
             DocumentForm2 document = main.OpenSyntaxFile(script);
-            NavBarItemLink link = package.co_.Groups[StringTable.a(45880)].ItemLinks.Single();
+            NavBarItemLink link = package.NavigationPane.Groups[StringTable.a(45880)].ItemLinks.Single();
 
             // Pressing the link brings a minimised document back.
             document.WindowState = FormWindowState.Minimized;
@@ -117,22 +117,22 @@ public class PackageTests
             Assert.Equal(FormWindowState.Normal, document.WindowState);
 
             // Rename: the context menu's first item, with the pointer over the link.
-            TreeNode node = package.co_.Nodes.Cast<TreeNode>().SelectMany(group => group.Nodes.Cast<TreeNode>()).Single(n => n.Tag == link);
-            Cursor.Position = package.co_.PointToScreen(new System.Drawing.Point(node.Bounds.X + 5, node.Bounds.Y + node.Bounds.Height / 2));
+            TreeNode node = package.NavigationPane.Nodes.Cast<TreeNode>().SelectMany(group => group.Nodes.Cast<TreeNode>()).Single(n => n.Tag == link);
+            Cursor.Position = package.NavigationPane.PointToScreen(new System.Drawing.Point(node.Bounds.X + 5, node.Bounds.Y + node.Bounds.Height / 2));
             for (int i = 0; i < 5; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
-            Assert.True(package.co_.ContextMenu.MenuItems[0].Enabled);
+            Assert.True(package.NavigationPane.ContextMenu.MenuItems[0].Enabled);
             string renamed = Path.Combine(dir, "second.cs");
             answers.Next.Enqueue(renamed);
-            package.co_.ContextMenu.MenuItems[0].PerformClick();
+            package.NavigationPane.ContextMenu.MenuItems[0].PerformClick();
             Assert.False(File.Exists(script));
             Assert.Equal("design;", File.ReadAllText(renamed));
             Assert.Equal("second.cs", link.Caption);
             Assert.Equal(renamed, document.FilePath);
 
             // Remove: the context menu's last item; the file stays where it is (no package folder yet).
-            package.co_.ContextMenu.MenuItems[2].PerformClick();
+            package.NavigationPane.ContextMenu.MenuItems[2].PerformClick();
             Assert.True(document.IsDisposed);
-            Assert.Empty(package.co_.Items);
+            Assert.Empty(package.NavigationPane.Items);
             Assert.True(File.Exists(renamed));
             main.Close();
         }

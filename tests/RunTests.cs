@@ -116,7 +116,7 @@ public class RunTests
             Assert.True(LogShows(main, "Run finished: " + name));
             DesignEditorForm form = Assert.Single(main.MdiChildren.OfType<DesignEditorForm>());
             Assert.True(form.Visible);
-            Assert.Same(form, main.ec.aj(form));
+            Assert.Same(form, main.ec.FindDuplicateDesign(form));
             Assert.Contains(All(form).OfType<TextBoxBase>(), box => box.Text == script);
             main.Close();
         }

@@ -36,12 +36,12 @@ namespace Ngene
 			//기본 파일 이름
 			while(true)
 			{
-				// Loops until Host.ag reports the name is not already taken; the counter is
+				// Loops until Host.IsMemberLoaded reports the name is not already taken; the counter is
 				// static, so it keeps advancing across every form and numbers are never reused,
 				// even after a match is skipped.
 				FileName = "Code" + codeFileCounter.ToString() + ".cs";
 
-				if(Host.ag(FileName) == false)
+				if(Host.IsMemberLoaded(FileName) == false)
 				{
 					codeFileCounter++;
 					break;
@@ -103,8 +103,8 @@ namespace Ngene
 		/// <summary>팝업 직전</summary>
 		private void ContextMenu_Popup(object sender, EventArgs e)
 		{
-			// Run is enabled only when Host.cq_ is empty, and disabled in every other case.
-			if(Host.cq_ == "")
+			// Run is enabled only when Host.PackageFilePath is empty, and disabled in every other case.
+			if(Host.PackageFilePath == "")
 				runMenuItem.Enabled = true;
 			else
 				runMenuItem.Enabled = false;
@@ -179,16 +179,16 @@ namespace Ngene
 			}
           
 			//만약 프로젝트가 없는 상태라면
-			if(Host.cq_ == "")
+			if(Host.PackageFilePath == "")
 			{
-				// Host.z runs before the return, and the close goes ahead.
-				Host.z(this);
+				// Host.RemoveScriptItem runs before the return, and the close goes ahead.
+				Host.RemoveScriptItem(this);
 				return;
 			}
 
-			if(Host.ah(this) != null)//존재하면
+			if(Host.FindDuplicateScript(this) != null)//존재하면
 			{
-				// While Host.ah still finds this form, it is hidden instead of closed, so the form
+				// While Host.FindDuplicateScript still finds this form, it is hidden instead of closed, so the form
 				// object stays alive for the nav item that points to it.
 				Visible = false;
 				e.Cancel = true;
@@ -198,7 +198,7 @@ namespace Ngene
 			// already let the user save or drop the changes.
 			modified = false;
 			UpdateTitle();
-			Host.u();
+			Host.ClearEditedIfAllSaved();
 		}
 
 		/// <summary>마우스 클릭시 활성화</summary>
@@ -224,7 +224,7 @@ namespace Ngene
 			// error itself.
 			if(ReadFile())
 			{
-				if(Host.ah(this) == null)
+				if(Host.FindDuplicateScript(this) == null)
 				{
 					// An empty AddToPackage result means no file was found, so no window is shown for
 					// an unsaved blank code form.
@@ -313,7 +313,7 @@ namespace Ngene
             codeTextBox.Text = content;
 			modified = false;
 			UpdateTitle();
-			Host.u();
+			Host.ClearEditedIfAllSaved();
             return true;
 		}
 
@@ -322,9 +322,9 @@ namespace Ngene
 		{
 			String path = "";
 
-			// Only runs while Host.cq_ is non-empty and Host.x(FilePath) is false. When Host.cq_
-			// is empty, the form is registered with Host.y and its FileName is returned.
-			if(Host.cq_ != "" && Host.IsInCurrentFolder(FilePath) == false)
+			// Only runs while Host.PackageFilePath is non-empty and Host.IsInCurrentFolder(FilePath) is false. When Host.PackageFilePath
+			// is empty, the form is registered with Host.AddScriptItem and its FileName is returned.
+			if(Host.PackageFilePath != "" && Host.IsInCurrentFolder(FilePath) == false)
 			{
 				if (FilePath == "")
 				{
@@ -334,7 +334,7 @@ namespace Ngene
 				}
 				else
 				{
-					// A non-empty result from Host.w replaces the stored path and name, and the
+					// A non-empty result from Host.CopyFileToFolder replaces the stored path and name, and the
 					// nav bar entry is synced to match.
 					path = Host.CopyFileToFolder(FilePath);
 					if (path != "")
@@ -347,9 +347,9 @@ namespace Ngene
 			}
 			else
 			{
-				if(Host.cq_ == "")
+				if(Host.PackageFilePath == "")
 				{
-					Host.y(this);
+					Host.AddScriptItem(this);
 					return FileName;
 				}
 			}
@@ -364,7 +364,7 @@ namespace Ngene
             bool found = false;//이미 같은 이름의 항목이 있는지 확인하는 변수
 
             //부모 이름을 같게 해준다.
-            foreach (NavBarItem item in Host.co_.Items)
+            foreach (NavBarItem item in Host.NavigationPane.Items)
 			{
 				// Our own NavItem whose caption already equals our name counts as
 				// already registered, so nothing is added.
@@ -392,10 +392,10 @@ namespace Ngene
                     //이전 데이터 정보를 지우고
                     DocumentForm2 newForm = new DocumentForm2(CurrentDocument, item.Hint);
                     newForm.NavItem = oldForm.NavItem;
-                    Host.z(oldForm);
+                    Host.RemoveScriptItem(oldForm);
 
                     item.Tag = newForm;
-                    Host.y(newForm);
+                    Host.AddScriptItem(newForm);
                 }
                 else if (item != NavItem && item.Caption == this.FileName)
                 {
@@ -404,12 +404,12 @@ namespace Ngene
 
                     //이전 데이터 정보를 지우고                    
                     DocumentForm2 oldForm = item.Tag as DocumentForm2;
-                    Host.z(oldForm);
+                    Host.RemoveScriptItem(oldForm);
 
                     //새 데이터 정보를 넣는다.
                     item.Tag = this;
                     this.NavItem = item;
-                    Host.y(this);
+                    Host.AddScriptItem(this);
                 }
             }
 
@@ -421,10 +421,10 @@ namespace Ngene
 		public override void AddToNavBar()
 		{
 			//파일 집합에 등록한다.
-			Host.y(this);
+			Host.AddScriptItem(this);
 
 			//카테고리에 만든다.
-			NavItem = Host.co_.Items.Add();
+			NavItem = Host.NavigationPane.Items.Add();
 			NavItem.Caption = FileName;
 			NavItem.Tag = this;
 			NavItem.Hint = FilePath;
@@ -433,7 +433,7 @@ namespace Ngene
 			NavItem.SmallImageIndex = 1;
 			NavItem.LargeImageIndex = 1;
 			// The group must already exist under this exact key; this code never creates it.
-			NavBarGroup group = Host.co_.Groups[StringTable.a(45880)];
+			NavBarGroup group = Host.NavigationPane.Groups[StringTable.a(45880)];
 			group.ItemLinks.Add(NavItem);
 			group.Expanded = true;
 		}
@@ -591,15 +591,15 @@ namespace Ngene
 			//프로젝트 코드 경로에 속하지 않으면
 			try
 			{
-				// Saving is compared by directory with Host.cr_. Outside that directory, the text
+				// Saving is compared by directory with Host.PackageDirectory. Outside that directory, the text
 				// is written and the form marked clean, but "" is returned, so callers treat it as
 				// not registered.
-				if(Host.cr_ != "" && Path.GetDirectoryName(path) != Path.GetDirectoryName(Host.cr_))
+				if(Host.PackageDirectory != "" && Path.GetDirectoryName(path) != Path.GetDirectoryName(Host.PackageDirectory))
 				{
 					//처리 종료
 					modified = false;
 					UpdateTitle();
-					Host.u();
+					Host.ClearEditedIfAllSaved();
 					return "";
 				}
 			}
@@ -617,7 +617,7 @@ namespace Ngene
 			//정상처리
 			modified = false;
 			UpdateTitle();
-			Host.u();
+			Host.ClearEditedIfAllSaved();
 			return path;
 		}
 
@@ -626,8 +626,8 @@ namespace Ngene
 		{
 			string path = "";
 			saveFileDialog.FileName = FileName;
-			if(Host.cr_ != "")
-				saveFileDialog.InitialDirectory = Host.cr_;
+			if(Host.PackageDirectory != "")
+				saveFileDialog.InitialDirectory = Host.PackageDirectory;
 			
 			//다이얼로그 보이기.
 			if(saveFileDialog.ShowDialog() == DialogResult.OK)

@@ -135,7 +135,7 @@ namespace Ngene {
 			if(LoadData()) {
 				// A form the host does not know yet must first get a path from AddToPackage; an empty
 				// result means none was assigned, so the window stays hidden.
-				if(Host.ai(this) == null) {
+				if(Host.FindDuplicateTable(this) == null) {
 					if(AddToPackage() != "")
 						Show();
 					else
@@ -290,9 +290,9 @@ namespace Ngene {
 				try {
 					// When the target folder differs from the host's folder the result is empty,
 					// so callers keep the old path.
-					if(this.Host.cr_ != "" && System.IO.Path.GetDirectoryName(path) != System.IO.Path.GetDirectoryName(this.Host.cr_)) {
+					if(this.Host.PackageDirectory != "" && System.IO.Path.GetDirectoryName(path) != System.IO.Path.GetDirectoryName(this.Host.PackageDirectory)) {
 						UpdateTitle();
-						Host.u();
+						Host.ClearEditedIfAllSaved();
 						return "";
 					}
 				} catch(ArgumentException) {
@@ -304,7 +304,7 @@ namespace Ngene {
 				}
 
 				UpdateTitle();
-				Host.u();
+				Host.ClearEditedIfAllSaved();
 			}
 			return path;
 		}
@@ -317,8 +317,8 @@ namespace Ngene {
 			String result = "";
 			saveFileDialog.FileName = FileName;
 			// An empty host folder leaves the dialog's own default directory.
-			if(Host.cr_ != "") {
-				saveFileDialog.InitialDirectory = Host.cr_;
+			if(Host.PackageDirectory != "") {
+				saveFileDialog.InitialDirectory = Host.PackageDirectory;
 			}
 
 			if(saveFileDialog.ShowDialog() == DialogResult.OK) {
@@ -377,7 +377,7 @@ namespace Ngene {
 			String result = "";
 			// Asks the host for a path only when it has a folder set and does not already hold
 			// this file.
-			if(Host.cq_ != "" && Host.IsInCurrentFolder(FilePath) == false) {
+			if(Host.PackageFilePath != "" && Host.IsInCurrentFolder(FilePath) == false) {
 				result = Host.CopyFileToFolder(FilePath);
 				if(result != "") {
 				FilePath = result;
@@ -391,9 +391,9 @@ namespace Ngene {
 				/* update nav bar item: caption and hint text and flag this item as selected*/
 				SyncNavBarItem(false);
 			}
-			} else if(Host.cq_ == "") {
+			} else if(Host.PackageFilePath == "") {
 				// With no host folder the form is registered as is and keeps its file name.
-				Host.aa(this);
+				Host.AddTableItem(this);
 				return FileName;
 			}
 			return result;
@@ -407,7 +407,7 @@ namespace Ngene {
 			bool found = false;
 			// At most one of four cases applies per item; found stays false only when no item is
 			// this form's or shares its caption.
-			foreach(DevExpress.XtraNavBar.NavBarItem item in Host.co_.Items) {
+			foreach(DevExpress.XtraNavBar.NavBarItem item in Host.NavigationPane.Items) {
 				if((item == NavItem) && (item.Caption == FileName)) { //caption does not need to change; skip
 					found = true;
 					break; //item found; exit
@@ -423,20 +423,20 @@ namespace Ngene {
 					TableDocumentForm newForm = new TableDocumentForm(CurrentDocument , item.Hint);
 					newForm.NavItem = oldForm.NavItem;
 
-					Host.ab(oldForm);
+					Host.RemoveTableItem(oldForm);
 
 					item.Tag = newForm;
-					Host.aa(newForm);
+					Host.AddTableItem(newForm);
 				} else if((item != NavItem) && (item.Caption == FileName)) { //located in some group
 					found = true;
 					TableDocumentForm other = item.Tag as TableDocumentForm;
 
-					Host.ab(other);
+					Host.RemoveTableItem(other);
 
 					item.Tag = this; //if there is a match between file name and nav item, update nav tag with this object ref
 					NavItem = item; //update xtranav control with NavBarItem ref.
 
-					Host.aa(this);
+					Host.AddTableItem(this);
 				}
 			}
 
@@ -450,9 +450,9 @@ namespace Ngene {
 		/// Add new open file to nav item list (default group)
 		/// </summary>
 		public override void AddToNavBar() {
-			Host.aa(this);
+			Host.AddTableItem(this);
 			// Tag holds this form so a click on the item can find and show it again.
-			NavItem = Host.co_.Items.Add();
+			NavItem = Host.NavigationPane.Items.Add();
 			NavItem.Caption = FileName;
 			NavItem.Tag = this;
 			NavItem.Hint = FilePath;
@@ -462,7 +462,7 @@ namespace Ngene {
 			NavItem.LargeImageIndex = 2;
 
 			// The group is looked up by name and must already exist in the nav bar.
-			DevExpress.XtraNavBar.NavBarGroup group = Host.co_.Groups[StringTable.a(53686)]; //visualization group
+			DevExpress.XtraNavBar.NavBarGroup group = Host.NavigationPane.Groups[StringTable.a(53686)]; //visualization group
 			group.ItemLinks.Add(NavItem);
 			group.Expanded = true;
 		}
@@ -490,13 +490,13 @@ namespace Ngene {
 		/// </summary>
 		private void OnFormClosing(Object sender, FormClosingEventArgs e) {
 			/* remove the window from the host if no target path is set*/
-			if(Host.cq_ == "") {
+			if(Host.PackageFilePath == "") {
 				// With no host folder the form is removed from the host and closes normally.
-				Host.ab(this);
+				Host.RemoveTableItem(this);
 				return;
 			} else {
 				/* hide the window instead of closing it*/
-				if(Host.ai(this) != null) {
+				if(Host.FindDuplicateTable(this) != null) {
 					Visible = false;
 					// Cancelling keeps the form alive, so the nav item's Tag still points to a
 					// usable window.
@@ -505,7 +505,7 @@ namespace Ngene {
 			}
 
 
-			Host.u();
+			Host.ClearEditedIfAllSaved();
 		}
 
 
