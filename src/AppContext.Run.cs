@@ -32,9 +32,9 @@ public partial class AppContext
         {
             return null;
         }
-        if (ef)
+        if (IsRunning)
         {
-            status.v("A run is going.");
+            status.ShowMessage("A run is going.");
             return null;
         }
         DesignModel model = ParseScript(script.GetSelectedOrAllText(), script.FileName);
@@ -85,14 +85,14 @@ public partial class AppContext
         {
             log.SetTitleText(detail);
         }
-        status.v(detail);
+        status.ShowMessage(detail);
     }
 
     /// <summary>Starts a parsed model on its own thread and routes its events to the windows.</summary>
     internal void StartRun(DesignModel model, string name)
     {
         runModel = model;
-        runPackage = ec;
+        runPackage = Package;
         runName = name;
         runSessionOpen = false;
         runRecord = null;
@@ -121,7 +121,7 @@ public partial class AppContext
         model.Failed += delegate (object sender) { Post(model, delegate { EndRun(model, "Run failed: "); }); };
         SetRunning(true);
         log.SetTitleText("Run started: " + name);
-        status.v("Run started: " + name);
+        status.ShowMessage("Run started: " + name);
         model.Start();
     }
 
@@ -151,7 +151,7 @@ public partial class AppContext
     // A new fitting sequence: it gets its own session list in the log.
     private void OnRunStatus(string text)
     {
-        status.v(text);
+        status.ShowMessage(text);
         log.AddSession(text);
         runSessionOpen = true;
     }
@@ -174,7 +174,7 @@ public partial class AppContext
         runModel = null;
         SetRunning(false);
         log.SetTitleText(text + runName);
-        status.v(text + runName);
+        status.ShowMessage(text + runName);
         if (shuttingDown || package == null || package.IsDisposed || package != runPackage)
         {
             return;

@@ -56,11 +56,11 @@ public partial class AppContext : Form
     /// <summary>The package manager of the current package.</summary>
     public MainForm MainForm
     {
-        get { return ec; }
+        get { return Package; }
     }
 
     /// <summary>The package manager of the current package; a new one is made when the last was closed.</summary>
-    public MainForm ec
+    public MainForm Package
     {
         get
         {
@@ -85,28 +85,28 @@ public partial class AppContext : Form
     }
 
     // Status reporters for scripts, data tables, designs and packages: one status bar.
-    public StatusReporter eht
+    public StatusReporter ScriptStatus
     {
         get { return status; }
     }
 
-    public StatusReporter ehu
+    public StatusReporter DataStatus
     {
         get { return status; }
     }
 
-    public StatusReporter ehv
+    public StatusReporter DesignStatus
     {
         get { return status; }
     }
 
-    public StatusReporter ehw
+    public StatusReporter PackageStatus
     {
         get { return status; }
     }
 
     /// <summary>True while a design run is going.</summary>
-    public bool ef
+    public bool IsRunning
     {
         get { return runInProgress; }
     }
@@ -118,21 +118,21 @@ public partial class AppContext : Form
     }
 
     /// <summary>Stops the run that is going.</summary>
-    public void aj()
+    public void StopRun()
     {
         if (runModel != null)
         {
             runModel.Stop();
         }
         runInProgress = false;
-        status.v("Run stopped.");
+        status.ShowMessage("Run stopped.");
     }
 
     /// <summary>
     /// The package is closing: its documents are closed and the package manager is dropped. A new,
     /// empty package manager follows unless the program itself is closing.
     /// </summary>
-    public void di()
+    public void ClosePackage()
     {
         MainForm closing = package;
         foreach (Form child in MdiChildren)
@@ -158,13 +158,13 @@ public partial class AppContext : Form
     }
 
     /// <summary>Remembers the active design window.</summary>
-    public void df(DesignEditorForm form)
+    public void SetActiveDesign(DesignEditorForm form)
     {
         activeDesign = form;
     }
 
     /// <summary>Forgets the active design window.</summary>
-    public void dg()
+    public void ClearActiveDesign()
     {
         activeDesign = null;
     }
@@ -194,13 +194,13 @@ public partial class AppContext : Form
     }
 
     /// <summary>True when an open document uses the given path, or it is the package file.</summary>
-    public bool r(string path)
+    public bool IsPathInUse(string path)
     {
         if (string.IsNullOrEmpty(path))
         {
             return false;
         }
-        if (SamePath(path, ec.PackageFilePath))
+        if (SamePath(path, Package.PackageFilePath))
         {
             return true;
         }
@@ -216,16 +216,16 @@ public partial class AppContext : Form
     }
 
     /// <summary>The data of the open data table or design that the syntax names.</summary>
-    public SampleSet i(string name)
+    public SampleSet FindData(string name)
     {
-        return ec.FindOpenWindow(name);
+        return Package.FindOpenWindow(name);
     }
 
     /// <summary>Opens a data file into a new data window and adds it to the package.</summary>
     public TableDocumentForm OpenDataFile(string path)
     {
         TableDocumentForm form = new TableDocumentForm(this, path);
-        TableDocumentForm open = ec.FindDuplicateTable(form);
+        TableDocumentForm open = Package.FindDuplicateTable(form);
         if (open != null)
         {
             form.Dispose();
@@ -245,7 +245,7 @@ public partial class AppContext : Form
     public DocumentForm2 OpenSyntaxFile(string path)
     {
         DocumentForm2 form = new DocumentForm2(this, path);
-        DocumentForm2 open = ec.FindDuplicateScript(form);
+        DocumentForm2 open = Package.FindDuplicateScript(form);
         if (open != null)
         {
             form.Dispose();
@@ -288,14 +288,14 @@ public partial class AppContext : Form
             package.Close();
         }
         package = null;
-        MainForm opened = ec;
+        MainForm opened = Package;
         string folder = Path.GetDirectoryName(packageFile) + Path.DirectorySeparatorChar + packageName + StringTable.a(43727);
         opened.SetCurrentFile(Path.GetFileName(packageFile), packageFile, folder);
         bool loaded = opened.LoadFolderItems();
         opened.ExpandFirstGroup();
         if (loaded)
         {
-            status.o(packageFile);
+            status.ShowFile(packageFile);
         }
         return loaded;
     }
@@ -386,8 +386,8 @@ public partial class AppContext : Form
         save.ShortcutKeys = Keys.Control | Keys.S;
         file.DropDownItems.Add(save);
         file.DropDownItems.Add("Save &as...", null, delegate { SaveActiveDocumentAs(); });
-        file.DropDownItems.Add("Save pac&kage", null, delegate { ec.SaveProject(); });
-        file.DropDownItems.Add("Save package as...", null, delegate { ec.SaveAs(); });
+        file.DropDownItems.Add("Save pac&kage", null, delegate { Package.SaveProject(); });
+        file.DropDownItems.Add("Save package as...", null, delegate { Package.SaveAs(); });
         file.DropDownItems.Add(new ToolStripSeparator());
         file.DropDownItems.Add("E&xit", null, delegate { Close(); });
 
@@ -399,11 +399,11 @@ public partial class AppContext : Form
         edit.DropDownItems.Add("&Paste", null, delegate { DocumentForm2 s = ActiveMdiChild as DocumentForm2; if (s != null) s.PasteText(); });
 
         ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
-        tools.DropDownItems.Add("&Run / stop", null, delegate { if (ef) aj(); else RunActiveScript(); });
+        tools.DropDownItems.Add("&Run / stop", null, delegate { if (IsRunning) StopRun(); else RunActiveScript(); });
         tools.DropDownItems.Add("&Options...", null, delegate { ShowOptions(); });
 
         ToolStripMenuItem window = new ToolStripMenuItem("&Window");
-        window.DropDownItems.Add("&Package", null, delegate { ec.Show(this); ec.Activate(); });
+        window.DropDownItems.Add("&Package", null, delegate { Package.Show(this); Package.Activate(); });
         window.DropDownItems.Add("&Cascade", null, delegate { LayoutMdi(MdiLayout.Cascade); });
         window.DropDownItems.Add("Tile &horizontally", null, delegate { LayoutMdi(MdiLayout.TileHorizontal); });
         window.DropDownItems.Add("Tile &vertically", null, delegate { LayoutMdi(MdiLayout.TileVertical); });
@@ -518,13 +518,13 @@ public class StatusReporter
     }
 
     /// <summary>Shows the current file.</summary>
-    public void o(string path)
+    public void ShowFile(string path)
     {
         fileLabel.Text = path;
     }
 
     /// <summary>Shows a message.</summary>
-    public void v(string text)
+    public void ShowMessage(string text)
     {
         messageLabel.Text = text;
     }

@@ -617,12 +617,12 @@ public class DesignEditorForm : DocumentForm
 
     private void OnActivated(object sender, EventArgs e)
     {
-        base.CurrentDocument.df(this);
+        base.CurrentDocument.SetActiveDesign(this);
     }
 
     private void OnDeactivate(object sender, EventArgs e)
     {
-        base.CurrentDocument.dg();
+        base.CurrentDocument.ClearActiveDesign();
     }
 
     public bool IsLocked()
@@ -659,8 +659,8 @@ public class DesignEditorForm : DocumentForm
         }
         if (text != "")
         {
-            base.CurrentDocument.ehv.o(text);
-            base.CurrentDocument.ehv.v(StringTable.a(53486));
+            base.CurrentDocument.DesignStatus.ShowFile(text);
+            base.CurrentDocument.DesignStatus.ShowMessage(StringTable.a(53486));
         }
         return text;
     }
@@ -797,7 +797,7 @@ public class DesignEditorForm : DocumentForm
         }
         // The chosen path is refused when r reports it for the current document. Nothing is
         // written in that case.
-        if (base.CurrentDocument.r(text))
+        if (base.CurrentDocument.IsPathInUse(text))
         {
             Error.Report(StringTable.a(26256) + text + StringTable.a(53467));
             return "";
@@ -1339,8 +1339,8 @@ public class DesignEditorForm : DocumentForm
             // The editor is always attached to the main window and its path recorded once it has
             // opened or been focused.
             this.MdiParent = base.CurrentDocument;
-            base.CurrentDocument.ehv.o(base.FilePath);
-            base.CurrentDocument.ehv.v(StringTable.a(53486));
+            base.CurrentDocument.DesignStatus.ShowFile(base.FilePath);
+            base.CurrentDocument.DesignStatus.ShowMessage(StringTable.a(53486));
             return true;
         }
         return false;

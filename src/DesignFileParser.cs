@@ -685,7 +685,7 @@ internal class DesignFileParser : PatternParser
             }
             if (!isModel)
             {
-                SampleSet source = this.Context.i(name);
+                SampleSet source = this.Context.FindData(name);
                 if (source == null)
                 {
                     string message = "The experiment named '" + name + ".";
@@ -1561,7 +1561,7 @@ internal class DesignFileParser : PatternParser
             this.Messages.Add(new ParseMessage(StringResources.aa, StringResources.y));
             throw new ParseException(StringResources.y);
         }
-        SampleSet source = this.Context.i(text);
+        SampleSet source = this.Context.FindData(text);
         if (source == null)
         {
             string message = StringResources.ac + " Known value: " + text + ".";

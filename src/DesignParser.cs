@@ -759,7 +759,7 @@ internal class DesignParser : PatternParser
             // rather than a silent default.
             if (options.Precision2 != 1 && options.Precision2 != 2 && options.Precision2 != 3 && options.Precision2 != 5 && options.Precision2 != 4)
             {
-                SampleSet source = Context.i(name);
+                SampleSet source = Context.FindData(name);
                 if (source == null)
                 {
                     string message = StringTable.a(3784) + name + StringTable.a(26256);
@@ -994,7 +994,7 @@ internal class DesignParser : PatternParser
             // Threshold with code 6.
             if (options.GroupDepth != 1 && options.GroupDepth != 2 && options.GroupDepth != 3 && options.GroupDepth != 4 && options.GroupDepth != 5)
             {
-                SampleSet source = Context.i(name);
+                SampleSet source = Context.FindData(name);
                 if (source == null)
                 {
                     string message = StringTable.a(3470) + name + StringTable.a(26256);
@@ -1159,7 +1159,7 @@ internal class DesignParser : PatternParser
         if (values.ContainsKey(StringTable.a(3160)))
         {
             string name = values[StringTable.a(3160)].Trim().ToLower();
-            SampleSet source = Context.i(name);
+            SampleSet source = Context.FindData(name);
             if (source == null)
             {
                 string message = StringResources.fy + StringTable.a(26259) + name + StringTable.a(26256);
@@ -1181,7 +1181,7 @@ internal class DesignParser : PatternParser
         if (values.ContainsKey(StringTable.a(3155)))
         {
             string name = values[StringTable.a(3155)].Trim().ToLower();
-            SampleSet source = Context.i(name);
+            SampleSet source = Context.FindData(name);
             if (source == null)
             {
                 string message = StringResources.gc + StringTable.a(26259) + name + StringTable.a(26256);
@@ -1298,7 +1298,7 @@ internal class DesignParser : PatternParser
                             sourceName = arguments;
                             parameters.Clear();
                         }
-                        SampleSet source = Context.i(sourceName);
+                        SampleSet source = Context.FindData(sourceName);
                         if (source == null)
                         {
                             string message = StringResources.fy + StringTable.a(26259) + sourceName + StringTable.a(26256);
@@ -1367,7 +1367,7 @@ internal class DesignParser : PatternParser
                         parameters.Remove(StringTable.a(2846));
                         ApplyModifier(modifier, term);
                     }
-                    term.ApplyOptions(parameters, Messages, new OptionSet(Context.i), IsStrict);
+                    term.ApplyOptions(parameters, Messages, new OptionSet(Context.FindData), IsStrict);
                     // This is read after ApplyOptions, so the evaluation limit and loader reflect
                     // any options the user gave.
                     if (kind == StringTable.a(3226))
@@ -1946,7 +1946,7 @@ internal class DesignParser : PatternParser
             }
             if (hasSource)
             {
-                SampleSet source = Context.i(sourceName);
+                SampleSet source = Context.FindData(sourceName);
                 if (source == null)
                 {
                     string message = StringTable.a(2159) + sourceName + StringTable.a(26256);
@@ -4433,7 +4433,7 @@ internal class DesignParser : PatternParser
             string text = values[StringTable.a(60435)];
             if (text.Trim() == "")
             {
-                if (Context.ec.PackageFilePath == "" && options.Prefix == "")
+                if (Context.Package.PackageFilePath == "" && options.Prefix == "")
                 {
                     string message = StringResources.jl;
                     Messages.Add(new ParseMessage(StringResources.jm, message));
@@ -4494,7 +4494,7 @@ internal class DesignParser : PatternParser
                     }
                 }
             }
-            if (Context.ec.PackageFilePath == "" && options.Prefix == "")
+            if (Context.Package.PackageFilePath == "" && options.Prefix == "")
             {
                 string message = StringResources.jl;
                 Messages.Add(new ParseMessage(StringResources.jm, message));

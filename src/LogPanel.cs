@@ -262,10 +262,10 @@ public class LogPanel : FormatEditorControl
             form.ShowRecord(record);
             // When that value is empty, the opened document's own context becomes the form's host
             // before the title is read.
-            if (Owner.ec.PackageFilePath == "")
+            if (Owner.Package.PackageFilePath == "")
             {
                 form.CurrentDocument.o();
-                form.Host = form.CurrentDocument.ec;
+                form.Host = form.CurrentDocument.Package;
             }
 
             form.AddToPackage();

@@ -417,7 +417,7 @@ public class MainForm : System.Windows.Forms.Form
         else
         {
             //inform other forms that the package is being closed
-            NFormRef.di();
+            NFormRef.ClosePackage();
         }
     }
     
@@ -445,8 +445,8 @@ public class MainForm : System.Windows.Forms.Form
 
         if (newName != "")
         {
-            NFormRef.ehw.o(newName);
-            NFormRef.ehw.v(StringTable.a(43771));
+            NFormRef.PackageStatus.ShowFile(newName);
+            NFormRef.PackageStatus.ShowMessage(StringTable.a(43771));
         }
 
         return newName;
@@ -1075,9 +1075,9 @@ public class MainForm : System.Windows.Forms.Form
     /// </summary>
     internal bool CanClose()
     {
-        // The NFormRef.ef prompt is handled first. Choosing OK calls NFormRef.aj and then goes on
+        // The running-design prompt is handled first. Choosing OK calls NFormRef.StopRun and then goes on
         // to the package checks, while Cancel stops the close at once.
-        if (NFormRef.ef)
+        if (NFormRef.IsRunning)
         {
             //stop closing if there are unsaved changes and
             //wish to continue to close.
@@ -1091,7 +1091,7 @@ public class MainForm : System.Windows.Forms.Form
                 MessageBoxIcon.Warning);
             if (result == System.Windows.Forms.DialogResult.OK)
             {
-                NFormRef.aj();
+                NFormRef.StopRun();
             }
             else if (result == System.Windows.Forms.DialogResult.Cancel)
             {

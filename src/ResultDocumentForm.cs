@@ -146,7 +146,7 @@ public class ResultDocumentForm : DocumentForm
             Show();
         }
         MdiParent = CurrentDocument;
-        CurrentDocument.ehw.o(FilePath != "" ? FilePath : FileName);
+        CurrentDocument.PackageStatus.ShowFile(FilePath != "" ? FilePath : FileName);
         return true;
     }
 
@@ -222,7 +222,7 @@ public class ResultDocumentForm : DocumentForm
         string result = FilePath != "" ? SaveTo(FilePath) : SaveAs();
         if (result != "")
         {
-            CurrentDocument.ehw.o(result);
+            CurrentDocument.PackageStatus.ShowFile(result);
         }
         return result;
     }
@@ -240,7 +240,7 @@ public class ResultDocumentForm : DocumentForm
             return "";
         }
         string path = saveFileDialog.FileName;
-        if (CurrentDocument.r(path))
+        if (CurrentDocument.IsPathInUse(path))
         {
             Error.Report(StringTable.a(26256) + path + StringTable.a(56313));
             return "";

@@ -22,19 +22,19 @@ public class PackageTests
         {
             main.Show();
             Application.DoEvents();
-            MainForm package = main.ec;
+            MainForm package = main.Package;
             Assert.Equal("", package.PackageFilePath);
             DocumentForm2 document = main.OpenSyntaxFile(script);
             Assert.Same(package, document.Host);
-            Assert.True(main.r(script));
+            Assert.True(main.IsPathInUse(script));
 
             package.Close();
             Application.DoEvents();
             Assert.True(document.IsDisposed);
-            Assert.NotSame(package, main.ec);
-            Assert.False(main.r(script));
+            Assert.NotSame(package, main.Package);
+            Assert.False(main.IsPathInUse(script));
 
-            package = main.ec;
+            package = main.Package;
             answers.Next.Enqueue(Path.Combine(dir, "trip.pkg"));
             string saved = package.SaveAs();
             string folder = Path.Combine(dir, "trip" + StringTable.a(45950));
@@ -43,13 +43,13 @@ public class PackageTests
             Assert.True(Directory.Exists(Path.Combine(folder, "trip" + StringTable.a(45941))));
             Assert.Equal(saved, package.PackageFilePath);
             Assert.Equal("trip.pkg", package.Text);
-            Assert.True(main.r(saved));
+            Assert.True(main.IsPathInUse(saved));
 
             string members = package.PackageDirectory;
             main.OpenPackage(saved);
-            Assert.NotSame(package, main.ec);
-            Assert.Equal(saved, main.ec.PackageFilePath);
-            Assert.Equal(members, main.ec.PackageDirectory);
+            Assert.NotSame(package, main.Package);
+            Assert.Equal(saved, main.Package.PackageFilePath);
+            Assert.Equal(members, main.Package.PackageDirectory);
             main.Close();
         }
     }
@@ -65,7 +65,7 @@ public class PackageTests
             Application.DoEvents();
             DocumentForm2 document = main.NewSyntax();
             Assert.True(document.IsMdiChild);
-            NavBarGroup scripts = main.ec.NavigationPane.Groups[StringTable.a(45880)];
+            NavBarGroup scripts = main.Package.NavigationPane.Groups[StringTable.a(45880)];
             Assert.Contains(scripts.ItemLinks, link => link.Item.Tag == document && link.Caption == document.FileName);
 
             RichTextBox text = document.Controls.OfType<RichTextBox>().Single();
@@ -106,7 +106,7 @@ public class PackageTests
         {
             main.Show();
             Application.DoEvents();
-            MainForm package = main.ec;
+            MainForm package = main.Package;
             package.Activate();
             DocumentForm2 document = main.OpenSyntaxFile(script);
             NavBarItemLink link = package.NavigationPane.Groups[StringTable.a(45880)].ItemLinks.Single();

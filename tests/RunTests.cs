@@ -96,7 +96,7 @@ public class RunTests
             RunScript(main, script);
 
             Assert.True(LogShows(main, StringResources.ac + " Known value: nodata."));
-            Assert.False(main.ef);
+            Assert.False(main.IsRunning);
             Assert.Null(main.RunningModel);
             Assert.Empty(main.MdiChildren.OfType<DesignEditorForm>());
             main.Close();
@@ -112,11 +112,11 @@ public class RunTests
             string name = RunScript(main, script);
             Assert.True(PumpUntil(() => main.RunningModel == null, 30000));
 
-            Assert.False(main.ef);
+            Assert.False(main.IsRunning);
             Assert.True(LogShows(main, "Run finished: " + name));
             DesignEditorForm form = Assert.Single(main.MdiChildren.OfType<DesignEditorForm>());
             Assert.True(form.Visible);
-            Assert.Same(form, main.ec.FindDuplicateDesign(form));
+            Assert.Same(form, main.Package.FindDuplicateDesign(form));
             Assert.Contains(All(form).OfType<TextBoxBase>(), box => box.Text == script);
             main.Close();
         }
@@ -152,7 +152,7 @@ public class RunTests
                 List<ChoiceModel> records = LogRows(main).Select(row => row.Tag).OfType<ChoiceModel>().ToList();
                 Assert.True(records.Count > 1);
                 ResultDocumentForm result = Assert.Single(main.MdiChildren.OfType<ResultDocumentForm>());
-                Assert.Same(result, main.ec.FindDuplicateReport(result));
+                Assert.Same(result, main.Package.FindDuplicateReport(result));
                 Assert.Contains(records.Last().Title, result.ReportText);
                 main.Close();
             }
@@ -178,9 +178,9 @@ public class RunTests
             ManualResetEvent published = new ManualResetEvent(false);
             model.ItemCompleted += delegate (object sender, Candidate design) { published.Set(); };
             Assert.True(PumpUntil(() => published.WaitOne(0), 10000));
-            main.aj();
+            main.StopRun();
 
-            Assert.False(main.ef);
+            Assert.False(main.IsRunning);
             Assert.True(PumpUntil(() => main.RunningModel == null, 10000));
             Assert.True(model.worker.Join(10000));
             Assert.True(LogShows(main, "Run stopped: " + name));

@@ -6,7 +6,7 @@ using Xunit;
 public class SpecTests
 {
     /// <summary>
-    /// The program looks the script's data set up by name in its package window (AppContext.i);
+    /// The program looks the script's data set up by name in its package window (AppContext.FindData);
     /// here the parser is handed the test's data set instead. Everything else is the parser's own.
     /// </summary>
     private class EstimationParser : DesignFileParser

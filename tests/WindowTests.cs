@@ -33,7 +33,7 @@ public class WindowTests
             Assert.Equal(new[] { 1.0, 2.0 }, form.DocumentStore.GetSeries("x1"));
             Assert.Equal(new[] { 0.0, 1.0 }, form.DocumentStore.GetSeries("x2"));
             form.UpdateNavBar(false);
-            NavBarGroup designs = main.ec.NavigationPane.Groups[StringTable.a(15529)];
+            NavBarGroup designs = main.Package.NavigationPane.Groups[StringTable.a(15529)];
             Assert.Contains(designs.ItemLinks, link => link.Item.Tag == form && link.Caption == "first.design");
 
             string renamed = Path.Combine(dir, "second.design");
@@ -65,8 +65,8 @@ public class WindowTests
             session.Focus();
             session.Items[0].Selected = true;
             session.ContextMenu.MenuItems[0].PerformClick();
-            ResultDocumentForm result = (ResultDocumentForm)main.ec.NavigationPane.Groups[StringTable.a(36652)].ItemLinks.Single().Item.Tag;
-            Assert.Same(result, main.ec.FindDuplicateReport(result));
+            ResultDocumentForm result = (ResultDocumentForm)main.Package.NavigationPane.Groups[StringTable.a(36652)].ItemLinks.Single().Item.Tag;
+            Assert.Same(result, main.Package.FindDuplicateReport(result));
             Assert.Contains(record.Title, result.ReportText);
             main.Close();
         }
@@ -159,7 +159,7 @@ public class WindowTests
             Application.DoEvents();
 
             Assert.True(form.IsMdiChild);
-            Assert.Same(form, main.ec.FindDuplicateTable(form));
+            Assert.Same(form, main.Package.FindDuplicateTable(form));
             DataGridView grid = form.Controls.OfType<DataGridView>().Single();
             Assert.Equal(new[] { "cost", "delay" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray());
             Assert.Equal(2, grid.Rows.Count);

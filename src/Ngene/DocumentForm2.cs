@@ -241,8 +241,8 @@ namespace Ngene
 						this.Show();
 				}
 				MdiParent = CurrentDocument;
-				CurrentDocument.eht.o(FilePath);
-				CurrentDocument.eht.v("파일이 로드되었습니다.");
+				CurrentDocument.ScriptStatus.ShowFile(FilePath);
+				CurrentDocument.ScriptStatus.ShowMessage("파일이 로드되었습니다.");
 				return true;
 			}
 			return false;
@@ -524,8 +524,8 @@ namespace Ngene
 				savedPath = SaveAs();
 			if(savedPath != "")
 			{
-				CurrentDocument.eht.o(savedPath);
-                CurrentDocument.eht.v("파일이 로드되었습니다.");
+				CurrentDocument.ScriptStatus.ShowFile(savedPath);
+                CurrentDocument.ScriptStatus.ShowMessage("파일이 로드되었습니다.");
 			}
 			return savedPath;
 		}
@@ -636,7 +636,7 @@ namespace Ngene
 				return path;//아무것도 하지 않음
 
 			//참조하고 있는 곳 예외
-			if(CurrentDocument.r(path))
+			if(CurrentDocument.IsPathInUse(path))
 			{
 				Error.Report("'" + path + "'은(는) 프로젝트 참조 중이므로 해당 경로로 저장할 수 없습니다.");
 				return "";

@@ -153,8 +153,8 @@ namespace Ngene {
 				MdiParent = CurrentDocument;
 
 				/* display specific information in status stripes when window is opened*/
-				CurrentDocument.ehu.o(FilePath);
-				CurrentDocument.ehu.v(StringTable.a(53548));
+				CurrentDocument.DataStatus.ShowFile(FilePath);
+				CurrentDocument.DataStatus.ShowMessage(StringTable.a(53548));
 
 				return true;
 			}
@@ -254,8 +254,8 @@ namespace Ngene {
 
 			// The status bar is only updated when something was saved.
 			if(result != "") {
-				CurrentDocument.ehu.o(result);
-				CurrentDocument.ehu.v(StringTable.a(53548));
+				CurrentDocument.DataStatus.ShowFile(result);
+				CurrentDocument.DataStatus.ShowMessage(StringTable.a(53548));
 			}
 			return result;
 		}
@@ -329,7 +329,7 @@ namespace Ngene {
 			}
 
 			/*  check if there is any open file with the same name and path, if so display error and return*/
-			if(CurrentDocument.r(result) == true) {
+			if(CurrentDocument.IsPathInUse(result) == true) {
 				Error.Report(StringTable.a(26256) + result + StringTable.a(56313));
 				return "";
 			}
