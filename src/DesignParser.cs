@@ -200,7 +200,7 @@ internal class DesignParser : PatternParser
         }
         else if (IsRandomized)
         {
-            model.a(new ac(Settings));
+            model.a(new ShiftedDesignStage(Settings));
             return model;
         }
         else if (IsFixedRuns)
@@ -1252,7 +1252,7 @@ internal class DesignParser : PatternParser
                     }
                     else if (kind == StringTable.a(24010))
                     {
-                        term = new ac(Settings);
+                        term = new ShiftedDesignStage(Settings);
                         HasDiscreteSteps = true;
                     }
                     else if (kind == StringTable.a(3226))
@@ -1313,37 +1313,37 @@ internal class DesignParser : PatternParser
                         // combinations. Each marks full crossings, which enables the equal-levels
                         // check in ValidateSettings.
                         HasFullCrossings = true;
-                        term = new aa(Settings, true, true, true);
+                        term = new CrossedDesignStage(Settings, true, true, true);
                     }
                     else if (kind == StringTable.a(3324))
                     {
                         HasFullCrossings = true;
-                        term = new aa(Settings, true, false, false);
+                        term = new CrossedDesignStage(Settings, true, false, false);
                     }
                     else if (kind == StringTable.a(23653))
                     {
                         HasFullCrossings = true;
-                        term = new aa(Settings, false, true, false);
+                        term = new CrossedDesignStage(Settings, false, true, false);
                     }
                     else if (kind == StringTable.a(3322))
                     {
                         HasFullCrossings = true;
-                        term = new aa(Settings, false, false, true);
+                        term = new CrossedDesignStage(Settings, false, false, true);
                     }
                     else if (kind == StringTable.a(3320))
                     {
                         HasFullCrossings = true;
-                        term = new aa(Settings, true, true, false);
+                        term = new CrossedDesignStage(Settings, true, true, false);
                     }
                     else if (kind == StringTable.a(3317))
                     {
                         HasFullCrossings = true;
-                        term = new aa(Settings, true, false, true);
+                        term = new CrossedDesignStage(Settings, true, false, true);
                     }
                     else if (kind == StringTable.a(3314))
                     {
                         HasFullCrossings = true;
-                        term = new aa(Settings, false, true, true);
+                        term = new CrossedDesignStage(Settings, false, true, true);
                     }
                     else if (kind == StringTable.a(3279))
                     {
@@ -3403,7 +3403,7 @@ internal class DesignParser : PatternParser
     /// </summary>
     void ParseEvaluator(Ngene.Attribute attribute, string text, DesignGenerator generator)
     {
-        cj evaluator = new cj();
+        AttributeFormula evaluator = new AttributeFormula();
         evaluator.a(text.Trim().ToLower());
         try
         {
@@ -3940,7 +3940,7 @@ internal class DesignParser : PatternParser
             HasOptimality = true;
             string text = values[StringTable.a(5168)].Trim().ToLower();
             List<string> items = SplitBalanced(text, '(', ')', StringTable.a(4925));
-            var groups = new List<bg>();
+            var groups = new List<ConditionalRule>();
             foreach (string item in items)
             {
                 string entry = item.Trim();
@@ -4048,7 +4048,7 @@ internal class DesignParser : PatternParser
                     Messages.Add(new ParseMessage(ParseMessage.Error, ex.a));
                     throw new ParseException(ex.a);
                 }
-                bg group = new bg();
+                ConditionalRule group = new ConditionalRule();
                 group.f = item.Trim();
                 group.g = condition;
                 group.h = target;
@@ -4062,12 +4062,12 @@ internal class DesignParser : PatternParser
             // first of them.
             if (groups.Count > 0)
             {
-                bg first = groups[0];
+                ConditionalRule first = groups[0];
                 groups.RemoveAt(0);
                 firstStep.b(first);
             }
             steps.Add(firstStep);
-            foreach (bg group in groups)
+            foreach (ConditionalRule group in groups)
             {
                 var linked = new List<SearchStep>();
                 foreach (SearchStep existing in steps)
@@ -4140,7 +4140,7 @@ internal class DesignParser : PatternParser
                     summary.Append(StringTable.a(4543) + existing.h.Depth.ToString() + StringTable.a(4487) + shortfall.ToString() + StringTable.a(4497));
                 }
                 summary.Append(StringTable.a(4559));
-                foreach (bg group in existing.br_)
+                foreach (ConditionalRule group in existing.br_)
                 {
                     summary.Append(StringTable.a(4147));
                     summary.Append(group.f);

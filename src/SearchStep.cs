@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A set of conditional rules (bg) that share attributes. The rules are enforced together: after
+/// A set of conditional rules (ConditionalRule) that share attributes. The rules are enforced together: after
 /// each random draw of a design, Apply gives every row one joint combination of levels of the
 /// step's attributes that satisfies all its rules, spreading the allowed combinations evenly over
 /// the rows.
@@ -14,7 +14,7 @@ public class SearchStep
     /// <summary>Draws tried per row when sampling before the step gives up.</summary>
     private const int MaxTries = 100000;
 
-    private List<bg> groups = new List<bg>();
+    private List<ConditionalRule> groups = new List<ConditionalRule>();
     private List<Ngene.Attribute> attributes = new List<Ngene.Attribute>();
     private DesignGenerator generator;
     private List<List<double>> allowed;
@@ -24,7 +24,7 @@ public class SearchStep
     }
 
     /// <summary>The rules of the step.</summary>
-    public List<bg> br_
+    public List<ConditionalRule> br_
     {
         get { return this.groups; }
     }
@@ -48,7 +48,7 @@ public class SearchStep
     }
 
     /// <summary>Adds a rule and its attributes.</summary>
-    public void b(bg group)
+    public void b(ConditionalRule group)
     {
         this.groups.Add(group);
         foreach (Ngene.Attribute attribute in group.i)
@@ -63,7 +63,7 @@ public class SearchStep
     /// <summary>Takes over the rules (and so the attributes) of another step.</summary>
     public void c(SearchStep other)
     {
-        foreach (bg group in other.groups)
+        foreach (ConditionalRule group in other.groups)
         {
             this.b(group);
         }
@@ -94,7 +94,7 @@ public class SearchStep
         if (found.Count == 0)
         {
             string text = "";
-            foreach (bg group in this.groups)
+            foreach (ConditionalRule group in this.groups)
             {
                 text += (text == "" ? "" : StringTable.a(2841)) + group.f;
             }
@@ -214,7 +214,7 @@ public class SearchStep
 
     private bool Allows(List<double> values, Dictionary<string, int> indexByName)
     {
-        foreach (bg group in this.groups)
+        foreach (ConditionalRule group in this.groups)
         {
             if (!group.Allows(values, indexByName))
             {

@@ -82,7 +82,7 @@ public class SpecTests
         Assert.False(rule.Matches(new List<double> { 4, 2 }, index));
         Assert.False(rule.Matches(new List<double> { 1, 1 }, index));
 
-        var formula = new cj();
+        var formula = new AttributeFormula();
         formula.a("2 * price + time");
         formula.ek();
         Assert.Equal(11d, formula.eo(new List<double> { 4, 3 }, index));

@@ -24,7 +24,7 @@ namespace Ngene
         private List<int> minCounts = new List<int>();
         private List<int> maxCounts = new List<int>();
         private List<Attribute> transforms = new List<Attribute>();
-        private cj evaluator = new cj();
+        private AttributeFormula evaluator = new AttributeFormula();
         protected bool isNormalized = true;
         protected bool isAdjustable = true;
         private DesignGenerator context;
@@ -1398,7 +1398,7 @@ namespace Ngene
                 this.transforms = value;
             }
         }
-        public cj Evaluator
+        public AttributeFormula Evaluator
         {
             get
             {

@@ -11,7 +11,7 @@ using System.Collections.Generic;
 /// Designs are drawn again and again until stopped; the most efficient one without violations is
 /// kept.
 /// </summary>
-internal class aa : DesignNode
+internal class CrossedDesignStage : DesignNode
 {
     private const int Shift = 1;
     private const int Reverse = 2;
@@ -19,7 +19,7 @@ internal class aa : DesignNode
 
     private readonly List<int> methods = new List<int>();
 
-    public aa(ReportOptions options, bool shift, bool reverse, bool permute) : base(options)
+    public CrossedDesignStage(ReportOptions options, bool shift, bool reverse, bool permute) : base(options)
     {
         if (shift)
         {

@@ -6,13 +6,13 @@ using System.Collections.Generic;
 /// of steps. The stage tries each shift pattern the generator's AttributeCombiner offers (those
 /// with the most differing levels between alternatives) and keeps the most efficient design.
 /// </summary>
-internal class ac : DesignNode
+internal class ShiftedDesignStage : DesignNode
 {
     /// <summary>Per visible matrix: the shift patterns to try, and the one currently applied.</summary>
     private List<List<List<List<int>>>> patterns = new List<List<List<List<int>>>>();
     private List<int> chosen = new List<int>();
 
-    public ac(ReportOptions options) : base(options)
+    public ShiftedDesignStage(ReportOptions options) : base(options)
     {
     }
 

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 /// One conditional rule of a design script: when the condition holds for a row, the target must
 /// hold too. It knows the attributes both expressions name.
 /// </summary>
-public class bg
+public class ConditionalRule
 {
     private string text = "";
     private RestrictionRule condition;
     private RestrictionRule target;
     private List<Ngene.Attribute> attributes = new List<Ngene.Attribute>();
 
-    public bg()
+    public ConditionalRule()
     {
     }
 
