@@ -1367,7 +1367,7 @@ internal class DesignParser : PatternParser
                         parameters.Remove(StringTable.a(2846));
                         ApplyModifier(modifier, term);
                     }
-                    term.ApplyOptions(parameters, Messages, new OptionSet(Context.FindData), IsStrict);
+                    term.ApplyOptions(parameters, Messages, new SampleSetLoader(Context.FindData), IsStrict);
                     // This is read after ApplyOptions, so the evaluation limit and loader reflect
                     // any options the user gave.
                     if (kind == StringTable.a(3226))

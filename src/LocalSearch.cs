@@ -217,7 +217,7 @@ internal class LocalSearch : DesignNode
 	/// Keys that are recognised are removed from options, so what remains can be reported as
 	/// unknown. An unrecognised search mode value adds an error and throws.
 	/// </summary>
-	public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> options, System.Collections.Generic.List<ParseMessage> messages, OptionSet optionSet, bool strict)
+	public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> options, System.Collections.Generic.List<ParseMessage> messages, SampleSetLoader loader, bool strict)
 	{
 		if (options.ContainsKey(StringTable.Get(24809)))
 		{

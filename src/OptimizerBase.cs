@@ -225,7 +225,7 @@ public class OptimizerBase
 	{
 		this.host.RaiseMessage(message);
 	}
-	public virtual void ApplyOptions(System.Collections.Generic.Dictionary<string, string> options, System.Collections.Generic.List<ParseMessage> messages, OptionSet optionSet, bool strict)
+	public virtual void ApplyOptions(System.Collections.Generic.Dictionary<string, string> options, System.Collections.Generic.List<ParseMessage> messages, SampleSetLoader loader, bool strict)
 	{
 	}
 	public virtual void ApplyLevel(int level)

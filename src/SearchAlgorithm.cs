@@ -593,7 +593,7 @@ class SearchAlgorithm : DesignNode {
     /// <summary>
     /// Assignation des paramètres à partir de chaînes de caractères.
     /// </summary>
-    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loader, bool lenient) {
+    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, SampleSetLoader loader, bool lenient) {
         // Each recognised setting is removed from the dictionary once it is read, so that whatever
         // remains can be treated as unknown.
         if (parameters.ContainsKey(StringTable.a(32350))) {
@@ -888,7 +888,7 @@ class CoordinateSearch : DesignNode {
     /// <summary>
     /// Assignation du paramètre à partir d'une chaîne de caractères.
     /// </summary>
-    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loader, bool lenient) {
+    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, SampleSetLoader loader, bool lenient) {
         if (parameters.ContainsKey(StringTable.a(32188))) {
             string message = StringTable.a(32179);
             try {
@@ -1090,7 +1090,7 @@ class LocalSearch2 : DesignNode {
     /// <summary>
     /// Assigne le paramètre à partir d'un string
     /// </summary>
-    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, OptionSet loadSamples, bool lenient) {
+    public override void ApplyOptions(System.Collections.Generic.Dictionary<string, string> parameters, System.Collections.Generic.List<ParseMessage> messages, SampleSetLoader loadSamples, bool lenient) {
         if (parameters.ContainsKey(StringTable.a(30829))) {
             bool notNumber = false;
             try {

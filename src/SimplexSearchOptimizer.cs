@@ -423,7 +423,7 @@ internal class SimplexSearchOptimizer : DesignNode {
     /// Each recognized option is removed from the dictionary after parsing, so any remaining
     /// entries are ones this node did not consume; a bad number adds an error message and throws.
     /// </summary>
-    public override void ApplyOptions(Dictionary<string, string> options, List<ParseMessage> messages, OptionSet optionSet, bool strict) {
+    public override void ApplyOptions(Dictionary<string, string> options, List<ParseMessage> messages, SampleSetLoader loader, bool strict) {
         if (options.ContainsKey(StringTable.a(30495))) {
             var message = StringTable.a(30486);
             try {

@@ -334,7 +334,7 @@ internal class TabuSearchStage : DesignNode {
         }
     }
 
-    public override void ApplyOptions(Dictionary<string, string> options, List<ParseMessage> messages, OptionSet optionSet, bool strict) {
+    public override void ApplyOptions(Dictionary<string, string> options, List<ParseMessage> messages, SampleSetLoader loader, bool strict) {
         if (options.ContainsKey(StringTable.a(24809))) {
             OuterIterations = ParseIntParameter(options[StringTable.a(24809)], StringTable.a(24809), messages);
             options.Remove(StringTable.a(24809));
