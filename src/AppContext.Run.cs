@@ -100,7 +100,7 @@ public partial class AppContext
         {
             runDesign = null;
         }
-        Config message = delegate (object sender, string text) { Post(model, delegate { log.SetTitleText(text); }); };
+        MessageHandler message = delegate (object sender, string text) { Post(model, delegate { log.SetTitleText(text); }); };
         model.e += message;
         model.Warning += message;
         model.Notice += message;

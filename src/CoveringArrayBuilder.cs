@@ -867,7 +867,7 @@ public class Sampler
         get { return true; }
     }    
 
-    public virtual bool Prepare(DesignSpec spec, OptimizerBase optimizer, Config config)
+    public virtual bool Prepare(DesignSpec spec, OptimizerBase optimizer, MessageHandler config)
     {
         return true;
     }
@@ -1162,7 +1162,7 @@ internal class PriorSampler : Sampler  //generates a full factorial design
         return result;
     }    
 
-    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, Config config)
+    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, MessageHandler config)
 	{
 		if (!Built)
 		{
@@ -1344,7 +1344,7 @@ internal class RandomSampler : Sampler  //generates a random design
         get { return 5; }
     }
 
-    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, Config config)
+    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, MessageHandler config)
     {
         if (!Built)
         {

@@ -880,7 +880,7 @@ public class DesignEditorForm : DocumentForm
         this.progressDialog.Show();
         DesignModel model = new DesignModel();
         model.a(node);
-        model.e += new Config(this.OnMessage);
+        model.e += new MessageHandler(this.OnMessage);
         model.h += new ProgressHandler(this.OnProgress);
         model.d();
         Candidate result = node.dmf;

@@ -19,9 +19,9 @@ public class DesignModel
     public event NotifyHandler Completed;
     public event NotifyHandler Failed;
     public event NotifyHandler Stopped;
-    public event Config e;
-    public event Config Warning;
-    public event Config Notice;
+    public event MessageHandler e;
+    public event MessageHandler Warning;
+    public event MessageHandler Notice;
     public event ProgressHandler h;
     public event ItemCompletedHandler ItemCompleted;
     public event ReportHandler ReportReady;

@@ -164,7 +164,7 @@ public class DesignNode : OptimizerBase
     /// </summary>
     protected new void Run()
     {
-        Config messageHandler = new Config(this.host.RaiseMessageFrom);
+        MessageHandler messageHandler = new MessageHandler(this.host.RaiseMessageFrom);
         ProgressHandler summaryHandler = new ProgressHandler(this.host.RaiseSummary);
         dme = options.CreateCandidate(this, messageHandler, summaryHandler);
     }

@@ -391,7 +391,7 @@ public class DesignSpec
     }
 
     /// <summary>Prepares the Bayesian prior draws (if the spec has Bayesian priors).</summary>
-    public bool g(DesignNode node, Config config, ProgressHandler progress)
+    public bool g(DesignNode node, MessageHandler config, ProgressHandler progress)
     {
         if (this.am == 0)
         {
@@ -405,7 +405,7 @@ public class DesignSpec
     }
 
     /// <summary>Prepares the random-parameter draws (if the spec has random parameters).</summary>
-    public bool i(DesignNode node, Config config, ProgressHandler progress)
+    public bool i(DesignNode node, MessageHandler config, ProgressHandler progress)
     {
         if (this.an == 0)
         {

@@ -128,7 +128,7 @@ namespace Ngene
         }
 
         /// <summary>Draws the prior from the values of a sampler, one value per sampler row.</summary>
-        public virtual bool bq(Sampler sampler, Config config)
+        public virtual bool bq(Sampler sampler, MessageHandler config)
         {
             if (!w)
             {
@@ -144,7 +144,7 @@ namespace Ngene
         }
 
         /// <summary>Draws count values of the prior from a random generator.</summary>
-        public virtual bool bo(Random random, int count, Config config)
+        public virtual bool bo(Random random, int count, MessageHandler config)
         {
             if (!w)
             {
@@ -553,7 +553,7 @@ public class TabulatedPrior : Ngene.Prior
     }
 
     /// <summary>Fills the draw table from a sampler; count is the number of draws per column.</summary>
-    public void Fill(Sampler sampler, int count, int priorDraws, int valueCount, Config config)
+    public void Fill(Sampler sampler, int count, int priorDraws, int valueCount, MessageHandler config)
     {
         tableSampler = sampler;
         tableRandom = null;
@@ -563,7 +563,7 @@ public class TabulatedPrior : Ngene.Prior
     }
 
     /// <summary>Fills the draw table from a random generator; count is the number of draws per column.</summary>
-    public void Initialize(Random random, int count, int priorDraws, int valueCount, Config config)
+    public void Initialize(Random random, int count, int priorDraws, int valueCount, MessageHandler config)
     {
         tableSampler = null;
         tableRandom = random;
@@ -610,7 +610,7 @@ public class TabulatedPrior : Ngene.Prior
         return weight;
     }
 
-    public override bool bq(Sampler sampler, Config config)
+    public override bool bq(Sampler sampler, MessageHandler config)
     {
         foreach (Ngene.Prior component in bu())
         {
@@ -622,7 +622,7 @@ public class TabulatedPrior : Ngene.Prior
         return true;
     }
 
-    public override bool bo(Random random, int count, Config config)
+    public override bool bo(Random random, int count, MessageHandler config)
     {
         foreach (Ngene.Prior component in bu())
         {

@@ -726,7 +726,7 @@ public class ReportOptions : OutputSettings
     /// <summary>
     /// Returns null as soon as any rule's checks fail, leaving the candidate partly built.
     /// </summary>
-    public Candidate CreateCandidate(DesignNode node, Config config, ProgressHandler progress)
+    public Candidate CreateCandidate(DesignNode node, MessageHandler config, ProgressHandler progress)
     {
       Candidate candidate = new Candidate(this);
       #region section to group design choice sets in one generation

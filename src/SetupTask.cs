@@ -21,7 +21,7 @@ internal class SetupTask : DesignNode
 	}
 	public override bool PrepareRun(bool publish)
 	{
-		Config config = new Config(this.host.RaiseMessageFrom);
+		MessageHandler config = new MessageHandler(this.host.RaiseMessageFrom);
 		ProgressHandler progress = new ProgressHandler(this.host.RaiseSummary);
 		this.dme = this.options.CreateCandidate(this, config, progress);
 		if (this.dme == null)

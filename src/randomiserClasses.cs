@@ -67,7 +67,7 @@ class FileBackedSampleSource : Sampler
         get { return 1; }
     }
 
-    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, Config config)
+    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, MessageHandler config)
     {
         // Built guards the whole pass, so priors are sampled once per sampler until Built is
         // cleared.
@@ -414,7 +414,7 @@ public class SampleBuffer : Sampler
         }
     }
 
-    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, Config config)
+    public override bool Prepare(DesignSpec spec, OptimizerBase optimizer, MessageHandler config)
     {
         if (!this.Built) //if it hasn't been done yet
         {
