@@ -144,13 +144,13 @@ public class Condition
     token = new ParsedToken(body.Trim(), StringTable.a(23905), StringTable.a(24609));
     // Result 1 means the body was split from its label. Result 7 and every other result are
     // rejected, each with a different message.
-    result = token.b();
+    result = token.FindOutermost();
     if (result == 1)
     {
-      body = token.n;
-      if (token.o.Trim() != "")
+      body = token.Inner;
+      if (token.Outside.Trim() != "")
       {
-        this.n = token.o.Trim();
+        this.n = token.Outside.Trim();
       }
     }
     else if (result == 7)
@@ -192,9 +192,9 @@ public class Condition
         }
         CheckKindUnique(kindKeys, entry, messages);
         ParsedToken referenceToken = new ParsedToken(entry);
-        if (referenceToken.a() == 1)
+        if (referenceToken.FindFirst() == 1)
         {
-          this.p = referenceToken.n.Trim();
+          this.p = referenceToken.Inner.Trim();
         }
         else
         {
@@ -280,9 +280,9 @@ public class Condition
         // Keyword with a parameter. Its argument is stored in t, and Describe shows
         // that instead of the label.
         ParsedToken parameterToken = new ParsedToken(entry);
-        if (parameterToken.b() == 1)
+        if (parameterToken.FindOutermost() == 1)
         {
-          this.t = parameterToken.n.Trim();
+          this.t = parameterToken.Inner.Trim();
         }
         else
         {
@@ -314,12 +314,12 @@ public class Condition
         // The error is registered as unique before its value is parsed.
         CheckErrorUnique(errorKeys, entry, messages);
         ParsedToken valueToken = new ParsedToken(entry);
-        int valueResult = valueToken.a();
+        int valueResult = valueToken.FindFirst();
         if (valueResult == 1)
         {
           try
           {
-              zScoreValue = System.Convert.ToDouble(valueToken.n, options.NumberFormat);
+              zScoreValue = System.Convert.ToDouble(valueToken.Inner, options.NumberFormat);
           }
           catch (System.FormatException)
           {

@@ -372,12 +372,12 @@ internal class DesignFileParser : PatternParser
         if (options.ContainsKey("initialgrid"))
         {
             ParsedToken token = new ParsedToken(options["initialgrid"].Trim().ToLower());
-            int kind = token.a();
+            int kind = token.FindFirst();
             if (kind == 1)
             {
                 try
                 {
-                    string[] parts = token.n.Split(',');
+                    string[] parts = token.Inner.Split(',');
                     spec.IsBalanced = true;
                     spec.PartCount = Convert.ToInt32(parts[0]);
                     if (spec.PartCount < 1)
@@ -439,16 +439,16 @@ internal class DesignFileParser : PatternParser
             string text = options["initialsample"].Trim().ToLower();
             string name = "";
             ParsedToken token = new ParsedToken(text);
-            if (token.a() == 1)
+            if (token.FindFirst() == 1)
             {
-                name = token.o;
+                name = token.Outside;
                 if (name == "")
                 {
                     this.Messages.Add(new ParseMessage(StringResources.az, StringResources.ay));
                     throw new ParseException(StringResources.ay);
                 }
                 spec.Suffix = name;
-                string[] parts = token.n.Split(',');
+                string[] parts = token.Inner.Split(',');
                 spec.Values = new double[parts.Length];
                 for (int index = 0; index < parts.Length; index++)
                 {
@@ -478,11 +478,11 @@ internal class DesignFileParser : PatternParser
         if (options.ContainsKey("ps"))
         {
             ParsedToken token = new ParsedToken(options["ps"].Trim().ToLower());
-            if (token.a() == 1)
+            if (token.FindFirst() == 1)
             {
                 try
                 {
-                    string[] parts = token.n.Split(',');
+                    string[] parts = token.Inner.Split(',');
                     // Both a bound and a true/false flag are required. Any further values are
                     // ignored.
                     if (parts.Length < 2)
@@ -534,14 +534,14 @@ internal class DesignFileParser : PatternParser
             string name = "";
             string arguments = "";
             ParsedToken token = new ParsedToken(text);
-            int kind = token.a();
+            int kind = token.FindFirst();
             bool useDefault = false;
             // Kind 1 is "name(arguments)". Kind 7 is a bare name, which uses the default of 200
             // data points. Every other form is rejected.
             if (kind == 1)
             {
-                name = token.o;
-                arguments = token.n;
+                name = token.Outside;
+                arguments = token.Inner;
             }
             else
             {
@@ -996,20 +996,20 @@ internal class DesignFileParser : PatternParser
                     }
                     ParsedToken head = new ParsedToken(sides[1].Substring(0, separator + 1), "(", StringTable.a(24609));
                     ParsedToken tail = new ParsedToken(sides[1].Substring(start, sides[1].Length - start), "(", StringTable.a(24609));
-                    if (head.a() != 1)
+                    if (head.FindFirst() != 1)
                     {
                         string message = StringResources.bo + " The vector of parameters for the utility is " + sides[1].Substring(0, separator + 1) + ".";
                         this.Messages.Add(new ParseMessage(StringResources.bh, message));
                         throw new ParseException(message);
                     }
-                    if (tail.a() != 1)
+                    if (tail.FindFirst() != 1)
                     {
                         string message = StringResources.bo + " The choice set is " + sides[1].Substring(start, sides[1].Length - start) + ".";
                         this.Messages.Add(new ParseMessage(StringResources.bh, message));
                         throw new ParseException(message);
                     }
-                    block = head.n.Trim();
-                    sides[1] = tail.n.Trim();
+                    block = head.Inner.Trim();
+                    sides[1] = tail.Inner.Trim();
                 }
                 // The returned flag marks a utility that contains a fixed term. These flags end up
                 // in ActiveFlags, indexed by utility position starting at 1.
@@ -1124,13 +1124,13 @@ internal class DesignFileParser : PatternParser
         string name = "";
         string settings = "";
         ParsedToken token = new ParsedToken(head, ":", ".");
-        int kind = token.a();
+        int kind = token.FindFirst();
         // Token kind 1 means "name:settings". Kind 7 means a bare name. Kind 6 is refused
         // outright. Any other kind leaves the name empty, which is rejected below.
         if (kind == 1)
         {
             name = head.Substring(0, head.IndexOf(":"));
-            settings = token.n.Trim().ToLower();
+            settings = token.Inner.Trim().ToLower();
         }
         else if (kind == 7)
         {
@@ -1359,13 +1359,13 @@ internal class DesignFileParser : PatternParser
         if (factors.Length == 1)
         {
             ParsedToken token = new ParsedToken(term, ":", ".");
-            int kind = token.a();
+            int kind = token.FindFirst();
             // With a single factor, a ":" option is accepted only when it is "blind". That gives a
             // hidden parameter with distribution 4.
             if (kind == 1)
             {
                 hasDistribution = true;
-                if (token.n.Trim().ToLower() == "blind")
+                if (token.Inner.Trim().ToLower() == "blind")
                 {
                     distribution = 4;
                     hidden = true;
@@ -1376,7 +1376,7 @@ internal class DesignFileParser : PatternParser
                     this.Messages.Add(new ParseMessage(StringResources.bz, message));
                     throw new ParseException(message);
                 }
-                name = token.o.Trim();
+                name = token.Outside.Trim();
             }
             else
             {
@@ -1390,13 +1390,13 @@ internal class DesignFileParser : PatternParser
                 // bound.
                 isFixed = true;
                 ParsedToken bracket = new ParsedToken(factors[0].Trim(), "(", StringTable.a(24609));
-                if (bracket.a() == 1)
+                if (bracket.FindFirst() == 1)
                 {
-                    string text = bracket.n.Trim().ToLower();
+                    string text = bracket.Inner.Trim().ToLower();
                     hasBounds = true;
                     lowerBound = Convert.ToDouble(text);
                 }
-                name = bracket.o.Trim();
+                name = bracket.Outside.Trim();
                 // A name already registered as hidden stays hidden and is not treated as fixed.
                 if (parameters.ContainsKey(name.ToLower()) && parameters[name.ToLower()].Hidden)
                 {
@@ -1415,18 +1415,18 @@ internal class DesignFileParser : PatternParser
             }
             name = factors[0].Trim();
             ParsedToken token = new ParsedToken(name, ":", ".");
-            int kind = token.a();
+            int kind = token.FindFirst();
             if (kind == 1)
             {
                 hasDistribution = true;
-                string settings = token.n.Trim().ToLower();
+                string settings = token.Inner.Trim().ToLower();
                 ParsedToken bracket = new ParsedToken(settings, "(", StringTable.a(24609));
-                if (bracket.a() == 1)
+                if (bracket.FindFirst() == 1)
                 {
                     // In an interaction term, a bracketed distribution must give exactly three
                     // values: type, lower bound and upper bound. For example, "(exp,1,2)" sets
                     // lower 1 and upper 2.
-                    string[] values = bracket.n.Trim().ToLower().Split(new char[]{','});
+                    string[] values = bracket.Inner.Trim().ToLower().Split(new char[]{','});
                     if (values.Length != 3)
                     {
                         string message = StringResources.by + " Known value: " + name + StringTable.a(83037);
@@ -1454,7 +1454,7 @@ internal class DesignFileParser : PatternParser
                     }
                     distribution = 3;
                 }
-                name = token.o.Trim();
+                name = token.Outside.Trim();
             }
             else
             {
@@ -1465,12 +1465,12 @@ internal class DesignFileParser : PatternParser
                     throw new ParseException(message);
                 }
                 ParsedToken bracket = new ParsedToken(name.Trim().ToLower(), "(", StringTable.a(24609));
-                if (bracket.a() == 1)
+                if (bracket.FindFirst() == 1)
                 {
-                    string text = bracket.n.Trim().ToLower();
+                    string text = bracket.Inner.Trim().ToLower();
                     hasBounds = true;
                     lowerBound = Convert.ToDouble(text);
-                    name = bracket.o.Trim();
+                    name = bracket.Outside.Trim();
                 }
             }
             // Every factor after the first becomes an interaction attached to this utility

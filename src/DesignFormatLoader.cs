@@ -43,8 +43,8 @@ class DesignFormatLoader
         if (settings.ContainsKey(StringTable.a(62090)))
         {
             ParsedToken html = new ParsedToken(settings[StringTable.a(62090)], StringTable.a(26256), StringTable.a(26256));
-            html.b();
-            this.format.TitleText = html.n;
+            html.FindOutermost();
+            this.format.TitleText = html.Inner;
         }
     }
 
@@ -80,8 +80,8 @@ class DesignFormatLoader
         if (settings.ContainsKey(StringTable.a(62110)))
         {
             ParsedToken header = new ParsedToken(settings[StringTable.a(62110)], StringTable.a(26256), StringTable.a(26256));
-            header.b();
-            this.format.HeaderText = header.n;
+            header.FindOutermost();
+            this.format.HeaderText = header.Inner;
         }
     }
 
@@ -90,8 +90,8 @@ class DesignFormatLoader
         if (settings.ContainsKey(StringTable.a(62188)))
         {
             ParsedToken footer = new ParsedToken(settings[StringTable.a(62188)], StringTable.a(26256), StringTable.a(26256));
-            footer.b();
-            this.format.FooterText = footer.n;
+            footer.FindOutermost();
+            this.format.FooterText = footer.Inner;
         }
     }
 
@@ -172,9 +172,9 @@ class DesignFormatLoader
                     string result = "";
                     ParsedToken html = new ParsedToken(output, StringTable.a(26256), StringTable.a(26256));
                     // Entries whose text does not parse to a result of 1 are skipped silently.
-                    if (html.b() == 1)
+                    if (html.FindOutermost() == 1)
                     {
-                        result = html.n;
+                        result = html.Inner;
                         if (asLabels)
                         {
                             this.format.j(col - 1, row - 1, result);
@@ -211,9 +211,9 @@ class DesignFormatLoader
                     System.Collections.Generic.List
                         <System.Collections.Generic.KeyValuePair<double, string>> output_colour = new System.Collections.Generic.List
                         <System.Collections.Generic.KeyValuePair<double, string>>();
-                    if (html.b() == 1)
+                    if (html.FindOutermost() == 1)
                     {
-                        string[] formats = (html.n).Split(new char[] { ',' });
+                        string[] formats = (html.Inner).Split(new char[] { ',' });
                         bool colerror = false; //for catching some malformed outputs of the form col=.5=lightblue,.3=blue,.2
                         foreach (string format in formats)
                         {

@@ -444,16 +444,16 @@ internal class DesignParser : PatternParser
                 foreach (string segment in pair.Value.Split('+'))
                 {
                     ParsedToken token = new ParsedToken(segment, StringTable.a(23905), StringTable.a(24609));
-                    if (token.a() == 1)
+                    if (token.FindFirst() == 1)
                     {
-                        string groupName = token.o.Trim().ToLower();
-                        foreach (string entry in token.n.Split(','))
+                        string groupName = token.Outside.Trim().ToLower();
+                        foreach (string entry in token.Inner.Split(','))
                         {
                             ParsedToken entryToken = new ParsedToken(entry, StringTable.a(12401), StringTable.a(12367));
-                            if (entryToken.a() == 1)
+                            if (entryToken.FindFirst() == 1)
                             {
                                 DesignGenerator generator = new DesignGenerator(options);
-                                string label = entryToken.o.Trim().ToLower();
+                                string label = entryToken.Outside.Trim().ToLower();
                                 // A label may appear in more than one entry, but only under the
                                 // same group name. The existing generator is then reused rather
                                 // than duplicated.
@@ -476,7 +476,7 @@ internal class DesignParser : PatternParser
                                     options.Sections.Add(generator);
                                     options.SectionByName.Add(label, generator);
                                 }
-                                string share = entryToken.n.Trim();
+                                string share = entryToken.Inner.Trim();
                                 int lower = 0;
                                 int upper = 0;
                                 string shareLabel = "";
@@ -648,12 +648,12 @@ internal class DesignParser : PatternParser
             string name = "";
             string argument = "";
             ParsedToken token = new ParsedToken(text);
-            int kind = token.a();
+            int kind = token.FindFirst();
             bool isName = false;
             if (kind == 1)
             {
-                name = token.o;
-                argument = token.n;
+                name = token.Outside;
+                argument = token.Inner;
             }
             else if (kind == 7)
             {
@@ -872,17 +872,17 @@ internal class DesignParser : PatternParser
             string name = "";
             string argument = "";
             ParsedToken token = new ParsedToken(text);
-            int kind = token.a();
+            int kind = token.FindFirst();
             bool isName = false;
             if (kind == 1)
             {
-                name = token.o;
-                argument = token.n;
+                name = token.Outside;
+                argument = token.Inner;
                 // Because of this early parse, a comma list for code 4 is rejected here as a
                 // FormatException, before the list branch below is reached.
                 try
                 {
-                    options.GroupMode = Convert.ToInt32(token.n);
+                    options.GroupMode = Convert.ToInt32(token.Inner);
                 }
                 catch (FormatException)
                 {
@@ -1211,11 +1211,11 @@ internal class DesignParser : PatternParser
                 string arguments = "";
                 string kind = "";
                 ParsedToken token = new ParsedToken(item, StringTable.a(23905), StringTable.a(24609));
-                int tokenKind = token.b();
+                int tokenKind = token.FindOutermost();
                 if (tokenKind == 1 || tokenKind == 7)
                 {
                     var parameters = new Dictionary<string, string>();
-                    arguments = token.n.Trim().ToLower();
+                    arguments = token.Inner.Trim().ToLower();
                     if (arguments != "")
                     {
                         foreach (string argument in arguments.Split(','))
@@ -1239,7 +1239,7 @@ internal class DesignParser : PatternParser
                             }
                         }
                     }
-                    kind = token.o.Trim().ToLower();
+                    kind = token.Outside.Trim().ToLower();
                     OptimizerBase term = null;
                     if (kind == StringTable.a(24809))
                     {
@@ -1440,11 +1440,11 @@ internal class DesignParser : PatternParser
     protected void ParseDuration(string text, OptimizerBase term, bool timeLimit, bool stallLimit)
     {
         ParsedToken token = new ParsedToken(text, StringTable.a(23905), StringTable.a(24609));
-        int kind = token.a();
+        int kind = token.FindFirst();
         string amount = "";
         if (kind == 1)
         {
-            amount = token.n.Trim();
+            amount = token.Inner.Trim();
         }
         else
         {
@@ -1733,11 +1733,11 @@ internal class DesignParser : PatternParser
     protected int ParseTimeSpan(string text, bool forTerm)
     {
         ParsedToken token = new ParsedToken(text, StringTable.a(23905), StringTable.a(24609));
-        int kind = token.a();
+        int kind = token.FindFirst();
         string amount = "";
         if (kind == 1)
         {
-            amount = token.n.Trim();
+            amount = token.Inner.Trim();
         }
         else
         {
@@ -1894,11 +1894,11 @@ internal class DesignParser : PatternParser
                 else if (entry.StartsWith(StringTable.a(2793)))
                 {
                     ParsedToken token = new ParsedToken(entry);
-                    int kind = token.a();
+                    int kind = token.FindFirst();
                     if (kind == 1)
                     {
-                        string head = token.o.Trim();
-                        string name = token.n.Trim();
+                        string head = token.Outside.Trim();
+                        string name = token.Inner.Trim();
                         if (head == StringTable.a(2793))
                         {
                             hasSource = true;
@@ -2105,11 +2105,11 @@ internal class DesignParser : PatternParser
                             throw new ParseException(message);
                         }
                         ParsedToken token = new ParsedToken(sides[0].Trim().ToLower(), StringTable.a(23905), StringTable.a(24609));
-                        int kind = token.a();
+                        int kind = token.FindFirst();
                         // altNames keeps the names seen so far on this line, so the nested loop
                         // can spot a repeat. Two blocks with the same alternative name are
                         // rejected.
-                        altNames[index] = token.n;
+                        altNames[index] = token.Inner;
                         if (index > 0)
                         {
                             for (int i = 1; i < index + 1; i++)
@@ -2131,7 +2131,7 @@ internal class DesignParser : PatternParser
                             Messages.Add(new ParseMessage(StringResources.ii, message));
                             throw new ParseException(message);
                         }
-                        if (token.o.Trim() != StringTable.a(1388))
+                        if (token.Outside.Trim() != StringTable.a(1388))
                         {
                             string message = StringResources.ih + StringTable.a(26259) + sides[0] + StringTable.a(26256);
                             Messages.Add(new ParseMessage(StringResources.ii, message));
@@ -2182,12 +2182,12 @@ internal class DesignParser : PatternParser
         while (searching)
         {
             ParsedToken token = new ParsedToken(remaining, StringTable.a(1386), StringTable.a(24609));
-            if (token.d() == 1)
+            if (token.FindLast() == 1)
             {
-                string group = StringTable.a(1386) + token.n.Replace(StringTable.a(1383), StringTable.a(1381)) + StringTable.a(24609);
-                int position = token.p;
-                text = text.Remove(position, remaining.Length - token.o.Length).Insert(position, group);
-                remaining = token.o;
+                string group = StringTable.a(1386) + token.Inner.Replace(StringTable.a(1383), StringTable.a(1381)) + StringTable.a(24609);
+                int position = token.Position;
+                text = text.Remove(position, remaining.Length - token.Outside.Length).Insert(position, group);
+                remaining = token.Outside;
             }
             else
             {
@@ -2683,11 +2683,11 @@ internal class DesignParser : PatternParser
     protected string ExtractPriorKey(ref string text)
     {
         ParsedToken token = new ParsedToken(text, StringTable.a(12401), StringTable.a(12367));
-        int kind = token.a();
+        int kind = token.FindFirst();
         if (kind == 1)
         {
-            text = token.o;
-            return token.n;
+            text = token.Outside;
+            return token.Inner;
         }
         if (kind == 7)
         {
@@ -2710,11 +2710,11 @@ internal class DesignParser : PatternParser
         while (searching)
         {
             ParsedToken token = new ParsedToken(remaining, StringTable.a(23905), StringTable.a(24609));
-            if (token.a() == 1)
+            if (token.FindFirst() == 1)
             {
-                string group = StringTable.a(23905) + token.n + StringTable.a(24609);
-                int position = token.p;
-                remaining = token.o;
+                string group = StringTable.a(23905) + token.Inner + StringTable.a(24609);
+                int position = token.Position;
+                remaining = token.Outside;
                 string placeholder = StringTable.a(818) + counter.ToString();
                 remaining = remaining.Insert(position, placeholder);
                 replacements.Add(placeholder, group);
@@ -3190,11 +3190,11 @@ internal class DesignParser : PatternParser
     protected string ExtractSuffix(ref string text)
     {
         ParsedToken token = new ParsedToken(text, StringTable.a(23905), StringTable.a(24609));
-        int kind = token.a();
+        int kind = token.FindFirst();
         if (kind == 1)
         {
-            text = token.o;
-            return token.n;
+            text = token.Outside;
+            return token.Inner;
         }
         if (kind == 7)
         {
@@ -3211,11 +3211,11 @@ internal class DesignParser : PatternParser
     protected string ExtractPrefix(ref string text)
     {
         ParsedToken token = new ParsedToken(text, StringTable.a(12401), StringTable.a(12367));
-        int kind = token.a();
+        int kind = token.FindFirst();
         if (kind == 1)
         {
-            text = token.o;
-            return token.n;
+            text = token.Outside;
+            return token.Inner;
         }
         if (kind == 7)
         {
@@ -3687,9 +3687,9 @@ internal class DesignParser : PatternParser
             {
                 string body = "";
                 ParsedToken token = new ParsedToken(text, StringTable.a(23905), StringTable.a(24609));
-                if (token.b() == 1)
+                if (token.FindOutermost() == 1)
                 {
-                    body = token.n;
+                    body = token.Inner;
                 }
                 else
                 {
@@ -3986,13 +3986,13 @@ internal class DesignParser : PatternParser
                 // Drops the two-character prefix just tested, leaving the bracketed body.
                 entry = entry.Remove(0, 2);
                 ParsedToken token = new ParsedToken(entry, StringTable.a(23905), StringTable.a(24609));
-                if (token.b() != 1)
+                if (token.FindOutermost() != 1)
                 {
                     string message = StringTable.a(5112) + item + StringTable.a(26256);
                     Messages.Add(new ParseMessage(ParseMessage.Error, message));
                     throw new ParseException(message);
                 }
-                string body = token.n.Trim();
+                string body = token.Inner.Trim();
                 List<string> parts = SplitBalanced(body, '[', ']', StringTable.a(4657));
                 if (parts.Count != 2)
                 {
@@ -4253,9 +4253,9 @@ internal class DesignParser : PatternParser
                 foreach (string item in SplitBalanced(pair.Value, '(', ')', StringTable.a(61374)))
                 {
                     var token = new ParsedToken(item.Trim());
-                    if (token.b() == 1)
+                    if (token.FindOutermost() == 1)
                     {
-                        string modelName = token.o.Trim();
+                        string modelName = token.Outside.Trim();
                         ModelDefinition model = new ModelDefinition(modelName);
                         if (modelNames.Contains(modelName))
                         {
@@ -4264,7 +4264,7 @@ internal class DesignParser : PatternParser
                             throw new ParseException(message);
                         }
                         modelNames.Add(modelName);
-                        string[] sides = token.n.Trim().Split('/');
+                        string[] sides = token.Inner.Trim().Split('/');
                         if (sides.Length == 2)
                         {
                             string weights = sides[0].Trim();
@@ -4523,11 +4523,11 @@ internal class DesignParser : PatternParser
     void ParseOutputTime(string text, ReportOptions options)
     {
         ParsedToken token = new ParsedToken(text, StringTable.a(23905), StringTable.a(24609));
-        int kind = token.a();
+        int kind = token.FindFirst();
         string amount = "";
         if (kind == 1)
         {
-            amount = token.n.Trim();
+            amount = token.Inner.Trim();
         }
         else
         {

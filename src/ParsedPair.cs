@@ -40,9 +40,9 @@ internal class ParsedPair
         if (list.Count == 2)
         {
             ParsedToken token = new ParsedToken(list[0].Trim(), StringTable.a(23905), StringTable.a(24609));
-            int num = token.a();
+            int num = token.FindFirst();
             if (num == 1)
-                this.Key = token.n.Trim();
+                this.Key = token.Inner.Trim();
             else if (num == 7)
             {
                 this.Key = "";

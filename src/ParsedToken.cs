@@ -3,15 +3,16 @@ using System;
 /// <summary>
 /// Finds one delimited group in a piece of script text, e.g. "name(arguments)". The delimiters are
 /// strings (of any length); the one-argument constructor uses the script's usual bracket pair.
-/// After a search, n holds the text inside the group, o the text with the whole group (delimiters
-/// included) cut out, and p the index where the group started in the text (-1 if none).
+/// After a search, Inner holds the text inside the group, Outside the text with the whole group
+/// (delimiters included) cut out, and Position the index where the group started in the text (-1
+/// if none).
 /// Each search returns a result code:
 ///   1 a group was found (a group whose close delimiter is missing runs to the end of the text),
 ///   4 an open delimiter is never closed although close delimiters follow it (unbalanced),
 ///   5 a close delimiter comes before any open delimiter,
 ///   6 the group is empty,
 ///   7 the text holds no delimiter at all.
-/// For codes other than 1 and 6, n is empty and o is the whole text.
+/// For codes other than 1 and 6, Inner is empty and Outside is the whole text.
 /// </summary>
 internal class ParsedToken
 {
@@ -26,11 +27,11 @@ internal class ParsedToken
     private readonly string close;
 
     /// <summary>Text inside the group found by the last search.</summary>
-    public string n = "";
+    public string Inner = "";
     /// <summary>Text with the group found by the last search removed (head and tail kept).</summary>
-    public string o;
+    public string Outside;
     /// <summary>Start index of the group found by the last search, -1 if none.</summary>
-    public int p = -1;
+    public int Position = -1;
 
     public ParsedToken(string text)
         : this(text, StringTable.a(23905), StringTable.a(24609))
@@ -42,14 +43,14 @@ internal class ParsedToken
         this.text = text ?? "";
         this.open = open;
         this.close = close;
-        this.o = this.text;
+        this.Outside = this.text;
     }
 
     /// <summary>
     /// The first group: the first open delimiter and the close delimiter that balances it. When the
     /// two delimiters are the same string there is no nesting and the next occurrence closes.
     /// </summary>
-    public int a()
+    public int FindFirst()
     {
         int start = this.text.IndexOf(this.open, StringComparison.Ordinal);
         int firstClose = this.text.IndexOf(this.close, StringComparison.Ordinal);
@@ -96,7 +97,7 @@ internal class ParsedToken
     /// The outermost group: the first open delimiter and the last close delimiter after it, so that
     /// anything in between (brackets included) is the inner text.
     /// </summary>
-    public int b()
+    public int FindOutermost()
     {
         int start = this.text.IndexOf(this.open, StringComparison.Ordinal);
         int firstClose = this.text.IndexOf(this.close, StringComparison.Ordinal);
@@ -117,7 +118,7 @@ internal class ParsedToken
     /// The last group: the last open delimiter and the first close delimiter after it, i.e. the
     /// innermost group at the end of the text.
     /// </summary>
-    public int d()
+    public int FindLast()
     {
         int start = this.text.LastIndexOf(this.open, StringComparison.Ordinal);
         int firstClose = this.text.IndexOf(this.close, StringComparison.Ordinal);
@@ -162,9 +163,9 @@ internal class ParsedToken
 
     private int Fail(int code)
     {
-        this.n = "";
-        this.o = this.text;
-        this.p = -1;
+        this.Inner = "";
+        this.Outside = this.text;
+        this.Position = -1;
         return code;
     }
 
@@ -176,10 +177,10 @@ internal class ParsedToken
     {
         int inner = start + this.open.Length;
         int after = end < 0 ? this.text.Length : end + this.close.Length;
-        this.n = (end < 0 ? this.text.Substring(inner) : this.text.Substring(inner, end - inner));
-        this.o = this.text.Substring(0, start) + this.text.Substring(after);
-        this.p = start;
-        if (this.n.Trim().Length == 0)
+        this.Inner = (end < 0 ? this.text.Substring(inner) : this.text.Substring(inner, end - inner));
+        this.Outside = this.text.Substring(0, start) + this.text.Substring(after);
+        this.Position = start;
+        if (this.Inner.Trim().Length == 0)
         {
             return ParsedToken.Empty;
         }

@@ -122,13 +122,13 @@ public class ParserTests
     public void TokenFindsDelimitedGroups()
     {
         var token = new ParsedToken("name(a, (b)) rest", "(", ")");
-        Assert.Equal(ParsedToken.Found, token.a());
-        Assert.Equal("a, (b)", token.n);
-        Assert.Equal("name rest", token.o);
-        Assert.Equal(4, token.p);
+        Assert.Equal(ParsedToken.Found, token.FindFirst());
+        Assert.Equal("a, (b)", token.Inner);
+        Assert.Equal("name rest", token.Outside);
+        Assert.Equal(4, token.Position);
         // The codes the callers turn into messages: no group, closed before opened, empty group.
-        Assert.Equal(ParsedToken.None, new ParsedToken("plain", "(", ")").a());
-        Assert.Equal(ParsedToken.Unopened, new ParsedToken("a)b(", "(", ")").a());
-        Assert.Equal(ParsedToken.Empty, new ParsedToken("name()", "(", ")").a());
+        Assert.Equal(ParsedToken.None, new ParsedToken("plain", "(", ")").FindFirst());
+        Assert.Equal(ParsedToken.Unopened, new ParsedToken("a)b(", "(", ")").FindFirst());
+        Assert.Equal(ParsedToken.Empty, new ParsedToken("name()", "(", ")").FindFirst());
     }
 }
