@@ -384,7 +384,7 @@ public class Candidate : ICloneable, IComparable
 
         foreach (Scenario fResponse in Groups)
         {
-            if (fResponse.Dimension.u.ToLower() == cCriterion.n.ToLower())
+            if (fResponse.Dimension.Name.ToLower() == cCriterion.n.ToLower())
             {
                 return fResponse.ComponentFor(cCriterion);
             }
@@ -470,7 +470,7 @@ public class Candidate : ICloneable, IComparable
                 {
                     // The scenario name comparison ignores case, while the layer comparison above
                     // is exact.
-                    if (c.Dimension.u.ToLower() == atAttribute.n.ToLower())
+                    if (c.Dimension.Name.ToLower() == atAttribute.n.ToLower())
                     {
                         axResponse = c.ComponentFor(atAttribute);
                         break;
@@ -616,7 +616,7 @@ public class Candidate : ICloneable, IComparable
 
         foreach (Scenario ccsResponse in Groups)
         {
-            string strName = "Response " + ccsResponse.Dimension.u + " in ";
+            string strName = "Response " + ccsResponse.Dimension.Name + " in ";
 
             // With several scenarios each one gets its own header element and its measures hang
             // under it. With a single scenario the header is not built and the measures are
@@ -644,9 +644,9 @@ public class Candidate : ICloneable, IComparable
             {
                 string discription = "Response ";
 
-                if (ccsResponse.Dimension.u != "")
+                if (ccsResponse.Dimension.Name != "")
                 {
-                    discription += " " + ccsResponse.Dimension.u + ",";
+                    discription += " " + ccsResponse.Dimension.Name + ",";
                 }
 
                 rpescription = new Ngene.PropertyElement(discription, order++, null, order, strName);
@@ -674,7 +674,7 @@ public class Candidate : ICloneable, IComparable
             properties.Add(new Ngene.PropertyElement("Random Value", order++, response, order, root.bp(), new Accessor(root.dc)));
 
             // Time rows are listed only when the scenario's am is positive.
-            if (ccsResponse.Dimension.am > 0)
+            if (ccsResponse.Dimension.BayesianPriorCount > 0)
             {
                 properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response, order, root.bj(), new Accessor(root.BuildMarginalTable)));
                 properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response, order, root.bn(), new Accessor(root.bm)));
@@ -704,7 +704,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, rows.bo(), new Accessor(rows.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, rows.bp(), new Accessor(rows.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, rows.bj(), new Accessor(rows.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, rows.bn(), new Accessor(rows.bm)));
@@ -733,7 +733,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, columns.bo(), new Accessor(columns.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, columns.bp(), new Accessor(columns.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, columns.bj(), new Accessor(columns.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, columns.bn(), new Accessor(columns.bm)));
@@ -762,7 +762,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, rowColumns.bo(), new Accessor(rowColumns.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, rowColumns.bp(), new Accessor(rowColumns.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, rowColumns.bj(), new Accessor(rowColumns.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, rowColumns.bn(), new Accessor(rowColumns.bm)));
@@ -792,7 +792,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("Marginal Table", order++, response1, order, rowsScalar.GetExportName(), new Accessor(rowsScalar.BuildMarginalTable)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, rowsScalar.bp(), new Accessor(rowsScalar.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, rowsScalar.bj(), new Accessor(((ChoiceModelBase)rowsScalar).BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, rowsScalar.bn(), new Accessor(rowsScalar.bm)));
@@ -823,7 +823,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, columnsScalar.bo(), new Accessor(columnsScalar.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, columnsScalar.bp(), new Accessor(columnsScalar.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, columnsScalar.bj(), new Accessor(((ChoiceModelBase)columnsScalar).BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, columnsScalar.bn(), new Accessor(columnsScalar.bm)));
@@ -854,7 +854,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, rowColumnScalar.bo(), new Accessor(rowColumnScalar.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, rowColumnScalar.bp(), new Accessor(rowColumnScalar.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, rowColumnScalar.bj(), new Accessor(((ChoiceModelBase)rowColumnScalar).BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, rowColumnScalar.bn(), new Accessor(rowColumnScalar.bm)));
@@ -885,7 +885,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, extraRoot.bo(), new Accessor(extraRoot.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraRoot.bp(), new Accessor(extraRoot.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraRoot.bj(), new Accessor(extraRoot.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraRoot.bn(), new Accessor(extraRoot.bm)));
@@ -915,7 +915,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, extraRows.bo(), new Accessor(extraRows.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraRows.bp(), new Accessor(extraRows.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraRows.bj(), new Accessor(extraRows.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraRows.bn(), new Accessor(extraRows.bm)));
@@ -944,7 +944,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, extraColumns.bo(), new Accessor(extraColumns.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraColumns.bp(), new Accessor(extraColumns.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraColumns.bj(), new Accessor(extraColumns.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraColumns.bn(), new Accessor(extraColumns.bm)));
@@ -973,7 +973,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, extraRowColumns.bo(), new Accessor(extraRowColumns.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraRowColumns.bp(), new Accessor(extraRowColumns.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraRowColumns.bj(), new Accessor(extraRowColumns.BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraRowColumns.bn(), new Accessor(extraRowColumns.bm)));
@@ -1003,7 +1003,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("Marginal Table", order++, response1, order, extraRowsScalar.GetExportName(), new Accessor(extraRowsScalar.BuildMarginalTable)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraRowsScalar.bp(), new Accessor(extraRowsScalar.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraRowsScalar.bj(), new Accessor(((ChoiceModelBase)extraRowsScalar).BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraRowsScalar.bn(), new Accessor(extraRowsScalar.bm)));
@@ -1034,7 +1034,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, extraColumnsScalar.bo(), new Accessor(extraColumnsScalar.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraColumnsScalar.bp(), new Accessor(extraColumnsScalar.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraColumnsScalar.bj(), new Accessor(((ChoiceModelBase)extraColumnsScalar).BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraColumnsScalar.bn(), new Accessor(extraColumnsScalar.bm)));
@@ -1065,7 +1065,7 @@ public class Candidate : ICloneable, IComparable
                 properties.Add(new Ngene.PropertyElement("True Parameter", order++, response1, order, extraRowColumnScalar.bo(), new Accessor(extraRowColumnScalar.db)));
                 properties.Add(new Ngene.PropertyElement("Random Value", order++, response1, order, extraRowColumnScalar.bp(), new Accessor(extraRowColumnScalar.dc)));
 
-                if (ccsResponse.Dimension.am > 0)
+                if (ccsResponse.Dimension.BayesianPriorCount > 0)
                 {
                     properties.Add(new Ngene.PropertyElement("Time (workers+anchors)", order++, response1, order, extraRowColumnScalar.bj(), new Accessor(((ChoiceModelBase)extraRowColumnScalar).BuildMarginalTable)));
                     properties.Add(new Ngene.PropertyElement("Time (workers)", order++, response1, order, extraRowColumnScalar.bn(), new Accessor(extraRowColumnScalar.bm)));

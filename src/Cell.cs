@@ -93,7 +93,7 @@ public class Cell
         int index = 0;
         foreach (DesignSpec spec in options.Rules)
         {
-            if (spec.u == this.Key)
+            if (spec.Name == this.Key)
             {
                 this.Position = index;
                 this.Dimension = spec;

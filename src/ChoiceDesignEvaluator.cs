@@ -175,9 +175,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         }
     }
 
-    private int ParameterCount => bc_.Dimension.aa.Count;
+    private int ParameterCount => bc_.Dimension.Priors.Count;
 
-    private int Alternatives => bc_.Dimension.ag;
+    private int Alternatives => bc_.Dimension.AlternativeCount;
 
     /// <summary>
     /// Choice sets come from be_; blocks come from GetResponseValue and are assumed to lie in [0,
@@ -187,7 +187,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     private int N => Options.BottomMargin;
 
-    private int DrawCount => bc_.Dimension.@as.aa;
+    private int DrawCount => bc_.Dimension.Draws.Count;
 
     private int BlockCount
     {
@@ -237,21 +237,21 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bc_.Dimension.n != null)
+            if (bc_.Dimension.ErrorCache != null)
             {
-                return bc_.Dimension.n;
+                return bc_.Dimension.ErrorCache;
             }
             int blockCount = 1;
-            if (bc_.Dimension.ax.BlockCount > 0)
+            if (bc_.Dimension.Generator.BlockCount > 0)
             {
-                blockCount = bc_.Dimension.ax.BlockCount;
+                blockCount = bc_.Dimension.Generator.BlockCount;
             }
             // Gumbel errors are generated once and cached on the design dimension. Evaluators that
             // share it reuse the same simulated errors until it is reset.
             GumbelSampler sampler = new GumbelSampler(bc_.Dimension, N, ChoiceSituationCount, blockCount, 6, Options.LineSpacing);
             sampler.Generate();
-            bc_.Dimension.n = sampler;
-            return bc_.Dimension.n;
+            bc_.Dimension.ErrorCache = sampler;
+            return bc_.Dimension.ErrorCache;
         }
     }
 
@@ -365,7 +365,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             dtw.Clear();
             for (int i = 0; i < parameters; i++)
             {
-                Prior prior = spec.aa[i];
+                Prior prior = spec.Priors[i];
                 // dtw flags each matrix row as reported (true) or hidden. Hidden rows are
                 // non-fixed priors with t set while bd_.cy is on, and this list must match the row
                 // order used by BuildInformationMatrix.
@@ -395,7 +395,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             hiddenParameterCount = 0;
             for (int j = 0; j < parameters; j++)
             {
-                Prior prior = spec.aa[j];
+                Prior prior = spec.Priors[j];
                 if (prior.t && !prior.aa)
                 {
                     hiddenParameterCount++;
@@ -600,7 +600,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         DesignSpec spec = bb_.Dimension;
         // Clears rows and columns of priors flagged ae, first among the means and then among the
         // spreads, in the same order as the matrix layout.
-        foreach (Prior item in spec.aa)
+        foreach (Prior item in spec.Priors)
         {
             if (IsEstimable(item))
             {
@@ -621,7 +621,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             {
                 continue;
             }
-            Prior prior = spec.aa[j];
+            Prior prior = spec.Priors[j];
             if (IsEstimable(prior))
             {
                 if (prior.ae)
@@ -688,7 +688,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     public bool IsParameterIncluded(int index)
     {
-        if (bc_.Dimension.s)
+        if (bc_.Dimension.SimulateAllRows)
         {
             return true;
         }
@@ -731,14 +731,14 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 for (int l = 0; l < alternatives; l++)
                 {
                     double utility = 0.0;
-                    List<Ngene.Attribute> list = spec.ac[l];
+                    List<Ngene.Attribute> list = spec.Columns[l];
                     for (int m = 0; m < list.Count; m++)
                     {
                         if (list[m] == null)
                         {
                             continue;
                         }
-                        Prior prior = spec.aa[m];
+                        Prior prior = spec.Priors[m];
                         // Respondent-specific coefficients are used for simulation, while the
                         // draws in ComputeUtilities are the integration nodes. The two sets are
                         // kept separate.
@@ -810,17 +810,17 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             if (Options.AllowEmpty)
             {
-                return prior.bk(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+                return prior.bk(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
             }
-            return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
         }
         if (IncludeRandom)
         {
             if (Options.AllowEmpty)
             {
-                return prior.bk(draw, block, BlockCount, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+                return prior.bk(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
             }
-            return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, priorDraw, priorMode, bb_.Counts);
+            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
         }
         return prior.d(priorDraw, priorMode, bb_.Counts);
     }
@@ -830,21 +830,21 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         Scenario scenario = bb_;
         DesignSpec spec = scenario.Dimension;
         int choiceSets = ChoiceSituationCount;
-        int count = spec.y.Count;
+        int count = spec.Alternatives.Count;
         for (int i = 0; i < choiceSets; i++)
         {
             int block = bb_.Model.GetResponseValue(i);
             for (int j = 0; j < count; j++)
             {
                 double utility = 0.0;
-                List<Ngene.Attribute> list = spec.ac[j];
+                List<Ngene.Attribute> list = spec.Columns[j];
                 for (int k = 0; k < list.Count; k++)
                 {
                     if (list[k] == null)
                     {
                         continue;
                     }
-                    Prior prior = spec.aa[k];
+                    Prior prior = spec.Priors[k];
                     double value = GetDrawValue(prior, draw, block, priorDraw, priorMode);
                     if (bf_)
                     {
@@ -901,7 +901,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     if (bf_)
                     {
-                        Prior prior = spec.aa[k];
+                        Prior prior = spec.Priors[k];
                         double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
                         if (value == 0.0)
                         {
@@ -937,7 +937,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     if (bf_)
                     {
-                        Prior prior2 = spec.aa[parameter];
+                        Prior prior2 = spec.Priors[parameter];
                         double value2 = GetDrawValue(prior2, draw, 0, priorDraw, priorMode);
                         if (value2 == 0.0)
                         {
@@ -974,7 +974,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                     {
                         if (bf_)
                         {
-                            Prior prior = spec.aa[k];
+                            Prior prior = spec.Priors[k];
                             double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
                             if (value == 0.0)
                             {
@@ -1036,9 +1036,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int[] choiceSetBlocks = new int[choiceSets];
         bool[] randomFlags = new bool[parameters];
         DesignSpec spec = bb_.Dimension;
-        List<Prior> priors = spec.aa;
+        List<Prior> priors = spec.Priors;
         double weight = GetDrawWeight(draw);
-        int drawType = spec.@as.ac;
+        int drawType = spec.Draws.Kind;
         DesignMatrix model = bb_.Model;
         for (int i = 0; i < choiceSets; i++)
         {
@@ -1242,16 +1242,16 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         // Draw type 3 takes weights from products of prior probabilities, which suits quadrature
         // nodes. Every other type uses equal 1/DrawCount weights.
-        if (bb_.Dimension.@as.ac == 3)
+        if (bb_.Dimension.Draws.Kind == 3)
         {
             return ProductOfPriorMoments(draw);
         }
-        return 1.0 / bb_.Dimension.@as.aa;
+        return 1.0 / bb_.Dimension.Draws.Count;
     }
 
     protected virtual double ProductOfPriorMoments(int draw)
     {
-        List<Prior> priors = bb_.Dimension.aa;
+        List<Prior> priors = bb_.Dimension.Priors;
         double product = 1.0;
         foreach (Prior item in priors)
         {
@@ -1350,7 +1350,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         base.AccumulateVariance(slot, priorMode, priorDraw, drawWeight);
         Scenario scenario = bb_;
         DesignSpec spec = scenario.Dimension;
-        List<Prior> priors = spec.aa;
+        List<Prior> priors = spec.Priors;
         int spreadIndex = 0;
         for (int i = 0; i < ParameterCount; i++)
         {
@@ -1393,8 +1393,8 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             else if (priorMode == 2)
             {
-                duo[position] += rawSampleSize / spec.aq.Budget;
-                dup[position] += standardError / spec.aq.Budget;
+                duo[position] += rawSampleSize / spec.PriorDrawSampler.Budget;
+                dup[position] += standardError / spec.PriorDrawSampler.Budget;
             }
             else
             {
@@ -1415,7 +1415,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         EnsureUpdated(null);
         DataTable dataTable = (probabilities ? new DataTable(bf(StringTable.a(18741))) : new DataTable(bf(StringTable.a(18713))));
         dataTable.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18800))));
-        foreach (string attributeName in bb_.Dimension.y)
+        foreach (string attributeName in bb_.Dimension.Alternatives)
         {
             dataTable.Columns.Add(new DataColumn(attributeName, Type.GetType(StringTable.a(18755))));
         }
@@ -1481,7 +1481,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         Scenario scenario = bb_;
         DesignSpec spec = scenario.Dimension;
-        List<Prior> priors = spec.aa;
+        List<Prior> priors = spec.Priors;
         DesignMatrix model = scenario.Model;
         int[] blocks = new int[ChoiceSetCount];
         for (int i = 0; i < ChoiceSetCount; i++)
@@ -1553,7 +1553,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         List<double> levels = new List<double>();
                         List<double> values = new List<double>();
                         double utility = 0.0;
-                        List<Ngene.Attribute> attributes = spec.ac[m];
+                        List<Ngene.Attribute> attributes = spec.Columns[m];
                         for (int n = 0; n < attributes.Count; n++)
                         {
                             Prior prior = priors[n];
@@ -1622,7 +1622,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     protected override void AddResultColumns(DataTable table, bool includeHidden)
     {
         DesignSpec spec = bc_.Dimension;
-        List<Prior> priors = spec.aa;
+        List<Prior> priors = spec.Priors;
         foreach (Prior item in priors)
         {
             if (!item.t || includeHidden)
@@ -1656,7 +1656,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     protected override List<string> GetColumnNames(bool includeHidden)
     {
         List<string> list = new List<string>();
-        foreach (Prior item in bc_.Dimension.aa)
+        foreach (Prior item in bc_.Dimension.Priors)
         {
             if (!item.t || includeHidden)
             {
@@ -1673,7 +1673,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 continue;
             }
             string str = "";
-            Prior prior = bc_.Dimension.aa[i];
+            Prior prior = bc_.Dimension.Priors[i];
             if (prior is GaussHermitePrior2)
             {
                 str = prior.b(bc_.Dimension) + StringTable.a(18466);
@@ -1689,7 +1689,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     protected override void BuildSummaryRows(bool detailed, List<List<string>> rows)
     {
-        List<Prior> priors = bb_.Dimension.aa;
+        List<Prior> priors = bb_.Dimension.Priors;
         List<string> list = new List<string>();
         list.Add(StringTable.a(18480));
         foreach (string item in GetColumnNames(!Options.UseCache))

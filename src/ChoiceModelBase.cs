@@ -145,7 +145,7 @@ public class ChoiceModelBase
             }
             else
             {
-                return bb_.Dimension.u;
+                return bb_.Dimension.Name;
             }
         }
     }
@@ -188,7 +188,7 @@ public class ChoiceModelBase
         {
             if (bb_ != null)
             {
-                return bb_.Dimension.v;
+                return bb_.Dimension.Options;
             }
             else if (OwnerLayer != null)
             {
@@ -206,7 +206,7 @@ public class ChoiceModelBase
         {
             if (bb_ != null)
             {
-                return bb_.Dimension.ag;
+                return bb_.Dimension.AlternativeCount;
             }
             else if (IsAggregate)
             {
@@ -311,7 +311,7 @@ public class ChoiceModelBase
         {
             if (bb_ != null)
             {
-                return bb_.Dimension.ar;
+                return bb_.Dimension.UsesPriorDraws;
             }
             if (IsAggregate)
             {
@@ -328,7 +328,7 @@ public class ChoiceModelBase
             {
                 // Weighted draws are chosen by matching the sampler's description against a fixed
                 // label.
-                return (bb_.Dimension.aq != null && bb_.Dimension.aq.Description == StringTable.a(24314));
+                return (bb_.Dimension.PriorDrawSampler != null && bb_.Dimension.PriorDrawSampler.Description == StringTable.a(24314));
             }
             if (IsAggregate)
             {
@@ -343,7 +343,7 @@ public class ChoiceModelBase
         {
             if (bb_ != null)
             {
-                return bb_.Dimension.aq;
+                return bb_.Dimension.PriorDrawSampler;
             }
             if (IsAggregate)
             {
@@ -374,7 +374,7 @@ public class ChoiceModelBase
     {
         bb_ = owner;
         IsAggregate = false;
-        foreach (ModelDefinition definition in owner.Dimension.au)
+        foreach (ModelDefinition definition in owner.Dimension.Models)
         {
             // A budget of -1 tells the working set no sampler is configured.
             int budget = -1;
@@ -525,7 +525,7 @@ public class ChoiceModelBase
             TotalCount = 0;
             EstimableParameters.Clear();
             dtw.Clear();
-            List<Ngene.Prior> priors = bb_.Dimension.aa;
+            List<Ngene.Prior> priors = bb_.Dimension.Priors;
             // Priors with flag t are counted in TotalCount but left out of reporting when the
             // cache option is on. This is how TotalCount and EffectiveCount can differ.
             bool useCache = Options.UseCache;
@@ -556,7 +556,7 @@ public class ChoiceModelBase
             dto = new double[ChoiceSituationCount, AlternativeCount];
             expUtilities = new double[AlternativeCount];
             int rows = ChoiceSituationCount * AlternativeCount;
-            int columns = bb_.Dimension.aj;
+            int columns = bb_.Dimension.ColumnCount;
             levels = new double[rows, columns];
             weightedLevels = new double[rows, columns];
             expectedLevels = new double[rows, columns];
@@ -641,9 +641,9 @@ public class ChoiceModelBase
             {
                 // Willingness-to-pay lookups match the definition name case-insensitively. An
                 // unknown name yields MaxValue instead of an exception.
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return workingSets[index].StdError;
                     }
@@ -695,9 +695,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return SumOf(workingSets[index].PathWeights);
                     }
@@ -733,9 +733,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MeanOf(workingSets[index].PathWeights);
                     }
@@ -780,9 +780,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MedianOf(workingSets[index].PathWeights);
                     }
@@ -819,9 +819,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return StdDevOf(workingSets[index].PathWeights);
                     }
@@ -857,9 +857,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MinimumOf(workingSets[index].PathWeights);
                     }
@@ -895,9 +895,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.au.Count; index++)
+                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.au[index].Name.ToLower() == condition.t.ToLower())
+                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MaximumOf(workingSets[index].PathWeights);
                     }
@@ -1225,7 +1225,7 @@ public class ChoiceModelBase
     {
         double maxSize = 0;
         int index = 0;
-        List<Ngene.Prior> priors = bb_.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.Priors;
         bool useCache = Options.UseCache;
         // The index counter advances only over priors that are reported and estimable. This keeps
         // it aligned with the reduced covariance produced by ReduceToIncluded and with the
@@ -1328,7 +1328,7 @@ public class ChoiceModelBase
     protected virtual void OnValueUpdated(int matrixKind, int drawKind, int draw, double weight)
     {
         DesignSpec spec = bb_.Dimension;
-        List<ModelDefinition> definitions = spec.au;
+        List<ModelDefinition> definitions = spec.Models;
         try
         {
             Matrix<double> covariance = InvertInformationMatrix(matrixKind);
@@ -1340,7 +1340,7 @@ public class ChoiceModelBase
                 // ratio in this definition. The definition must have at least one constraint, or
                 // indexing throws and the catch below invalidates the model.
                 Ngene.Prior denominatorPrior = definition.Constraints[0];
-                int denominatorIndex = spec.f(denominatorPrior);
+                int denominatorIndex = spec.ColumnOf(denominatorPrior);
                 double denominator = denominatorPrior.d(draw, drawKind, bb_.Counts);
                 double denominatorVariance = covariance[denominatorIndex, denominatorIndex];
                 double varianceSum = 0;
@@ -1352,7 +1352,7 @@ public class ChoiceModelBase
                     Ngene.Prior numeratorPrior = definition.Components[component];
                     double componentWeight = definition.Weights[component];
                     double numerator = numeratorPrior.d(draw, drawKind, bb_.Counts);
-                    int numeratorIndex = spec.f(numeratorPrior);
+                    int numeratorIndex = spec.ColumnOf(numeratorPrior);
                     double numeratorVariance = covariance[numeratorIndex, numeratorIndex];
                     double covarianceValue = covariance[numeratorIndex, denominatorIndex];
                     double ratio = numerator / denominator;
@@ -1440,19 +1440,19 @@ public class ChoiceModelBase
             Scenario current = bb_;
             DesignSpec spec = current.Dimension;
             DesignMatrix design = current.Model;
-            int alternativeCount = spec.y.Count;
+            int alternativeCount = spec.Alternatives.Count;
             attributeBalance = 0;
             double total = 0;
             int count = 0;
             for (int alternative = 0; alternative < alternativeCount; alternative++)
             {
-                List<Ngene.Attribute> attributes = spec.ac[alternative];
+                List<Ngene.Attribute> attributes = spec.Columns[alternative];
                 for (int index = 0; index < attributes.Count; index++)
                 {
                     Ngene.Attribute attribute = attributes[index];
                     // Only free, unlocked attributes whose prior passes the c check enter the
                     // chi-square average. With none, the balance stays 0.
-                    if ((attribute != null && attribute.IsFixed == false) && attribute.IsLocked == false && spec.aa[index].c(spec) == false)
+                    if ((attribute != null && attribute.IsFixed == false) && attribute.IsLocked == false && spec.Priors[index].c(spec) == false)
                     {
                         total += attribute.ComputeChiSquare(design);
                         count++;
@@ -1851,19 +1851,19 @@ public class ChoiceModelBase
         DesignMatrix design = current.Model;
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = spec.aa.Count;
+        int priorCount = spec.Priors.Count;
         dty = new double[rows, alternatives, priorCount];
         for (int row = 0; row < rows; row++)
         {
             for (int alternative = 0; alternative < alternatives; alternative++)
             {
-                List<Ngene.Attribute> attributes = spec.ac[alternative];
+                List<Ngene.Attribute> attributes = spec.Columns[alternative];
                 for (int index = 0; index < priorCount; index++)
                 {
                     Ngene.Attribute attribute = attributes[index];
                     if (attribute != null)
                     {
-                        dty[row, alternative, index] = attribute.Score(design, row, spec.ae[index], spec.ad[index]);
+                        dty[row, alternative, index] = attribute.Score(design, row, spec.Codings[index], spec.LevelColumns[index]);
                     }
                     else
                     {
@@ -1881,18 +1881,18 @@ public class ChoiceModelBase
         double total = 0;
         DesignMatrix design = bb_.Model;
         DesignSpec spec = bb_.Dimension;
-        int alternativeCount = spec.y.Count;
-        Ngene.Attribute attribute = spec.ac[alternative][attributeIndex];
+        int alternativeCount = spec.Alternatives.Count;
+        Ngene.Attribute attribute = spec.Columns[alternative][attributeIndex];
         if (attribute != null)
         {
-            int levelB = spec.ad[attributeIndex];
-            int levelA = spec.ae[attributeIndex];
+            int levelB = spec.LevelColumns[attributeIndex];
+            int levelA = spec.Codings[attributeIndex];
             double own = attribute.Score(design, row, levelA, levelB);
             for (int other = 0; other < alternativeCount; other++)
             {
                 if (other != alternative)
                 {
-                    Ngene.Attribute otherAttribute = bb_.Dimension.ac[other][attributeIndex];
+                    Ngene.Attribute otherAttribute = bb_.Dimension.Columns[other][attributeIndex];
                     double value = 0;
                     if (otherAttribute != null)
                     {
@@ -2058,7 +2058,7 @@ public class ChoiceModelBase
     {
         int size = information.ColumnCount;
         int index = 0;
-        foreach (Ngene.Prior prior in bb_.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
             if (IsEstimable(prior))
             {
@@ -2076,7 +2076,7 @@ public class ChoiceModelBase
     }
     protected void am(Matrix<double> information)
     {
-        List<Ngene.Prior> priors = bb_.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.Priors;
         int offset = 0;
         for (int index = 0; index < priors.Count; index++)
         {
@@ -2129,21 +2129,21 @@ public class ChoiceModelBase
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         int rows = ChoiceSituationCount;
-        int alternatives = spec.y.Count;
+        int alternatives = spec.Alternatives.Count;
         for (int row = 0; row < rows; row++)
         {
             for (int alternative = 0; alternative < alternatives; alternative++)
             {
                 double utility = 0;
-                List<Ngene.Attribute> attributes = spec.ac[alternative];
+                List<Ngene.Attribute> attributes = spec.Columns[alternative];
                 for (int index = 0; index < attributes.Count; index++)
                 {
                     Ngene.Attribute attribute = attributes[index];
                     if (attribute != null)
                     {
-                        double coefficient = spec.aa[index].d(draw, drawKind, current.Counts);
-                        int levelB = spec.ad[index];
-                        int levelA = spec.ae[index];
+                        double coefficient = spec.Priors[index].d(draw, drawKind, current.Counts);
+                        int levelB = spec.LevelColumns[index];
+                        int levelA = spec.Codings[index];
                         double level = attribute.Score(design, row, levelA, levelB);
                         if (bf_)
                         {
@@ -2206,14 +2206,14 @@ public class ChoiceModelBase
                 // Rows are laid out situation-major. Alternative j of situation r sits at r·J + j,
                 // the same layout WeightLevels and BuildScoreMatrix use.
                 int position = row * alternatives + alternative;
-                for (int index = 0; index < spec.ac[alternative].Count; index++)
+                for (int index = 0; index < spec.Columns[alternative].Count; index++)
                 {
-                    Ngene.Attribute attribute = spec.ac[alternative][index];
+                    Ngene.Attribute attribute = spec.Columns[alternative][index];
                     if (attribute != null)
                     {
-                        double coefficient = spec.aa[index].d(draw, drawKind, current.Counts);
-                        int levelA = spec.ae[index];
-                        int levelB = spec.ad[index];
+                        double coefficient = spec.Priors[index].d(draw, drawKind, current.Counts);
+                        int levelA = spec.Codings[index];
+                        int levelB = spec.LevelColumns[index];
                         double level = attribute.Score(design, row, levelA, levelB);
                         if (bf_)
                         {
@@ -2237,7 +2237,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = bb_.Dimension.aa.Count;
+        int priorCount = bb_.Dimension.Priors.Count;
         int position = 0;
         for (int row = 0; row < rows; row++)
         {
@@ -2255,7 +2255,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = bb_.Dimension.aa.Count;
+        int priorCount = bb_.Dimension.Priors.Count;
         for (int row = 0; row < rows; row++)
         {
             for (int index = 0; index < priorCount; index++)
@@ -2279,7 +2279,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = bb_.Dimension.aa.Count;
+        int priorCount = bb_.Dimension.Priors.Count;
         int position = 0;
         for (int row = 0; row < rows; row++)
         {
@@ -2380,7 +2380,7 @@ public class ChoiceModelBase
     /// </summary>
     protected virtual double DrawWeight(int draw)
     {
-        List<Ngene.Prior> priors = bc_.Dimension.aa;
+        List<Ngene.Prior> priors = bc_.Dimension.Priors;
         double weight = 1;
         foreach (Ngene.Prior prior in priors)
         {
@@ -2568,7 +2568,7 @@ public class ChoiceModelBase
             else
             {
                 builder.Append(StringTable.a(23136));
-                builder.Append(bb_.Dimension.u);
+                builder.Append(bb_.Dimension.Name);
             }
             builder.Append(StringTable.a(23161));
             builder.Append(Description);
@@ -2754,9 +2754,9 @@ public class ChoiceModelBase
                 }
             }
             rows.Add(sRow);
-            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.au.Count; definitionIndex++)
+            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.Models.Count; definitionIndex++)
             {
-                ModelDefinition definition = bb_.Dimension.au[definitionIndex];
+                ModelDefinition definition = bb_.Dimension.Models[definitionIndex];
                 Ngene.WorkingSet workingSet = workingSets[definitionIndex];
                 List<string> estimateRow = new List<string>();
                 // Dirty definitions get an extra weighted-variance row, matching StdError, which
@@ -2831,9 +2831,9 @@ public class ChoiceModelBase
             rows.Add(new List<string>());
             BuildSummaryRows(hasDraws, rows);
             int precision = Options.Precision;
-            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.au.Count; definitionIndex++)
+            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.Models.Count; definitionIndex++)
             {
-                ModelDefinition definition = bb_.Dimension.au[definitionIndex];
+                ModelDefinition definition = bb_.Dimension.Models[definitionIndex];
                 Ngene.WorkingSet workingSet = workingSets[definitionIndex];
                 rows.Add(new List<string>());
                 List<string> labelRow = new List<string>();
@@ -2971,7 +2971,7 @@ public class ChoiceModelBase
         rows.Add(names);
         List<string> priorRow = new List<string>();
         priorRow.Add(StringTable.a(18442));
-        foreach (Ngene.Prior prior in bb_.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
             if (prior.t == false || Options.UseCache == false)
             {
@@ -3067,10 +3067,10 @@ public class ChoiceModelBase
                 builder.Append(StringTable.a(24609));
             }
         }
-        else if (bb_.Dimension.u != "")
+        else if (bb_.Dimension.Name != "")
         {
             builder.Append(StringTable.a(26631));
-            builder.Append(bb_.Dimension.u);
+            builder.Append(bb_.Dimension.Name);
             builder.Append(StringTable.a(24609));
         }
         return builder.ToString();
@@ -3241,7 +3241,7 @@ public class ChoiceModelBase
             table = new DataTable(bf(StringTable.a(18713)));
         }
         table.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18755))));
-        foreach (string alternative in bb_.Dimension.y)
+        foreach (string alternative in bb_.Dimension.Alternatives)
         {
             table.Columns.Add(new DataColumn(alternative, Type.GetType(StringTable.a(18755))));
         }
@@ -3324,7 +3324,7 @@ public class ChoiceModelBase
     {
         List<string> lines = new List<string>();
         int valueCount = DrawSampler.ValueCount;
-        List<Ngene.Prior> priors = bb_.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.Priors;
         for (int draw = 1; draw <= DrawSampler.Budget; draw++)
         {
             StringBuilder builder = new StringBuilder();
@@ -3364,13 +3364,13 @@ public class ChoiceModelBase
         }
         // Five leading statistic columns come first, then one column per prior. One more column is
         // added for the weight in the weighted mode.
-        int columnCount = bb_.Dimension.aa.Count + 5;
+        int columnCount = bb_.Dimension.Priors.Count + 5;
         table.Columns.Add(new DataColumn(StringTable.a(21855), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(21850), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(21842), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(23493), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(23536), Type.GetType(StringTable.a(18755))));
-        foreach (Ngene.Prior prior in bb_.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
             table.Columns.Add(new DataColumn(prior.b(bb_.Dimension), Type.GetType(StringTable.a(18755))));
         }
@@ -3380,7 +3380,7 @@ public class ChoiceModelBase
             columnCount++;
         }
         int precision = Options.Precision;
-        List<Ngene.Prior> priors = bb_.Dimension.aa;
+        List<Ngene.Prior> priors = bb_.Dimension.Priors;
         for (int draw = 0; draw < DrawSampler.Budget; draw++)
         {
             object[] values = new object[columnCount];
@@ -3420,7 +3420,7 @@ public class ChoiceModelBase
         {
             spec = bb_.Dimension;
         }
-        foreach (Ngene.Prior prior in spec.aa)
+        foreach (Ngene.Prior prior in spec.Priors)
         {
             if (prior.t == false || includeAll)
             {
@@ -3434,7 +3434,7 @@ public class ChoiceModelBase
     protected virtual List<string> GetColumnNames(bool includeAll)
     {
         List<string> names = new List<string>();
-        foreach (Ngene.Prior prior in bb_.Dimension.aa)
+        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
             if (prior.t == false || includeAll)
             {

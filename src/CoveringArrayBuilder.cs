@@ -1172,9 +1172,9 @@ internal class PriorSampler : Sampler  //generates a full factorial design
             int total = 1;
             fixedIndex = 0;
             
-            if (spec.af.Count >= 1)
+            if (spec.ItemSets.Count >= 1)
             {
-                foreach (NodeBase node in spec.af[0].Items)
+                foreach (NodeBase node in spec.ItemSets[0].Items)
                 {
                     if (optimizer != null && optimizer.ShouldStop()) return false;
 
@@ -1183,7 +1183,7 @@ internal class PriorSampler : Sampler  //generates a full factorial design
                 }
             }
 
-            foreach (Prior prior in spec.aa)
+            foreach (Prior prior in spec.Priors)
             {
                 if (optimizer != null && optimizer.ShouldStop()) return false;
                 total = CollectPriors(prior, collected, counts, total, owners);
@@ -1248,9 +1248,9 @@ internal class PriorSampler : Sampler  //generates a full factorial design
             int total = 1;
             fixedIndex = 0;
 
-            if (spec.af.Count >= 1)
+            if (spec.ItemSets.Count >= 1)
             {
-                foreach (NodeBase node in spec.af[0].Items)
+                foreach (NodeBase node in spec.ItemSets[0].Items)
                 {
                     if (optimizer != null && optimizer.ShouldStop()) return false;
 
@@ -1259,7 +1259,7 @@ internal class PriorSampler : Sampler  //generates a full factorial design
                 }
             }
 
-            foreach (Prior prior in spec.aa)
+            foreach (Prior prior in spec.Priors)
             {
                 if (optimizer != null && optimizer.ShouldStop()) return false;
                 total = CollectPrior(prior, collected, counts, total);
@@ -1348,7 +1348,7 @@ internal class RandomSampler : Sampler  //generates a random design
     {
         if (!Built)
         {
-            foreach (Prior prior in spec.aa)
+            foreach (Prior prior in spec.Priors)
             {
                 if (!prior.ab && prior.w)
                 {
@@ -1359,7 +1359,7 @@ internal class RandomSampler : Sampler  //generates a random design
                 if (optimizer != null && optimizer.ShouldStop()) return false;
             }
 
-            foreach (ItemSet set in spec.af)
+            foreach (ItemSet set in spec.ItemSets)
             {
                 foreach (NodeBase node in set.Items)
                 {
@@ -1384,7 +1384,7 @@ internal class RandomSampler : Sampler  //generates a random design
 	{
 		if (!Built)
 		{
-            foreach (Prior prior in spec.aa)
+            foreach (Prior prior in spec.Priors)
             {
                 TabulatedPrior tabulated = prior as TabulatedPrior;
                 if (tabulated != null)

@@ -29,7 +29,7 @@ public class DetailReport : ChoiceModelBase
         get
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.u); sb.Append(StringTable.a(21892)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
+            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.Name); sb.Append(StringTable.a(21892)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
             return sb.ToString();
         }
     }
@@ -56,7 +56,7 @@ public class SummaryReport : ChoiceModelBase
         get
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.u); sb.Append(StringTable.a(21916)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
+            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.Name); sb.Append(StringTable.a(21916)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
             return sb.ToString();
         }
     }

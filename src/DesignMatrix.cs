@@ -1565,7 +1565,7 @@ public class DesignMatrix : ICloneable
         int columnCount;
         foreach (DesignSpec spec in SpaceSettings.Rules)
         {
-            foreach (List<Ngene.Attribute> group in spec.ac)
+            foreach (List<Ngene.Attribute> group in spec.Columns)
             {
                 foreach (Ngene.Attribute attribute in group)
                 {

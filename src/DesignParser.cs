@@ -2012,9 +2012,9 @@ internal class DesignParser : PatternParser
                     string name = item;
                     name = name.Trim().ToLower();
                     DesignSpec spec = new DesignSpec(options);
-                    spec.u = name;
-                    spec.y.Clear();
-                    spec.ece.Clear();
+                    spec.Name = name;
+                    spec.Alternatives.Clear();
+                    spec.Marks.Clear();
                     string[] levels = pair.Value.Split(',');
                     // A single level is rejected; a spec needs at least two.
                     if (levels.Length == 1)
@@ -2031,7 +2031,7 @@ internal class DesignParser : PatternParser
                             marked = true;
                             label = label.Substring(0, label.Length - 1).Trim();
                         }
-                        spec.c(label, marked);
+                        spec.AddAlternative(label, marked);
                     }
                     options.Rules.Add(spec);
                 }
@@ -2216,7 +2216,7 @@ internal class DesignParser : PatternParser
         int spanCount = 0;
         foreach (DesignSpec candidate in options.Rules)
         {
-            if (candidate.u.ToLower() == specName.ToLower())
+            if (candidate.Name.ToLower() == specName.ToLower())
             {
                 spec = candidate;
                 break;
@@ -2233,18 +2233,18 @@ internal class DesignParser : PatternParser
         int index = 0;
         // The alternative must be one of the spec's levels. Its position gives the matching marked
         // flag from spec.ece.
-        foreach (string level in spec.y)
+        foreach (string level in spec.Alternatives)
         {
             if (level.ToLower() == altName.ToLower())
             {
                 found = true;
-                marked = spec.ece[index];
+                marked = spec.Marks[index];
             }
             index++;
         }
         if (!found)
         {
-            string message = StringTable.a(1407) + spec.u + StringTable.a(26256);
+            string message = StringTable.a(1407) + spec.Name + StringTable.a(26256);
             Messages.Add(new ParseMessage(ParseMessage.Error, message));
             throw new ParseException(message);
         }
@@ -2254,7 +2254,7 @@ internal class DesignParser : PatternParser
         spanCount = spans.Count;
         // The spec is tagged with the name of the generator the attribute belongs to. For several
         // lines, the last one wins.
-        spec.x = generator.Name;
+        spec.GeneratorName = generator.Name;
         Ngene.Attribute attribute = null;
         if (factors.Length == 2)
         {
@@ -2297,7 +2297,7 @@ internal class DesignParser : PatternParser
         }
         foreach (PriorSpan span in spans)
         {
-            spec.d(span.Prior, altName, attribute, span.Start, span.End);
+            spec.AddColumn(span.Prior, altName, attribute, span.Start, span.End);
         }
     }
 
@@ -4228,7 +4228,7 @@ internal class DesignParser : PatternParser
                 DesignSpec spec = null;
                 foreach (DesignSpec candidate in options.Rules)
                 {
-                    if (candidate.u.ToLower() == specName.ToLower())
+                    if (candidate.Name.ToLower() == specName.ToLower())
                     {
                         spec = candidate;
                         break;
@@ -4271,7 +4271,7 @@ internal class DesignParser : PatternParser
                             string constraints = sides[1].Trim();
                             foreach (string constraint in constraints.Split(','))
                             {
-                                List<Ngene.Prior> priors = spec.a(constraint.Trim().ToLower());
+                                List<Ngene.Prior> priors = spec.FindPriors(constraint.Trim().ToLower());
                                 if (priors.Count == 0)
                                 {
                                     string message = StringTable.a(61407) + constraints + StringTable.a(26256);
@@ -4288,7 +4288,7 @@ internal class DesignParser : PatternParser
                             if (weights == StringTable.a(19086))
                             {
                                 var added = new Dictionary<string, string>();
-                                foreach (Ngene.Prior prior in spec.aa)
+                                foreach (Ngene.Prior prior in spec.Priors)
                                 {
                                     string label = prior.b(spec);
                                     // Labels are deduplicated, and a prior whose label equals the
@@ -4354,7 +4354,7 @@ internal class DesignParser : PatternParser
                                             throw new ParseException(message);
                                         }
                                     }
-                                    List<Ngene.Prior> matches = spec.a(name.ToLower());
+                                    List<Ngene.Prior> matches = spec.FindPriors(name.ToLower());
                                     if (matches.Count == 0)
                                     {
                                         string message = StringTable.a(60677) + name + StringTable.a(26256);
@@ -4390,7 +4390,7 @@ internal class DesignParser : PatternParser
                             Messages.Add(new ParseMessage(ParseMessage.Error, message));
                             throw new ParseException(message);
                         }
-                        spec.au.Add(model);
+                        spec.Models.Add(model);
                     }
                 }
             }
@@ -4740,7 +4740,7 @@ internal class DesignParser : PatternParser
         // have the same number of levels and identical values.
         if (HasFullCrossings)
         {
-            List<List<Ngene.Attribute>> rows = options.Rules[0].ac;
+            List<List<Ngene.Attribute>> rows = options.Rules[0].Columns;
             for (int column = 0; column < rows[0].Count; column++)
             {
                 var active = new List<Ngene.Attribute>();
@@ -4785,12 +4785,12 @@ internal class DesignParser : PatternParser
         }
         foreach (DesignSpec spec in options.Rules)
         {
-            int rowCount = spec.ac.Count;
-            int required = spec.ak;
+            int rowCount = spec.Columns.Count;
+            int required = spec.EstimatedCount;
             // Rows beyond the first times the generator depth must cover the spec's requirement.
             // If not, the message gives the smallest depth that would. For 7 required with 3 rows,
             // 7 divided by 2, rounded up, gives 4.
-            if (spec.ax.Depth * (rowCount - 1) < required)
+            if (spec.Generator.Depth * (rowCount - 1) < required)
             {
                 int minimum = 1;
                 if (rowCount > 1)
@@ -4813,7 +4813,7 @@ internal class DesignParser : PatternParser
                 throw new ParseException(message);
             }
             bool allFixed = true;
-            foreach (List<Ngene.Attribute> row in spec.ac)
+            foreach (List<Ngene.Attribute> row in spec.Columns)
             {
                 bool hasFixed = false;
                 int index = 0;
@@ -4821,7 +4821,7 @@ internal class DesignParser : PatternParser
                 var fixedNames = new List<string>();
                 foreach (Ngene.Attribute attribute in row)
                 {
-                    Ngene.Prior prior = spec.aa[index];
+                    Ngene.Prior prior = spec.Priors[index];
                     // Each row may have at most one fixed attribute whose prior is not flagged. If
                     // every row has one, the spec is rejected.
                     if (attribute != null && attribute.IsFixed && !prior.aa)
@@ -4847,7 +4847,7 @@ internal class DesignParser : PatternParser
             {
                 if (options.Rules.Count > 1)
                 {
-                    string message = StringTable.a(58581) + spec.u + StringTable.a(58157);
+                    string message = StringTable.a(58581) + spec.Name + StringTable.a(58157);
                     Messages.Add(new ParseMessage(ParseMessage.Error, message));
                     throw new ParseException(message);
                 }
@@ -4882,11 +4882,11 @@ internal class DesignParser : PatternParser
         foreach (DesignSpec spec in options.Rules)
         {
             // Warns when a flagged spec has some, but not all, priors with mean 0.
-            if (spec.ai)
+            if (spec.HasFixedPriorsOnly)
             {
                 int zeroCount = 0;
                 int total = 0;
-                foreach (Ngene.Prior prior in spec.aa)
+                foreach (Ngene.Prior prior in spec.Priors)
                 {
                     total++;
                     if (prior.Mean == 0d)
@@ -4926,11 +4926,11 @@ internal class DesignParser : PatternParser
         int measureCount = 0;
         foreach (DesignSpec spec in options.Rules)
         {
-            measureCount += spec.am;
+            measureCount += spec.BayesianPriorCount;
             // A longer index list only warns, while a shorter one is an error.
             if (options.HasIndexes)
             {
-                if (options.IndexList.Count > spec.am)
+                if (options.IndexList.Count > spec.BayesianPriorCount)
                 {
                     if (options.Rules.Count == 1)
                     {
@@ -4938,10 +4938,10 @@ internal class DesignParser : PatternParser
                     }
                     else
                     {
-                        Messages.Add(new ParseMessage(ParseMessage.Warning, StringTable.a(57403) + spec.u + StringTable.a(1579)));
+                        Messages.Add(new ParseMessage(ParseMessage.Warning, StringTable.a(57403) + spec.Name + StringTable.a(1579)));
                     }
                 }
-                else if (options.IndexList.Count < spec.am)
+                else if (options.IndexList.Count < spec.BayesianPriorCount)
                 {
                     string message = StringTable.a(57430);
                     Messages.Add(new ParseMessage(ParseMessage.Error, message));
@@ -4969,7 +4969,7 @@ internal class DesignParser : PatternParser
         int varianceCount = 0;
         foreach (DesignSpec spec in options.Rules)
         {
-            varianceCount += spec.an;
+            varianceCount += spec.RandomParameterCount;
         }
         if (HasVarianceGoal)
         {
@@ -4989,17 +4989,17 @@ internal class DesignParser : PatternParser
         foreach (DesignSpec spec in options.Rules)
         {
             bool hasMeasures = false;
-            if (spec.am > 0)
+            if (spec.BayesianPriorCount > 0)
             {
                 hasMeasures = true;
             }
             bool hasVariances = false;
-            if (spec.ao > 0)
+            if (spec.EstimatedRandomCount > 0)
             {
                 hasVariances = true;
             }
             bool hasCovariances = false;
-            if (spec.ap > 0)
+            if (spec.FixedMeanRandomCount > 0)
             {
                 hasCovariances = true;
             }
@@ -5010,14 +5010,14 @@ internal class DesignParser : PatternParser
             // has a cell for the spec.
             foreach (Condition condition in options.Conditions)
             {
-                bool applies = condition.n.ToLower() == spec.u.ToLower();
+                bool applies = condition.n.ToLower() == spec.Name.ToLower();
                 foreach (Table table in options.Steps)
                 {
                     if (condition.n.ToLower() == table.Name.ToLower())
                     {
                         foreach (Cell cell in table.Cells)
                         {
-                            if (cell.Key.ToLower() == spec.u.ToLower())
+                            if (cell.Key.ToLower() == spec.Name.ToLower())
                             {
                                 applies = true;
                             }
@@ -5032,7 +5032,7 @@ internal class DesignParser : PatternParser
                         string ending = StringTable.a(32743);
                         if (condition.n != "")
                         {
-                            where = StringTable.a(65498) + spec.u + StringTable.a(26256);
+                            where = StringTable.a(65498) + spec.Name + StringTable.a(26256);
                             ending = StringTable.a(65069);
                         }
                         string message = StringTable.a(65084) + where + StringTable.a(65132) + ending;
@@ -5068,9 +5068,9 @@ internal class DesignParser : PatternParser
             {
                 string where = "";
                 string ending = StringTable.a(32743);
-                if (spec.u != "")
+                if (spec.Name != "")
                 {
-                    where = StringTable.a(65498) + spec.u + StringTable.a(26256);
+                    where = StringTable.a(65498) + spec.Name + StringTable.a(26256);
                     ending = StringTable.a(65069);
                 }
                 string message = StringTable.a(65119) + where + StringTable.a(65203) + ending;
@@ -5081,9 +5081,9 @@ internal class DesignParser : PatternParser
             {
                 string where = "";
                 string ending = StringTable.a(32743);
-                if (spec.u != "")
+                if (spec.Name != "")
                 {
-                    where = StringTable.a(65498) + spec.u + StringTable.a(26256);
+                    where = StringTable.a(65498) + spec.Name + StringTable.a(26256);
                     ending = StringTable.a(65069);
                 }
                 string message = StringTable.a(65256) + where + StringTable.a(65244) + ending;
@@ -5094,9 +5094,9 @@ internal class DesignParser : PatternParser
             {
                 string where = "";
                 string ending = StringTable.a(32743);
-                if (spec.u != "")
+                if (spec.Name != "")
                 {
-                    where = StringTable.a(65498) + spec.u + StringTable.a(26256);
+                    where = StringTable.a(65498) + spec.Name + StringTable.a(26256);
                     ending = StringTable.a(65069);
                 }
                 string message = StringTable.a(64776) + where + StringTable.a(64888) + ending;
@@ -5108,9 +5108,9 @@ internal class DesignParser : PatternParser
         var tableNames = new Dictionary<string, int>();
         foreach (DesignSpec spec in options.Rules)
         {
-            if (!specNames.ContainsKey(spec.u.ToLower()))
+            if (!specNames.ContainsKey(spec.Name.ToLower()))
             {
-                specNames.Add(spec.u.ToLower(), 0);
+                specNames.Add(spec.Name.ToLower(), 0);
             }
         }
         foreach (Table table in options.Steps)
@@ -5163,12 +5163,12 @@ internal class DesignParser : PatternParser
                 string owner = "";
                 foreach (DesignSpec spec in options.Rules)
                 {
-                    foreach (ModelDefinition model in spec.au)
+                    foreach (ModelDefinition model in spec.Models)
                     {
                         if (model.Name.ToLower() == condition.t.ToLower())
                         {
                             found = true;
-                            owner = spec.u;
+                            owner = spec.Name;
                             break;
                         }
                     }
@@ -5306,48 +5306,48 @@ internal class DesignParser : PatternParser
             }
             foreach (DesignSpec other in others)
             {
-                if (other.y.Count != reference.y.Count)
+                if (other.Alternatives.Count != reference.Alternatives.Count)
                 {
-                    string message = FormatMessage(other.u, table.Name) + StringTable.a(63136);
+                    string message = FormatMessage(other.Name, table.Name) + StringTable.a(63136);
                     Messages.Add(new ParseMessage(ParseMessage.Error, message));
                     throw new ParseException(message);
                 }
-                if (other.ah != reference.ah)
+                if (other.DesignName != reference.DesignName)
                 {
-                    string message = FormatMessage(other.u, table.Name) + StringTable.a(63125);
+                    string message = FormatMessage(other.Name, table.Name) + StringTable.a(63125);
                     Messages.Add(new ParseMessage(ParseMessage.Error, message));
                     throw new ParseException(message);
                 }
-                for (int i = 0; i < reference.y.Count; i++)
+                for (int i = 0; i < reference.Alternatives.Count; i++)
                 {
-                    if (other.y[i] != reference.y[i])
+                    if (other.Alternatives[i] != reference.Alternatives[i])
                     {
-                        string message = FormatMessage(other.u, table.Name) + StringTable.a(63191);
+                        string message = FormatMessage(other.Name, table.Name) + StringTable.a(63191);
                         Messages.Add(new ParseMessage(ParseMessage.Error, message));
                         throw new ParseException(message);
                     }
                 }
             }
-            for (int row = 0; row < reference.ac.Count; row++)
+            for (int row = 0; row < reference.Columns.Count; row++)
             {
                 foreach (DesignSpec other in others)
                 {
-                    if (other.ac.Count != reference.ac.Count)
+                    if (other.Columns.Count != reference.Columns.Count)
                     {
-                        string message = FormatMessage(other.u, table.Name) + StringTable.a(62771);
+                        string message = FormatMessage(other.Name, table.Name) + StringTable.a(62771);
                         Messages.Add(new ParseMessage(ParseMessage.Error, message));
                         throw new ParseException(message);
                     }
                 }
-                for (int column = 0; column < reference.ac[row].Count; column++)
+                for (int column = 0; column < reference.Columns[row].Count; column++)
                 {
-                    Ngene.Attribute expected = reference.ac[row][column];
+                    Ngene.Attribute expected = reference.Columns[row][column];
                     foreach (DesignSpec other in others)
                     {
-                        Ngene.Attribute actual = other.ac[row][column];
+                        Ngene.Attribute actual = other.Columns[row][column];
                         if (expected == null && actual != null || expected != null && actual == null)
                         {
-                            string message = FormatMessage(other.u, table.Name) + StringTable.a(62846);
+                            string message = FormatMessage(other.Name, table.Name) + StringTable.a(62846);
                             Messages.Add(new ParseMessage(ParseMessage.Error, message));
                             throw new ParseException(message);
                         }
@@ -5355,13 +5355,13 @@ internal class DesignParser : PatternParser
                         {
                             if (expected.Name != actual.Name)
                             {
-                                string message = FormatMessage(other.u, table.Name) + StringTable.a(62887);
+                                string message = FormatMessage(other.Name, table.Name) + StringTable.a(62887);
                                 Messages.Add(new ParseMessage(ParseMessage.Error, message));
                                 throw new ParseException(message);
                             }
                             if (expected.ValueCount != actual.ValueCount)
                             {
-                                string message = FormatMessage(other.u, table.Name) + StringTable.a(62964) + expected.FullName + StringTable.a(26256);
+                                string message = FormatMessage(other.Name, table.Name) + StringTable.a(62964) + expected.FullName + StringTable.a(26256);
                                 Messages.Add(new ParseMessage(ParseMessage.Error, message));
                                 throw new ParseException(message);
                             }
@@ -5371,16 +5371,16 @@ internal class DesignParser : PatternParser
             }
             foreach (DesignSpec other in others)
             {
-                if (other.aa.Count != reference.aa.Count)
+                if (other.Priors.Count != reference.Priors.Count)
                 {
-                    string message = FormatMessage(other.u, table.Name) + StringTable.a(62502);
+                    string message = FormatMessage(other.Name, table.Name) + StringTable.a(62502);
                     Messages.Add(new ParseMessage(ParseMessage.Error, message));
                     throw new ParseException(message);
                 }
             }
-            for (int index = 0; index < reference.aa.Count; index++)
+            for (int index = 0; index < reference.Priors.Count; index++)
             {
-                Ngene.Prior expected = reference.aa[index];
+                Ngene.Prior expected = reference.Priors[index];
                 int expectedKind = 1;
                 if (expected is GaussHermitePrior2)
                 {
@@ -5392,10 +5392,10 @@ internal class DesignParser : PatternParser
                 }
                 foreach (DesignSpec other in others)
                 {
-                    Ngene.Prior actual = other.aa[index];
+                    Ngene.Prior actual = other.Priors[index];
                     if (actual.s != expected.s)
                     {
-                        string message = FormatMessage(other.u, table.Name) + StringTable.a(62488);
+                        string message = FormatMessage(other.Name, table.Name) + StringTable.a(62488);
                         Messages.Add(new ParseMessage(ParseMessage.Error, message));
                         throw new ParseException(message);
                     }
@@ -5410,7 +5410,7 @@ internal class DesignParser : PatternParser
                     }
                     if (actualKind != expectedKind)
                     {
-                        string message = FormatMessage(other.u, table.Name) + StringTable.a(62633) + expected.s + StringTable.a(26256);
+                        string message = FormatMessage(other.Name, table.Name) + StringTable.a(62633) + expected.s + StringTable.a(26256);
                         Messages.Add(new ParseMessage(ParseMessage.Error, message));
                         throw new ParseException(message);
                     }
@@ -5420,7 +5420,7 @@ internal class DesignParser : PatternParser
         bool hasFewLevels = false;
         foreach (DesignSpec spec in options.Rules)
         {
-            if (spec.y.Count < 3)
+            if (spec.Alternatives.Count < 3)
             {
                 hasFewLevels = true;
             }

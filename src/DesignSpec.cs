@@ -6,7 +6,8 @@ using Ngene;
 /// One utility specification of a design script (one named line of the spec group): its
 /// alternatives, the prior (parameter) columns with the attribute each alternative uses in that
 /// column, the models and the draw samplers. DesignParser fills it; ReportOptions validates it
-/// (e), prepares its draws (g, i) and turns it into a Scenario (b) for the evaluators.
+/// (Finish), prepares its draws (PreparePriorDraws, PrepareParameterDraws) and turns it into a
+/// Scenario (CreateScenario) for the evaluators.
 /// </summary>
 public class DesignSpec
 {
@@ -28,7 +29,7 @@ public class DesignSpec
     private GumbelSampler errorCache;
 
     /// <summary>Every choice situation takes part in simulated choices, whatever the design's row marks.</summary>
-    public bool s;
+    public bool SimulateAllRows;
 
     public DesignSpec(ReportOptions options)
     {
@@ -36,96 +37,96 @@ public class DesignSpec
     }
 
     /// <summary>Name of the spec (lower case, as written in the script).</summary>
-    public string u
+    public string Name
     {
         get { return this.name; }
         set { this.name = value; }
     }
 
     /// <summary>The options (design run) this spec belongs to.</summary>
-    public ReportOptions v
+    public ReportOptions Options
     {
         get { return this.options; }
     }
 
     /// <summary>Index of the spec's design matrix in Candidate.Nodes (same order as Sections).</summary>
-    public int w
+    public int MatrixIndex
     {
         get
         {
-            int index = this.options.Sections.IndexOf(this.ax);
+            int index = this.options.Sections.IndexOf(this.Generator);
             return index < 0 ? 0 : index;
         }
     }
 
     /// <summary>Name of the generator whose attributes the spec's terms use.</summary>
-    public string x
+    public string GeneratorName
     {
         get { return this.generatorName; }
         set { this.generatorName = value; }
     }
 
     /// <summary>The alternatives (levels of the spec line), in order.</summary>
-    public List<string> y
+    public List<string> Alternatives
     {
         get { return this.alternatives; }
     }
 
     /// <summary>Per alternative: marked in the script.</summary>
-    public List<bool> ece
+    public List<bool> Marks
     {
         get { return this.marks; }
     }
 
     /// <summary>The prior of each parameter column.</summary>
-    public List<Prior> aa
+    public List<Prior> Priors
     {
         get { return this.priors; }
     }
 
     /// <summary>Per alternative, per parameter column: the attribute scored there, or null.</summary>
-    public List<List<Ngene.Attribute>> ac
+    public List<List<Ngene.Attribute>> Columns
     {
         get { return this.columns; }
     }
 
     /// <summary>Per parameter column: the level (dummy/effects column) passed to Attribute.Score.</summary>
-    public List<int> ad
+    public List<int> LevelColumns
     {
         get { return this.levelColumns; }
     }
 
     /// <summary>Per parameter column: the coding (1 linear, 2 dummy, 3 effects) passed to Attribute.Score.</summary>
-    public List<int> ae
+    public List<int> Codings
     {
         get { return this.codings; }
     }
 
-    public List<ItemSet> af
+    public List<ItemSet> ItemSets
     {
         get { return this.itemSets; }
     }
 
     /// <summary>Number of alternatives.</summary>
-    public int ag
+    public int AlternativeCount
     {
         get { return this.alternatives.Count; }
     }
 
     /// <summary>Design name the cells of one table must share.</summary>
-    public string ah
+    public string DesignName
     {
         get { return this.generatorName; }
     }
 
     /// <summary>The spec has fixed priors only (no Bayesian priors, no random parameters).</summary>
-    public bool ai
+    public bool HasFixedPriorsOnly
     {
-        get { return this.am == 0 && this.an == 0; }
+        get { return this.BayesianPriorCount == 0 && this.RandomParameterCount == 0; }
     }
 
     /// <summary>Number of parameter columns.</summary>
-    public int aj
+    public int ColumnCount
     {
         get { return this.priors.Count; }
     }
@@ -134,7 +135,7 @@ public class DesignSpec
     /// Number of parameters to estimate: each prior whose mean is estimated, plus one spread for
     /// each random parameter.
     /// </summary>
-    public int ak
+    public int EstimatedCount
     {
         get
         {
@@ -155,7 +156,7 @@ public class DesignSpec
     }
 
     /// <summary>Number of Bayesian priors (drawn with the prior draws).</summary>
-    public int am
+    public int BayesianPriorCount
     {
         get
         {
@@ -172,13 +173,13 @@ public class DesignSpec
     }
 
     /// <summary>Number of random parameters (drawn with the random-parameter draws).</summary>
-    public int an
+    public int RandomParameterCount
     {
-        get { return this.ao + this.ap; }
+        get { return this.EstimatedRandomCount + this.FixedMeanRandomCount; }
     }
 
     /// <summary>Random parameters whose mean is estimated.</summary>
-    public int ao
+    public int EstimatedRandomCount
     {
         get
         {
@@ -195,7 +196,7 @@ public class DesignSpec
     }
 
     /// <summary>Random parameters with a fixed mean (error components).</summary>
-    public int ap
+    public int FixedMeanRandomCount
     {
         get
         {
@@ -211,34 +212,34 @@ public class DesignSpec
         }
     }
 
-    /// <summary>Sampler of the Bayesian prior draws; null until g has run or without Bayesian priors.</summary>
-    public Sampler aq
+    /// <summary>Sampler of the Bayesian prior draws; null until PreparePriorDraws has run or without Bayesian priors.</summary>
+    public Sampler PriorDrawSampler
     {
         get { return this.priorSampler; }
     }
 
     /// <summary>The spec uses Bayesian prior draws.</summary>
-    public bool ar
+    public bool UsesPriorDraws
     {
-        get { return this.am > 0; }
+        get { return this.BayesianPriorCount > 0; }
     }
 
     /// <summary>The random-parameter draws (one plain draw when there is no random parameter).</summary>
-    public ParameterDraws @as
+    public ParameterDraws Draws
     {
         get { return this.parameterDraws; }
     }
 
-    public List<ModelDefinition> au
+    public List<ModelDefinition> Models
     {
         get { return this.models; }
     }
 
     /// <summary>
     /// The generator the spec's attributes belong to: the section named like the spec, else the
-    /// one named x, else the first.
+    /// one named GeneratorName, else the first.
     /// </summary>
-    public DesignGenerator ax
+    public DesignGenerator Generator
     {
         get
         {
@@ -258,7 +259,7 @@ public class DesignSpec
     }
 
     /// <summary>Some prior carries information (a nonzero mean, a distribution or a random parameter).</summary>
-    public bool ay
+    public bool HasInformativePriors
     {
         get
         {
@@ -273,21 +274,21 @@ public class DesignSpec
         }
     }
 
-    /// <summary>Gumbel errors cached for simulated choices; reset by e.</summary>
-    public GumbelSampler n
+    /// <summary>Gumbel errors cached for simulated choices; reset by Finish.</summary>
+    public GumbelSampler ErrorCache
     {
         get { return this.errorCache; }
         set { this.errorCache = value; }
     }
 
-    /// <summary>Pairs of marked alternatives compared for dominance (filled by e).</summary>
+    /// <summary>Pairs of marked alternatives compared for dominance (filled by Finish).</summary>
     public List<List<AttributePair>> PairGroups
     {
         get { return this.pairGroups; }
     }
 
     /// <summary>Adds an alternative with its mark; it has no attribute in any column yet.</summary>
-    public void c(string alternative, bool marked)
+    public void AddAlternative(string alternative, bool marked)
     {
         this.alternatives.Add(alternative);
         this.marks.Add(marked);
@@ -303,9 +304,9 @@ public class DesignSpec
     /// Records that alternative uses attribute with prior: the prior gets a column (once), and the
     /// alternative's cell in that column is the attribute.
     /// </summary>
-    public void d(Prior prior, string alternative, Ngene.Attribute attribute, int coding, int column)
+    public void AddColumn(Prior prior, string alternative, Ngene.Attribute attribute, int coding, int column)
     {
-        int position = this.f(prior);
+        int position = this.ColumnOf(prior);
         if (position < 0)
         {
             this.priors.Add(prior);
@@ -327,7 +328,7 @@ public class DesignSpec
     }
 
     /// <summary>The priors with the given name (one per coded level).</summary>
-    public List<Prior> a(string priorName)
+    public List<Prior> FindPriors(string priorName)
     {
         var found = new List<Prior>();
         foreach (Prior prior in this.priors)
@@ -341,7 +342,7 @@ public class DesignSpec
     }
 
     /// <summary>Column of the prior, -1 if it is not one of the spec's.</summary>
-    public int f(Prior prior)
+    public int ColumnOf(Prior prior)
     {
         return this.priors.IndexOf(prior);
     }
@@ -351,7 +352,7 @@ public class DesignSpec
     /// (generic) alternatives for the dominance check, one group per pair of alternatives, one
     /// attribute pair per parameter column both use.
     /// </summary>
-    public void e(List<ParseMessage> messages)
+    public void Finish(List<ParseMessage> messages)
     {
         this.messages = messages;
         this.priorSampler = null;
@@ -391,9 +392,9 @@ public class DesignSpec
     }
 
     /// <summary>Prepares the Bayesian prior draws (if the spec has Bayesian priors).</summary>
-    public bool g(DesignNode node, MessageHandler config, ProgressHandler progress)
+    public bool PreparePriorDraws(DesignNode node, MessageHandler config, ProgressHandler progress)
     {
-        if (this.am == 0)
+        if (this.BayesianPriorCount == 0)
         {
             return true;
         }
@@ -405,9 +406,9 @@ public class DesignSpec
     }
 
     /// <summary>Prepares the random-parameter draws (if the spec has random parameters).</summary>
-    public bool i(DesignNode node, MessageHandler config, ProgressHandler progress)
+    public bool PrepareParameterDraws(DesignNode node, MessageHandler config, ProgressHandler progress)
     {
-        if (this.an == 0)
+        if (this.RandomParameterCount == 0)
         {
             return true;
         }
@@ -424,15 +425,15 @@ public class DesignSpec
         return true;
     }
 
-    public Scenario b(Candidate candidate)
+    public Scenario CreateScenario(Candidate candidate)
     {
         return new Scenario(this, candidate);
     }
 
     /// <summary>The spec has random parameters.</summary>
-    public bool k()
+    public bool HasRandomParameters()
     {
-        return this.an > 0;
+        return this.RandomParameterCount > 0;
     }
 
     /// <summary>
@@ -492,9 +493,9 @@ public class ParameterDraws
 {
     public Sampler Sampler;
     /// <summary>Draw kind: 1 no random parameter, 2 random draws, 3 quadrature grid rows.</summary>
-    public int ac = 1;
+    public int Kind = 1;
     /// <summary>Number of draws.</summary>
-    public int aa = 1;
+    public int Count = 1;
 
     public ParameterDraws()
     {
@@ -503,7 +504,7 @@ public class ParameterDraws
     public ParameterDraws(Sampler sampler, int kind, int count)
     {
         this.Sampler = sampler;
-        this.ac = kind;
-        this.aa = Math.Max(1, count);
+        this.Kind = kind;
+        this.Count = Math.Max(1, count);
     }
 }

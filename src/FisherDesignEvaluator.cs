@@ -143,13 +143,13 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            return bc_.Dimension.aa.Count;
+            return bc_.Dimension.Priors.Count;
         }
     }
 
     protected int activeOutputCount { get { return activeCount; } }
 
-    protected int pointCount => bc_.Dimension.ag;
+    protected int pointCount => bc_.Dimension.AlternativeCount;
 
     protected int sampleSize => ChoiceSituationCount;
 
@@ -293,7 +293,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             bool excludeFlagged = Options.UseCache;
             for (int index = 0; index < priorCount; index++)
             {
-                Prior prior = spec.aa[index];
+                Prior prior = spec.Priors[index];
                 if (prior.t && excludeFlagged)
                 {
                     if (!prior.aa)
@@ -327,7 +327,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             // fixed ones only in paired mode, and only for the two prior types with a spread.
             for (int index = 0; index < priorCount; index++)
             {
-                Prior prior = spec.aa[index];
+                Prior prior = spec.Priors[index];
                 if (prior.t && !prior.aa)
                 {
                     this.excludedCount++;
@@ -422,7 +422,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 ak();
                 // The five steps depend on one another in this order: utilities, probabilities,
                 // first derivatives, second derivatives, then the weighted sums.
-                for (int draw = 0; draw < bb_.Dimension.@as.aa; draw++)
+                for (int draw = 0; draw < bb_.Dimension.Draws.Count; draw++)
                 {
                     // Returning here skips ReleaseBuffers, so the large buffers stay allocated
                     // until the next evaluation.
@@ -520,7 +520,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         int size = matrix.ColumnCount;
         int position = 0;
-        List<Prior> priors = bb_.Dimension.aa;
+        List<Prior> priors = bb_.Dimension.Priors;
         int count = priorCount;
         foreach (Prior prior in priors)
         {
@@ -545,7 +545,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         {
             if (IsActive(index))
             {
-                Prior prior = bc_.Dimension.aa[index];
+                Prior prior = bc_.Dimension.Priors[index];
                 if (IsEstimable(prior))
                 {
                     if (prior.ae)
@@ -609,18 +609,18 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         Scenario scenario = bb_;
         DesignSpec spec = scenario.Dimension;
-        int alternativeCount = spec.y.Count;
+        int alternativeCount = spec.Alternatives.Count;
         for (int respondent = 0; respondent < ChoiceSituationCount; respondent++)
         {
             for (int alternative = 0; alternative < alternativeCount; alternative++)
             {
                 double utility = 0;
-                List<Ngene.Attribute> attributes = spec.ac[alternative];
+                List<Ngene.Attribute> attributes = spec.Columns[alternative];
                 for (int attributeIndex = 0; attributeIndex < attributes.Count; attributeIndex++)
                 {
                     if (attributes[attributeIndex] != null)
                     {
-                        Prior prior = spec.aa[attributeIndex];
+                        Prior prior = spec.Priors[attributeIndex];
                         double value = EvaluatePrior(prior, draw, index, mode);
                         if (bf_)
                         {
@@ -654,12 +654,12 @@ public class FisherDesignEvaluator : ChoiceModelBase
         // evaluated at its point value without drawing.
         if (prior.aa)
         {
-            return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, index, mode, bb_.Counts);
+            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
         }
 
         if (AverageMode)
         {
-            return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, index, mode, bb_.Counts);
+            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
         }
 
         return prior.d(index, mode, bb_.Counts);
@@ -681,7 +681,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     {
                         if (bf_)
                         {
-                            Prior prior = spec.aa[parameter];
+                            Prior prior = spec.Priors[parameter];
                             double value = EvaluatePrior(prior, draw, index, mode);
                             if (value == 0)
                             {
@@ -731,7 +731,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     {
                         if (bf_)
                         {
-                            Prior prior = spec.aa[parameter];
+                            Prior prior = spec.Priors[parameter];
                             double value = EvaluatePrior(prior, draw, index, mode);
                             if (value == 0)
                             {
@@ -772,7 +772,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                         {
                             if (bf_)
                             {
-                                Prior prior = spec.aa[first];
+                                Prior prior = spec.Priors[first];
                                 double value = EvaluatePrior(prior, draw, index, mode);
                                 if (value == 0)
                                 {
@@ -837,7 +837,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         double weight = GetDrawWeight(draw);
 
-        int drawType = bb_.Dimension.@as.ac;
+        int drawType = bb_.Dimension.Draws.Kind;
         int respondents = sampleSize;
         int points = pointCount;
         int priors = priorCount;
@@ -873,7 +873,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 {
                     for (int parameter = 0; parameter < priors; parameter++)
                     {
-                        Prior prior = spec.aa[parameter];
+                        Prior prior = spec.Priors[parameter];
                         double meanBasis = prior.bw(1, draw, drawType, index, mode);
                         // Slot 0 accumulates the derivative with respect to the mean; slot 1, only
                         // for active priors, the derivative with respect to the spread, each
@@ -899,8 +899,8 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     {
                         for (int second = 0; second < priors; second++)
                         {
-                            Prior firstPrior = spec.aa[first];
-                            Prior secondPrior = spec.aa[second];
+                            Prior firstPrior = spec.Priors[first];
+                            Prior secondPrior = spec.Priors[second];
                             double term = hessianBlock[first, second, point, respondent] * weight;
                             // Inactive priors have only a mean component, so their spread slots
                             // stay zero and only the [0,0] or mean-side slots are filled.
@@ -945,17 +945,17 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         // Draw type 3 uses product quadrature weights; every other type weights draws evenly, e.g.
         // 1/500 for 500 draws.
-        if (bb_.Dimension.@as.ac == 3)
+        if (bb_.Dimension.Draws.Kind == 3)
         {
             return ComputeWeightProduct(draw);
         }
 
-        return 1d / bb_.Dimension.@as.aa;
+        return 1d / bb_.Dimension.Draws.Count;
     }
 
     protected virtual double ComputeWeightProduct(int draw)
     {
-        List<Prior> priors = bb_.Dimension.aa;
+        List<Prior> priors = bb_.Dimension.Priors;
         double product = 1d;
         foreach (Prior prior in priors)
         {
@@ -1058,7 +1058,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         {
             if (IsActive(parameter))
             {
-                Prior prior = spec.aa[parameter];
+                Prior prior = spec.Priors[parameter];
                 // Same exclusion rule as Initialize uses when it fills dtw for active priors; if
                 // the two drift apart the spread columns no longer line up with the covariance.
                 if (!prior.t || !Options.UseCache || (PairedMode && prior.aa))
@@ -1096,8 +1096,8 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     }
                     else if (mode == 2)
                     {
-                        duo[column] += rawRatio / spec.aq.Budget;
-                        dup[column] += error / spec.aq.Budget;
+                        duo[column] += rawRatio / spec.PriorDrawSampler.Budget;
+                        dup[column] += error / spec.PriorDrawSampler.Budget;
                     }
                     else if (mode == 3)
                     {
@@ -1117,7 +1117,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected override DataTable BuildResultTable(bool probabilities)
     {
-        List<string> alternatives = this.bb_.Dimension.y;
+        List<string> alternatives = this.bb_.Dimension.Alternatives;
         int respondents = this.ChoiceSituationCount;
         int alternativeCount = this.AlternativeCount;
         int precision = this.Options.Precision;
@@ -1177,7 +1177,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     protected override void AddResultColumns(DataTable table, bool includeFlagged)
     {
         DesignSpec spec = bc_.Dimension;
-        List<Prior> priors = spec.aa;
+        List<Prior> priors = spec.Priors;
 
         foreach (Prior prior in priors)
         {
@@ -1219,7 +1219,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         List<string> names = new List<string>();
         DesignSpec spec = bc_.Dimension;
-        List<Prior> priors = spec.aa;
+        List<Prior> priors = spec.Priors;
 
         foreach (Prior prior in priors)
         {
@@ -1260,7 +1260,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected override void BuildSummaryRows(bool detailed, List<List<string>> rows)
     {
-        List<Prior> priors = bb_.Dimension.aa;
+        List<Prior> priors = bb_.Dimension.Priors;
         bool excludeFlagged = Options.UseCache;
         int precision = this.Options.Precision;
         List<string> headerRow = new List<string>();

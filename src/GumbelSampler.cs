@@ -17,7 +17,7 @@ public class GumbelSampler
 
     public GumbelSampler(DesignSpec spec, int respondents, int choiceSets, int blocks, int kind, int seed)
     {
-        this.alternatives = spec.ag;
+        this.alternatives = spec.AlternativeCount;
         this.choiceSets = choiceSets;
         this.respondents = respondents;
         this.blocks = blocks;

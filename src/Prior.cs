@@ -175,7 +175,7 @@ namespace Ngene
         {
             int same = 0;
             int position = 0;
-            foreach (Prior other in spec.aa)
+            foreach (Prior other in spec.Priors)
             {
                 if (string.Equals(other.s, s, StringComparison.OrdinalIgnoreCase))
                 {
@@ -199,7 +199,7 @@ namespace Ngene
         /// </summary>
         public virtual bool c(DesignSpec spec)
         {
-            foreach (Prior other in spec.aa)
+            foreach (Prior other in spec.Priors)
             {
                 if (other == this)
                 {

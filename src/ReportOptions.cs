@@ -710,7 +710,7 @@ public class ReportOptions : OutputSettings
     {
       foreach (DesignSpec spec in this.Rules)
       {
-        spec.e(messages);
+        spec.Finish(messages);
       }
       foreach (DesignGenerator generator in this.Sections)
       {
@@ -782,15 +782,15 @@ public class ReportOptions : OutputSettings
       foreach (DesignSpec spec in this.Rules)
       {
         // Both checks must pass before the rule's scenario is built.
-        if (!spec.g(node, config, progress))
+        if (!spec.PreparePriorDraws(node, config, progress))
         { return null; }
 
-          if (!spec.i(node, config, progress))
+          if (!spec.PrepareParameterDraws(node, config, progress))
           {
               return null;
           }
 
-          Scenario scenario = spec.b(candidate);
+          Scenario scenario = spec.CreateScenario(candidate);
         candidate.AddGroup(scenario);
       }
 
@@ -850,7 +850,7 @@ public class ReportOptions : OutputSettings
     {
       foreach (DesignSpec spec in this.Rules)
       {
-        if (spec.k())
+        if (spec.HasRandomParameters())
         {
           return true;
         }
@@ -910,7 +910,7 @@ public class ReportOptions : OutputSettings
       {
         foreach (DesignSpec spec in this.Rules)
         {
-          if (spec.ay)
+          if (spec.HasInformativePriors)
           {
             return true;
           }

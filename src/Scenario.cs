@@ -454,7 +454,7 @@ public class Scenario
         this.visitCount++;
         // The limit is exclusive of overflow: with a scaled limit of 5, calls 1 to 5 pass and call
         // 6 returns false without recording its key.
-        if (this.visitCount > this.Dimension.v.ScaledUpperLimit)
+        if (this.visitCount > this.Dimension.Options.ScaledUpperLimit)
         {
             return false;
         }
@@ -484,7 +484,7 @@ public class Scenario
     public Scenario(DesignSpec spec, Candidate candidate)
     {
         this.Dimension = spec;
-        this.Model = candidate.Nodes[this.Dimension.w];
+        this.Model = candidate.Nodes[this.Dimension.MatrixIndex];
         this.Root = new ChoiceModelBase(this);
         if (candidate.Model.ForceUpdate)
         {
@@ -492,7 +492,7 @@ public class Scenario
             this.ExtraRoot.bf_ = true;
         }
         bool hasColumns;
-        foreach (ItemSet itemSet in this.Dimension.af)
+        foreach (ItemSet itemSet in this.Dimension.ItemSets)
         {
             SummaryReport summary = new SummaryReport(this);
             summary.b(itemSet);
@@ -507,14 +507,14 @@ public class Scenario
         {
             this.Block = new InteractionCalculator(this);
         }
-        bool hasRows = this.Dimension.ao > 0;
-        hasColumns = (this.Dimension.ap > 0);
+        bool hasRows = this.Dimension.EstimatedRandomCount > 0;
+        hasColumns = (this.Dimension.FixedMeanRandomCount > 0);
         if (hasRows)
         {
             this.Rows = new FisherDesignEvaluator(this, true, false);
             // When highlighted, the scalar slot holds a ModelFitter; the extra scalar evaluators
             // stay plain ChoiceDesignEvaluators either way.
-            if (this.Dimension.v.IsHighlighted)
+            if (this.Dimension.Options.IsHighlighted)
             {
                 this.RowsScalar = new ModelFitter(this, true, false);
             }
@@ -533,7 +533,7 @@ public class Scenario
         if (hasColumns)
         {
             this.Columns = new FisherDesignEvaluator(this, false, true);
-            if (this.Dimension.v.IsHighlighted)
+            if (this.Dimension.Options.IsHighlighted)
             {
                 this.ColumnsScalar = new ModelFitter(this, false, true);
             }
@@ -554,7 +554,7 @@ public class Scenario
         if (hasRows & hasColumns)
         {
             this.RowColumns = new FisherDesignEvaluator(this, true, true);
-            if (this.Dimension.v.IsHighlighted)
+            if (this.Dimension.Options.IsHighlighted)
             {
                 this.RowColumnScalar = new ModelFitter(this, true, true);
             }
@@ -578,7 +578,7 @@ public class Scenario
     public Scenario CloneFor(Candidate candidate)
     {
         Scenario clone = this.MemberwiseClone() as Scenario;
-        clone.Model = candidate.Nodes[this.Dimension.w];
+        clone.Model = candidate.Nodes[this.Dimension.MatrixIndex];
         if (this.Root != null)
         {
             clone.Root = this.Root.c(clone);
@@ -728,14 +728,14 @@ public class Scenario
     /// </summary>
     public string GetLabel()
     {
-        if (this.Dimension.aq != null)
+        if (this.Dimension.PriorDrawSampler != null)
         {
             double percentage = 0;
-            if (this.Dimension.v.UpperLimit != 0)
+            if (this.Dimension.Options.UpperLimit != 0)
             {
-                percentage = Math.Round((double)(this.visitCount) * 100 / this.Dimension.v.UpperLimit, 1);
+                percentage = Math.Round((double)(this.visitCount) * 100 / this.Dimension.Options.UpperLimit, 1);
             }
-            return percentage.ToString() + StringTable.a(29484) + this.Dimension.v.Multiplier.ToString() + StringTable.a(17376);
+            return percentage.ToString() + StringTable.a(29484) + this.Dimension.Options.Multiplier.ToString() + StringTable.a(17376);
         }
         return "";
     }
@@ -756,7 +756,7 @@ public class Scenario
             }
         }
         List<List<int>> products = new List<List<int>>();
-        foreach (List<Ngene.Attribute> group in this.Dimension.ac)
+        foreach (List<Ngene.Attribute> group in this.Dimension.Columns)
         {
             foreach (Ngene.Attribute attribute in group)
             {

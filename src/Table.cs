@@ -72,7 +72,7 @@ public class Table
         {
             foreach (Cell cell in this.Cells)
             {
-                if (cell.Dimension.am == 0)
+                if (cell.Dimension.BayesianPriorCount == 0)
                 {
                     return false;
                 }

@@ -77,7 +77,7 @@ class FileBackedSampleSource : Sampler
             {
                 this.random = new Random(this.Precision);
             }
-            foreach (Prior p in spec.aa) 
+            foreach (Prior p in spec.Priors) 
             {
                 // Only priors that are flagged by w and not yet marked by ab are drawn. Setting ab
                 // afterwards stops a prior shared by several item sets being drawn twice.
@@ -90,7 +90,7 @@ class FileBackedSampleSource : Sampler
                 // Built still unset and earlier priors already marked.
                 if (optimizer != null && optimizer.ShouldStop()) return false;
             }
-            foreach (ItemSet c in spec.af) 
+            foreach (ItemSet c in spec.ItemSets) 
             {
                 foreach (NodeBase u in c.Items)
                 {
@@ -118,7 +118,7 @@ class FileBackedSampleSource : Sampler
             {
                 this.random = new Random(this.Precision);
             }
-            foreach (Prior p in spec.aa)
+            foreach (Prior p in spec.Priors)
             {
                 TabulatedPrior p2 = p as TabulatedPrior;
                 if (p2 != null)
@@ -418,18 +418,18 @@ public class SampleBuffer : Sampler
     {
         if (!this.Built) //if it hasn't been done yet
         {
-            foreach (Prior p in spec.aa)
+            foreach (Prior p in spec.Priors)
             {
                 if (!p.ab && p.w)
                 {
                     if (!p.bq(this, config)) return false;
                     // Only top-level priors get x set from the spec. Item-set priors below do not.
-                    p.x = spec.v.UpperLimit;
+                    p.x = spec.Options.UpperLimit;
                     p.ab = true;
                 }
                 if (optimizer != null && optimizer.ShouldStop()) return false;
             }
-            foreach (ItemSet c in spec.af)
+            foreach (ItemSet c in spec.ItemSets)
             {
                 foreach (NodeBase u in c.Items)
                 {
@@ -485,7 +485,7 @@ public class SampleBuffer : Sampler
     {
         if (!this.Built) //if it hasn't been done yet
         {
-            foreach (Prior p in spec.aa)
+            foreach (Prior p in spec.Priors)
             {
                 TabulatedPrior p2 = p as TabulatedPrior;
                 if (p2 != null)

@@ -34,9 +34,9 @@ public class EngineTests
         generator.Depth = 6;
         generator.Width = 6;
         DesignSpec spec = new DesignSpec(options);
-        spec.u = "test";
-        spec.c("alt1", false);
-        spec.c("alt2", false);
+        spec.Name = "test";
+        spec.AddAlternative("alt1", false);
+        spec.AddAlternative("alt2", false);
         Ngene.Prior[] priors = { new Ngene.Prior { s = "b1", Mean = 0.5 }, new Ngene.Prior { s = "b2", Mean = -0.3 } };
         foreach (string name in new string[] { "alt1", "alt2" })
         {
@@ -54,7 +54,7 @@ public class EngineTests
                 alternative.a(attribute);
                 generator.AddAttribute(attribute);
                 attribute.Context = generator;
-                spec.d(priors[i], name, attribute, 1, 0);
+                spec.AddColumn(priors[i], name, attribute, 1, 0);
             }
         }
         options.Sections.Add(generator);

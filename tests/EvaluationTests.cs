@@ -46,18 +46,18 @@ public class EvaluationTests
             matrix.SetValue(design[cell / 4, cell % 4], cell / 4, cell % 4);
         }
         DesignSpec spec = new DesignSpec(options);
-        spec.u = "test";
-        spec.c("alt1", false);
-        spec.c("alt2", false);
+        spec.Name = "test";
+        spec.AddAlternative("alt1", false);
+        spec.AddAlternative("alt2", false);
         first.s = "b1";
         second.s = "b2";
         // Linear coding (1): the attribute's raw level enters the utility.
         for (int column = 0; column < 4; column++)
         {
-            spec.d(column % 2 == 0 ? first : second, column < 2 ? "alt1" : "alt2", attributes[column], 1, 0);
+            spec.AddColumn(column % 2 == 0 ? first : second, column < 2 ? "alt1" : "alt2", attributes[column], 1, 0);
         }
-        Assert.True(spec.g(null, null, null));
-        Assert.True(spec.i(null, null, null));
+        Assert.True(spec.PreparePriorDraws(null, null, null));
+        Assert.True(spec.PrepareParameterDraws(null, null, null));
         Candidate candidate = new Candidate(options);
         candidate.Nodes.Add(matrix);
         return new Scenario(spec, candidate);

@@ -70,13 +70,13 @@ public class ParserTests
 
         var options = (ReportOptions)parser.GetSpec();
         DesignSpec spec = Assert.Single(options.Rules);
-        Assert.Equal("s", spec.u);
-        Assert.Equal(new List<string> { "alt1", "alt2" }, spec.y);
+        Assert.Equal("s", spec.Name);
+        Assert.Equal(new List<string> { "alt1", "alt2" }, spec.Alternatives);
         // Three generic priors, each used by both alternatives.
-        Assert.Equal(3, spec.aa.Count);
-        Assert.Equal(0.2, spec.aa[1].Mean, 10);
-        Assert.Equal(2, spec.ac.Count);
-        Assert.All(spec.ac, row => Assert.DoesNotContain(null, row));
+        Assert.Equal(3, spec.Priors.Count);
+        Assert.Equal(0.2, spec.Priors[1].Mean, 10);
+        Assert.Equal(2, spec.Columns.Count);
+        Assert.All(spec.Columns, row => Assert.DoesNotContain(null, row));
         Assert.Equal(12, options.Sections[0].Depth);
         Assert.All(options.Sections[0].Alternatives, alternative => Assert.Equal(3, alternative.dnt.Count));
         Assert.DoesNotContain(parser.GetMessages(), m => m.GetLevelName() == K(19759));

@@ -167,7 +167,7 @@ namespace Ngene
         {
             get
             {
-                return bb_.Dimension.aa.Count;
+                return bb_.Dimension.Priors.Count;
             }
         }
 
@@ -175,7 +175,7 @@ namespace Ngene
         {
             get
             {
-                return bb_.Dimension.ag;
+                return bb_.Dimension.AlternativeCount;
             }
         }
 
@@ -191,7 +191,7 @@ namespace Ngene
         {
             get
             {
-                return bb_.Dimension.@as.aa;
+                return bb_.Dimension.Draws.Count;
             }
         }
 
@@ -261,7 +261,7 @@ namespace Ngene
             {
                 StringBuilder description = new StringBuilder();
                 description.Append(StringTable.a(23136));
-                description.Append(bb_.Dimension.u);
+                description.Append(bb_.Dimension.Name);
                 description.Append(StringTable.a(23161));
                 description.Append(this.Description);
                 return description.ToString();
@@ -410,7 +410,7 @@ namespace Ngene
             int nAlternatives = NumAlternatives;
             int nRows = this.NumRows;
             int nbeta = ParameterCount;
-            List<Prior> priors = bb_.Dimension.aa;
+            List<Prior> priors = bb_.Dimension.Priors;
             bool excludeFixed = Options.UseCache;
             SDNLog = new double[nAlternatives, nRows];
             SNLog = new double[nAlternatives, nRows];
@@ -797,17 +797,17 @@ namespace Ngene
                 // is used, with a respondent count of 1.
                 if (Options.AllowEmpty)
                 {
-                    return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.@as.ac, point, mode, bb_.Counts);
+                    return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
                 }
-                return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, point, mode, bb_.Counts);
+                return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
             }
             if (IncludeRandom)
             {
                 if (Options.AllowEmpty)
                 {
-                    return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.@as.ac, point, mode, bb_.Counts);
+                    return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
                 }
-                return prior.bk(draw, 0, 1, bb_.Dimension.@as.ac, point, mode, bb_.Counts);
+                return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
             }
             return prior.d(point, mode, bb_.Counts);
         }
@@ -818,7 +818,7 @@ namespace Ngene
         protected override void ComputeUtilities(int point, int mode, int draw)
         {
             Int32 NRows = ChoiceSituationCount;
-            Int32 NAlt = bb_.Dimension.y.Count;
+            Int32 NAlt = bb_.Dimension.Alternatives.Count;
             DesignSpec spec = bb_.Dimension;
             DesignMatrix design = bb_.Model;
 
@@ -829,20 +829,20 @@ namespace Ngene
                 for (Int32 my_alt_count = 0; my_alt_count < NAlt; my_alt_count++)
                 {
                     double my_Utility = 0;
-                    List<Attribute> lll = spec.ac[my_alt_count];
+                    List<Attribute> lll = spec.Columns[my_alt_count];
                     for (Int32 Attribut_count = 0; Attribut_count < lll.Count; Attribut_count++)
                     {
                         Attribute my_Attribute = lll[Attribut_count];
                             if (my_Attribute != null)
                             {
-                                Prior my_Prior = spec.aa[Attribut_count];
+                                Prior my_Prior = spec.Priors[Attribut_count];
 
                                 // The row's respondent is passed, so per-respondent weights
                                 // from GetWeight are used for the utilities here.
                                 double Weight = GetWeight(my_Prior, draw, respondent, point, mode);
 
-                                Int32 indMat = spec.ad[Attribut_count];
-                                Int32 indEq = spec.ae[Attribut_count];
+                                Int32 indMat = spec.LevelColumns[Attribut_count];
+                                Int32 indEq = spec.Codings[Attribut_count];
 
                                 double Attribut_Value = my_Attribute.Score(design, rowLoop, indEq, indMat);
                                 my_Utility += Weight * Attribut_Value;
@@ -897,11 +897,11 @@ namespace Ngene
                 {
                     for (int u = 0; u < nParams; u++)
                     {
-                        Attribute att = priorSet.ac[o][u];
+                        Attribute att = priorSet.Columns[o][u];
                         if (att != null)
                         {
-                            int indEq = priorSet.ae[u];
-                            int indMat = priorSet.ad[u];
+                            int indEq = priorSet.Codings[u];
+                            int indMat = priorSet.LevelColumns[u];
                             double val = att.Score(evaluate, i, indEq, indMat);
                             // Probability-weighted attribute value. Summed over the alternatives
                             // in llog, it is the expected attribute value for the row. If an
@@ -934,12 +934,12 @@ namespace Ngene
                 {
                     for (int k = 0; k < nParams; k++)
                     {
-                        Attribute att = priorSet.ac[fv][k];
+                        Attribute att = priorSet.Columns[fv][k];
                         double val = 0.0;
                         if (att != null)
                         {
-                            int indEq = priorSet.ae[k];
-                            int indMat = priorSet.ad[k];
+                            int indEq = priorSet.Codings[k];
+                            int indMat = priorSet.LevelColumns[k];
                             val = att.Score(evaluate, i, indEq, indMat);
                         }
                         // dP/dbeta for a logit: P * (x - E[x]). For example, with P = 0.4, x = 1
@@ -968,11 +968,11 @@ namespace Ngene
                     {
                         for (int u = 0; u < nParams; u++)
                         {
-                            Attribute att = priorSet.ac[l][n];
+                            Attribute att = priorSet.Columns[l][n];
                             if (att != null)
                             {
-                                int index = priorSet.ae[n];
-                                int fr = priorSet.ad[n];
+                                int index = priorSet.Codings[n];
+                                int fr = priorSet.LevelColumns[n];
                                 double val = att.Score(evaluate, i, index, fr);
                                 // The first index n scales by the attribute, while u selects the
                                 // derivative. Summed over alternatives in DNLogLik, this is sum_a
@@ -1032,13 +1032,13 @@ namespace Ngene
             // Probability of the sequence of choices
             double seqProb = this.GetProbSeq(draw);
 
-            int drawType = bb_.Dimension.@as.ac;
+            int drawType = bb_.Dimension.Draws.Kind;
             DesignMatrix design = bb_.Model;
             int na = NumAlternatives;
             int nInd = this.NumRows;
             int nParams = ParameterCount;
             int indN = this.NumRespondents;
-            List<Prior> priorSet = bb_.Dimension.aa;
+            List<Prior> priorSet = bb_.Dimension.Priors;
 
             for (int k = 0; k < na; k++)
             {
@@ -1248,13 +1248,13 @@ namespace Ngene
             // Draw type 3 weights each draw by the product of the priors' weights for that draw.
             // Every other type uses equal weights 1/NumDraws. For example, 200 draws each get a
             // weight of 0.005.
-            if (bb_.Dimension.@as.ac == 3)
+            if (bb_.Dimension.Draws.Kind == 3)
             {
                 return ProductOfPriorMoments(ind);
             }
             else
             {
-                return 1.0 / bb_.Dimension.@as.aa;
+                return 1.0 / bb_.Dimension.Draws.Count;
             }
         }
 
@@ -1266,7 +1266,7 @@ namespace Ngene
         protected override double ProductOfPriorMoments(int ind)
         {
             double my_SeqProb = 1.0;
-            foreach (Prior my_Prior in bb_.Dimension.aa)
+            foreach (Prior my_Prior in bb_.Dimension.Priors)
             {
                 // The weight lookup is 1-based, so draw index 0 asks for weight 1.
                 double val = my_Prior.bx(ind + 1);
@@ -1368,8 +1368,8 @@ namespace Ngene
         {
             base.AccumulateVariance(stage, mode, point, weight);
             int nParams = ParameterCount;
-            int drawsNeeded = bb_.Dimension.aq == null ? 1 : bb_.Dimension.aq.Budget;
-            List<Prior> parameterPriorArray = bb_.Dimension.aa;
+            int drawsNeeded = bb_.Dimension.PriorDrawSampler == null ? 1 : bb_.Dimension.PriorDrawSampler.Budget;
+            List<Prior> parameterPriorArray = bb_.Dimension.Priors;
             bool excludeFixed = Options.UseCache;
             int scalepos = 0;
             for (int scale = 0; scale < nParams; scale++)
@@ -1460,7 +1460,7 @@ namespace Ngene
             }
 
             dataTable.Columns.Add(new System.Data.DataColumn(StringTable.a(18785), System.Type.GetType(StringTable.a(18800))));
-            foreach (string mat in bb_.Dimension.y)
+            foreach (string mat in bb_.Dimension.Alternatives)
             {
                 dataTable.Columns.Add(new System.Data.DataColumn(mat, System.Type.GetType(StringTable.a(18755))));
             }
@@ -1537,7 +1537,7 @@ namespace Ngene
         /// <span class="code-SummaryComment"></summary></span>
         protected override void AddResultColumns(System.Data.DataTable table, bool includeAll)
         {
-            foreach (Prior pri in bb_.Dimension.aa)
+            foreach (Prior pri in bb_.Dimension.Priors)
             {
                 if (!pri.t || includeAll)
                 {
@@ -1553,7 +1553,7 @@ namespace Ngene
                 if (NLogPriors[i])
                 {
                     string name = "";
-                    Prior pri = bb_.Dimension.aa[i];
+                    Prior pri = bb_.Dimension.Priors[i];
                     GaussHermitePrior2 bk = pri as GaussHermitePrior2;
                     BlendedPrior dkm = pri as BlendedPrior;
                     if (bk != null)
@@ -1576,7 +1576,7 @@ namespace Ngene
         {
             var exportColumnHeaders = new List<string>();
 
-            foreach (Prior pri in bb_.Dimension.aa)
+            foreach (Prior pri in bb_.Dimension.Priors)
             {
                 if (!pri.t || includeAll)
                 {
@@ -1592,7 +1592,7 @@ namespace Ngene
                 if (NLogPriors[i])
                 {
                     string name = "";
-                    Prior pri = bb_.Dimension.aa[i];
+                    Prior pri = bb_.Dimension.Priors[i];
                     GaussHermitePrior2 bk = pri as GaussHermitePrior2;
                     BlendedPrior dkm = pri as BlendedPrior;
                     if (bk != null)
@@ -1631,7 +1631,7 @@ namespace Ngene
             List<string> r2 = new List<string>();
             r2.Add(StringTable.a(18442));
 
-            foreach (Prior pri in bb_.Dimension.aa)
+            foreach (Prior pri in bb_.Dimension.Priors)
             {
                 if (!pri.t || !Options.UseCache)
                 {
@@ -1645,7 +1645,7 @@ namespace Ngene
             {
                 if (NLogPriors[i])
                 {
-                    Prior pri = bb_.Dimension.aa[i];
+                    Prior pri = bb_.Dimension.Priors[i];
                     r2.Add(pri.by().Mean.ToString());
                 }
             }
