@@ -369,18 +369,18 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 // dtw flags each matrix row as reported (true) or hidden. Hidden rows are
                 // non-fixed priors with t set while bd_.cy is on, and this list must match the row
                 // order used by BuildInformationMatrix.
-                if (!prior.t || !Options.UseCache)
+                if (!prior.IsHidden || !Options.UseCache)
                 {
-                    if (!prior.aa)
+                    if (!prior.HasFixedMean)
                     {
                         dtw.Add(item: true);
                     }
                 }
-                else if (!prior.aa)
+                else if (!prior.HasFixedMean)
                 {
                     dtw.Add(item: false);
                 }
-                if (prior.aa)
+                if (prior.HasFixedMean)
                 {
                     meanParameterIndex[i] = -1;
                     excludedParameterCount++;
@@ -396,7 +396,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             for (int j = 0; j < parameters; j++)
             {
                 Prior prior = spec.Priors[j];
-                if (prior.t && !prior.aa)
+                if (prior.IsHidden && !prior.HasFixedMean)
                 {
                     hiddenParameterCount++;
                 }
@@ -404,14 +404,14 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 BlendedPrior blendedPrior = prior as BlendedPrior;
                 // Spread parameters exist only for GaussHermitePrior2 or BlendedPrior. Non-fixed
                 // priors need IncludeRandom and fixed priors need IncludeFixed.
-                bool randomMean = (gaussPrior != null || blendedPrior != null) && IncludeRandom && !prior.aa;
-                bool randomFixed = (gaussPrior != null || blendedPrior != null) && IncludeFixed && prior.aa;
+                bool randomMean = (gaussPrior != null || blendedPrior != null) && IncludeRandom && !prior.HasFixedMean;
+                bool randomFixed = (gaussPrior != null || blendedPrior != null) && IncludeFixed && prior.HasFixedMean;
                 if (randomMean || randomFixed)
                 {
                     hasSpreadParameter[j] = true;
                     spreadParameterIndex[j] = spreadParameterCount;
                     spreadParameterCount++;
-                    if (!prior.t || !Options.UseCache || (randomFixed && prior.aa))
+                    if (!prior.IsHidden || !Options.UseCache || (randomFixed && prior.HasFixedMean))
                     {
                         dtw.Add(item: true);
                     }
@@ -604,7 +604,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             if (IsEstimable(item))
             {
-                if (item.ae)
+                if (item.ZeroInformation)
                 {
                     for (int i = 0; i < columnCount; i++)
                     {
@@ -624,7 +624,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             Prior prior = spec.Priors[j];
             if (IsEstimable(prior))
             {
-                if (prior.ae)
+                if (prior.ZeroInformation)
                 {
                     for (int k = 0; k < columnCount; k++)
                     {
@@ -785,7 +785,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     private double GetSimulationValue(Prior prior, int respondent, int block, int priorDraw, int priorMode)
     {
-        if (prior.aa)
+        if (prior.HasFixedMean)
         {
             if (Options.AllowNull)
             {
@@ -801,28 +801,28 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             }
             return prior.GetEntry(respondent, 0, priorDraw, priorMode, bb_.Counts);
         }
-        return prior.d(priorDraw, priorMode, bb_.Counts);
+        return prior.ValueAt(priorDraw, priorMode, bb_.Counts);
     }
 
     private double GetDrawValue(Prior prior, int draw, int block, int priorDraw, int priorMode)
     {
-        if (prior.aa)
+        if (prior.HasFixedMean)
         {
             if (Options.AllowEmpty)
             {
-                return prior.bk(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+                return prior.ParameterValue(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
             }
-            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
         }
         if (IncludeRandom)
         {
             if (Options.AllowEmpty)
             {
-                return prior.bk(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+                return prior.ParameterValue(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
             }
-            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
         }
-        return prior.d(priorDraw, priorMode, bb_.Counts);
+        return prior.ValueAt(priorDraw, priorMode, bb_.Counts);
     }
 
     protected virtual void ComputeUtilities(int priorDraw, int priorMode, int draw)
@@ -1052,8 +1052,8 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         double[] spreadBasis = new double[parameters];
         for (int k = 0; k < parameters; k++)
         {
-            meanBasis[k] = priors[k].bw(1, draw, drawType, priorDraw, priorMode);
-            spreadBasis[k] = priors[k].bw(2, draw, drawType, priorDraw, priorMode);
+            meanBasis[k] = priors[k].ParameterDerivative(1, draw, drawType, priorDraw, priorMode);
+            spreadBasis[k] = priors[k].ParameterDerivative(2, draw, drawType, priorDraw, priorMode);
         }
         for (int l = 0; l < alternatives; l++)
         {
@@ -1255,7 +1255,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         double product = 1.0;
         foreach (Prior item in priors)
         {
-            double probability = item.bx(draw + 1);
+            double probability = item.ParameterWeight(draw + 1);
             product *= probability;
         }
         return product;
@@ -1359,11 +1359,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 continue;
             }
             Prior prior = priors[i];
-            if (prior.t && Options.UseCache && (!IncludeFixed || !prior.aa))
+            if (prior.IsHidden && Options.UseCache && (!IncludeFixed || !prior.HasFixedMean))
             {
                 continue;
             }
-            double scaleMean = prior.by().d(priorDraw, priorMode, scenario.Counts);
+            double scaleMean = prior.SpreadPrior().ValueAt(priorDraw, priorMode, scenario.Counts);
             // Spread entries are assumed to fill the last spreadParameterCount positions. The
             // skipping rule above must match the dtw layout built in Initialize, or the positions
             // shift.
@@ -1510,10 +1510,10 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         List<string> list = new List<string>();
         foreach (Prior item in priors)
         {
-            if (!item.aa || IncludeFixed)
+            if (!item.HasFixedMean || IncludeFixed)
             {
                 parameterCount++;
-                list.Add(item.b(spec));
+                list.Add(item.Label(spec));
             }
         }
         foreach (string item2 in list)
@@ -1557,7 +1557,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         for (int n = 0; n < attributes.Count; n++)
                         {
                             Prior prior = priors[n];
-                            if (!prior.aa || IncludeFixed)
+                            if (!prior.HasFixedMean || IncludeFixed)
                             {
                                 double value = 0.0;
                                 double level = 0.0;
@@ -1625,11 +1625,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         List<Prior> priors = spec.Priors;
         foreach (Prior item in priors)
         {
-            if (!item.t || includeHidden)
+            if (!item.IsHidden || includeHidden)
             {
-                if (!item.aa)
+                if (!item.HasFixedMean)
                 {
-                    table.Columns.Add(new DataColumn(item.b(spec), Type.GetType(StringTable.a(18755))));
+                    table.Columns.Add(new DataColumn(item.Label(spec), Type.GetType(StringTable.a(18755))));
                 }
             }
         }
@@ -1643,11 +1643,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             Prior prior = priors[i];
             if (prior is GaussHermitePrior2)
             {
-                text = prior.b(spec) + StringTable.a(18466);
+                text = prior.Label(spec) + StringTable.a(18466);
             }
             else if (prior is BlendedPrior)
             {
-                text = prior.b(spec) + StringTable.a(18488);
+                text = prior.Label(spec) + StringTable.a(18488);
             }
             table.Columns.Add(new DataColumn(text, Type.GetType(StringTable.a(18755))));
         }
@@ -1658,11 +1658,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         List<string> list = new List<string>();
         foreach (Prior item in bc_.Dimension.Priors)
         {
-            if (!item.t || includeHidden)
+            if (!item.IsHidden || includeHidden)
             {
-                if (!item.aa)
+                if (!item.HasFixedMean)
                 {
-                    list.Add(item.b(bc_.Dimension));
+                    list.Add(item.Label(bc_.Dimension));
                 }
             }
         }
@@ -1676,11 +1676,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             Prior prior = bc_.Dimension.Priors[i];
             if (prior is GaussHermitePrior2)
             {
-                str = prior.b(bc_.Dimension) + StringTable.a(18466);
+                str = prior.Label(bc_.Dimension) + StringTable.a(18466);
             }
             else if (prior is BlendedPrior)
             {
-                str = prior.b(bc_.Dimension) + StringTable.a(18488);
+                str = prior.Label(bc_.Dimension) + StringTable.a(18488);
             }
             list.Add(str);
         }
@@ -1701,7 +1701,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         list2.Add(StringTable.a(18442));
         foreach (Prior item2 in priors)
         {
-            if ((!item2.t || !Options.UseCache) && !item2.aa)
+            if ((!item2.IsHidden || !Options.UseCache) && !item2.HasFixedMean)
             {
                 list2.Add(item2.Mean.ToString());
             }
@@ -1711,7 +1711,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             if (IsRandomParameter(i))
             {
                 Prior prior = priors[i];
-                list2.Add(prior.by().Mean.ToString());
+                list2.Add(prior.SpreadPrior().Mean.ToString());
             }
         }
         rows.Add(list2);

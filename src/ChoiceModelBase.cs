@@ -535,7 +535,7 @@ public class ChoiceModelBase
                 {
                     EstimableParameters.Add(true);
                     TotalCount += 1;
-                    if (prior.t && useCache)
+                    if (prior.IsHidden && useCache)
                     {
                         dtw.Add(false);
                     }
@@ -589,7 +589,7 @@ public class ChoiceModelBase
     }
     protected bool IsEstimable(Ngene.Prior prior)
     {
-        if (prior.aa == true)
+        if (prior.HasFixedMean == true)
         {
             return false;
         }
@@ -1232,11 +1232,11 @@ public class ChoiceModelBase
         // EffectiveCount-length arrays.
         foreach (Ngene.Prior prior in priors)
         {
-            if (prior.t == false || useCache == false)
+            if (prior.IsHidden == false || useCache == false)
             {
-                if (prior.aa == false)
+                if (prior.HasFixedMean == false)
                 {
-                    double value = prior.d(draw, drawKind, bb_.Counts);
+                    double value = prior.ValueAt(draw, drawKind, bb_.Counts);
                     double variance = GetCovarianceMatrix(matrixKind)[index, index];
                     // Sample size needed for this parameter to reach significance at zValue:
                     // z²·var/β². Example: z=1.96, var=0.04, β=0.5 gives 3.8416·0.04/0.25 ≈ 0.61.
@@ -1341,7 +1341,7 @@ public class ChoiceModelBase
                 // indexing throws and the catch below invalidates the model.
                 Ngene.Prior denominatorPrior = definition.Constraints[0];
                 int denominatorIndex = spec.ColumnOf(denominatorPrior);
-                double denominator = denominatorPrior.d(draw, drawKind, bb_.Counts);
+                double denominator = denominatorPrior.ValueAt(draw, drawKind, bb_.Counts);
                 double denominatorVariance = covariance[denominatorIndex, denominatorIndex];
                 double varianceSum = 0;
                 double weightedVarianceSum = 0;
@@ -1351,7 +1351,7 @@ public class ChoiceModelBase
                 {
                     Ngene.Prior numeratorPrior = definition.Components[component];
                     double componentWeight = definition.Weights[component];
-                    double numerator = numeratorPrior.d(draw, drawKind, bb_.Counts);
+                    double numerator = numeratorPrior.ValueAt(draw, drawKind, bb_.Counts);
                     int numeratorIndex = spec.ColumnOf(numeratorPrior);
                     double numeratorVariance = covariance[numeratorIndex, numeratorIndex];
                     double covarianceValue = covariance[numeratorIndex, denominatorIndex];
@@ -1452,7 +1452,7 @@ public class ChoiceModelBase
                     Ngene.Attribute attribute = attributes[index];
                     // Only free, unlocked attributes whose prior passes the c check enter the
                     // chi-square average. With none, the balance stays 0.
-                    if ((attribute != null && attribute.IsFixed == false) && attribute.IsLocked == false && spec.Priors[index].c(spec) == false)
+                    if ((attribute != null && attribute.IsFixed == false) && attribute.IsLocked == false && spec.Priors[index].IsFurtherLevel(spec) == false)
                     {
                         total += attribute.ComputeChiSquare(design);
                         count++;
@@ -2062,7 +2062,7 @@ public class ChoiceModelBase
         {
             if (IsEstimable(prior))
             {
-                if (prior.ae == true)
+                if (prior.ZeroInformation == true)
                 {
                     for (int other = 0; other < size; other++)
                     {
@@ -2085,7 +2085,7 @@ public class ChoiceModelBase
             {
                 // A prior variance term u² is added to the diagonal. This mirrors a Bayesian
                 // precision contribution to the information.
-                information[index, index] = information[index, index] + prior.u * prior.u;
+                information[index, index] = information[index, index] + prior.Spread * prior.Spread;
             }
             else if (prior is BlendedPrior)
             {
@@ -2099,11 +2099,11 @@ public class ChoiceModelBase
                 GaussHermitePrior2 compound = prior as GaussHermitePrior2;
                 if (compound.OffsetPrior is GaussHermitePrior)
                 {
-                    information[index, index] = information[index, index] + compound.OffsetPrior.u * compound.OffsetPrior.u;
+                    information[index, index] = information[index, index] + compound.OffsetPrior.Spread * compound.OffsetPrior.Spread;
                 }
                 if (compound.ScalePrior is GaussHermitePrior)
                 {
-                    information[index + offset, index + offset] = information[index + offset, index + offset] + compound.ScalePrior.u * compound.ScalePrior.u;
+                    information[index + offset, index + offset] = information[index + offset, index + offset] + compound.ScalePrior.Spread * compound.ScalePrior.Spread;
                 }
             }
         }
@@ -2141,7 +2141,7 @@ public class ChoiceModelBase
                     Ngene.Attribute attribute = attributes[index];
                     if (attribute != null)
                     {
-                        double coefficient = spec.Priors[index].d(draw, drawKind, current.Counts);
+                        double coefficient = spec.Priors[index].ValueAt(draw, drawKind, current.Counts);
                         int levelB = spec.LevelColumns[index];
                         int levelA = spec.Codings[index];
                         double level = attribute.Score(design, row, levelA, levelB);
@@ -2211,7 +2211,7 @@ public class ChoiceModelBase
                     Ngene.Attribute attribute = spec.Columns[alternative][index];
                     if (attribute != null)
                     {
-                        double coefficient = spec.Priors[index].d(draw, drawKind, current.Counts);
+                        double coefficient = spec.Priors[index].ValueAt(draw, drawKind, current.Counts);
                         int levelA = spec.Codings[index];
                         int levelB = spec.LevelColumns[index];
                         double level = attribute.Score(design, row, levelA, levelB);
@@ -2384,9 +2384,9 @@ public class ChoiceModelBase
         double weight = 1;
         foreach (Ngene.Prior prior in priors)
         {
-            foreach (Ngene.Prior component in prior.bu())
+            foreach (Ngene.Prior component in prior.DrawnPriors())
             {
-                double value = component.f(draw);
+                double value = component.NodeWeight(draw);
                 weight *= value;
             }
         }
@@ -2973,7 +2973,7 @@ public class ChoiceModelBase
         priorRow.Add(StringTable.a(18442));
         foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
-            if (prior.t == false || Options.UseCache == false)
+            if (prior.IsHidden == false || Options.UseCache == false)
             {
                 priorRow.Add(prior.Mean.ToString());
             }
@@ -3330,9 +3330,9 @@ public class ChoiceModelBase
             StringBuilder builder = new StringBuilder();
             foreach (Ngene.Prior prior in priors)
             {
-                if (prior.t == false)
+                if (prior.IsHidden == false)
                 {
-                    double value = prior.d(draw, valueCount, bb_.Counts);
+                    double value = prior.ValueAt(draw, valueCount, bb_.Counts);
                     builder.Append(value.ToString());
                     builder.Append(StringTable.a(18549));
                 }
@@ -3372,7 +3372,7 @@ public class ChoiceModelBase
         table.Columns.Add(new DataColumn(StringTable.a(23536), Type.GetType(StringTable.a(18755))));
         foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
-            table.Columns.Add(new DataColumn(prior.b(bb_.Dimension), Type.GetType(StringTable.a(18755))));
+            table.Columns.Add(new DataColumn(prior.Label(bb_.Dimension), Type.GetType(StringTable.a(18755))));
         }
         if (UsesWeightedDraws)
         {
@@ -3395,7 +3395,7 @@ public class ChoiceModelBase
             for (index = 0; index < priors.Count; index++)
             {
                 Ngene.Prior prior = priors[index];
-                values[index + 5] = Math.Round(prior.d(draw + 1, drawKind, bb_.Counts), precision);
+                values[index + 5] = Math.Round(prior.ValueAt(draw + 1, drawKind, bb_.Counts), precision);
             }
             if (UsesWeightedDraws)
             {
@@ -3422,11 +3422,11 @@ public class ChoiceModelBase
         }
         foreach (Ngene.Prior prior in spec.Priors)
         {
-            if (prior.t == false || includeAll)
+            if (prior.IsHidden == false || includeAll)
             {
                 if (IsEstimable(prior))
                 {
-                    table.Columns.Add(new DataColumn(prior.b(spec), Type.GetType(StringTable.a(18755))));
+                    table.Columns.Add(new DataColumn(prior.Label(spec), Type.GetType(StringTable.a(18755))));
                 }
             }
         }
@@ -3436,11 +3436,11 @@ public class ChoiceModelBase
         List<string> names = new List<string>();
         foreach (Ngene.Prior prior in bb_.Dimension.Priors)
         {
-            if (prior.t == false || includeAll)
+            if (prior.IsHidden == false || includeAll)
             {
                 if (IsEstimable(prior))
                 {
-                    names.Add(prior.b(bb_.Dimension));
+                    names.Add(prior.Label(bb_.Dimension));
                 }
             }
         }

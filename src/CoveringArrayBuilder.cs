@@ -1130,30 +1130,30 @@ internal class PriorSampler : Sampler  //generates a full factorial design
     protected int CollectPriors(Prior prior, List<Prior> collected, List<int> counts, int total, List<Prior> owners)
     {
         int result = total;
-        List<Prior> children = prior.bu();
+        List<Prior> children = prior.DrawnPriors();
         bool added = false;
 
         foreach (Prior child in children)
-            if (child.w && child.af && !child.ab)
+            if (child.IsBayesian && child.CanUseNodes && !child.IsPrepared)
             {
                 if (IsFixed)
-                    child.z = FixedLevel;
+                    child.NodeCount = FixedLevel;
                 else if (HasFixedValuesFlag)
                 {
                     // Fixed values are taken in collection order, one for each prior. There must
                     // be at least as many fixed values as eligible priors or the index runs past
                     // the list.
-                    child.z = FixedValues[fixedIndex];
+                    child.NodeCount = FixedValues[fixedIndex];
                     fixedIndex++;
                 }
 
                 collected.Add(child);
-                int count = child.z;
+                int count = child.NodeCount;
                 result *= count;
                 counts.Add(count);
                 // Marking the child stops it from being collected twice when it is reachable again
                 // later in the same pass.
-                child.ab = true;
+                child.IsPrepared = true;
                 added = true;
             }
 
@@ -1192,7 +1192,7 @@ internal class PriorSampler : Sampler  //generates a full factorial design
             // Every prior that contributed a child gets the final row total, not the partial
             // product at the time it was collected.
             foreach (Prior owner in owners)
-                owner.x = total;
+                owner.DrawCount = total;
 
             // Full factorial index columns: the last collected prior changes every row, and each
             // earlier one repeats its value for a block equal to the product of the counts after
@@ -1223,7 +1223,7 @@ internal class PriorSampler : Sampler  //generates a full factorial design
                     }
                 }
 
-                prior.bp(indices);
+                prior.SetNodeIndices(indices);
                 // The block size grows by this prior's level count, so the next prior to the left
                 // holds each value for a whole cycle of the priors to its right.
                 blockSize *= count;
@@ -1265,8 +1265,8 @@ internal class PriorSampler : Sampler  //generates a full factorial design
                 total = CollectPrior(prior, collected, counts, total);
             }
 
-            // This uses the same block scheme as Prepare, but the indices go through bv rather
-            // than bp, and no owner totals are written.
+            // This uses the same block scheme as Prepare, but the indices go through SetParameterNodeIndices rather
+            // than SetNodeIndices, and no owner totals are written.
             int blockSize = 1;
             for (int position = collected.Count - 1; position >= 0; position--)
             {
@@ -1292,7 +1292,7 @@ internal class PriorSampler : Sampler  //generates a full factorial design
                     }
                 }
 
-                prior.bv(indices);
+                prior.SetParameterNodeIndices(indices);
                 blockSize *= count;
             }
 
@@ -1308,23 +1308,23 @@ internal class PriorSampler : Sampler  //generates a full factorial design
     {
         int result = total;
         
-        if (prior.ag && !prior.ac)
+        if (prior.IsRandom && !prior.CannotUseNodes)
         {
             if (IsFixed)
-                prior.z = FixedLevel;
+                prior.NodeCount = FixedLevel;
             else if (HasFixedValuesFlag)
             {
                 // The fixed index is reset at the start of each preparation, so values are
                 // consumed from the first one again.
-                prior.z = FixedValues[fixedIndex];
+                prior.NodeCount = FixedValues[fixedIndex];
                 fixedIndex++;
             }
 
             collected.Add(prior);
-            int count = prior.z;
+            int count = prior.NodeCount;
             result *= count;
             counts.Add(count);
-            prior.ab = true;
+            prior.IsPrepared = true;
         }
 
         return result;
@@ -1350,10 +1350,10 @@ internal class RandomSampler : Sampler  //generates a random design
         {
             foreach (Prior prior in spec.Priors)
             {
-                if (!prior.ab && prior.w)
+                if (!prior.IsPrepared && prior.IsBayesian)
                 {
-                    if (!prior.bq(this, config)) return false;
-                    prior.ab = true;
+                    if (!prior.DrawFrom(this, config)) return false;
+                    prior.IsPrepared = true;
                 }
 
                 if (optimizer != null && optimizer.ShouldStop()) return false;
@@ -1364,10 +1364,10 @@ internal class RandomSampler : Sampler  //generates a random design
                 foreach (NodeBase node in set.Items)
                 {
                     Prior prior = node.Source;
-                    if (!prior.ab && prior.w)
+                    if (!prior.IsPrepared && prior.IsBayesian)
                     {
-                        if (!prior.bq(this, config)) return false;
-                        prior.ab = true;
+                        if (!prior.DrawFrom(this, config)) return false;
+                        prior.IsPrepared = true;
                     }
 
                     if (optimizer != null && optimizer.ShouldStop()) return false;

@@ -2265,7 +2265,7 @@ internal class DesignParser : PatternParser
             {
                 foreach (PriorSpan span in spans)
                 {
-                    span.Prior.ae = true;
+                    span.Prior.ZeroInformation = true;
                 }
             }
         }
@@ -2292,7 +2292,7 @@ internal class DesignParser : PatternParser
             attribute = Ngene.Attribute.CreateFixed();
             foreach (PriorSpan span in spans)
             {
-                span.Prior.t = true;
+                span.Prior.IsHidden = true;
             }
         }
         foreach (PriorSpan span in spans)
@@ -2402,7 +2402,7 @@ internal class DesignParser : PatternParser
                     throw new ParseException(message);
                 }
             }
-            prior.s = name;
+            prior.Name = name;
             PriorSpan span = new PriorSpan(prior, kind, index);
             spans.Add(span);
             index++;
@@ -2464,7 +2464,7 @@ internal class DesignParser : PatternParser
             try
             {
                 double deviation = Convert.ToDouble(parts[2].Trim(), options.NumberFormat);
-                normal.u = deviation;
+                normal.Spread = deviation;
                 // The explicit ParseException here is not caught by the handlers below, so its own
                 // message reaches the user.
                 if (deviation < 0d)
@@ -2652,8 +2652,8 @@ internal class DesignParser : PatternParser
             BlendedPrior blended = new BlendedPrior();
             blended.SetLeft(first);
             blended.SetRight(second);
-            double firstUpper = first.bt();
-            double secondLower = second.bs();
+            double firstUpper = first.Highest();
+            double secondLower = second.Lowest();
             // The blended prior requires the first component's upper value not to exceed the
             // second's lower value. Touching values are allowed.
             if (firstUpper > secondLower)
@@ -2666,7 +2666,7 @@ internal class DesignParser : PatternParser
         }
         if (kind == StringTable.a(24044))
         {
-            GaussHermitePrior2 gauss = new GaussHermitePrior2() { aa = true };
+            GaussHermitePrior2 gauss = new GaussHermitePrior2() { HasFixedMean = true };
             Ngene.Prior zero = new Ngene.Prior();
             zero.Mean = 0d;
             gauss.SetOffsetPrior(zero);
@@ -3059,7 +3059,7 @@ internal class DesignParser : PatternParser
             {
                 foreach (PriorSpan span in composite.Conditions)
                 {
-                    span.Prior.ae = true;
+                    span.Prior.ZeroInformation = true;
                 }
             }
             bool altFound = false;
@@ -4290,12 +4290,12 @@ internal class DesignParser : PatternParser
                                 var added = new Dictionary<string, string>();
                                 foreach (Ngene.Prior prior in spec.Priors)
                                 {
-                                    string label = prior.b(spec);
+                                    string label = prior.Label(spec);
                                     // Labels are deduplicated, and a prior whose label equals the
                                     // whole constraint text is skipped.
                                     if (!added.ContainsKey(label) && label != constraints)
                                     {
-                                        model.Add(prior, prior.s);
+                                        model.Add(prior, prior.Name);
                                         added.Add(label, "");
                                     }
                                 }
@@ -4824,11 +4824,11 @@ internal class DesignParser : PatternParser
                     Ngene.Prior prior = spec.Priors[index];
                     // Each row may have at most one fixed attribute whose prior is not flagged. If
                     // every row has one, the spec is rejected.
-                    if (attribute != null && attribute.IsFixed && !prior.aa)
+                    if (attribute != null && attribute.IsFixed && !prior.HasFixedMean)
                     {
                         hasFixed = true;
                         fixedCount++;
-                        fixedNames.Add(prior.s);
+                        fixedNames.Add(prior.Name);
                     }
                     index++;
                 }
@@ -5393,7 +5393,7 @@ internal class DesignParser : PatternParser
                 foreach (DesignSpec other in others)
                 {
                     Ngene.Prior actual = other.Priors[index];
-                    if (actual.s != expected.s)
+                    if (actual.Name != expected.Name)
                     {
                         string message = FormatMessage(other.Name, table.Name) + StringTable.a(62488);
                         Messages.Add(new ParseMessage(ParseMessage.Error, message));
@@ -5410,7 +5410,7 @@ internal class DesignParser : PatternParser
                     }
                     if (actualKind != expectedKind)
                     {
-                        string message = FormatMessage(other.Name, table.Name) + StringTable.a(62633) + expected.s + StringTable.a(26256);
+                        string message = FormatMessage(other.Name, table.Name) + StringTable.a(62633) + expected.Name + StringTable.a(26256);
                         Messages.Add(new ParseMessage(ParseMessage.Error, message));
                         throw new ParseException(message);
                     }

@@ -142,11 +142,11 @@ public class DesignSpec
             int count = 0;
             foreach (Prior prior in this.priors)
             {
-                if (!prior.aa)
+                if (!prior.HasFixedMean)
                 {
                     count++;
                 }
-                if (prior.ag)
+                if (prior.IsRandom)
                 {
                     count++;
                 }
@@ -163,7 +163,7 @@ public class DesignSpec
             int count = 0;
             foreach (Prior prior in this.priors)
             {
-                if (prior.w)
+                if (prior.IsBayesian)
                 {
                     count++;
                 }
@@ -186,7 +186,7 @@ public class DesignSpec
             int count = 0;
             foreach (Prior prior in this.priors)
             {
-                if (prior.ag && !prior.aa)
+                if (prior.IsRandom && !prior.HasFixedMean)
                 {
                     count++;
                 }
@@ -203,7 +203,7 @@ public class DesignSpec
             int count = 0;
             foreach (Prior prior in this.priors)
             {
-                if (prior.ag && prior.aa)
+                if (prior.IsRandom && prior.HasFixedMean)
                 {
                     count++;
                 }
@@ -265,7 +265,7 @@ public class DesignSpec
         {
             foreach (Prior prior in this.priors)
             {
-                if (prior.Mean != 0d || prior.w || prior.ag)
+                if (prior.Mean != 0d || prior.IsBayesian || prior.IsRandom)
                 {
                     return true;
                 }
@@ -333,7 +333,7 @@ public class DesignSpec
         var found = new List<Prior>();
         foreach (Prior prior in this.priors)
         {
-            if (string.Equals(prior.s, priorName, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(prior.Name, priorName, StringComparison.OrdinalIgnoreCase))
             {
                 found.Add(prior);
             }
@@ -379,7 +379,7 @@ public class DesignSpec
                         pair.FirstTo = this.levelColumns[column];
                         pair.SecondFrom = this.codings[column];
                         pair.SecondTo = this.levelColumns[column];
-                        pair.Coefficient = new AttributePair.PairCoefficient(this.priors[column].s, this.priors[column].Mean);
+                        pair.Coefficient = new AttributePair.PairCoefficient(this.priors[column].Name, this.priors[column].Mean);
                         group.Add(pair);
                     }
                 }

@@ -294,19 +294,19 @@ public class FisherDesignEvaluator : ChoiceModelBase
             for (int index = 0; index < priorCount; index++)
             {
                 Prior prior = spec.Priors[index];
-                if (prior.t && excludeFlagged)
+                if (prior.IsHidden && excludeFlagged)
                 {
-                    if (!prior.aa)
+                    if (!prior.HasFixedMean)
                     {
                         dtw.Add(false);
                     }
                 }
-                else if (!prior.aa)
+                else if (!prior.HasFixedMean)
                 {
                     this.dtw.Add(true);
                 }
 
-                if (prior.aa)
+                if (prior.HasFixedMean)
                 {
                     // -1 marks a fixed prior that has no mean row in the information matrix.
                     parameterIndex[index] = -1;
@@ -328,22 +328,22 @@ public class FisherDesignEvaluator : ChoiceModelBase
             for (int index = 0; index < priorCount; index++)
             {
                 Prior prior = spec.Priors[index];
-                if (prior.t && !prior.aa)
+                if (prior.IsHidden && !prior.HasFixedMean)
                 {
                     this.excludedCount++;
                 }
 
                 GaussHermitePrior2 gaussPrior = prior as GaussHermitePrior2;
                 BlendedPrior blendedPrior = prior as BlendedPrior;
-                bool activeFree = (gaussPrior != null || blendedPrior != null) && AverageMode && !prior.aa;
-                bool activeFixed = (gaussPrior != null || blendedPrior != null) && PairedMode && prior.aa;
+                bool activeFree = (gaussPrior != null || blendedPrior != null) && AverageMode && !prior.HasFixedMean;
+                bool activeFixed = (gaussPrior != null || blendedPrior != null) && PairedMode && prior.HasFixedMean;
                 if (activeFree || activeFixed)
                 {
                     this.isActive[index] = true;
                     activeIndex[index] = this.activeCount;
                     this.activeCount++;
                     // A fixed prior in paired mode keeps its spread column even if it is flagged.
-                    if (prior.t && excludeFlagged && !(activeFixed && prior.aa))
+                    if (prior.IsHidden && excludeFlagged && !(activeFixed && prior.HasFixedMean))
                     {
                         dtw.Add(false);
                     }
@@ -528,7 +528,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             // active ones, matching the mean-then-spread layout of the matrix.
             if (IsEstimable(prior))
             {
-                if (prior.ae)
+                if (prior.ZeroInformation)
                 {
                     for (int column = 0; column < size; column++)
                     {
@@ -548,7 +548,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 Prior prior = bc_.Dimension.Priors[index];
                 if (IsEstimable(prior))
                 {
-                    if (prior.ae)
+                    if (prior.ZeroInformation)
                     {
                         for (int column = 0; column < size; column++)
                         {
@@ -652,17 +652,17 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         // Fixed priors and average mode both draw from the distribution; otherwise the prior is
         // evaluated at its point value without drawing.
-        if (prior.aa)
+        if (prior.HasFixedMean)
         {
-            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
         }
 
         if (AverageMode)
         {
-            return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
         }
 
-        return prior.d(index, mode, bb_.Counts);
+        return prior.ValueAt(index, mode, bb_.Counts);
     }
 
     private void ComputeScores(int index, int mode, int draw)
@@ -874,14 +874,14 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     for (int parameter = 0; parameter < priors; parameter++)
                     {
                         Prior prior = spec.Priors[parameter];
-                        double meanBasis = prior.bw(1, draw, drawType, index, mode);
+                        double meanBasis = prior.ParameterDerivative(1, draw, drawType, index, mode);
                         // Slot 0 accumulates the derivative with respect to the mean; slot 1, only
                         // for active priors, the derivative with respect to the spread, each
                         // weighted by the draw's basis value.
                         derivativeTensor[parameter, 0, point, respondent] += jacobianCube[parameter, point, respondent] * meanBasis * weight;
                         if (IsActive(parameter))
                         {
-                            double spreadBasis = prior.bw(2, draw, drawType, index, mode);
+                            double spreadBasis = prior.ParameterDerivative(2, draw, drawType, index, mode);
                             derivativeTensor[parameter, 1, point, respondent] += jacobianCube[parameter, point, respondent] * spreadBasis * weight;
                         }
                     }
@@ -906,12 +906,12 @@ public class FisherDesignEvaluator : ChoiceModelBase
                             // stay zero and only the [0,0] or mean-side slots are filled.
                             if (IsActive(first))
                             {
-                                double firstMean = firstPrior.bw(1, draw, drawType, index, mode);
-                                double firstSpread = firstPrior.bw(2, draw, drawType, index, mode);
+                                double firstMean = firstPrior.ParameterDerivative(1, draw, drawType, index, mode);
+                                double firstSpread = firstPrior.ParameterDerivative(2, draw, drawType, index, mode);
                                 if (IsActive(second))
                                 {
-                                    double secondMean = secondPrior.bw(1, draw, drawType, index, mode);
-                                    double secondSpread = secondPrior.bw(2, draw, drawType, index, mode);
+                                    double secondMean = secondPrior.ParameterDerivative(1, draw, drawType, index, mode);
+                                    double secondSpread = secondPrior.ParameterDerivative(2, draw, drawType, index, mode);
                                     hessianTensor[first, second, 0, 0, point, respondent] += term * firstMean * secondMean;
                                     hessianTensor[first, second, 0, 1, point, respondent] += term * firstMean * secondSpread;
                                     hessianTensor[first, second, 1, 0, point, respondent] += term * firstSpread * secondMean;
@@ -925,8 +925,8 @@ public class FisherDesignEvaluator : ChoiceModelBase
                             }
                             else if (IsActive(second))
                             {
-                                double secondMean = secondPrior.bw(1, draw, drawType, index, mode);
-                                double secondSpread = secondPrior.bw(2, draw, drawType, index, mode);
+                                double secondMean = secondPrior.ParameterDerivative(1, draw, drawType, index, mode);
+                                double secondSpread = secondPrior.ParameterDerivative(2, draw, drawType, index, mode);
                                 hessianTensor[first, second, 0, 0, point, respondent] += term * secondMean;
                                 hessianTensor[first, second, 0, 1, point, respondent] += term * secondSpread;
                             }
@@ -961,7 +961,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         {
             // Weights are 1-based per draw. The product over all priors gives the joint node
             // weight.
-            double probability = prior.bx(draw + 1);
+            double probability = prior.ParameterWeight(draw + 1);
             product *= probability;
         }
 
@@ -1061,9 +1061,9 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 Prior prior = spec.Priors[parameter];
                 // Same exclusion rule as Initialize uses when it fills dtw for active priors; if
                 // the two drift apart the spread columns no longer line up with the covariance.
-                if (!prior.t || !Options.UseCache || (PairedMode && prior.aa))
+                if (!prior.IsHidden || !Options.UseCache || (PairedMode && prior.HasFixedMean))
                 {
-                    double mean = prior.by().d(index, mode, bb_.Counts);
+                    double mean = prior.SpreadPrior().ValueAt(index, mode, bb_.Counts);
                     // Spread parameters sit after all mean columns, so the column is offset from
                     // the start of the active block. position only advances for priors that pass
                     // the filter above, which must match the order used in AddResultColumns and
@@ -1181,11 +1181,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
         foreach (Prior prior in priors)
         {
-            if (!prior.t || includeFlagged)
+            if (!prior.IsHidden || includeFlagged)
             {
-                if (!prior.aa)
+                if (!prior.HasFixedMean)
                 {
-                    table.Columns.Add(new DataColumn(prior.b(spec), Type.GetType(StringTable.a(18755))));
+                    table.Columns.Add(new DataColumn(prior.Label(spec), Type.GetType(StringTable.a(18755))));
                 }
             }
         }
@@ -1202,11 +1202,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
                 if (gaussPrior != null)
                 {
-                    name = prior.b(spec) + StringTable.a(18466);
+                    name = prior.Label(spec) + StringTable.a(18466);
                 }
                 else if (blendedPrior != null)
                 {
-                    name = prior.b(spec) + StringTable.a(18488);
+                    name = prior.Label(spec) + StringTable.a(18488);
                 }
 
                 table.Columns.Add(new DataColumn(name, Type.GetType(StringTable.a(18755))));
@@ -1223,11 +1223,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
         foreach (Prior prior in priors)
         {
-            if (!prior.t || includeFlagged)
+            if (!prior.IsHidden || includeFlagged)
             {
-                if (!prior.aa)
+                if (!prior.HasFixedMean)
                 {
-                    names.Add(prior.b(spec));
+                    names.Add(prior.Label(spec));
                 }
             }
         }
@@ -1244,11 +1244,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
                 if (gaussPrior != null)
                 {
-                    name = prior.b(spec) + StringTable.a(18466);
+                    name = prior.Label(spec) + StringTable.a(18466);
                 }
                 else if (blendedPrior != null)
                 {
-                    name = prior.b(spec) + StringTable.a(18488);
+                    name = prior.Label(spec) + StringTable.a(18488);
                 }
 
                 names.Add(name);
@@ -1279,7 +1279,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         foreach (Prior prior in priors)
         {
             // Non-short-circuit & works here because both operands are plain booleans.
-            if (!(prior.t & excludeFlagged) && !prior.aa)
+            if (!(prior.IsHidden & excludeFlagged) && !prior.HasFixedMean)
             {
                 meanRow.Add(prior.Mean.ToString());
             }
@@ -1290,7 +1290,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             if (this.IsActive(index))
             {
                 Prior prior = priors[index];
-                meanRow.Add(prior.by().Mean.ToString());
+                meanRow.Add(prior.SpreadPrior().Mean.ToString());
             }
         }
 

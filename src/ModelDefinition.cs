@@ -92,7 +92,7 @@ public class ModelDefinition
         List<string> labels = new List<string>();
         foreach (Ngene.Prior prior in components)
         {
-            labels.Add(prior.b(spec));
+            labels.Add(prior.Label(spec));
         }
         return labels;
     }

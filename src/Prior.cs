@@ -18,21 +18,21 @@ namespace Ngene
         public const int KindWeighted = 3;
 
         /// <summary>Name of the parameter as written in the design script.</summary>
-        public string s = "";
+        public string Name = "";
         /// <summary>Hidden from reporting when the options' UseCache is on.</summary>
-        public bool t;
+        public bool IsHidden;
         /// <summary>The mean is fixed and not estimated.</summary>
-        public bool aa;
+        public bool HasFixedMean;
         /// <summary>Zero the information row and column of this parameter.</summary>
-        public bool ae;
+        public bool ZeroInformation;
         /// <summary>Draws (or quadrature nodes) are already prepared for this preparation pass.</summary>
-        public bool ab;
+        public bool IsPrepared;
         /// <summary>Number of quadrature nodes used when the prior is put on a full factorial grid.</summary>
-        public int z = 3;
+        public int NodeCount = 3;
         /// <summary>Number of draws the prior is prepared for (the options' draw count, or the grid total).</summary>
-        public int x;
+        public int DrawCount;
         /// <summary>Spread (standard deviation) of a normal prior.</summary>
-        public double u;
+        public double Spread;
 
         private double mean;
         protected List<double> draws = new List<double>();
@@ -52,31 +52,31 @@ namespace Ngene
         }
 
         /// <summary>The single value of the prior (its mean).</summary>
-        public double ah
+        public double Value
         {
             get { return Mean; }
         }
 
         /// <summary>True when the prior has to be drawn (Bayesian prior).</summary>
-        public virtual bool w
+        public virtual bool IsBayesian
         {
             get { return false; }
         }
 
         /// <summary>True when the prior can be put on quadrature nodes.</summary>
-        public virtual bool af
+        public virtual bool CanUseNodes
         {
-            get { return w; }
+            get { return IsBayesian; }
         }
 
         /// <summary>True for a random parameter (it needs a table of random-parameter draws).</summary>
-        public virtual bool ag
+        public virtual bool IsRandom
         {
             get { return false; }
         }
 
         /// <summary>True when a random parameter cannot be put on quadrature nodes.</summary>
-        public virtual bool ac
+        public virtual bool CannotUseNodes
         {
             get { return false; }
         }
@@ -85,9 +85,9 @@ namespace Ngene
         /// The coefficient at a draw: kind 1 gives the fixed value, kind 2 the Bayesian draw
         /// number draw (1-based), kind 3 the quadrature node of grid row draw (1-based).
         /// </summary>
-        public virtual double d(int draw, int kind, Dictionary<int, int> counts)
+        public virtual double ValueAt(int draw, int kind, Dictionary<int, int> counts)
         {
-            if (kind == KindFixed || !w || draw < 1)
+            if (kind == KindFixed || !IsBayesian || draw < 1)
             {
                 return Mean;
             }
@@ -99,7 +99,7 @@ namespace Ngene
         }
 
         /// <summary>Quadrature weight of grid row draw (1-based); 1 when the prior has no nodes.</summary>
-        public virtual double f(int draw)
+        public virtual double NodeWeight(int draw)
         {
             if (nodeIndices == null || nodeIndices.Count == 0 || draw < 1)
             {
@@ -109,28 +109,28 @@ namespace Ngene
         }
 
         /// <summary>The priors that are drawn for this one: the prior itself, or the components.</summary>
-        public virtual List<Prior> bu()
+        public virtual List<Prior> DrawnPriors()
         {
             return new List<Prior> { this };
         }
 
         /// <summary>Sets the node index of every grid row (Bayesian quadrature).</summary>
-        public virtual void bp(List<int> indices)
+        public virtual void SetNodeIndices(List<int> indices)
         {
-            int count = Math.Max(1, z);
+            int count = Math.Max(1, NodeCount);
             BuildNodes(count, out nodeValues, out nodeWeights);
             nodeIndices = new List<int>(indices);
         }
 
         /// <summary>Sets the node index of every grid row of the random-parameter draws.</summary>
-        public virtual void bv(List<int> indices)
+        public virtual void SetParameterNodeIndices(List<int> indices)
         {
         }
 
         /// <summary>Draws the prior from the values of a sampler, one value per sampler row.</summary>
-        public virtual bool bq(Sampler sampler, MessageHandler config)
+        public virtual bool DrawFrom(Sampler sampler, MessageHandler config)
         {
-            if (!w)
+            if (!IsBayesian)
             {
                 return true;
             }
@@ -144,9 +144,9 @@ namespace Ngene
         }
 
         /// <summary>Draws count values of the prior from a random generator.</summary>
-        public virtual bool bo(Random random, int count, MessageHandler config)
+        public virtual bool DrawRandom(Random random, int count, MessageHandler config)
         {
-            if (!w)
+            if (!IsBayesian)
             {
                 return true;
             }
@@ -159,25 +159,25 @@ namespace Ngene
         }
 
         /// <summary>Lowest value the prior can take.</summary>
-        public virtual double bs()
+        public virtual double Lowest()
         {
             return Mean;
         }
 
         /// <summary>Highest value the prior can take.</summary>
-        public virtual double bt()
+        public virtual double Highest()
         {
             return Mean;
         }
 
         /// <summary>Column label of the parameter: its name, numbered when several priors share it.</summary>
-        public virtual string b(DesignSpec spec)
+        public virtual string Label(DesignSpec spec)
         {
             int same = 0;
             int position = 0;
             foreach (Prior other in spec.Priors)
             {
-                if (string.Equals(other.s, s, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(other.Name, Name, StringComparison.OrdinalIgnoreCase))
                 {
                     same++;
                     if (other == this)
@@ -188,16 +188,16 @@ namespace Ngene
             }
             if (same > 1 && position > 0)
             {
-                return s + "(" + position.ToString() + ")";
+                return Name + "(" + position.ToString() + ")";
             }
-            return s;
+            return Name;
         }
 
         /// <summary>
         /// True when an earlier prior of the spec carries the same name, that is, this prior is a
         /// further level of an attribute that is already counted.
         /// </summary>
-        public virtual bool c(DesignSpec spec)
+        public virtual bool IsFurtherLevel(DesignSpec spec)
         {
             foreach (Prior other in spec.Priors)
             {
@@ -205,7 +205,7 @@ namespace Ngene
                 {
                     return false;
                 }
-                if (string.Equals(other.s, s, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(other.Name, Name, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }
@@ -217,28 +217,28 @@ namespace Ngene
         /// The coefficient at random-parameter draw draw (0-based) of a block. A prior that is not
         /// a random parameter gives its value at the Bayesian draw priorDraw.
         /// </summary>
-        public virtual double bk(int draw, int block, int blockCount, int drawType, int priorDraw, int mode, Dictionary<int, int> counts)
+        public virtual double ParameterValue(int draw, int block, int blockCount, int drawType, int priorDraw, int mode, Dictionary<int, int> counts)
         {
-            return d(priorDraw, mode, counts);
+            return ValueAt(priorDraw, mode, counts);
         }
 
         /// <summary>
         /// Derivative of the coefficient at draw draw (0-based): order 1 by the mean, order 2 by the
         /// spread.
         /// </summary>
-        public virtual double bw(int order, int draw, int drawType, int priorDraw, int mode)
+        public virtual double ParameterDerivative(int order, int draw, int drawType, int priorDraw, int mode)
         {
             return order == 1 ? 1 : 0;
         }
 
         /// <summary>Quadrature weight of random-parameter grid row draw (1-based); 1 if none.</summary>
-        public virtual double bx(int draw)
+        public virtual double ParameterWeight(int draw)
         {
             return 1;
         }
 
         /// <summary>The prior of the spread; a fixed zero for a prior without spread.</summary>
-        public virtual Prior by()
+        public virtual Prior SpreadPrior()
         {
             return new Prior();
         }
@@ -249,7 +249,7 @@ namespace Ngene
         /// </summary>
         public virtual double GetEntry(int respondent, int block, int priorDraw, int mode, Dictionary<int, int> counts)
         {
-            return d(priorDraw, mode, counts);
+            return ValueAt(priorDraw, mode, counts);
         }
 
         /// <summary>The value of the prior at probability p (0 &lt; p &lt; 1).</summary>
@@ -280,7 +280,7 @@ namespace Ngene
             {
                 if (fallback == null)
                 {
-                    fallback = new Random(StableSeed(s));
+                    fallback = new Random(StableSeed(Name));
                 }
                 draws.Add(fallback.NextDouble());
             }
@@ -422,28 +422,28 @@ public class GaussHermitePrior : Ngene.Prior
     {
     }
 
-    public override bool w
+    public override bool IsBayesian
     {
         get { return true; }
     }
 
-    public override double bs()
+    public override double Lowest()
     {
-        return u == 0 ? Mean : double.NegativeInfinity;
+        return Spread == 0 ? Mean : double.NegativeInfinity;
     }
 
-    public override double bt()
+    public override double Highest()
     {
-        return u == 0 ? Mean : double.PositiveInfinity;
+        return Spread == 0 ? Mean : double.PositiveInfinity;
     }
 
     protected override double Quantile(double p)
     {
-        if (u <= 0)
+        if (Spread <= 0)
         {
             return Mean;
         }
-        return Normal.InvCDF(Mean, u, p);
+        return Normal.InvCDF(Mean, Spread, p);
     }
 
     protected override void BuildNodes(int count, out double[] values, out double[] weights)
@@ -451,7 +451,7 @@ public class GaussHermitePrior : Ngene.Prior
         StandardNormalNodes(count, out values, out weights);
         for (int index = 0; index < count; index++)
         {
-            values[index] = Mean + u * values[index];
+            values[index] = Mean + Spread * values[index];
         }
     }
 }
@@ -477,17 +477,17 @@ public class UniformDistribution : Ngene.Prior
         }
     }
 
-    public override bool w
+    public override bool IsBayesian
     {
         get { return true; }
     }
 
-    public override double bs()
+    public override double Lowest()
     {
         return Lower;
     }
 
-    public override double bt()
+    public override double Highest()
     {
         return Upper;
     }
@@ -527,18 +527,18 @@ public class TabulatedPrior : Ngene.Prior
     {
     }
 
-    public override bool ag
+    public override bool IsRandom
     {
         get { return true; }
     }
 
-    public override bool w
+    public override bool IsBayesian
     {
         get
         {
-            foreach (Ngene.Prior component in bu())
+            foreach (Ngene.Prior component in DrawnPriors())
             {
-                if (component != this && component.w)
+                if (component != this && component.IsBayesian)
                 {
                     return true;
                 }
@@ -547,7 +547,7 @@ public class TabulatedPrior : Ngene.Prior
         }
     }
 
-    public override bool af
+    public override bool CanUseNodes
     {
         get { return false; }
     }
@@ -590,31 +590,31 @@ public class TabulatedPrior : Ngene.Prior
         columns.Add(column ?? new List<double>());
     }
 
-    public override List<Ngene.Prior> bu()
+    public override List<Ngene.Prior> DrawnPriors()
     {
         return new List<Ngene.Prior>();
     }
 
-    public override double d(int draw, int kind, Dictionary<int, int> counts)
+    public override double ValueAt(int draw, int kind, Dictionary<int, int> counts)
     {
         return Centre(draw, kind, counts);
     }
 
-    public override double f(int draw)
+    public override double NodeWeight(int draw)
     {
         double weight = 1;
-        foreach (Ngene.Prior component in bu())
+        foreach (Ngene.Prior component in DrawnPriors())
         {
-            weight *= component.f(draw);
+            weight *= component.NodeWeight(draw);
         }
         return weight;
     }
 
-    public override bool bq(Sampler sampler, MessageHandler config)
+    public override bool DrawFrom(Sampler sampler, MessageHandler config)
     {
-        foreach (Ngene.Prior component in bu())
+        foreach (Ngene.Prior component in DrawnPriors())
         {
-            if (component.w && !component.ab && !component.bq(sampler, config))
+            if (component.IsBayesian && !component.IsPrepared && !component.DrawFrom(sampler, config))
             {
                 return false;
             }
@@ -622,11 +622,11 @@ public class TabulatedPrior : Ngene.Prior
         return true;
     }
 
-    public override bool bo(Random random, int count, MessageHandler config)
+    public override bool DrawRandom(Random random, int count, MessageHandler config)
     {
-        foreach (Ngene.Prior component in bu())
+        foreach (Ngene.Prior component in DrawnPriors())
         {
-            if (component.w && !component.ab && !component.bo(random, count, config))
+            if (component.IsBayesian && !component.IsPrepared && !component.DrawRandom(random, count, config))
             {
                 return false;
             }
@@ -634,19 +634,19 @@ public class TabulatedPrior : Ngene.Prior
         return true;
     }
 
-    public override void bv(List<int> indices)
+    public override void SetParameterNodeIndices(List<int> indices)
     {
-        int count = Math.Max(1, z);
+        int count = Math.Max(1, NodeCount);
         StandardNodes(count, out gridValues, out gridWeights);
         gridIndices = new List<int>(indices);
     }
 
-    public override double bk(int draw, int block, int blockCount, int drawType, int priorDraw, int mode, Dictionary<int, int> counts)
+    public override double ParameterValue(int draw, int block, int blockCount, int drawType, int priorDraw, int mode, Dictionary<int, int> counts)
     {
         return Centre(priorDraw, mode, counts) + Spread(priorDraw, mode, counts) * StandardDraw(draw, block, drawType);
     }
 
-    public override double bw(int order, int draw, int drawType, int priorDraw, int mode)
+    public override double ParameterDerivative(int order, int draw, int drawType, int priorDraw, int mode)
     {
         if (order == 1)
         {
@@ -655,7 +655,7 @@ public class TabulatedPrior : Ngene.Prior
         return StandardDraw(draw, 0, drawType);
     }
 
-    public override double bx(int draw)
+    public override double ParameterWeight(int draw)
     {
         if (gridIndices == null || gridIndices.Count == 0 || draw < 1)
         {
@@ -676,7 +676,7 @@ public class TabulatedPrior : Ngene.Prior
         {
             // Simulated respondents get their own draws, apart from the integration draws, from a
             // generator seeded by name and block so the same respondents come back every time.
-            Random random = new Random(StableSeed(s) ^ (block * 7919 + 104729));
+            Random random = new Random(StableSeed(Name) ^ (block * 7919 + 104729));
             column.Clear();
             for (int index = 0; index <= Math.Max(respondent, 99); index++)
             {
@@ -713,7 +713,7 @@ public class TabulatedPrior : Ngene.Prior
         if (column.Count <= draw)
         {
             // Draws beyond the prepared table come from a generator with a fixed seed.
-            Random random = new Random(StableSeed(s) ^ (block * 31 + 7));
+            Random random = new Random(StableSeed(Name) ^ (block * 31 + 7));
             for (int index = 0; index < column.Count; index++)
             {
                 random.NextDouble();
@@ -784,34 +784,34 @@ public class GaussHermitePrior2 : TabulatedPrior
         set { offsetPrior.Mean = value; }
     }
 
-    public override List<Ngene.Prior> bu()
+    public override List<Ngene.Prior> DrawnPriors()
     {
         return new List<Ngene.Prior> { offsetPrior, scalePrior };
     }
 
-    public override double bs()
+    public override double Lowest()
     {
         return double.NegativeInfinity;
     }
 
-    public override double bt()
+    public override double Highest()
     {
         return double.PositiveInfinity;
     }
 
-    public override Ngene.Prior by()
+    public override Ngene.Prior SpreadPrior()
     {
         return scalePrior;
     }
 
     protected override double Centre(int draw, int kind, Dictionary<int, int> counts)
     {
-        return offsetPrior.d(draw, kind, counts);
+        return offsetPrior.ValueAt(draw, kind, counts);
     }
 
     protected override double Spread(int draw, int kind, Dictionary<int, int> counts)
     {
-        return scalePrior.d(draw, kind, counts);
+        return scalePrior.ValueAt(draw, kind, counts);
     }
 }
 
@@ -861,34 +861,34 @@ public class BlendedPrior : TabulatedPrior
         }
     }
 
-    public override List<Ngene.Prior> bu()
+    public override List<Ngene.Prior> DrawnPriors()
     {
         return new List<Ngene.Prior> { left, right };
     }
 
-    public override double bs()
+    public override double Lowest()
     {
-        return left.bs();
+        return left.Lowest();
     }
 
-    public override double bt()
+    public override double Highest()
     {
-        return right.bt();
+        return right.Highest();
     }
 
-    public override Ngene.Prior by()
+    public override Ngene.Prior SpreadPrior()
     {
         return halfRange;
     }
 
     protected override double Centre(int draw, int kind, Dictionary<int, int> counts)
     {
-        return (left.d(draw, kind, counts) + right.d(draw, kind, counts)) / 2;
+        return (left.ValueAt(draw, kind, counts) + right.ValueAt(draw, kind, counts)) / 2;
     }
 
     protected override double Spread(int draw, int kind, Dictionary<int, int> counts)
     {
-        return (right.d(draw, kind, counts) - left.d(draw, kind, counts)) / 2;
+        return (right.ValueAt(draw, kind, counts) - left.ValueAt(draw, kind, counts)) / 2;
     }
 
     protected override double Standard(double p)
@@ -917,7 +917,7 @@ public class BlendedPrior : TabulatedPrior
             set { }
         }
 
-        public override double d(int draw, int kind, Dictionary<int, int> counts)
+        public override double ValueAt(int draw, int kind, Dictionary<int, int> counts)
         {
             return owner.Spread(draw, kind, counts);
         }

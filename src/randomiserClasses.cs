@@ -81,10 +81,10 @@ class FileBackedSampleSource : Sampler
             {
                 // Only priors that are flagged by w and not yet marked by ab are drawn. Setting ab
                 // afterwards stops a prior shared by several item sets being drawn twice.
-                if (!p.ab && p.w)
+                if (!p.IsPrepared && p.IsBayesian)
                 {
-                    if (!p.bo(this.random, this.MaxValue, config)) return false;
-                    p.ab = true;
+                    if (!p.DrawRandom(this.random, this.MaxValue, config)) return false;
+                    p.IsPrepared = true;
                 }
                 // The stop check runs after each prior, so a cancelled pass returns false with
                 // Built still unset and earlier priors already marked.
@@ -95,12 +95,12 @@ class FileBackedSampleSource : Sampler
                 foreach (NodeBase u in c.Items)
                 {
                     Prior p = u.Source;
-                    if (!p.ab && p.w)
+                    if (!p.IsPrepared && p.IsBayesian)
                     {
                         // Item-set priors receive Budget here, while the top-level priors above
                         // receive MaxValue.
-                        if (!p.bo(this.random, this.Budget, config)) return false;
-                        p.ab = true;
+                        if (!p.DrawRandom(this.random, this.Budget, config)) return false;
+                        p.IsPrepared = true;
                     }
                     if (optimizer != null && optimizer.ShouldStop()) return false;
                 }
@@ -420,12 +420,12 @@ public class SampleBuffer : Sampler
         {
             foreach (Prior p in spec.Priors)
             {
-                if (!p.ab && p.w)
+                if (!p.IsPrepared && p.IsBayesian)
                 {
-                    if (!p.bq(this, config)) return false;
+                    if (!p.DrawFrom(this, config)) return false;
                     // Only top-level priors get x set from the spec. Item-set priors below do not.
-                    p.x = spec.Options.UpperLimit;
-                    p.ab = true;
+                    p.DrawCount = spec.Options.UpperLimit;
+                    p.IsPrepared = true;
                 }
                 if (optimizer != null && optimizer.ShouldStop()) return false;
             }
@@ -434,10 +434,10 @@ public class SampleBuffer : Sampler
                 foreach (NodeBase u in c.Items)
                 {
                     Prior p = u.Source;
-                    if (!p.ab && p.w)
+                    if (!p.IsPrepared && p.IsBayesian)
                     {
-                        if (!p.bq(this, config)) return false;
-                        p.ab = true;
+                        if (!p.DrawFrom(this, config)) return false;
+                        p.IsPrepared = true;
                     }
                     if (optimizer != null && optimizer.ShouldStop()) return false;
                 }

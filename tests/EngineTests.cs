@@ -37,7 +37,7 @@ public class EngineTests
         spec.Name = "test";
         spec.AddAlternative("alt1", false);
         spec.AddAlternative("alt2", false);
-        Ngene.Prior[] priors = { new Ngene.Prior { s = "b1", Mean = 0.5 }, new Ngene.Prior { s = "b2", Mean = -0.3 } };
+        Ngene.Prior[] priors = { new Ngene.Prior { Name = "b1", Mean = 0.5 }, new Ngene.Prior { Name = "b2", Mean = -0.3 } };
         foreach (string name in new string[] { "alt1", "alt2" })
         {
             Ngene.Alternative alternative = new Ngene.Alternative();

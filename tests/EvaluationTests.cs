@@ -49,8 +49,8 @@ public class EvaluationTests
         spec.Name = "test";
         spec.AddAlternative("alt1", false);
         spec.AddAlternative("alt2", false);
-        first.s = "b1";
-        second.s = "b2";
+        first.Name = "b1";
+        second.Name = "b2";
         // Linear coding (1): the attribute's raw level enters the utility.
         for (int column = 0; column < 4; column++)
         {
@@ -150,7 +150,7 @@ public class EvaluationTests
 
     private static double Bayesian(int drawType, double sigma, int measure)
     {
-        Scenario scenario = Build(Wide, Options(drawType), new GaussHermitePrior { Mean = 0.5, u = sigma }, new GaussHermitePrior { Mean = -0.3, u = sigma });
+        Scenario scenario = Build(Wide, Options(drawType), new GaussHermitePrior { Mean = 0.5, Spread = sigma }, new GaussHermitePrior { Mean = -0.3, Spread = sigma });
         return scenario.Root.i(new Measure(measure, ChoiceModelBase.MomentMean), null);
     }
 

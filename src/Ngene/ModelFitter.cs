@@ -424,19 +424,19 @@ namespace Ngene
                 // The dtw flags follow the same order as the parameter columns: first the
                 // estimated means, then the spread parameters appended by the next loop. A flag is
                 // false for an excluded parameter, which has its t flag set while exclusion is on.
-                if (!pi.t || !excludeFixed)
+                if (!pi.IsHidden || !excludeFixed)
                 {
-                    if (!pi.aa)
+                    if (!pi.HasFixedMean)
                     {
                         dtw.Add(true);
                     }
                 }
-                else if (!pi.aa)
+                else if (!pi.HasFixedMean)
                 {
                     dtw.Add(false);
                 }
 
-                if (pi.aa)
+                if (pi.HasFixedMean)
                 {
                     LogPriorsIndex[ni] = -1;
                     // Fixed-mean parameters get index -1. They have no mean row in the information
@@ -458,7 +458,7 @@ namespace Ngene
             for (int ni = 0; ni < nbeta; ni++)
             {
                 Prior pi = priors[ni];
-                if (pi.t && !pi.aa)
+                if (pi.IsHidden && !pi.HasFixedMean)
                 {
                     nExcluded++;
                 }
@@ -467,8 +467,8 @@ namespace Ngene
                 // A spread row is added for GaussHermitePrior2 or BlendedPrior priors. For
                 // estimated means this needs IncludeRandom, and for fixed means it needs
                 // IncludeFixed.
-                bool sho = (logitFunc != null || cloglogFunc != null) && IncludeRandom && !pi.aa;
-                bool shp = (logitFunc != null || cloglogFunc != null) && IncludeFixed && pi.aa;
+                bool sho = (logitFunc != null || cloglogFunc != null) && IncludeRandom && !pi.HasFixedMean;
+                bool shp = (logitFunc != null || cloglogFunc != null) && IncludeFixed && pi.HasFixedMean;
                 if (sho | shp)
                 {
                     NLogPriors[ni] = true;
@@ -476,7 +476,7 @@ namespace Ngene
                     n_logp++;
                     // A spread parameter of a fixed-mean prior is always flagged true, even when
                     // exclusion is on.
-                    if (!pi.t || !excludeFixed || shp && pi.aa)
+                    if (!pi.IsHidden || !excludeFixed || shp && pi.HasFixedMean)
                     {
                         dtw.Add(true);
                     }
@@ -791,25 +791,25 @@ namespace Ngene
         {
             // Fixed-mean priors always take their draw-dependent value. Estimated-mean priors do
             // so only when random terms are included, and otherwise use the point value.
-            if (prior.aa)
+            if (prior.HasFixedMean)
             {
                 // Per-respondent draws are used only when bd_.eb is set. Otherwise one shared draw
                 // is used, with a respondent count of 1.
                 if (Options.AllowEmpty)
                 {
-                    return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                    return prior.ParameterValue(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
                 }
-                return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
             }
             if (IncludeRandom)
             {
                 if (Options.AllowEmpty)
                 {
-                    return prior.bk(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                    return prior.ParameterValue(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
                 }
-                return prior.bk(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
             }
-            return prior.d(point, mode, bb_.Counts);
+            return prior.ValueAt(point, mode, bb_.Counts);
         }
 
         /// <summary>
@@ -1149,14 +1149,14 @@ namespace Ngene
                         }
                     }
                     my_Prior = priorSet[fs];
-                    double val = my_Prior.bw(1, draw, drawType, point, mode);
+                    double val = my_Prior.ParameterDerivative(1, draw, drawType, point, mode);
                     // The gradient of the log sequence probability for respondent fr, taken with
-                    // respect to the mean through the factor bw(1). If the prior has a spread
-                    // parameter, it is also taken with respect to the spread through bw(2).
+                    // respect to the mean through the factor ParameterDerivative(1). If the prior has a spread
+                    // parameter, it is also taken with respect to the spread through ParameterDerivative(2).
                     this.dvnlog[fs, 0, fr] = val * jp;
                     if (NLogPriors[fs])
                     {
-                        double val2 = my_Prior.bw(2, draw, drawType, point, mode);
+                        double val2 = my_Prior.ParameterDerivative(2, draw, drawType, point, mode);
                         this.dvnlog[fs, 1, fr] = val2 * jp;
                     }
                 }
@@ -1194,19 +1194,19 @@ namespace Ngene
                         Prior my_Prior_l = priorSet[l];
 
                         // The chain rule to the mean (slot 0) and spread (slot 1) parameters
-                        // multiplies qv by the draw's derivative factors bw(1) and bw(2). Only the
+                        // multiplies qv by the draw's derivative factors ParameterDerivative(1) and (2). Only the
                         // slots that exist are written. The slots that are not written keep stale
                         // values from earlier draws. They are zeroed only once per evaluation, in
                         // ClearAccumulators, so hCombinedMatrices must never read slot 1 of a
                         // parameter without a spread parameter.
                         if (NLogPriors[o])
                         {
-                            double valo1 = my_Prior_o.bw(1, draw, drawType, point, mode);
-                            double valo2 = my_Prior_o.bw(2, draw, drawType, point, mode);
+                            double valo1 = my_Prior_o.ParameterDerivative(1, draw, drawType, point, mode);
+                            double valo2 = my_Prior_o.ParameterDerivative(2, draw, drawType, point, mode);
                             if (NLogPriors[l])
                             {
-                                double val1 = my_Prior_l.bw(1, draw, drawType, point, mode);
-                                double val2 = my_Prior_l.bw(2, draw, drawType, point, mode);
+                                double val1 = my_Prior_l.ParameterDerivative(1, draw, drawType, point, mode);
+                                double val2 = my_Prior_l.ParameterDerivative(2, draw, drawType, point, mode);
 
                                 d2vnlog[o, l, 0, 0, fr] = qv * valo1 * val1;
                                 d2vnlog[o, l, 0, 1, fr] = qv * valo1 * val2;
@@ -1223,8 +1223,8 @@ namespace Ngene
                         {
                             if (NLogPriors[l])
                             {
-                                double val3 = my_Prior_l.bw(1, draw, drawType, point, mode);
-                                double val4 = my_Prior_l.bw(2, draw, drawType, point, mode);
+                                double val3 = my_Prior_l.ParameterDerivative(1, draw, drawType, point, mode);
+                                double val4 = my_Prior_l.ParameterDerivative(2, draw, drawType, point, mode);
                                 d2vnlog[o, l, 0, 0, fr] = qv * val3;
                                 d2vnlog[o, l, 0, 1, fr] = qv * val4;
                             }
@@ -1269,7 +1269,7 @@ namespace Ngene
             foreach (Prior my_Prior in bb_.Dimension.Priors)
             {
                 // The weight lookup is 1-based, so draw index 0 asks for weight 1.
-                double val = my_Prior.bx(ind + 1);
+                double val = my_Prior.ParameterWeight(ind + 1);
                 my_SeqProb = my_SeqProb * val;
             }
             return my_SeqProb;
@@ -1379,10 +1379,10 @@ namespace Ngene
                     Prior pri = parameterPriorArray[scale];
                     // Spread results are kept unless the prior is excluded. Spread rows of
                     // fixed-mean priors are always kept when IncludeFixed is set.
-                    if (!(pri.t & excludeFixed) || IncludeFixed && pri.aa)
+                    if (!(pri.IsHidden & excludeFixed) || IncludeFixed && pri.HasFixedMean)
                     {
                         double draw;
-                        draw = pri.by().d(point, mode, bb_.Counts);
+                        draw = pri.SpreadPrior().ValueAt(point, mode, bb_.Counts);
                          
                         // Spread rows are the last n_logp rows of the effective matrix, in
                         // parameter order.
@@ -1539,11 +1539,11 @@ namespace Ngene
         {
             foreach (Prior pri in bb_.Dimension.Priors)
             {
-                if (!pri.t || includeAll)
+                if (!pri.IsHidden || includeAll)
                 {
-                    if (!pri.aa)
+                    if (!pri.HasFixedMean)
                     {
-                        table.Columns.Add(new System.Data.DataColumn(pri.b(bb_.Dimension), System.Type.GetType(StringTable.a(18755))));
+                        table.Columns.Add(new System.Data.DataColumn(pri.Label(bb_.Dimension), System.Type.GetType(StringTable.a(18755))));
                     }
                 }
             }
@@ -1558,11 +1558,11 @@ namespace Ngene
                     BlendedPrior dkm = pri as BlendedPrior;
                     if (bk != null)
                     {
-                        name = pri.b(bb_.Dimension) + StringTable.a(18466);
+                        name = pri.Label(bb_.Dimension) + StringTable.a(18466);
                     }
                     else if (dkm != null)
                     {
-                        name = pri.b(bb_.Dimension) + StringTable.a(18488);
+                        name = pri.Label(bb_.Dimension) + StringTable.a(18488);
                     }
                     table.Columns.Add(new System.Data.DataColumn(name, System.Type.GetType(StringTable.a(18755))));
                 }
@@ -1578,11 +1578,11 @@ namespace Ngene
 
             foreach (Prior pri in bb_.Dimension.Priors)
             {
-                if (!pri.t || includeAll)
+                if (!pri.IsHidden || includeAll)
                 {
-                    if (!pri.aa)
+                    if (!pri.HasFixedMean)
                     {
-                        exportColumnHeaders.Add(pri.b(bb_.Dimension));
+                        exportColumnHeaders.Add(pri.Label(bb_.Dimension));
                     }
                 }
             }
@@ -1597,11 +1597,11 @@ namespace Ngene
                     BlendedPrior dkm = pri as BlendedPrior;
                     if (bk != null)
                     {
-                        name = pri.b(bb_.Dimension) + StringTable.a(18466);
+                        name = pri.Label(bb_.Dimension) + StringTable.a(18466);
                     }
                     else if (dkm != null)
                     {
-                        name = pri.b(bb_.Dimension) + StringTable.a(18488);
+                        name = pri.Label(bb_.Dimension) + StringTable.a(18488);
                     }
 
                     exportColumnHeaders.Add(name);
@@ -1633,9 +1633,9 @@ namespace Ngene
 
             foreach (Prior pri in bb_.Dimension.Priors)
             {
-                if (!pri.t || !Options.UseCache)
+                if (!pri.IsHidden || !Options.UseCache)
                 {
-                    if (!pri.aa)
+                    if (!pri.HasFixedMean)
                     {
                         r2.Add(pri.Mean.ToString());
                     }
@@ -1646,7 +1646,7 @@ namespace Ngene
                 if (NLogPriors[i])
                 {
                     Prior pri = bb_.Dimension.Priors[i];
-                    r2.Add(pri.by().Mean.ToString());
+                    r2.Add(pri.SpreadPrior().Mean.ToString());
                 }
             }
             rows.Add(r2);

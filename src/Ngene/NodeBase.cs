@@ -68,12 +68,12 @@ namespace Ngene
         {
             if (Source != null)
             {
-                // A position of -1 asks for the prior's single value (ah) instead of a value
+                // A position of -1 asks for the prior's single value (Value) instead of a value
                 // picked by position, count and dictionary.
                 if (position == -1)
-                    return Source.ah;
+                    return Source.Value;
                 else
-                    return Source.d(position, count, dictionary);
+                    return Source.ValueAt(position, count, dictionary);
             }
             else
                 throw new ConfigurationException(StringTable.a(19084));
