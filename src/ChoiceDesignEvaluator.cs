@@ -81,7 +81,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 text += StringTable.a(19194);
             }
             text += StringTable.a(19191);
-            if (bf_)
+            if (IsRelative)
             {
                 text += StringTable.a(19184);
             }
@@ -93,7 +93,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bf_)
+            if (IsRelative)
             {
                 if (IncludeRandom && IncludeFixed)
                 {
@@ -175,9 +175,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         }
     }
 
-    private int ParameterCount => bc_.Dimension.Priors.Count;
+    private int ParameterCount => BaseScenario.Dimension.Priors.Count;
 
-    private int Alternatives => bc_.Dimension.AlternativeCount;
+    private int Alternatives => BaseScenario.Dimension.AlternativeCount;
 
     /// <summary>
     /// Choice sets come from be_; blocks come from GetResponseValue and are assumed to lie in [0,
@@ -187,19 +187,19 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     private int N => Options.BottomMargin;
 
-    private int DrawCount => bc_.Dimension.Draws.Count;
+    private int DrawCount => BaseScenario.Dimension.Draws.Count;
 
     private int BlockCount
     {
         get
         {
-            if (bc_.Model.Space.BlockCount == 0)
+            if (BaseScenario.Model.Space.BlockCount == 0)
             {
                 // A space without blocks is treated as one block, so per-block arrays always have
                 // at least one column.
                 return 1;
             }
-            return bc_.Model.Space.BlockCount;
+            return BaseScenario.Model.Space.BlockCount;
         }
     }
 
@@ -237,28 +237,28 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            if (bc_.Dimension.ErrorCache != null)
+            if (BaseScenario.Dimension.ErrorCache != null)
             {
-                return bc_.Dimension.ErrorCache;
+                return BaseScenario.Dimension.ErrorCache;
             }
             int blockCount = 1;
-            if (bc_.Dimension.Generator.BlockCount > 0)
+            if (BaseScenario.Dimension.Generator.BlockCount > 0)
             {
-                blockCount = bc_.Dimension.Generator.BlockCount;
+                blockCount = BaseScenario.Dimension.Generator.BlockCount;
             }
             // Gumbel errors are generated once and cached on the design dimension. Evaluators that
             // share it reuse the same simulated errors until it is reset.
-            GumbelSampler sampler = new GumbelSampler(bc_.Dimension, N, ChoiceSituationCount, blockCount, 6, Options.LineSpacing);
+            GumbelSampler sampler = new GumbelSampler(BaseScenario.Dimension, N, ChoiceSituationCount, blockCount, 6, Options.LineSpacing);
             sampler.Generate();
-            bc_.Dimension.ErrorCache = sampler;
-            return bc_.Dimension.ErrorCache;
+            BaseScenario.Dimension.ErrorCache = sampler;
+            return BaseScenario.Dimension.ErrorCache;
         }
     }
 
     public ChoiceDesignEvaluator(Scenario scenario, bool includeRandom, bool includeFixed)
         : base(scenario)
     {
-        bb_ = scenario;
+        Scenario = scenario;
         IsAggregate = false;
         IncludeRandom = includeRandom;
         IncludeFixed = includeFixed;
@@ -275,7 +275,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         // MemberwiseClone shares the arrays, so each scratch buffer is copied to keep the clone
         // from writing into this instance's state.
         ChoiceDesignEvaluator clone = MemberwiseClone() as ChoiceDesignEvaluator;
-        clone.bb_ = scenario;
+        clone.Scenario = scenario;
         e(clone);
         if (weightedAttributes != null)
         {
@@ -358,7 +358,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             utilitySums = new double[alternatives, choiceSets];
             probabilitySums = new double[alternatives, choiceSets];
-            DesignSpec spec = bb_.Dimension;
+            DesignSpec spec = Scenario.Dimension;
             meanParameterIndex = new int[parameters];
             meanParameterCount = 0;
             excludedParameterCount = 0;
@@ -495,9 +495,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             {
                 AllocateBuffers();
                 ClearAccumulators();
-                if (bb_.Model.Space.BlockCount > 0)
+                if (Scenario.Model.Space.BlockCount > 0)
                 {
-                    bb_.Model.OptimizeWeights();
+                    Scenario.Model.OptimizeWeights();
                 }
                 // Utilities, probabilities and derivatives are filled draw by draw in this order.
                 // Each step reads the arrays written by the step before it.
@@ -597,7 +597,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         int columnCount = matrix.ColumnCount;
         int position = 0;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         // Clears rows and columns of priors flagged ae, first among the means and then among the
         // spreads, in the same order as the matrix layout.
         foreach (Prior item in spec.Priors)
@@ -688,7 +688,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     public bool IsParameterIncluded(int index)
     {
-        if (bc_.Dimension.SimulateAllRows)
+        if (BaseScenario.Dimension.SimulateAllRows)
         {
             return true;
         }
@@ -696,7 +696,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             return true;
         }
-        return bc_.Model.marked[index];
+        return BaseScenario.Model.marked[index];
     }
 
     private bool SimulateChoices(CancelCheck cancel, int priorMode, int priorDraw)
@@ -704,7 +704,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int choiceSets = ChoiceSetCount;
         int alternatives = Alternatives;
         int respondents = N;
-        Scenario scenario = bb_;
+        Scenario scenario = Scenario;
         DesignSpec spec = scenario.Dimension;
         GumbelSampler sampler = CalculationCache;
         DesignMatrix model = scenario.Model;
@@ -743,9 +743,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         // draws in ComputeUtilities are the integration nodes. The two sets are
                         // kept separate.
                         double value = GetSimulationValue(prior, j, blocks[k], priorDraw, priorMode);
-                        if (bf_)
+                        if (IsRelative)
                         {
-                            // A zero coefficient is replaced by dx in the bf_ form, and the same
+                            // A zero coefficient is replaced by dx in the IsRelative form, and the same
                             // substitution is made everywhere so utilities and derivatives stay
                             // consistent.
                             if (value == 0.0)
@@ -757,7 +757,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         }
                         else
                         {
-                            utility += value * dty[k, l, m];
+                            utility += value * attributeLevels[k, l, m];
                         }
                     }
                     utility += sampler.values[l, k, j];
@@ -789,19 +789,19 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             if (Options.AllowNull)
             {
-                return prior.GetEntry(respondent, block, priorDraw, priorMode, bb_.Counts);
+                return prior.GetEntry(respondent, block, priorDraw, priorMode, Scenario.Counts);
             }
-            return prior.GetEntry(respondent, 0, priorDraw, priorMode, bb_.Counts);
+            return prior.GetEntry(respondent, 0, priorDraw, priorMode, Scenario.Counts);
         }
         if (IncludeRandom)
         {
             if (Options.AllowNull)
             {
-                return prior.GetEntry(respondent, block, priorDraw, priorMode, bb_.Counts);
+                return prior.GetEntry(respondent, block, priorDraw, priorMode, Scenario.Counts);
             }
-            return prior.GetEntry(respondent, 0, priorDraw, priorMode, bb_.Counts);
+            return prior.GetEntry(respondent, 0, priorDraw, priorMode, Scenario.Counts);
         }
-        return prior.ValueAt(priorDraw, priorMode, bb_.Counts);
+        return prior.ValueAt(priorDraw, priorMode, Scenario.Counts);
     }
 
     private double GetDrawValue(Prior prior, int draw, int block, int priorDraw, int priorMode)
@@ -810,30 +810,30 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         {
             if (Options.AllowEmpty)
             {
-                return prior.ParameterValue(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+                return prior.ParameterValue(draw, block, BlockCount, Scenario.Dimension.Draws.Kind, priorDraw, priorMode, Scenario.Counts);
             }
-            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, Scenario.Dimension.Draws.Kind, priorDraw, priorMode, Scenario.Counts);
         }
         if (IncludeRandom)
         {
             if (Options.AllowEmpty)
             {
-                return prior.ParameterValue(draw, block, BlockCount, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+                return prior.ParameterValue(draw, block, BlockCount, Scenario.Dimension.Draws.Kind, priorDraw, priorMode, Scenario.Counts);
             }
-            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, priorDraw, priorMode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, Scenario.Dimension.Draws.Kind, priorDraw, priorMode, Scenario.Counts);
         }
-        return prior.ValueAt(priorDraw, priorMode, bb_.Counts);
+        return prior.ValueAt(priorDraw, priorMode, Scenario.Counts);
     }
 
     protected virtual void ComputeUtilities(int priorDraw, int priorMode, int draw)
     {
-        Scenario scenario = bb_;
+        Scenario scenario = Scenario;
         DesignSpec spec = scenario.Dimension;
         int choiceSets = ChoiceSituationCount;
         int count = spec.Alternatives.Count;
         for (int i = 0; i < choiceSets; i++)
         {
-            int block = bb_.Model.GetResponseValue(i);
+            int block = Scenario.Model.GetResponseValue(i);
             for (int j = 0; j < count; j++)
             {
                 double utility = 0.0;
@@ -846,7 +846,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                     }
                     Prior prior = spec.Priors[k];
                     double value = GetDrawValue(prior, draw, block, priorDraw, priorMode);
-                    if (bf_)
+                    if (IsRelative)
                     {
                         if (value == 0.0)
                         {
@@ -857,10 +857,10 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                     }
                     else
                     {
-                        utility += value * dty[i, j, k];
+                        utility += value * attributeLevels[i, j, k];
                     }
                 }
-                dtn[i, j] = utility;
+                utilities[i, j] = utility;
             }
         }
     }
@@ -876,13 +876,13 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             {
                 // Exponentials are taken without subtracting the maximum utility. Large utilities
                 // can overflow to infinity and give NaN probabilities.
-                double exponent = Math.Exp(dtn[i, j]);
+                double exponent = Math.Exp(utilities[i, j]);
                 expUtilities[j] = exponent;
                 total += exponent;
             }
             for (int k = 0; k < alternatives; k++)
             {
-                dto[i, k] = expUtilities[k] / total;
+                probabilities[i, k] = expUtilities[k] / total;
             }
         }
     }
@@ -892,14 +892,14 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int choiceSets = ChoiceSetCount;
         int alternatives = Alternatives;
         int parameters = ParameterCount;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         for (int i = 0; i < choiceSets; i++)
         {
             for (int j = 0; j < alternatives; j++)
             {
                 for (int k = 0; k < parameters; k++)
                 {
-                    if (bf_)
+                    if (IsRelative)
                     {
                         Prior prior = spec.Priors[k];
                         double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
@@ -908,11 +908,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                             value = ChoiceModelBase.dx;
                         }
                         double level = cs(i, j, k, value);
-                        weightedAttributes[k, j, i] = level * dto[i, j];
+                        weightedAttributes[k, j, i] = level * probabilities[i, j];
                     }
                     else
                     {
-                        weightedAttributes[k, j, i] = dty[i, j, k] * dto[i, j];
+                        weightedAttributes[k, j, i] = attributeLevels[i, j, k] * probabilities[i, j];
                     }
                 }
             }
@@ -935,7 +935,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             {
                 for (int parameter = 0; parameter < parameters; parameter++)
                 {
-                    if (bf_)
+                    if (IsRelative)
                     {
                         Prior prior2 = spec.Priors[parameter];
                         double value2 = GetDrawValue(prior2, draw, 0, priorDraw, priorMode);
@@ -947,11 +947,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         // dP_j/db_k = P_j * (x_jk - sum_i P_i x_ik), the logit derivative.
                         // expectedAttributes must be complete for the choice set before this loop,
                         // which is why these run as separate passes.
-                        probabilityDerivatives[parameter, alternative, choiceSet] = dto[choiceSet, alternative] * (level2 - expectedAttributes[parameter, choiceSet]);
+                        probabilityDerivatives[parameter, alternative, choiceSet] = probabilities[choiceSet, alternative] * (level2 - expectedAttributes[parameter, choiceSet]);
                     }
                     else
                     {
-                        probabilityDerivatives[parameter, alternative, choiceSet] = dto[choiceSet, alternative] * (dty[choiceSet, alternative, parameter] - expectedAttributes[parameter, choiceSet]);
+                        probabilityDerivatives[parameter, alternative, choiceSet] = probabilities[choiceSet, alternative] * (attributeLevels[choiceSet, alternative, parameter] - expectedAttributes[parameter, choiceSet]);
                     }
                 }
             }
@@ -963,7 +963,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int choiceSets = ChoiceSetCount;
         int alternatives = Alternatives;
         int parameters = ParameterCount;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         for (int i = 0; i < choiceSets; i++)
         {
             for (int j = 0; j < alternatives; j++)
@@ -972,7 +972,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 {
                     for (int l = 0; l < parameters; l++)
                     {
-                        if (bf_)
+                        if (IsRelative)
                         {
                             Prior prior = spec.Priors[k];
                             double value = GetDrawValue(prior, draw, 0, priorDraw, priorMode);
@@ -985,7 +985,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         }
                         else
                         {
-                            crossTerms[k, l, j, i] = probabilityDerivatives[l, j, i] * dty[i, j, k];
+                            crossTerms[k, l, j, i] = probabilityDerivatives[l, j, i] * attributeLevels[i, j, k];
                         }
                     }
                 }
@@ -1018,7 +1018,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         // (dP/db_k)(dP/db_l)/P - P * sum over alternatives of x_k * dP/db_l.
                         // Dividing by P assumes every probability is above zero; an exp overflow
                         // or underflow in the softmax makes this infinite or NaN.
-                        double derivative = 1.0 / dto[choiceSet, alternative] * probabilityDerivatives[first, alternative, choiceSet] * probabilityDerivatives[second, alternative, choiceSet] - dto[choiceSet, alternative] * expectedCrossTerms[first, second, choiceSet];
+                        double derivative = 1.0 / probabilities[choiceSet, alternative] * probabilityDerivatives[first, alternative, choiceSet] * probabilityDerivatives[second, alternative, choiceSet] - probabilities[choiceSet, alternative] * expectedCrossTerms[first, second, choiceSet];
                         secondDerivatives[first, second, alternative, choiceSet] = derivative;
                     }
                 }
@@ -1035,11 +1035,11 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         int blocks = BlockCount;
         int[] choiceSetBlocks = new int[choiceSets];
         bool[] randomFlags = new bool[parameters];
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         List<Prior> priors = spec.Priors;
         double weight = GetDrawWeight(draw);
         int drawType = spec.Draws.Kind;
-        DesignMatrix model = bb_.Model;
+        DesignMatrix model = Scenario.Model;
         for (int i = 0; i < choiceSets; i++)
         {
             choiceSetBlocks[i] = model.GetResponseValue(i);
@@ -1060,9 +1060,9 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
             for (int m = 0; m < choiceSets; m++)
             {
                 // Draw-weighted averages reported by BuildResultTable. Indexing here is
-                // [alternative, choiceSet], the transpose of dtn and dto.
-                utilitySums[l, m] += dtn[m, l] * weight;
-                probabilitySums[l, m] += dto[m, l] * weight;
+                // [alternative, choiceSet], the transpose of utilities and probabilities.
+                utilitySums[l, m] += utilities[m, l] * weight;
+                probabilitySums[l, m] += probabilities[m, l] * weight;
             }
         }
         for (int n = 0; n < respondents; n++)
@@ -1079,7 +1079,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         // block has no choice sets.
                         if (block == choiceSetBlocks[choiceSet] && chosen[alternative, choiceSet, n])
                         {
-                            product *= dto[choiceSet, alternative];
+                            product *= probabilities[choiceSet, alternative];
                         }
                     }
                 }
@@ -1098,7 +1098,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         {
                             // d ln P/db = (dP/db)/P, kept only for the simulated choice. The other
                             // alternatives contribute nothing to the log-likelihood.
-                            scores[parameter, alternative, choiceSet, respondent] = probabilityDerivatives[parameter, alternative, choiceSet] / dto[choiceSet, alternative];
+                            scores[parameter, alternative, choiceSet, respondent] = probabilityDerivatives[parameter, alternative, choiceSet] / probabilities[choiceSet, alternative];
                         }
                         else
                         {
@@ -1120,7 +1120,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                         {
                             if (chosen[alternative, choiceSet, respondent])
                             {
-                                scoreDerivatives[first, second, alternative, choiceSet, respondent] = secondDerivatives[first, second, alternative, choiceSet] / dto[choiceSet, alternative];
+                                scoreDerivatives[first, second, alternative, choiceSet, respondent] = secondDerivatives[first, second, alternative, choiceSet] / probabilities[choiceSet, alternative];
                             }
                             else
                             {
@@ -1242,16 +1242,16 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     {
         // Draw type 3 takes weights from products of prior probabilities, which suits quadrature
         // nodes. Every other type uses equal 1/DrawCount weights.
-        if (bb_.Dimension.Draws.Kind == 3)
+        if (Scenario.Dimension.Draws.Kind == 3)
         {
             return ProductOfPriorMoments(draw);
         }
-        return 1.0 / bb_.Dimension.Draws.Count;
+        return 1.0 / Scenario.Dimension.Draws.Count;
     }
 
     protected virtual double ProductOfPriorMoments(int draw)
     {
-        List<Prior> priors = bb_.Dimension.Priors;
+        List<Prior> priors = Scenario.Dimension.Priors;
         double product = 1.0;
         foreach (Prior item in priors)
         {
@@ -1348,7 +1348,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     protected override void AccumulateVariance(int slot, int priorMode, int priorDraw, double drawWeight)
     {
         base.AccumulateVariance(slot, priorMode, priorDraw, drawWeight);
-        Scenario scenario = bb_;
+        Scenario scenario = Scenario;
         DesignSpec spec = scenario.Dimension;
         List<Prior> priors = spec.Priors;
         int spreadIndex = 0;
@@ -1415,7 +1415,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
         EnsureUpdated(null);
         DataTable dataTable = (probabilities ? new DataTable(bf(StringTable.a(18741))) : new DataTable(bf(StringTable.a(18713))));
         dataTable.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18800))));
-        foreach (string attributeName in bb_.Dimension.Alternatives)
+        foreach (string attributeName in Scenario.Dimension.Alternatives)
         {
             dataTable.Columns.Add(new DataColumn(attributeName, Type.GetType(StringTable.a(18755))));
         }
@@ -1479,7 +1479,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     public DataTable BuildDetailedTable()
     {
-        Scenario scenario = bb_;
+        Scenario scenario = Scenario;
         DesignSpec spec = scenario.Dimension;
         List<Prior> priors = spec.Priors;
         DesignMatrix model = scenario.Model;
@@ -1564,19 +1564,19 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                                 if (attributes[n] != null)
                                 {
                                     value = GetSimulationValue(prior, j, block, -1, 1);
-                                    if (bf_ && value == 0.0)
+                                    if (IsRelative && value == 0.0)
                                     {
                                         value = ChoiceModelBase.dx;
                                     }
-                                    level = dty[l, m, n];
-                                    if (bf_)
+                                    level = attributeLevels[l, m, n];
+                                    if (IsRelative)
                                     {
                                         level = cs(l, m, n, value);
                                     }
                                 }
                                 values.Add(value);
                                 levels.Add(level);
-                                if (bf_)
+                                if (IsRelative)
                                 {
                                     utility -= value * level;
                                 }
@@ -1588,7 +1588,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                             else if (attributes[n] != null)
                             {
                                 double value = GetSimulationValue(prior, j, block, -1, 1);
-                                if (bf_)
+                                if (IsRelative)
                                 {
                                     if (value == 0.0)
                                     {
@@ -1598,7 +1598,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                                 }
                                 else
                                 {
-                                    utility += value * dty[l, m, n];
+                                    utility += value * attributeLevels[l, m, n];
                                 }
                             }
                         }
@@ -1621,7 +1621,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     protected override void AddResultColumns(DataTable table, bool includeHidden)
     {
-        DesignSpec spec = bc_.Dimension;
+        DesignSpec spec = BaseScenario.Dimension;
         List<Prior> priors = spec.Priors;
         foreach (Prior item in priors)
         {
@@ -1656,13 +1656,13 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
     protected override List<string> GetColumnNames(bool includeHidden)
     {
         List<string> list = new List<string>();
-        foreach (Prior item in bc_.Dimension.Priors)
+        foreach (Prior item in BaseScenario.Dimension.Priors)
         {
             if (!item.IsHidden || includeHidden)
             {
                 if (!item.HasFixedMean)
                 {
-                    list.Add(item.Label(bc_.Dimension));
+                    list.Add(item.Label(BaseScenario.Dimension));
                 }
             }
         }
@@ -1673,14 +1673,14 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
                 continue;
             }
             string str = "";
-            Prior prior = bc_.Dimension.Priors[i];
+            Prior prior = BaseScenario.Dimension.Priors[i];
             if (prior is GaussHermitePrior2)
             {
-                str = prior.Label(bc_.Dimension) + StringTable.a(18466);
+                str = prior.Label(BaseScenario.Dimension) + StringTable.a(18466);
             }
             else if (prior is BlendedPrior)
             {
-                str = prior.Label(bc_.Dimension) + StringTable.a(18488);
+                str = prior.Label(BaseScenario.Dimension) + StringTable.a(18488);
             }
             list.Add(str);
         }
@@ -1689,7 +1689,7 @@ public class ChoiceDesignEvaluator : ChoiceModelBase
 
     protected override void BuildSummaryRows(bool detailed, List<List<string>> rows)
     {
-        List<Prior> priors = bb_.Dimension.Priors;
+        List<Prior> priors = Scenario.Dimension.Priors;
         List<string> list = new List<string>();
         list.Add(StringTable.a(18480));
         foreach (string item in GetColumnNames(!Options.UseCache))

@@ -16,8 +16,8 @@ public class ChoiceModelBase
     private List<ChoiceModelBase> children = new List<ChoiceModelBase>();
     private ItemSet itemSet = null;
 
-    protected double[,] dtn;
-    protected double[,] dto;
+    protected double[,] utilities;
+    protected double[,] probabilities;
     protected double[] expUtilities;
     protected Matrix<double> informationFixed;
     protected Matrix<double> informationDraw;
@@ -25,7 +25,7 @@ public class ChoiceModelBase
     protected Matrix<double> covarianceFixed;
     protected Matrix<double> covarianceDraw;
     protected Matrix<double> covarianceAverage;
-    protected double[,,] dty;
+    protected double[,,] attributeLevels;
     protected double[,] levels;
     protected double[,] weightedLevels;
     protected double[,] expectedLevels;
@@ -125,7 +125,7 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bf_)
+            if (IsRelative)
             {
                 return StringTable.a(16607);
             }
@@ -145,7 +145,7 @@ public class ChoiceModelBase
             }
             else
             {
-                return bb_.Dimension.Name;
+                return Scenario.Dimension.Name;
             }
         }
     }
@@ -153,7 +153,7 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bf_)
+            if (IsRelative)
             {
                 return global::ChoiceModelBase.ModelType14;
             }
@@ -163,22 +163,22 @@ public class ChoiceModelBase
             }
         }
     }
-    protected Scenario bb_
+    protected Scenario Scenario
     {
         get { return scenario; }
         set { scenario = value; }
     }
-    protected Scenario bc_
+    protected Scenario BaseScenario
     {
         get
         {
             if (IsAggregate)
             {
-                return FirstChild.bb_;
+                return FirstChild.Scenario;
             }
             else
             {
-                return bb_;
+                return Scenario;
             }
         }
     }
@@ -186,9 +186,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bb_ != null)
+            if (Scenario != null)
             {
-                return bb_.Dimension.Options;
+                return Scenario.Dimension.Options;
             }
             else if (OwnerLayer != null)
             {
@@ -204,9 +204,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bb_ != null)
+            if (Scenario != null)
             {
-                return bb_.Dimension.AlternativeCount;
+                return Scenario.Dimension.AlternativeCount;
             }
             else if (IsAggregate)
             {
@@ -222,9 +222,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bb_ != null)
+            if (Scenario != null)
             {
-                return bb_.Model.Space.Depth;
+                return Scenario.Model.Space.Depth;
             }
             else if (IsAggregate)
             {
@@ -254,7 +254,7 @@ public class ChoiceModelBase
             return EffectiveCount;
         }
     }
-    public bool bf_
+    public bool IsRelative
     {
         get { return isRelative; }
         set { isRelative = value; }
@@ -293,7 +293,7 @@ public class ChoiceModelBase
 
     public void ClearSelection()
     {
-        bb_.Model.ClearSelection();
+        Scenario.Model.ClearSelection();
     }
 
     public ItemSet bk_
@@ -309,9 +309,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bb_ != null)
+            if (Scenario != null)
             {
-                return bb_.Dimension.UsesPriorDraws;
+                return Scenario.Dimension.UsesPriorDraws;
             }
             if (IsAggregate)
             {
@@ -324,11 +324,11 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bb_ != null)
+            if (Scenario != null)
             {
                 // Weighted draws are chosen by matching the sampler's description against a fixed
                 // label.
-                return (bb_.Dimension.PriorDrawSampler != null && bb_.Dimension.PriorDrawSampler.Description == StringTable.a(24314));
+                return (Scenario.Dimension.PriorDrawSampler != null && Scenario.Dimension.PriorDrawSampler.Description == StringTable.a(24314));
             }
             if (IsAggregate)
             {
@@ -341,9 +341,9 @@ public class ChoiceModelBase
     {
         get
         {
-            if (bb_ != null)
+            if (Scenario != null)
             {
-                return bb_.Dimension.PriorDrawSampler;
+                return Scenario.Dimension.PriorDrawSampler;
             }
             if (IsAggregate)
             {
@@ -372,7 +372,7 @@ public class ChoiceModelBase
     }
     public ChoiceModelBase(Scenario owner)
     {
-        bb_ = owner;
+        Scenario = owner;
         IsAggregate = false;
         foreach (ModelDefinition definition in owner.Dimension.Models)
         {
@@ -396,7 +396,7 @@ public class ChoiceModelBase
     public ChoiceModelBase c(Scenario target)
     {
         var result = this.MemberwiseClone() as ChoiceModelBase;
-        result.bb_ = target;
+        result.Scenario = target;
         e(result);
         return result;
     }
@@ -460,13 +460,13 @@ public class ChoiceModelBase
             {
                 target.sEstimateDraws = (double[])this.sEstimateDraws.Clone();
             }
-            if (dtn != null)
+            if (utilities != null)
             {
-                target.dtn = (double[,])this.dtn.Clone();
+                target.utilities = (double[,])this.utilities.Clone();
             }
-            if (dto != null)
+            if (probabilities != null)
             {
-                target.dto = (double[,])this.dto.Clone();
+                target.probabilities = (double[,])this.probabilities.Clone();
             }
             if (expUtilities != null)
             {
@@ -525,7 +525,7 @@ public class ChoiceModelBase
             TotalCount = 0;
             EstimableParameters.Clear();
             dtw.Clear();
-            List<Ngene.Prior> priors = bb_.Dimension.Priors;
+            List<Ngene.Prior> priors = Scenario.Dimension.Priors;
             // Priors with flag t are counted in TotalCount but left out of reporting when the
             // cache option is on. This is how TotalCount and EffectiveCount can differ.
             bool useCache = Options.UseCache;
@@ -552,11 +552,11 @@ public class ChoiceModelBase
             }
             // Buffers are sized from the scenario once. If the scenario's dimensions change,
             // Initialize must run again.
-            dtn = new double[ChoiceSituationCount, AlternativeCount];
-            dto = new double[ChoiceSituationCount, AlternativeCount];
+            utilities = new double[ChoiceSituationCount, AlternativeCount];
+            probabilities = new double[ChoiceSituationCount, AlternativeCount];
             expUtilities = new double[AlternativeCount];
             int rows = ChoiceSituationCount * AlternativeCount;
-            int columns = bb_.Dimension.ColumnCount;
+            int columns = Scenario.Dimension.ColumnCount;
             levels = new double[rows, columns];
             weightedLevels = new double[rows, columns];
             expectedLevels = new double[rows, columns];
@@ -620,9 +620,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureDiscrepancy)
             {
-                if (bb_ != null)
+                if (Scenario != null)
                 {
-                    return bb_.TotalDiscrepancy();
+                    return Scenario.TotalDiscrepancy();
                 }
                 else
                 {
@@ -641,9 +641,9 @@ public class ChoiceModelBase
             {
                 // Willingness-to-pay lookups match the definition name case-insensitively. An
                 // unknown name yields MaxValue instead of an exception.
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return workingSets[index].StdError;
                     }
@@ -695,9 +695,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return SumOf(workingSets[index].PathWeights);
                     }
@@ -733,9 +733,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MeanOf(workingSets[index].PathWeights);
                     }
@@ -780,9 +780,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MedianOf(workingSets[index].PathWeights);
                     }
@@ -819,9 +819,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return StdDevOf(workingSets[index].PathWeights);
                     }
@@ -857,9 +857,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MinimumOf(workingSets[index].PathWeights);
                     }
@@ -895,9 +895,9 @@ public class ChoiceModelBase
             }
             else if (condition.Error == MeasureWtp)
             {
-                for (int index = 0; index < bb_.Dimension.Models.Count; index++)
+                for (int index = 0; index < Scenario.Dimension.Models.Count; index++)
                 {
-                    if (bb_.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
+                    if (Scenario.Dimension.Models[index].Name.ToLower() == condition.t.ToLower())
                     {
                         return MaximumOf(workingSets[index].PathWeights);
                     }
@@ -1225,7 +1225,7 @@ public class ChoiceModelBase
     {
         double maxSize = 0;
         int index = 0;
-        List<Ngene.Prior> priors = bb_.Dimension.Priors;
+        List<Ngene.Prior> priors = Scenario.Dimension.Priors;
         bool useCache = Options.UseCache;
         // The index counter advances only over priors that are reported and estimable. This keeps
         // it aligned with the reduced covariance produced by ReduceToIncluded and with the
@@ -1236,7 +1236,7 @@ public class ChoiceModelBase
             {
                 if (prior.HasFixedMean == false)
                 {
-                    double value = prior.ValueAt(draw, drawKind, bb_.Counts);
+                    double value = prior.ValueAt(draw, drawKind, Scenario.Counts);
                     double variance = GetCovarianceMatrix(matrixKind)[index, index];
                     // Sample size needed for this parameter to reach significance at zValue:
                     // z²·var/β². Example: z=1.96, var=0.04, β=0.5 gives 3.8416·0.04/0.25 ≈ 0.61.
@@ -1302,7 +1302,7 @@ public class ChoiceModelBase
                 {
                     // This reads the probabilities left by the latest ComputeSoftmaxProbabilities
                     // call. It must run after TryEvaluate for the same draw.
-                    product *= dto[row, alternative];
+                    product *= probabilities[row, alternative];
                 }
                 sum += product;
             }
@@ -1327,7 +1327,7 @@ public class ChoiceModelBase
     }
     protected virtual void OnValueUpdated(int matrixKind, int drawKind, int draw, double weight)
     {
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         List<ModelDefinition> definitions = spec.Models;
         try
         {
@@ -1341,7 +1341,7 @@ public class ChoiceModelBase
                 // indexing throws and the catch below invalidates the model.
                 Ngene.Prior denominatorPrior = definition.Constraints[0];
                 int denominatorIndex = spec.ColumnOf(denominatorPrior);
-                double denominator = denominatorPrior.ValueAt(draw, drawKind, bb_.Counts);
+                double denominator = denominatorPrior.ValueAt(draw, drawKind, Scenario.Counts);
                 double denominatorVariance = covariance[denominatorIndex, denominatorIndex];
                 double varianceSum = 0;
                 double weightedVarianceSum = 0;
@@ -1351,7 +1351,7 @@ public class ChoiceModelBase
                 {
                     Ngene.Prior numeratorPrior = definition.Components[component];
                     double componentWeight = definition.Weights[component];
-                    double numerator = numeratorPrior.ValueAt(draw, drawKind, bb_.Counts);
+                    double numerator = numeratorPrior.ValueAt(draw, drawKind, Scenario.Counts);
                     int numeratorIndex = spec.ColumnOf(numeratorPrior);
                     double numeratorVariance = covariance[numeratorIndex, numeratorIndex];
                     double covarianceValue = covariance[numeratorIndex, denominatorIndex];
@@ -1437,7 +1437,7 @@ public class ChoiceModelBase
     {
         if (IsAggregate == false)
         {
-            Scenario current = bb_;
+            Scenario current = Scenario;
             DesignSpec spec = current.Dimension;
             DesignMatrix design = current.Model;
             int alternativeCount = spec.Alternatives.Count;
@@ -1846,13 +1846,13 @@ public class ChoiceModelBase
     /// </summary>
     protected void ak()
     {
-        Scenario current = bb_;
+        Scenario current = Scenario;
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
         int priorCount = spec.Priors.Count;
-        dty = new double[rows, alternatives, priorCount];
+        attributeLevels = new double[rows, alternatives, priorCount];
         for (int row = 0; row < rows; row++)
         {
             for (int alternative = 0; alternative < alternatives; alternative++)
@@ -1863,11 +1863,11 @@ public class ChoiceModelBase
                     Ngene.Attribute attribute = attributes[index];
                     if (attribute != null)
                     {
-                        dty[row, alternative, index] = attribute.Score(design, row, spec.Codings[index], spec.LevelColumns[index]);
+                        attributeLevels[row, alternative, index] = attribute.Score(design, row, spec.Codings[index], spec.LevelColumns[index]);
                     }
                     else
                     {
-                        dty[row, alternative, index] = 0;
+                        attributeLevels[row, alternative, index] = 0;
                     }
                 }
             }
@@ -1879,8 +1879,8 @@ public class ChoiceModelBase
     protected virtual double cs(int row, int alternative, int attributeIndex, double coefficient)
     {
         double total = 0;
-        DesignMatrix design = bb_.Model;
-        DesignSpec spec = bb_.Dimension;
+        DesignMatrix design = Scenario.Model;
+        DesignSpec spec = Scenario.Dimension;
         int alternativeCount = spec.Alternatives.Count;
         Ngene.Attribute attribute = spec.Columns[alternative][attributeIndex];
         if (attribute != null)
@@ -1892,7 +1892,7 @@ public class ChoiceModelBase
             {
                 if (other != alternative)
                 {
-                    Ngene.Attribute otherAttribute = bb_.Dimension.Columns[other][attributeIndex];
+                    Ngene.Attribute otherAttribute = Scenario.Dimension.Columns[other][attributeIndex];
                     double value = 0;
                     if (otherAttribute != null)
                     {
@@ -2058,7 +2058,7 @@ public class ChoiceModelBase
     {
         int size = information.ColumnCount;
         int index = 0;
-        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
+        foreach (Ngene.Prior prior in Scenario.Dimension.Priors)
         {
             if (IsEstimable(prior))
             {
@@ -2076,7 +2076,7 @@ public class ChoiceModelBase
     }
     protected void am(Matrix<double> information)
     {
-        List<Ngene.Prior> priors = bb_.Dimension.Priors;
+        List<Ngene.Prior> priors = Scenario.Dimension.Priors;
         int offset = 0;
         for (int index = 0; index < priors.Count; index++)
         {
@@ -2110,7 +2110,7 @@ public class ChoiceModelBase
     }
     protected bool an(int drawKind, int draw, int matrixKind, CancelCheck cancel)
     {
-        if (bb_.TryVisit(draw))
+        if (Scenario.TryVisit(draw))
         {
             return TryEvaluate(drawKind, draw, IsAggregate == false, matrixKind, cancel);
         }
@@ -2125,7 +2125,7 @@ public class ChoiceModelBase
     /// </summary>
     protected virtual void ComputeUtilities(int draw, int drawKind)
     {
-        Scenario current = bb_;
+        Scenario current = Scenario;
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         int rows = ChoiceSituationCount;
@@ -2145,7 +2145,7 @@ public class ChoiceModelBase
                         int levelB = spec.LevelColumns[index];
                         int levelA = spec.Codings[index];
                         double level = attribute.Score(design, row, levelA, levelB);
-                        if (bf_)
+                        if (IsRelative)
                         {
                             // A zero coefficient is replaced by a tiny negative value so that
                             // RelativeDifference still picks a sign branch.
@@ -2164,7 +2164,7 @@ public class ChoiceModelBase
                         }
                     }
                 }
-                dtn[row, alternative] = utility;
+                utilities[row, alternative] = utility;
             }
         }
     }
@@ -2182,13 +2182,13 @@ public class ChoiceModelBase
             {
                 // Math.Exp is taken with no max-shift. Very large utilities overflow to infinity
                 // and the probabilities become NaN.
-                double value = Math.Exp(dtn[row, alternative]);
+                double value = Math.Exp(utilities[row, alternative]);
                 expUtilities[alternative] = value;
                 sum += value;
             }
             for (int alternative = 0; alternative < alternatives; alternative++)
             {
-                dto[row, alternative] = expUtilities[alternative] / sum;
+                probabilities[row, alternative] = expUtilities[alternative] / sum;
             }
         }
     }
@@ -2196,7 +2196,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        Scenario current = bb_;
+        Scenario current = Scenario;
         DesignSpec spec = current.Dimension;
         DesignMatrix design = current.Model;
         for (int row = 0; row < rows; row++)
@@ -2215,7 +2215,7 @@ public class ChoiceModelBase
                         int levelA = spec.Codings[index];
                         int levelB = spec.LevelColumns[index];
                         double level = attribute.Score(design, row, levelA, levelB);
-                        if (bf_)
+                        if (IsRelative)
                         {
                             if (coefficient == 0)
                             {
@@ -2237,7 +2237,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = bb_.Dimension.Priors.Count;
+        int priorCount = Scenario.Dimension.Priors.Count;
         int position = 0;
         for (int row = 0; row < rows; row++)
         {
@@ -2245,7 +2245,7 @@ public class ChoiceModelBase
             {
                 for (int index = 0; index < priorCount; index++)
                 {
-                    weightedLevels[position, index] = levels[position, index] * dto[row, alternative];
+                    weightedLevels[position, index] = levels[position, index] * probabilities[row, alternative];
                 }
                 position++;
             }
@@ -2255,7 +2255,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = bb_.Dimension.Priors.Count;
+        int priorCount = Scenario.Dimension.Priors.Count;
         for (int row = 0; row < rows; row++)
         {
             for (int index = 0; index < priorCount; index++)
@@ -2279,7 +2279,7 @@ public class ChoiceModelBase
     {
         int rows = ChoiceSituationCount;
         int alternatives = AlternativeCount;
-        int priorCount = bb_.Dimension.Priors.Count;
+        int priorCount = Scenario.Dimension.Priors.Count;
         int position = 0;
         for (int row = 0; row < rows; row++)
         {
@@ -2292,7 +2292,7 @@ public class ChoiceModelBase
                     {
                         // Score row = (level - expected level)·√p. Only estimable priors get a
                         // column, so the column count equals TotalCount.
-                        scoreMatrix[position, column] = (levels[position, index] - expectedLevels[position, index]) * Math.Sqrt(dto[row, alternative]);
+                        scoreMatrix[position, column] = (levels[position, index] - expectedLevels[position, index]) * Math.Sqrt(probabilities[row, alternative]);
                         column++;
                     }
                 }
@@ -2346,7 +2346,7 @@ public class ChoiceModelBase
         if (IsAggregate == false)
         {
             // Only scenario-backed models own a scenario to reset.
-            bb_.Reset();
+            Scenario.Reset();
         }
     }
     protected void at()
@@ -2380,7 +2380,7 @@ public class ChoiceModelBase
     /// </summary>
     protected virtual double DrawWeight(int draw)
     {
-        List<Ngene.Prior> priors = bc_.Dimension.Priors;
+        List<Ngene.Prior> priors = BaseScenario.Dimension.Priors;
         double weight = 1;
         foreach (Ngene.Prior prior in priors)
         {
@@ -2568,7 +2568,7 @@ public class ChoiceModelBase
             else
             {
                 builder.Append(StringTable.a(23136));
-                builder.Append(bb_.Dimension.Name);
+                builder.Append(Scenario.Dimension.Name);
             }
             builder.Append(StringTable.a(23161));
             builder.Append(Description);
@@ -2754,9 +2754,9 @@ public class ChoiceModelBase
                 }
             }
             rows.Add(sRow);
-            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.Models.Count; definitionIndex++)
+            for (int definitionIndex = 0; definitionIndex < Scenario.Dimension.Models.Count; definitionIndex++)
             {
-                ModelDefinition definition = bb_.Dimension.Models[definitionIndex];
+                ModelDefinition definition = Scenario.Dimension.Models[definitionIndex];
                 Ngene.WorkingSet workingSet = workingSets[definitionIndex];
                 List<string> estimateRow = new List<string>();
                 // Dirty definitions get an extra weighted-variance row, matching StdError, which
@@ -2831,14 +2831,14 @@ public class ChoiceModelBase
             rows.Add(new List<string>());
             BuildSummaryRows(hasDraws, rows);
             int precision = Options.Precision;
-            for (int definitionIndex = 0; definitionIndex < bb_.Dimension.Models.Count; definitionIndex++)
+            for (int definitionIndex = 0; definitionIndex < Scenario.Dimension.Models.Count; definitionIndex++)
             {
-                ModelDefinition definition = bb_.Dimension.Models[definitionIndex];
+                ModelDefinition definition = Scenario.Dimension.Models[definitionIndex];
                 Ngene.WorkingSet workingSet = workingSets[definitionIndex];
                 rows.Add(new List<string>());
                 List<string> labelRow = new List<string>();
                 labelRow.Add(StringTable.a(18480));
-                foreach (string label in definition.GetLabels(bb_.Dimension))
+                foreach (string label in definition.GetLabels(Scenario.Dimension))
                 {
                     labelRow.Add(label);
                 }
@@ -2971,7 +2971,7 @@ public class ChoiceModelBase
         rows.Add(names);
         List<string> priorRow = new List<string>();
         priorRow.Add(StringTable.a(18442));
-        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
+        foreach (Ngene.Prior prior in Scenario.Dimension.Priors)
         {
             if (prior.IsHidden == false || Options.UseCache == false)
             {
@@ -3067,10 +3067,10 @@ public class ChoiceModelBase
                 builder.Append(StringTable.a(24609));
             }
         }
-        else if (bb_.Dimension.Name != "")
+        else if (Scenario.Dimension.Name != "")
         {
             builder.Append(StringTable.a(26631));
-            builder.Append(bb_.Dimension.Name);
+            builder.Append(Scenario.Dimension.Name);
             builder.Append(StringTable.a(24609));
         }
         return builder.ToString();
@@ -3241,7 +3241,7 @@ public class ChoiceModelBase
             table = new DataTable(bf(StringTable.a(18713)));
         }
         table.Columns.Add(new DataColumn(StringTable.a(18785), Type.GetType(StringTable.a(18755))));
-        foreach (string alternative in bb_.Dimension.Alternatives)
+        foreach (string alternative in Scenario.Dimension.Alternatives)
         {
             table.Columns.Add(new DataColumn(alternative, Type.GetType(StringTable.a(18755))));
         }
@@ -3261,11 +3261,11 @@ public class ChoiceModelBase
                 double value;
                 if (asProbabilities)
                 {
-                    value = dto[row, alternative];
+                    value = probabilities[row, alternative];
                 }
                 else
                 {
-                    value = dtn[row, alternative];
+                    value = utilities[row, alternative];
                 }
                 value = Math.Round(value, Options.Precision);
                 values[alternative + 1] = value;
@@ -3324,7 +3324,7 @@ public class ChoiceModelBase
     {
         List<string> lines = new List<string>();
         int valueCount = DrawSampler.ValueCount;
-        List<Ngene.Prior> priors = bb_.Dimension.Priors;
+        List<Ngene.Prior> priors = Scenario.Dimension.Priors;
         for (int draw = 1; draw <= DrawSampler.Budget; draw++)
         {
             StringBuilder builder = new StringBuilder();
@@ -3332,7 +3332,7 @@ public class ChoiceModelBase
             {
                 if (prior.IsHidden == false)
                 {
-                    double value = prior.ValueAt(draw, valueCount, bb_.Counts);
+                    double value = prior.ValueAt(draw, valueCount, Scenario.Counts);
                     builder.Append(value.ToString());
                     builder.Append(StringTable.a(18549));
                 }
@@ -3364,15 +3364,15 @@ public class ChoiceModelBase
         }
         // Five leading statistic columns come first, then one column per prior. One more column is
         // added for the weight in the weighted mode.
-        int columnCount = bb_.Dimension.Priors.Count + 5;
+        int columnCount = Scenario.Dimension.Priors.Count + 5;
         table.Columns.Add(new DataColumn(StringTable.a(21855), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(21850), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(21842), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(23493), Type.GetType(StringTable.a(18755))));
         table.Columns.Add(new DataColumn(StringTable.a(23536), Type.GetType(StringTable.a(18755))));
-        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
+        foreach (Ngene.Prior prior in Scenario.Dimension.Priors)
         {
-            table.Columns.Add(new DataColumn(prior.Label(bb_.Dimension), Type.GetType(StringTable.a(18755))));
+            table.Columns.Add(new DataColumn(prior.Label(Scenario.Dimension), Type.GetType(StringTable.a(18755))));
         }
         if (UsesWeightedDraws)
         {
@@ -3380,7 +3380,7 @@ public class ChoiceModelBase
             columnCount++;
         }
         int precision = Options.Precision;
-        List<Ngene.Prior> priors = bb_.Dimension.Priors;
+        List<Ngene.Prior> priors = Scenario.Dimension.Priors;
         for (int draw = 0; draw < DrawSampler.Budget; draw++)
         {
             object[] values = new object[columnCount];
@@ -3395,7 +3395,7 @@ public class ChoiceModelBase
             for (index = 0; index < priors.Count; index++)
             {
                 Ngene.Prior prior = priors[index];
-                values[index + 5] = Math.Round(prior.ValueAt(draw + 1, drawKind, bb_.Counts), precision);
+                values[index + 5] = Math.Round(prior.ValueAt(draw + 1, drawKind, Scenario.Counts), precision);
             }
             if (UsesWeightedDraws)
             {
@@ -3414,11 +3414,11 @@ public class ChoiceModelBase
         DesignSpec spec;
         if (IsAggregate)
         {
-            spec = Children[0].bb_.Dimension;
+            spec = Children[0].Scenario.Dimension;
         }
         else
         {
-            spec = bb_.Dimension;
+            spec = Scenario.Dimension;
         }
         foreach (Ngene.Prior prior in spec.Priors)
         {
@@ -3434,13 +3434,13 @@ public class ChoiceModelBase
     protected virtual List<string> GetColumnNames(bool includeAll)
     {
         List<string> names = new List<string>();
-        foreach (Ngene.Prior prior in bb_.Dimension.Priors)
+        foreach (Ngene.Prior prior in Scenario.Dimension.Priors)
         {
             if (prior.IsHidden == false || includeAll)
             {
                 if (IsEstimable(prior))
                 {
-                    names.Add(prior.Label(bb_.Dimension));
+                    names.Add(prior.Label(Scenario.Dimension));
                 }
             }
         }

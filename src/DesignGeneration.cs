@@ -19,7 +19,7 @@ public class DetailReport : ChoiceModelBase
     public DetailReport WithOwner(Scenario scenario)
     {
         DetailReport o = this.MemberwiseClone() as DetailReport;
-        o.bb_ = scenario;
+        o.Scenario = scenario;
 
         return o;
     }
@@ -29,7 +29,7 @@ public class DetailReport : ChoiceModelBase
         get
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.Name); sb.Append(StringTable.a(21892)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
+            sb.Append(StringTable.a(23136)); sb.Append(Scenario.Dimension.Name); sb.Append(StringTable.a(21892)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
             return sb.ToString();
         }
     }
@@ -46,7 +46,7 @@ public class SummaryReport : ChoiceModelBase
     public SummaryReport WithOwner(Scenario scenario)
     {
         SummaryReport o = this.MemberwiseClone() as SummaryReport;
-        o.bb_ = scenario;
+        o.Scenario = scenario;
 
         return o;
     }
@@ -56,7 +56,7 @@ public class SummaryReport : ChoiceModelBase
         get
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTable.a(23136)); sb.Append(bb_.Dimension.Name); sb.Append(StringTable.a(21916)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
+            sb.Append(StringTable.a(23136)); sb.Append(Scenario.Dimension.Name); sb.Append(StringTable.a(21916)); sb.Append(this.bk_.Label); sb.Append(StringTable.a(23161));
             return sb.ToString();
         }
     }
@@ -197,7 +197,7 @@ public class InteractionCalculator : ChoiceModelBase
         // does not share their storage. ContrastMatrix, its transpose and the coefficient table
         // stay shared, and isPrepared carries over, so the clone does not rebuild them.
         InteractionCalculator o = this.MemberwiseClone() as InteractionCalculator;
-        o.bb_ = scenario;
+        o.Scenario = scenario;
         this.e(o);
 
         if (this.Laplacian == null)
@@ -233,7 +233,7 @@ public class InteractionCalculator : ChoiceModelBase
         get
         {
             // Is 0 when no scenario is set, which leaves the pair loops in BuildLaplacian empty.
-            return bb_ != null ? bb_.Model.Space.Alternatives.Count : 0;
+            return Scenario != null ? Scenario.Model.Space.Alternatives.Count : 0;
         }
     }
     public override int Code => 4;
@@ -246,7 +246,7 @@ public class InteractionCalculator : ChoiceModelBase
     {
         if (!isPrepared)
         {
-            Ngene.Alternative bf = bb_.Model.Space.Alternatives[0];
+            Ngene.Alternative bf = Scenario.Model.Space.Alternatives[0];
 
             LevelCount = bf.h;
             CellCount = 1;
@@ -273,7 +273,7 @@ public class InteractionCalculator : ChoiceModelBase
         int profileCount = combinations[0].Count;
 
         this.ContrastMatrix = Matrix<double>.Build.Dense(parameterCount, profileCount);
-        Ngene.Alternative first = bb_.Model.Space.Alternatives[0];
+        Ngene.Alternative first = Scenario.Model.Space.Alternatives[0];
         int rowOffset = 0;
         for (int attributeIndex = 0; attributeIndex < LevelCount; attributeIndex++)
         {
@@ -464,14 +464,14 @@ public class InteractionCalculator : ChoiceModelBase
     /// </summary>
     private int GetCellIndex(int alternativeIndex, int row, int attributeCount)
     {
-        Ngene.Alternative alternative = bb_.Model.Space.Alternatives[alternativeIndex];
+        Ngene.Alternative alternative = Scenario.Model.Space.Alternatives[alternativeIndex];
         int index = 0;
         int multiplier = 1;
         for (int attributeIndex = attributeCount - 1; attributeIndex >= 0; attributeIndex--)
         {
             Ngene.Attribute attribute = alternative.dnt[attributeIndex];
             int valueCount = attribute.ValueCount;
-            int level = attribute.GetIndexAt(bb_.Model, row);
+            int level = attribute.GetIndexAt(Scenario.Model, row);
             index += (level * multiplier);
             multiplier *= valueCount;
         }
@@ -488,7 +488,7 @@ public class InteractionCalculator : ChoiceModelBase
     {
         try
         {
-            Ngene.Alternative alternative = bb_.Model.Space.Alternatives[0];
+            Ngene.Alternative alternative = Scenario.Model.Space.Alternatives[0];
             double determinant = this.InformationMatrix.Determinant();
             double normalizer = this.ComputeNormalizer(alternative);
             double ratio = determinant / normalizer;

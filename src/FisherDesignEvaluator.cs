@@ -60,7 +60,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 code += StringTable.a(19194);
             }
 
-            if (bf_)
+            if (IsRelative)
             {
                 code += StringTable.a(19184);
             }
@@ -73,8 +73,8 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            // Codes 14 to 17 mirror 1, 7, 8 and 9 for the bf_ variant.
-            if (bf_)
+            // Codes 14 to 17 mirror 1, 7, 8 and 9 for the IsRelative variant.
+            if (IsRelative)
             {
                 if (AverageMode && PairedMode)
                     return 17;
@@ -143,13 +143,13 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         get
         {
-            return bc_.Dimension.Priors.Count;
+            return BaseScenario.Dimension.Priors.Count;
         }
     }
 
     protected int activeOutputCount { get { return activeCount; } }
 
-    protected int pointCount => bc_.Dimension.AlternativeCount;
+    protected int pointCount => BaseScenario.Dimension.AlternativeCount;
 
     protected int sampleSize => ChoiceSituationCount;
 
@@ -196,7 +196,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     public FisherDesignEvaluator(Scenario scenario, bool useAverage, bool usePaired)
         : base(scenario)
     {
-        bb_ = scenario;
+        Scenario = scenario;
         IsAggregate = false;
         AverageMode = useAverage;
         PairedMode = usePaired;
@@ -212,7 +212,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         // MemberwiseClone shares arrays, so each work buffer is copied to keep the clone's
         // evaluations from overwriting this instance's state.
         FisherDesignEvaluator clone = this.MemberwiseClone() as FisherDesignEvaluator;
-        clone.bb_ = scenario;
+        clone.Scenario = scenario;
         e(clone);
         if (this.gradientCube != null)
         {
@@ -289,7 +289,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             this.freeCount = 0;
             this.fixedCount = 0;
             this.dtw.Clear();
-            DesignSpec spec = this.bb_.Dimension;
+            DesignSpec spec = this.Scenario.Dimension;
             bool excludeFlagged = Options.UseCache;
             for (int index = 0; index < priorCount; index++)
             {
@@ -422,7 +422,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 ak();
                 // The five steps depend on one another in this order: utilities, probabilities,
                 // first derivatives, second derivatives, then the weighted sums.
-                for (int draw = 0; draw < bb_.Dimension.Draws.Count; draw++)
+                for (int draw = 0; draw < Scenario.Dimension.Draws.Count; draw++)
                 {
                     // Returning here skips ReleaseBuffers, so the large buffers stay allocated
                     // until the next evaluation.
@@ -520,7 +520,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         int size = matrix.ColumnCount;
         int position = 0;
-        List<Prior> priors = bb_.Dimension.Priors;
+        List<Prior> priors = Scenario.Dimension.Priors;
         int count = priorCount;
         foreach (Prior prior in priors)
         {
@@ -545,7 +545,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         {
             if (IsActive(index))
             {
-                Prior prior = bc_.Dimension.Priors[index];
+                Prior prior = BaseScenario.Dimension.Priors[index];
                 if (IsEstimable(prior))
                 {
                     if (prior.ZeroInformation)
@@ -607,7 +607,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected virtual void ComputeGradient(int index, int mode, int draw)
     {
-        Scenario scenario = bb_;
+        Scenario scenario = Scenario;
         DesignSpec spec = scenario.Dimension;
         int alternativeCount = spec.Alternatives.Count;
         for (int respondent = 0; respondent < ChoiceSituationCount; respondent++)
@@ -622,7 +622,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     {
                         Prior prior = spec.Priors[attributeIndex];
                         double value = EvaluatePrior(prior, draw, index, mode);
-                        if (bf_)
+                        if (IsRelative)
                         {
                             // A zero prior value is replaced by dx before cs is called, so cs is
                             // never passed zero.
@@ -638,12 +638,12 @@ public class FisherDesignEvaluator : ChoiceModelBase
                         }
                         else
                         {
-                            utility += value * dty[respondent, alternative, attributeIndex];
+                            utility += value * attributeLevels[respondent, alternative, attributeIndex];
                         }
                     }
                 }
 
-                dtn[respondent, alternative] = utility;
+                utilities[respondent, alternative] = utility;
             }
         }
     }
@@ -654,15 +654,15 @@ public class FisherDesignEvaluator : ChoiceModelBase
         // evaluated at its point value without drawing.
         if (prior.HasFixedMean)
         {
-            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, Scenario.Dimension.Draws.Kind, index, mode, Scenario.Counts);
         }
 
         if (AverageMode)
         {
-            return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, index, mode, bb_.Counts);
+            return prior.ParameterValue(draw, 0, 1, Scenario.Dimension.Draws.Kind, index, mode, Scenario.Counts);
         }
 
-        return prior.ValueAt(index, mode, bb_.Counts);
+        return prior.ValueAt(index, mode, Scenario.Counts);
     }
 
     private void ComputeScores(int index, int mode, int draw)
@@ -670,7 +670,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         int respondents = sampleSize;
         int points = pointCount;
         int priors = priorCount;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         for (int respondent = 0; respondent < respondents; respondent++)
         {
             if (IsIncluded(respondent))
@@ -679,7 +679,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 {
                     for (int parameter = 0; parameter < priors; parameter++)
                     {
-                        if (bf_)
+                        if (IsRelative)
                         {
                             Prior prior = spec.Priors[parameter];
                             double value = EvaluatePrior(prior, draw, index, mode);
@@ -691,11 +691,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
                             double covariance = cs(respondent, point, parameter, value);
                             // Holds P·x, so summing it over alternatives gives the
                             // probability-weighted attribute mean.
-                            gradientCube[parameter, point, respondent] = covariance * dto[respondent, point];
+                            gradientCube[parameter, point, respondent] = covariance * probabilities[respondent, point];
                         }
                         else
                         {
-                            gradientCube[parameter, point, respondent] = dty[respondent, point, parameter] * dto[respondent, point];
+                            gradientCube[parameter, point, respondent] = attributeLevels[respondent, point, parameter] * probabilities[respondent, point];
                         }
                     }
                 }
@@ -729,7 +729,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 {
                     for (int parameter = 0; parameter < priors; parameter++)
                     {
-                        if (bf_)
+                        if (IsRelative)
                         {
                             Prior prior = spec.Priors[parameter];
                             double value = EvaluatePrior(prior, draw, index, mode);
@@ -742,11 +742,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
                             // Derivative of a logit probability: P times the attribute minus its
                             // probability-weighted mean, which sumMatrix holds from the previous
                             // loop.
-                            jacobianCube[parameter, point, respondent] = dto[respondent, point] * (covariance - sumMatrix[parameter, respondent]);
+                            jacobianCube[parameter, point, respondent] = probabilities[respondent, point] * (covariance - sumMatrix[parameter, respondent]);
                         }
                         else
                         {
-                            jacobianCube[parameter, point, respondent] = dto[respondent, point] * (dty[respondent, point, parameter] - sumMatrix[parameter, respondent]);
+                            jacobianCube[parameter, point, respondent] = probabilities[respondent, point] * (attributeLevels[respondent, point, parameter] - sumMatrix[parameter, respondent]);
                         }
                     }
                 }
@@ -759,7 +759,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
         int respondents = sampleSize;
         int points = pointCount;
         int priors = priorCount;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         for (int respondent = 0; respondent < respondents; respondent++)
         {
             if (IsIncluded(respondent))
@@ -770,7 +770,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     {
                         for (int second = 0; second < priors; second++)
                         {
-                            if (bf_)
+                            if (IsRelative)
                             {
                                 Prior prior = spec.Priors[first];
                                 double value = EvaluatePrior(prior, draw, index, mode);
@@ -784,7 +784,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                             }
                             else
                             {
-                                productCube[first, second, point, respondent] = jacobianCube[second, point, respondent] * dty[respondent, point, first];
+                                productCube[first, second, point, respondent] = jacobianCube[second, point, respondent] * attributeLevels[respondent, point, first];
                             }
                         }
                     }
@@ -823,8 +823,8 @@ public class FisherDesignEvaluator : ChoiceModelBase
                         for (int second = 0; second < priors; second++)
                         {
                             // Second derivative of the probability: P⁻¹·(∂P/∂a)(∂P/∂b) − P·Σ_j
-                            // x_ja·∂P_j/∂b. dto must be nonzero or this divides by zero.
-                            double value = (1 / dto[respondent, point]) * jacobianCube[first, point, respondent] * jacobianCube[second, point, respondent] - dto[respondent, point] * tensorSum[first, second, respondent];
+                            // x_ja·∂P_j/∂b. The probability must be nonzero or this divides by zero.
+                            double value = (1 / probabilities[respondent, point]) * jacobianCube[first, point, respondent] * jacobianCube[second, point, respondent] - probabilities[respondent, point] * tensorSum[first, second, respondent];
                             hessianBlock[first, second, point, respondent] = value;
                         }
                     }
@@ -837,11 +837,11 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         double weight = GetDrawWeight(draw);
 
-        int drawType = bb_.Dimension.Draws.Kind;
+        int drawType = Scenario.Dimension.Draws.Kind;
         int respondents = sampleSize;
         int points = pointCount;
         int priors = priorCount;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
 
         for (int respondent = 0; respondent < respondents; respondent++)
         {
@@ -849,7 +849,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             {
                 for (int point = 0; point < points; point++)
                 {
-                    meanGradient[point, respondent] += dtn[respondent, point] * weight;
+                    meanGradient[point, respondent] += utilities[respondent, point] * weight;
                 }
             }
         }
@@ -860,7 +860,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
             {
                 for (int point = 0; point < points; point++)
                 {
-                    informationMatrix[point, respondent] += dto[respondent, point] * weight;
+                    informationMatrix[point, respondent] += probabilities[respondent, point] * weight;
                 }
             }
         }
@@ -945,17 +945,17 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         // Draw type 3 uses product quadrature weights; every other type weights draws evenly, e.g.
         // 1/500 for 500 draws.
-        if (bb_.Dimension.Draws.Kind == 3)
+        if (Scenario.Dimension.Draws.Kind == 3)
         {
             return ComputeWeightProduct(draw);
         }
 
-        return 1d / bb_.Dimension.Draws.Count;
+        return 1d / Scenario.Dimension.Draws.Count;
     }
 
     protected virtual double ComputeWeightProduct(int draw)
     {
-        List<Prior> priors = bb_.Dimension.Priors;
+        List<Prior> priors = Scenario.Dimension.Priors;
         double product = 1d;
         foreach (Prior prior in priors)
         {
@@ -1052,7 +1052,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     {
         base.AccumulateVariance(slot, mode, index, weight);
         int count = this.priorCount;
-        DesignSpec spec = bb_.Dimension;
+        DesignSpec spec = Scenario.Dimension;
         int position = 0;
         for (int parameter = 0; parameter < count; parameter++)
         {
@@ -1063,7 +1063,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                 // the two drift apart the spread columns no longer line up with the covariance.
                 if (!prior.IsHidden || !Options.UseCache || (PairedMode && prior.HasFixedMean))
                 {
-                    double mean = prior.SpreadPrior().ValueAt(index, mode, bb_.Counts);
+                    double mean = prior.SpreadPrior().ValueAt(index, mode, Scenario.Counts);
                     // Spread parameters sit after all mean columns, so the column is offset from
                     // the start of the active block. position only advances for priors that pass
                     // the filter above, which must match the order used in AddResultColumns and
@@ -1117,7 +1117,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected override DataTable BuildResultTable(bool probabilities)
     {
-        List<string> alternatives = this.bb_.Dimension.Alternatives;
+        List<string> alternatives = this.Scenario.Dimension.Alternatives;
         int respondents = this.ChoiceSituationCount;
         int alternativeCount = this.AlternativeCount;
         int precision = this.Options.Precision;
@@ -1176,7 +1176,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected override void AddResultColumns(DataTable table, bool includeFlagged)
     {
-        DesignSpec spec = bc_.Dimension;
+        DesignSpec spec = BaseScenario.Dimension;
         List<Prior> priors = spec.Priors;
 
         foreach (Prior prior in priors)
@@ -1218,7 +1218,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
     protected override List<string> GetColumnNames(bool includeFlagged)
     {
         List<string> names = new List<string>();
-        DesignSpec spec = bc_.Dimension;
+        DesignSpec spec = BaseScenario.Dimension;
         List<Prior> priors = spec.Priors;
 
         foreach (Prior prior in priors)
@@ -1260,7 +1260,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
 
     protected override void BuildSummaryRows(bool detailed, List<List<string>> rows)
     {
-        List<Prior> priors = bb_.Dimension.Priors;
+        List<Prior> priors = Scenario.Dimension.Priors;
         bool excludeFlagged = Options.UseCache;
         int precision = this.Options.Precision;
         List<string> headerRow = new List<string>();

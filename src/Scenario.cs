@@ -489,7 +489,7 @@ public class Scenario
         if (candidate.Model.ForceUpdate)
         {
             this.ExtraRoot = new ChoiceModelBase(this);
-            this.ExtraRoot.bf_ = true;
+            this.ExtraRoot.IsRelative = true;
         }
         bool hasColumns;
         foreach (ItemSet itemSet in this.Dimension.ItemSets)
@@ -525,9 +525,9 @@ public class Scenario
             if (candidate.Model.ForceUpdate)
             {
                 this.ExtraRows = new FisherDesignEvaluator(this, true, false);
-                this.ExtraRows.bf_ = true;
+                this.ExtraRows.IsRelative = true;
                 this.ExtraRowsScalar = new ChoiceDesignEvaluator(this, true, false);
-                this.ExtraRowsScalar.bf_ = true;
+                this.ExtraRowsScalar.IsRelative = true;
             }
         }
         if (hasColumns)
@@ -544,9 +544,9 @@ public class Scenario
             if (candidate.Model.ForceUpdate)
             {
                 this.ExtraColumns = new FisherDesignEvaluator(this, false, true);
-                this.ExtraColumns.bf_ = true;
+                this.ExtraColumns.IsRelative = true;
                 this.ExtraColumnsScalar = new ChoiceDesignEvaluator(this, false, true);
-                this.ExtraColumnsScalar.bf_ = true;
+                this.ExtraColumnsScalar.IsRelative = true;
             }
         }
         // The combined evaluators need both dimensions; with only one of them positive these slots
@@ -565,9 +565,9 @@ public class Scenario
             if (candidate.Model.ForceUpdate)
             {
                 this.ExtraRowColumns = new FisherDesignEvaluator(this, true, true);
-                this.ExtraRowColumns.bf_ = true;
+                this.ExtraRowColumns.IsRelative = true;
                 this.ExtraRowColumnScalar = new ChoiceDesignEvaluator(this, true, true);
-                this.ExtraRowColumnScalar.bf_ = true;
+                this.ExtraRowColumnScalar.IsRelative = true;
             }
         }
     }

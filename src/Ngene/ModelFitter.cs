@@ -131,7 +131,7 @@ namespace Ngene
         {
             get
             {
-                if (bf_)
+                if (IsRelative)
                 {
                     if (IncludeRandom && IncludeFixed)
                     {
@@ -167,7 +167,7 @@ namespace Ngene
         {
             get
             {
-                return bb_.Dimension.Priors.Count;
+                return Scenario.Dimension.Priors.Count;
             }
         }
 
@@ -175,7 +175,7 @@ namespace Ngene
         {
             get
             {
-                return bb_.Dimension.AlternativeCount;
+                return Scenario.Dimension.AlternativeCount;
             }
         }
 
@@ -191,7 +191,7 @@ namespace Ngene
         {
             get
             {
-                return bb_.Dimension.Draws.Count;
+                return Scenario.Dimension.Draws.Count;
             }
         }
 
@@ -201,11 +201,11 @@ namespace Ngene
             {
                 // A respondent count of zero is treated as one respondent, so that the
                 // per-respondent arrays and loops are never empty.
-                if (bb_.Model.Space.BlockCount == 0)
+                if (Scenario.Model.Space.BlockCount == 0)
                 {
                     return 1;
                 }
-                return bb_.Model.Space.BlockCount;
+                return Scenario.Model.Space.BlockCount;
             }
         }
 
@@ -261,7 +261,7 @@ namespace Ngene
             {
                 StringBuilder description = new StringBuilder();
                 description.Append(StringTable.a(23136));
-                description.Append(bb_.Dimension.Name);
+                description.Append(Scenario.Dimension.Name);
                 description.Append(StringTable.a(23161));
                 description.Append(this.Description);
                 return description.ToString();
@@ -279,7 +279,7 @@ namespace Ngene
         public ModelFitter( Scenario scenario, bool includeRandom, bool includeFixed )
             : base( scenario, includeRandom, includeFixed )
         {
-            bb_ = scenario;
+            Scenario = scenario;
             IsAggregate = false;
             IncludeRandom = includeRandom;
             IncludeFixed = includeFixed;
@@ -303,7 +303,7 @@ namespace Ngene
             // MemberwiseClone shares all arrays. Every per-evaluation buffer is therefore cloned,
             // so that the copy and the original do not write into each other.
             ModelFitter clone = (this.MemberwiseClone() as ModelFitter);
-            clone.bb_ = scenario;
+            clone.Scenario = scenario;
 
             // Copy base class variables
             this.e(clone);
@@ -410,7 +410,7 @@ namespace Ngene
             int nAlternatives = NumAlternatives;
             int nRows = this.NumRows;
             int nbeta = ParameterCount;
-            List<Prior> priors = bb_.Dimension.Priors;
+            List<Prior> priors = Scenario.Dimension.Priors;
             bool excludeFixed = Options.UseCache;
             SDNLog = new double[nAlternatives, nRows];
             SNLog = new double[nAlternatives, nRows];
@@ -557,7 +557,7 @@ namespace Ngene
             // successful path at the end.
             if (point != -1)
             {
-                bb_.Model.MarkAllSelected();
+                Scenario.Model.MarkAllSelected();
             }
 
             // A null matrix means a stop was requested before any buffers were allocated.
@@ -582,13 +582,13 @@ namespace Ngene
                 // Initialize general structures
                 ClearAccumulators();
 
-                if (bb_.Model.Space.BlockCount > 0)
+                if (Scenario.Model.Space.BlockCount > 0)
                 {
-                    bb_.Model.OptimizeWeights();
+                    Scenario.Model.OptimizeWeights();
                 }
 
                 // Per draw, the order matters: utilities, then probabilities, then the simulated
-                // choices, then the derivatives that read dto and lnlog, then the per-respondent
+                // choices, then the derivatives that read the probabilities and lnlog, then the per-respondent
                 // terms, and finally the addition to the matrix.
                 for (int draw = 0; draw < this.NumDraws; draw++)
                 {
@@ -691,7 +691,7 @@ namespace Ngene
                 informationAverage += logLikelihoodPoints;
             }
 
-            bb_.Model.ClearSelection();
+            Scenario.Model.ClearSelection();
 
             return true;
         }
@@ -758,7 +758,7 @@ namespace Ngene
                 double bestAlternative = -1;
                 for (int j = 0; j < n_alternatives; j++)
                 {
-                    double value = dtn[i, j];
+                    double value = utilities[i, j];
                     // The utility plus this draw's random term from the block evaluator simulates
                     // the respondent's choice. Exactly one alternative per row is flagged.
                     value += evaluator.b(draw, j, i);
@@ -797,19 +797,19 @@ namespace Ngene
                 // is used, with a respondent count of 1.
                 if (Options.AllowEmpty)
                 {
-                    return prior.ParameterValue(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                    return prior.ParameterValue(draw, respondent, this.NumRespondents, Scenario.Dimension.Draws.Kind, point, mode, Scenario.Counts);
                 }
-                return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                return prior.ParameterValue(draw, 0, 1, Scenario.Dimension.Draws.Kind, point, mode, Scenario.Counts);
             }
             if (IncludeRandom)
             {
                 if (Options.AllowEmpty)
                 {
-                    return prior.ParameterValue(draw, respondent, this.NumRespondents, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                    return prior.ParameterValue(draw, respondent, this.NumRespondents, Scenario.Dimension.Draws.Kind, point, mode, Scenario.Counts);
                 }
-                return prior.ParameterValue(draw, 0, 1, bb_.Dimension.Draws.Kind, point, mode, bb_.Counts);
+                return prior.ParameterValue(draw, 0, 1, Scenario.Dimension.Draws.Kind, point, mode, Scenario.Counts);
             }
-            return prior.ValueAt(point, mode, bb_.Counts);
+            return prior.ValueAt(point, mode, Scenario.Counts);
         }
 
         /// <summary>
@@ -818,13 +818,13 @@ namespace Ngene
         protected override void ComputeUtilities(int point, int mode, int draw)
         {
             Int32 NRows = ChoiceSituationCount;
-            Int32 NAlt = bb_.Dimension.Alternatives.Count;
-            DesignSpec spec = bb_.Dimension;
-            DesignMatrix design = bb_.Model;
+            Int32 NAlt = Scenario.Dimension.Alternatives.Count;
+            DesignSpec spec = Scenario.Dimension;
+            DesignMatrix design = Scenario.Model;
 
             for (Int32 rowLoop = 0; rowLoop < NRows; rowLoop++)
             {
-                int respondent = bb_.Model.GetResponseValue(rowLoop);
+                int respondent = Scenario.Model.GetResponseValue(rowLoop);
 
                 for (Int32 my_alt_count = 0; my_alt_count < NAlt; my_alt_count++)
                 {
@@ -849,7 +849,7 @@ namespace Ngene
                             }
                     }
 
-                    dtn[rowLoop, my_alt_count] = my_Utility;
+                    utilities[rowLoop, my_alt_count] = my_Utility;
                 }
             }
         }
@@ -869,14 +869,14 @@ namespace Ngene
                     // Exp is applied without first subtracting the row maximum. Large utilities
                     // overflow to Infinity, which gives a probability of NaN, and very negative
                     // ones underflow to 0.
-                    double my_val = System.Math.Exp(dtn[rowLoop, my_alt_count]);
+                    double my_val = System.Math.Exp(utilities[rowLoop, my_alt_count]);
                     expUtilities[my_alt_count] = my_val;
                     my_Sum += my_val;
                 }
 
                 for (Int32 my_alt_count = 0; my_alt_count < NAlt; my_alt_count++)
                 {
-                    dto[rowLoop, my_alt_count] = expUtilities[my_alt_count] / my_Sum;
+                    probabilities[rowLoop, my_alt_count] = expUtilities[my_alt_count] / my_Sum;
                 }
             }
         }
@@ -889,8 +889,8 @@ namespace Ngene
             int ni = this.NumRows;
             int na = NumAlternatives;
             int nParams = ParameterCount;
-            DesignSpec priorSet = bb_.Dimension;
-            DesignMatrix evaluate = bb_.Model;
+            DesignSpec priorSet = Scenario.Dimension;
+            DesignMatrix evaluate = Scenario.Model;
             for (int i = 0; i < ni; i++)
             {
                 for (int o = 0; o < na; o++)
@@ -906,7 +906,7 @@ namespace Ngene
                             // Probability-weighted attribute value. Summed over the alternatives
                             // in llog, it is the expected attribute value for the row. If an
                             // attribute is absent for an alternative, it counts as 0.
-                            dLogLis[u, o, i] = val * dto[i, o];
+                            dLogLis[u, o, i] = val * probabilities[i, o];
                         }
                         else
                         {
@@ -944,7 +944,7 @@ namespace Ngene
                         }
                         // dP/dbeta for a logit: P * (x - E[x]). For example, with P = 0.4, x = 1
                         // and E[x] = 0.3, the result is 0.28.
-                        lnlog[k, fv, i] = dto[i, fv] * (val - llog[k, i]);
+                        lnlog[k, fv, i] = probabilities[i, fv] * (val - llog[k, i]);
                     }
                 }
             }
@@ -958,8 +958,8 @@ namespace Ngene
             int ni = this.NumRows;
             int no = NumAlternatives;
             int nParams = ParameterCount;
-            DesignSpec priorSet = bb_.Dimension;
-            DesignMatrix evaluate = bb_.Model;
+            DesignSpec priorSet = Scenario.Dimension;
+            DesignMatrix evaluate = Scenario.Model;
             for (int i = 0; i < ni; i++)
             {
                 for (int l = 0; l < no; l++)
@@ -1014,9 +1014,9 @@ namespace Ngene
                             // alternative: P * x_l' * x_n' - P * sum over alternatives of x_l *
                             // P_a * x_n'. The first term is written as lnlog_l * lnlog_n / P
                             // because lnlog already holds P times the centred attribute. Dividing
-                            // by dto gives Infinity or NaN if exp() underflowed the probability to
+                            // by the probability gives Infinity or NaN if exp() underflowed the probability to
                             // zero, and that value then flows into the accumulated matrix.
-                            double index = (1.0 / (dto[ck, o])) * this.lnlog[l, o, ck] * this.lnlog[n, o, ck] - dto[ck, o] * this.DNLogLik[l, n, ck];
+                            double index = (1.0 / (probabilities[ck, o])) * this.lnlog[l, o, ck] * this.lnlog[n, o, ck] - probabilities[ck, o] * this.DNLogLik[l, n, ck];
                             this.l2p2nlog[l, n, o, ck] = index;
                         }
                     }
@@ -1032,13 +1032,13 @@ namespace Ngene
             // Probability of the sequence of choices
             double seqProb = this.GetProbSeq(draw);
 
-            int drawType = bb_.Dimension.Draws.Kind;
-            DesignMatrix design = bb_.Model;
+            int drawType = Scenario.Dimension.Draws.Kind;
+            DesignMatrix design = Scenario.Model;
             int na = NumAlternatives;
             int nInd = this.NumRows;
             int nParams = ParameterCount;
             int indN = this.NumRespondents;
-            List<Prior> priorSet = bb_.Dimension.Priors;
+            List<Prior> priorSet = Scenario.Dimension.Priors;
 
             for (int k = 0; k < na; k++)
             {
@@ -1047,8 +1047,8 @@ namespace Ngene
                     // The utility and probability tables are draw-weighted averages over the
                     // draws. They are reset only by ClearAccumulators, at the start of each
                     // evaluation.
-                    SDNLog[k, j] += dtn[j, k] * seqProb;
-                    SNLog[k, j] += dto[j, k] * seqProb;
+                    SDNLog[k, j] += utilities[j, k] * seqProb;
+                    SNLog[k, j] += probabilities[j, k] * seqProb;
                 }
             }
 
@@ -1066,7 +1066,7 @@ namespace Ngene
                             // This is multiplying probabilities, not adding logs. With many rows
                             // per respondent the product can underflow to 0, and the weights of
                             // the outer products then vanish for that respondent.
-                            v = v * dto[o, k];
+                            v = v * probabilities[o, k];
                         }
                     }
                 }
@@ -1085,7 +1085,7 @@ namespace Ngene
                             // alternative gives the derivative of its log: x - llog. Only the
                             // chosen alternative of each row contributes, so each row adds exactly
                             // one term per parameter to the sums below.
-                            firstDerivRatio[l, fm, j] = this.lnlog[l, fm, j] / dto[j, fm];
+                            firstDerivRatio[l, fm, j] = this.lnlog[l, fm, j] / probabilities[j, fm];
                         }
                         else
                         {
@@ -1109,7 +1109,7 @@ namespace Ngene
                                 // firstDerivRatio_o * firstDerivRatio_l is subtracted further
                                 // down, so that what remains is the second derivative of the log
                                 // probability.
-                                secondDerivRatio[l, n, k, j] = (this.l2p2nlog[l, n, k, j] / dto[j, k]);
+                                secondDerivRatio[l, n, k, j] = (this.l2p2nlog[l, n, k, j] / probabilities[j, k]);
                             }
                             else
                             {
@@ -1248,13 +1248,13 @@ namespace Ngene
             // Draw type 3 weights each draw by the product of the priors' weights for that draw.
             // Every other type uses equal weights 1/NumDraws. For example, 200 draws each get a
             // weight of 0.005.
-            if (bb_.Dimension.Draws.Kind == 3)
+            if (Scenario.Dimension.Draws.Kind == 3)
             {
                 return ProductOfPriorMoments(ind);
             }
             else
             {
-                return 1.0 / bb_.Dimension.Draws.Count;
+                return 1.0 / Scenario.Dimension.Draws.Count;
             }
         }
 
@@ -1266,7 +1266,7 @@ namespace Ngene
         protected override double ProductOfPriorMoments(int ind)
         {
             double my_SeqProb = 1.0;
-            foreach (Prior my_Prior in bb_.Dimension.Priors)
+            foreach (Prior my_Prior in Scenario.Dimension.Priors)
             {
                 // The weight lookup is 1-based, so draw index 0 asks for weight 1.
                 double val = my_Prior.ParameterWeight(ind + 1);
@@ -1368,8 +1368,8 @@ namespace Ngene
         {
             base.AccumulateVariance(stage, mode, point, weight);
             int nParams = ParameterCount;
-            int drawsNeeded = bb_.Dimension.PriorDrawSampler == null ? 1 : bb_.Dimension.PriorDrawSampler.Budget;
-            List<Prior> parameterPriorArray = bb_.Dimension.Priors;
+            int drawsNeeded = Scenario.Dimension.PriorDrawSampler == null ? 1 : Scenario.Dimension.PriorDrawSampler.Budget;
+            List<Prior> parameterPriorArray = Scenario.Dimension.Priors;
             bool excludeFixed = Options.UseCache;
             int scalepos = 0;
             for (int scale = 0; scale < nParams; scale++)
@@ -1382,7 +1382,7 @@ namespace Ngene
                     if (!(pri.IsHidden & excludeFixed) || IncludeFixed && pri.HasFixedMean)
                     {
                         double draw;
-                        draw = pri.SpreadPrior().ValueAt(point, mode, bb_.Counts);
+                        draw = pri.SpreadPrior().ValueAt(point, mode, Scenario.Counts);
                          
                         // Spread rows are the last n_logp rows of the effective matrix, in
                         // parameter order.
@@ -1460,7 +1460,7 @@ namespace Ngene
             }
 
             dataTable.Columns.Add(new System.Data.DataColumn(StringTable.a(18785), System.Type.GetType(StringTable.a(18800))));
-            foreach (string mat in bb_.Dimension.Alternatives)
+            foreach (string mat in Scenario.Dimension.Alternatives)
             {
                 dataTable.Columns.Add(new System.Data.DataColumn(mat, System.Type.GetType(StringTable.a(18755))));
             }
@@ -1537,13 +1537,13 @@ namespace Ngene
         /// <span class="code-SummaryComment"></summary></span>
         protected override void AddResultColumns(System.Data.DataTable table, bool includeAll)
         {
-            foreach (Prior pri in bb_.Dimension.Priors)
+            foreach (Prior pri in Scenario.Dimension.Priors)
             {
                 if (!pri.IsHidden || includeAll)
                 {
                     if (!pri.HasFixedMean)
                     {
-                        table.Columns.Add(new System.Data.DataColumn(pri.Label(bb_.Dimension), System.Type.GetType(StringTable.a(18755))));
+                        table.Columns.Add(new System.Data.DataColumn(pri.Label(Scenario.Dimension), System.Type.GetType(StringTable.a(18755))));
                     }
                 }
             }
@@ -1553,16 +1553,16 @@ namespace Ngene
                 if (NLogPriors[i])
                 {
                     string name = "";
-                    Prior pri = bb_.Dimension.Priors[i];
+                    Prior pri = Scenario.Dimension.Priors[i];
                     GaussHermitePrior2 bk = pri as GaussHermitePrior2;
                     BlendedPrior dkm = pri as BlendedPrior;
                     if (bk != null)
                     {
-                        name = pri.Label(bb_.Dimension) + StringTable.a(18466);
+                        name = pri.Label(Scenario.Dimension) + StringTable.a(18466);
                     }
                     else if (dkm != null)
                     {
-                        name = pri.Label(bb_.Dimension) + StringTable.a(18488);
+                        name = pri.Label(Scenario.Dimension) + StringTable.a(18488);
                     }
                     table.Columns.Add(new System.Data.DataColumn(name, System.Type.GetType(StringTable.a(18755))));
                 }
@@ -1576,13 +1576,13 @@ namespace Ngene
         {
             var exportColumnHeaders = new List<string>();
 
-            foreach (Prior pri in bb_.Dimension.Priors)
+            foreach (Prior pri in Scenario.Dimension.Priors)
             {
                 if (!pri.IsHidden || includeAll)
                 {
                     if (!pri.HasFixedMean)
                     {
-                        exportColumnHeaders.Add(pri.Label(bb_.Dimension));
+                        exportColumnHeaders.Add(pri.Label(Scenario.Dimension));
                     }
                 }
             }
@@ -1592,16 +1592,16 @@ namespace Ngene
                 if (NLogPriors[i])
                 {
                     string name = "";
-                    Prior pri = bb_.Dimension.Priors[i];
+                    Prior pri = Scenario.Dimension.Priors[i];
                     GaussHermitePrior2 bk = pri as GaussHermitePrior2;
                     BlendedPrior dkm = pri as BlendedPrior;
                     if (bk != null)
                     {
-                        name = pri.Label(bb_.Dimension) + StringTable.a(18466);
+                        name = pri.Label(Scenario.Dimension) + StringTable.a(18466);
                     }
                     else if (dkm != null)
                     {
-                        name = pri.Label(bb_.Dimension) + StringTable.a(18488);
+                        name = pri.Label(Scenario.Dimension) + StringTable.a(18488);
                     }
 
                     exportColumnHeaders.Add(name);
@@ -1631,7 +1631,7 @@ namespace Ngene
             List<string> r2 = new List<string>();
             r2.Add(StringTable.a(18442));
 
-            foreach (Prior pri in bb_.Dimension.Priors)
+            foreach (Prior pri in Scenario.Dimension.Priors)
             {
                 if (!pri.IsHidden || !Options.UseCache)
                 {
@@ -1645,7 +1645,7 @@ namespace Ngene
             {
                 if (NLogPriors[i])
                 {
-                    Prior pri = bb_.Dimension.Priors[i];
+                    Prior pri = Scenario.Dimension.Priors[i];
                     r2.Add(pri.SpreadPrior().Mean.ToString());
                 }
             }
