@@ -179,8 +179,10 @@ public class DesignModel
 
     public void ResumeThread()
     {
-        if (worker != null)
-            worker.Resume();
+        lock (pauseLock)
+        {
+            Monitor.PulseAll(pauseLock);
+        }
     }
 
     public virtual void ResetPause()
@@ -272,12 +274,15 @@ public class DesignModel
     }
 
     /// <summary>
-    /// Suspends only while a pause is requested. Resume clears the request before resuming.
+    /// Waits only while a pause is requested. Resume clears the request, then wakes the wait.
     /// </summary>
     public void SuspendThread()
     {
-        if (IsPaused && worker != null)
-            worker.Suspend();
+        lock (pauseLock)
+        {
+            while (pauseRequested && worker != null)
+                Monitor.Wait(pauseLock);
+        }
     }
 
     public bool IsPaused

@@ -203,16 +203,26 @@ public class EngineTests
         DesignModel model = new DesignModel();
         model.a(step);
         ManualResetEvent published = new ManualResetEvent(false);
+        ManualResetEvent release = new ManualResetEvent(false);
         ManualResetEvent ended = new ManualResetEvent(false);
         bool stopped = false;
         bool otherEnd = false;
-        model.ItemCompleted += delegate (object sender, Candidate candidate) { published.Set(); };
+        // The first design is published on the worker, which waits there until released.
+        model.ItemCompleted += delegate (object sender, Candidate candidate) { published.Set(); release.WaitOne(10000); };
         model.Stopped += delegate (object sender) { stopped = true; ended.Set(); };
         model.Completed += delegate (object sender) { otherEnd = true; ended.Set(); };
         model.Failed += delegate (object sender) { otherEnd = true; ended.Set(); };
 
         model.Start();
-        published.WaitOne(10000);
+        Assert.True(published.WaitOne(10000));
+        // A pause that is resumed before the worker reaches its pause point lets the run go on,
+        // and so does one resumed after the worker waits at it.
+        model.Pause();
+        model.Resume();
+        release.Set();
+        model.Pause();
+        Thread.Sleep(200);
+        model.Resume();
         model.Stop();
 
         Assert.True(ended.WaitOne(10000));
