@@ -713,7 +713,8 @@ internal class DesignOptimizer : OptimizerBase
     /// <summary>
     /// Runs one estimation mode, chosen in this order: Defaults (stratified resampling), IsBalanced
     /// (plain resampling), IsSealed (k-fold), IsWeighted (order sweep), or a single fit. After
-    /// that, optional perturbed restarts and a saturation sweep run on whatever Current is left.
+    /// that, optional perturbed restarts and a saturation sweep run on whatever Current is left;
+    /// the resampling modes and the order sweep leave none, so they skip both.
     /// </summary>
     protected override void Execute()
     {
@@ -763,11 +764,11 @@ internal class DesignOptimizer : OptimizerBase
             // The segment boundaries are computed from GroupSizes[offset] at each boundary row, so
             // the segments are expected to be contiguous blocks of sets.
             for (int segment = 1; segment < segmentCount; ++segment) {
-                segmentSets[segment] = this.Spec.Assembler.GroupSizes[offset];
-                for (int set = 0; set < segmentSets[segment]; ++set) {
+                for (int set = 0; set < segmentSets[segment - 1]; ++set) {
                     offset += this.Spec.Assembler.RunLengths[offset];
                 }
                 segmentStart[segment] = offset;
+                segmentSets[segment] = this.Spec.Assembler.GroupSizes[offset];
             }
             int[] segmentRespondents = new int[segmentCount];
             int respondentIndex = respondentCount - 1;
@@ -1178,7 +1179,6 @@ internal class DesignOptimizer : OptimizerBase
                     this.ExploreNeighbours();
                     this.WriteResults(fold, Spec.Description);
                 }
-                this.ExploreNeighbours();
                 if (ShouldStop()) {
                     return;
                 }
@@ -1262,7 +1262,7 @@ internal class DesignOptimizer : OptimizerBase
             }
             if (Spec.GroupKind == 5 || Spec.GroupKind == 6) {
                 ChoiceModel reduced = this.Run();
-                if (ShouldStop()) {
+                if (reduced == null || ShouldStop()) {
                     return;
                 }
                 this.Current.SetCoefficients(reduced);
@@ -1274,7 +1274,7 @@ internal class DesignOptimizer : OptimizerBase
         if (ShouldStop()) {
             return;
         }
-        if (Spec.EndIndex >= 0) {
+        if (Spec.EndIndex >= 0 && Current != null) {
             int attempt = 0;
             // This generator is seeded from the clock, so the perturbed restarts are not
             // reproducible.
@@ -1319,7 +1319,7 @@ internal class DesignOptimizer : OptimizerBase
                 ++attempt;
             }
         }
-        if (Spec.IsSaturated) {
+        if (Spec.IsSaturated && Current != null) {
             double stepSize = 0.05;
             int maxSteps = 8;
             double[] values = new double[Spec.ColumnCount];
