@@ -346,6 +346,7 @@ public class FisherDesignEvaluator : ChoiceModelBase
                     if (prior.IsHidden && excludeFlagged && !(activeFixed && prior.HasFixedMean))
                     {
                         dtw.Add(false);
+                        this.excludedCount++;
                     }
                     else
                     {
