@@ -946,7 +946,8 @@ public class DesignEditorForm : DocumentForm
     public bool ConfirmDiscard(bool argBool)
     {
         // When argBool is true, the user is asked only Yes or No, and the result is always true.
-        // When it is false, a Cancel answer returns false so that the caller can stop.
+        // When it is false, a Cancel answer, or a save that is cancelled or fails, returns false
+        // so that the caller can stop.
         if (argBool)
         {
             if (this.isModified)
@@ -966,7 +967,7 @@ public class DesignEditorForm : DocumentForm
             DialogResult dialogResult = System.Windows.Forms.MessageBox.Show(text3, text4, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             if (dialogResult == DialogResult.Yes)
             {
-                this.Save();
+                return this.Save() != "";
             }
             else if (dialogResult == DialogResult.Cancel)
             {

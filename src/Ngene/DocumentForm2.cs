@@ -483,7 +483,7 @@ namespace Ngene
 		{
 			// With noCancel set, the prompt only offers Yes or No and the method always returns
 			// true. Choosing Yes saves through Save; a failed save still lets the close go
-			// ahead.
+			// ahead. With Cancel offered, a save that is cancelled or fails stops the close.
 			if(noCancel == true)//취소 없음
 			{
 				if(modified == true)
@@ -503,7 +503,7 @@ namespace Ngene
 					DialogResult result = MessageBox.Show(message, caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
 					if(result == DialogResult.Yes)
-						Save();
+						return Save() != "";
 					else if(result == DialogResult.Cancel)
 						return false;
 				}
