@@ -1096,9 +1096,9 @@ namespace Ngene
                     DesignMatrix bound = design.Evaluator.Nodes[pair.Key];
                     for (int i = 0; i < this.size; i++)
                     {
-                        // The copy reads this attribute's locus in the bound design and writes it
-                        // to the bound attribute's locus there.
-                        bound.SetValue(bound.GetValue(i, this.locus), i, pair.Value.locus);
+                        // The copy reads this attribute's locus in this design and writes it to
+                        // the bound attribute's locus in the bound design.
+                        bound.SetValue(design.GetValue(i, this.locus), i, pair.Value.locus);
                     }
                 }
             }
