@@ -2146,7 +2146,9 @@ internal class TableDesignForm : DevExpress.XtraEditors.XtraForm
                 return;
             }
         }
-        // No match found - highlight none
+        // No match found - highlight none. No selection event comes to clear the skip flag, so
+        // it is cleared here and the user's first pick is stored.
+        skipStyleSheetChange = false;
     }
 
     private void ApplySelectedStyleSheet()
