@@ -23,11 +23,39 @@ public class EngineTests
         }
     }
 
-    internal static ReportOptions SmallDesign(bool compact, int blocks = 0)
+    internal static ReportOptions SmallDesign(bool compact, int blocks = 0, bool grouped = false)
     {
         ReportOptions options = new ReportOptions();
         options.IsCompact = compact;
         options.MaxDepth = 0; // each blocking pass ends after its first draw
+        if (grouped)
+        {
+            // A second design block in one group with the first, as the parser groups blocks:
+            // the same attributes, so CreateCandidate binds them by position to the first block's.
+            DesignGenerator second = new DesignGenerator(options);
+            second.Name = "g";
+            second.Depth = 6;
+            second.Width = 6;
+            foreach (string name in new string[] { "alt1", "alt2" })
+            {
+                Ngene.Alternative alternative = new Ngene.Alternative();
+                alternative.e = name;
+                second.Alternatives.Add(alternative);
+                for (int i = 0; i < 2; i++)
+                {
+                    Ngene.Attribute attribute = new Ngene.Attribute();
+                    attribute.Name = "x" + (i + 1);
+                    attribute.AddValue(0);
+                    attribute.AddValue(1);
+                    attribute.AddValue(2);
+                    attribute.Option = alternative;
+                    alternative.a(attribute);
+                    second.AddAttribute(attribute);
+                    attribute.Context = second;
+                }
+            }
+            options.Sections.Add(second);
+        }
         DesignGenerator generator = new DesignGenerator(options);
         generator.BlockCount = blocks;
         generator.Name = "";
@@ -57,7 +85,12 @@ public class EngineTests
                 spec.AddColumn(priors[i], name, attribute, 1, 0);
             }
         }
-        options.Sections.Add(generator);
+        options.Sections.Insert(0, generator);
+        if (grouped)
+        {
+            generator.Name = "g";
+            options.SectionGroups.Add("g", new List<DesignGenerator>(options.Sections));
+        }
         options.Rules.Add(spec);
         options.Conditions.Add(new FixedD("test"));
         options.k(new List<ParseMessage>());
@@ -174,6 +207,29 @@ public class EngineTests
         }
         double value = result.Evaluate(new CancelCheck(NoCancel));
         Assert.True(value > 0 && value < double.MaxValue);
+    }
+
+    // The genetic search's crossover used to copy each bound design's own column onto itself, so
+    // a design bound to the first block of its group kept columns the first block no longer had.
+    [Fact]
+    public void GroupedBlocksEndWithTheFirstBlocksColumns()
+    {
+        DesignNode step = CreateStep("SearchAlgorithm", SmallDesign(false, 0, true));
+        step.TimeLimitEnabled = true;
+        step.TimeLimitSeconds = 1;
+        DesignModel model = new DesignModel();
+        model.a(step);
+
+        model.d();
+
+        Assert.Equal(2, step.dmf.Nodes.Count);
+        for (int row = 0; row < 6; row++)
+        {
+            for (int column = 0; column < 4; column++)
+            {
+                Assert.Equal(step.dmf.Nodes[0].GetValue(row, column), step.dmf.Nodes[1].GetValue(row, column));
+            }
+        }
     }
 
     [Fact]

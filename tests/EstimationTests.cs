@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -167,6 +170,91 @@ public class EstimationTests
         {
             Assert.InRange(model.Coefficients[2 * p], means[p] - 0.3, means[p] + 0.3);
             Assert.InRange(Math.Abs(model.Coefficients[2 * p + 1]), spreads[p] - 0.45, spreads[p] + 0.45);
+        }
+    }
+
+    /// <summary>
+    /// Resampling and k-fold runs on 40 simulated choice sets, read from a data set as a script's
+    /// data set is read, write one results row per sample or fold to the file in Description.
+    /// Stratified: segments of 10 and 30 sets draw 10 and 30 sets (Values 0.25 and 0.75 of
+    /// PartCount 40), so each segment is drawn whole. Restarts and sweep: resampling leaves no
+    /// model, so the perturbed restarts and the saturation sweep are skipped. K-fold: each fold is
+    /// explored once, so no model is reported after its fold's results row.
+    /// </summary>
+    [Theory]
+    [InlineData("stratified")]
+    [InlineData("restarts")]
+    [InlineData("sweep")]
+    [InlineData("kfold")]
+    public void ResamplingAndFoldRunsWriteOneResultsRowPerFit(string mode)
+    {
+        ModelSpec spec = Simulate(1, new double[] { 1.0, -0.5 }, null, 40, 5);
+        DesignMatrix2 data = spec.Assembler;
+        spec.Basis = new SampleSet();
+        spec.Basis.AddSeries("n", data.RunLengths.Select(x => (double)x).ToArray());
+        spec.Basis.AddSeries("alt", data.LevelAssignments.Select(x => (double)x).ToArray());
+        spec.Basis.AddSeries("choice", data.ChoiceColumn.ToArray());
+        for (int p = 0; p < spec.Parameters.Count; p++)
+        {
+            spec.Basis.AddSeries("x" + p, Enumerable.Range(0, data.RowCount).Select(row => data.Responses[row, p]).ToArray());
+            for (int level = 1; level <= spec.LevelIndex; level++)
+            {
+                spec.Parameters[p].AddLevelEntry(level, new List<string> { "x" + p });
+            }
+        }
+        spec.ExtraParameters.AddRange(spec.Parameters);
+        spec.Label2 = "n";
+        spec.Title = "alt";
+        spec.Caption = "choice";
+        // Each choice set is a respondent of its own.
+        data.ProcessedRuns = data.DistinctLevels = 40;
+        data.RepeatCounts = Enumerable.Repeat(1, data.RowCount).ToArray();
+        spec.IsBalanced = mode != "kfold";
+        spec.PartSize = 2;
+        spec.PartCount = 30;
+        spec.EndIndex = mode == "restarts" ? 1 : -1;
+        spec.IsSaturated = mode == "sweep";
+        if (mode == "stratified")
+        {
+            spec.Defaults = true;
+            spec.PartCount = 40;
+            spec.Values = new double[] { 0.25, 0.75 };
+            data.GroupCount = 2;
+            data.GroupSizes = Enumerable.Range(0, data.RowCount).Select(row => row < 30 ? 10 : 30).ToArray();
+        }
+        spec.IsSealed = mode == "kfold";
+        spec.Tolerance = 0.5;
+        string path = Path.Combine(Path.GetTempPath(), "estimationtests-" + Guid.NewGuid().ToString("N") + ".csv");
+        spec.Description = path;
+        // Rows end in StringTable.a(25893), the header row too.
+        Func<int> rows = () => File.Exists(path) ? File.ReadAllText(path).Split(new[] { StringTable.a(25893) }, StringSplitOptions.None).Length - 1 : 0;
+        DesignModel model = new DesignModel();
+        model.a(new DesignOptimizer(spec));
+        // The run's messages and failure, and each model reported after the row of its sample or
+        // fold (which starts with a status line) was written.
+        List<string> events = new List<string>();
+        int rowsAtStart = 0;
+        model.e += delegate (object sender, string message) { events.Add(message); };
+        model.Failed += delegate (object sender) { events.Add("Failed"); };
+        model.StatusChanged += delegate (object sender, string status) { rowsAtStart = rows(); };
+        model.ReportReady += delegate (object sender, ChoiceModel fit)
+        {
+            if (rows() != rowsAtStart)
+            {
+                events.Add("reported after its row");
+            }
+        };
+        try
+        {
+            model.d();
+            Assert.DoesNotContain("Failed", events);
+            Assert.DoesNotContain("reported after its row", events);
+            // A header and a row for each of the 2 samples or folds.
+            Assert.Equal(3, rows());
+        }
+        finally
+        {
+            File.Delete(path);
         }
     }
 }

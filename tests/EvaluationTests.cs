@@ -154,14 +154,16 @@ public class EvaluationTests
         return scenario.Root.i(new Measure(measure, ChoiceModelBase.MomentMean), null);
     }
 
-    private static Scenario RandomParameter(double[,] design, double spread, bool highlighted)
+    private static Scenario RandomParameter(double[,] design, double spread, bool highlighted, bool flagged = false)
     {
         ReportOptions options = Options(1);
         options.GroupDepth = 1;
         options.GroupMode = 200;
         options.SortMode = 3;
         options.IsHighlighted = highlighted;
-        GaussHermitePrior2 random = new GaussHermitePrior2();
+        // Flagged priors are excluded from the reported parameters when UseCache is on.
+        options.UseCache = flagged;
+        GaussHermitePrior2 random = new GaussHermitePrior2 { IsHidden = flagged };
         random.SetOffsetPrior(new Ngene.Prior { Mean = 0.5 });
         random.SetScalePrior(new Ngene.Prior { Mean = spread });
         return Build(design, options, random, new Ngene.Prior { Mean = -0.3 });
@@ -192,5 +194,17 @@ public class EvaluationTests
             Assert.Equal(hand[5], information[0, 1], 9);
             Assert.Equal(hand[6], information[1, 1], 9);
         }
+    }
+
+    /// <summary>
+    /// The random b1 flagged and flagged priors excluded (UseCache): the average-mode Fisher
+    /// evaluator (Rows) drops both b1's mean and its spread, so only b2 is reported and its
+    /// D-error is finite.
+    /// </summary>
+    [Fact]
+    public void FlaggedRandomParameterIsExcludedWithItsSpread()
+    {
+        Scenario scenario = RandomParameter(Wide, 0.3, false, true);
+        Assert.InRange(scenario.Rows.i(new Measure(ChoiceModelBase.MeasureD, ChoiceModelBase.MomentFixed), null), 0.01, 100);
     }
 }

@@ -139,6 +139,40 @@ public class FormatWindowTests
     }
 
     [Fact]
+    public void FirstPickOfAStyleSheetIsStoredWhenTheDesignsSheetIsNotListed()
+    {
+        DesignNode step = new IterativeSearch(EngineTests.SmallDesign(false)) { TimeLimitEnabled = true, TimeLimitSeconds = 1 };
+        DesignModel model = new DesignModel();
+        model.a(step);
+        model.d();
+        DesignFormat format = new DesignFormat();
+        format.a(step.dmf);
+        format.c(step.dmf.Model.Text);
+        format.x(step.dmf);
+        format.StyleSheet = Path.Combine(Path.GetTempPath(), "missing.css");
+        string sheets = Path.Combine(Application.StartupPath, "style_sheets");
+        Directory.CreateDirectory(sheets);
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "style_sheets", "3-column_style_horiz_chart.css"), Path.Combine(sheets, "3-column_style_horiz_chart.css"), true);
+        try
+        {
+            using (TableDesignForm editor = new TableDesignForm(format))
+            {
+                editor.Show();
+                ListBox list = Named<ListBox>(editor, "listBoxStyleSheet");
+                Assert.Equal(-1, list.SelectedIndex);
+                // The user's click on the (only) listed sheet.
+                list.SelectedIndex = list.Items.IndexOf("3-column_style_horiz_chart");
+                Descendants(editor).OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                Assert.EndsWith(Path.DirectorySeparatorChar + "3-column_style_horiz_chart.css", format.StyleSheet);
+            }
+        }
+        finally
+        {
+            Directory.Delete(sheets, true);
+        }
+    }
+
+    [Fact]
     public void OptionsSavedFromTheToolsMenuAreKeptAndResetToDefaults()
     {
         int before = Ngene.Properties.Settings.Default.Precision;

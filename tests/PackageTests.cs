@@ -96,6 +96,30 @@ public class PackageTests
     }
 
     [Fact]
+    public void SyntaxWindowStaysOpenWhenTheSaveAfterYesIsCancelled()
+    {
+        using (AppContext main = new AppContext())
+        using (Answers answers = new Answers())
+        {
+            main.Show();
+            Application.DoEvents();
+            DocumentForm2 document = main.NewSyntax();
+            RichTextBox text = document.Controls.OfType<RichTextBox>().Single();
+            text.Text = "alpha";
+            // Yes in the save prompt; the Save As dialog that follows (no file yet) is cancelled.
+            answers.Next.Enqueue(DialogResult.Yes);
+            document.Close();
+            Application.DoEvents();
+            Assert.Equal(2, answers.Shown.Count);
+            Assert.False(document.IsDisposed);
+            Assert.True(document.Visible);
+            Assert.Equal("alpha", text.Text.TrimEnd());
+            Assert.True(document.IsModified);
+            main.Close();
+        }
+    }
+
+    [Fact]
     public void NavigationBarOpensRenamesAndRemovesMembers()
     {
         string dir = NewFolder();
