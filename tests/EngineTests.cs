@@ -28,20 +28,26 @@ public class EngineTests
         ReportOptions options = new ReportOptions();
         options.IsCompact = compact;
         options.MaxDepth = 0; // each blocking pass ends after its first draw
-        if (grouped)
+        DesignSpec spec = new DesignSpec(options);
+        spec.Name = "test";
+        spec.AddAlternative("alt1", false);
+        spec.AddAlternative("alt2", false);
+        Ngene.Prior[] priors = { new Ngene.Prior { Name = "b1", Mean = 0.5 }, new Ngene.Prior { Name = "b2", Mean = -0.3 } };
+        // Grouped: a second design block in one group with the first, as the parser groups blocks,
+        // with the same attributes, so CreateCandidate binds them by position to the first block's.
+        for (int block = 0; block < (grouped ? 2 : 1); block++)
         {
-            // A second design block in one group with the first, as the parser groups blocks:
-            // the same attributes, so CreateCandidate binds them by position to the first block's.
-            DesignGenerator second = new DesignGenerator(options);
-            second.Name = "g";
-            second.Depth = 6;
-            second.Width = 6;
+            DesignGenerator generator = new DesignGenerator(options);
+            generator.BlockCount = blocks;
+            generator.Name = grouped ? "g" : "";
+            generator.Depth = 6;
+            generator.Width = 6;
             foreach (string name in new string[] { "alt1", "alt2" })
             {
                 Ngene.Alternative alternative = new Ngene.Alternative();
                 alternative.e = name;
-                second.Alternatives.Add(alternative);
-                for (int i = 0; i < 2; i++)
+                generator.Alternatives.Add(alternative);
+                for (int i = 0; i < priors.Length; i++)
                 {
                     Ngene.Attribute attribute = new Ngene.Attribute();
                     attribute.Name = "x" + (i + 1);
@@ -50,45 +56,18 @@ public class EngineTests
                     attribute.AddValue(2);
                     attribute.Option = alternative;
                     alternative.a(attribute);
-                    second.AddAttribute(attribute);
-                    attribute.Context = second;
+                    generator.AddAttribute(attribute);
+                    attribute.Context = generator;
+                    if (block == 0)
+                    {
+                        spec.AddColumn(priors[i], name, attribute, 1, 0);
+                    }
                 }
             }
-            options.Sections.Add(second);
+            options.Sections.Add(generator);
         }
-        DesignGenerator generator = new DesignGenerator(options);
-        generator.BlockCount = blocks;
-        generator.Name = "";
-        generator.Depth = 6;
-        generator.Width = 6;
-        DesignSpec spec = new DesignSpec(options);
-        spec.Name = "test";
-        spec.AddAlternative("alt1", false);
-        spec.AddAlternative("alt2", false);
-        Ngene.Prior[] priors = { new Ngene.Prior { Name = "b1", Mean = 0.5 }, new Ngene.Prior { Name = "b2", Mean = -0.3 } };
-        foreach (string name in new string[] { "alt1", "alt2" })
-        {
-            Ngene.Alternative alternative = new Ngene.Alternative();
-            alternative.e = name;
-            generator.Alternatives.Add(alternative);
-            for (int i = 0; i < priors.Length; i++)
-            {
-                Ngene.Attribute attribute = new Ngene.Attribute();
-                attribute.Name = "x" + (i + 1);
-                attribute.AddValue(0);
-                attribute.AddValue(1);
-                attribute.AddValue(2);
-                attribute.Option = alternative;
-                alternative.a(attribute);
-                generator.AddAttribute(attribute);
-                attribute.Context = generator;
-                spec.AddColumn(priors[i], name, attribute, 1, 0);
-            }
-        }
-        options.Sections.Insert(0, generator);
         if (grouped)
         {
-            generator.Name = "g";
             options.SectionGroups.Add("g", new List<DesignGenerator>(options.Sections));
         }
         options.Rules.Add(spec);

@@ -63,8 +63,8 @@ public class FormatWindowTests
         return top.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == item);
     }
 
-    [Fact]
-    public void LayoutEditedOnTheStylePageIsSavedAndExportedAsPages()
+    /// <summary>The format of a small design's run, built as the design window builds it.</summary>
+    private static DesignFormat FormatOfARun()
     {
         DesignNode step = new IterativeSearch(EngineTests.SmallDesign(false)) { TimeLimitEnabled = true, TimeLimitSeconds = 1 };
         DesignModel model = new DesignModel();
@@ -75,15 +75,30 @@ public class FormatWindowTests
         format.a(step.dmf);
         format.c(step.dmf.Model.Text);
         format.x(step.dmf);
-        string first = format.k(0, 0), below = format.k(0, 1), right = format.k(1, 0);
-        Assert.NotEqual("", right);
+        return format;
+    }
 
-        // The program reads its sheets from style_sheets/ in its own folder (Application.StartupPath),
-        // which under the test host is the host's: the sheets built beside DesignApp.exe go there.
+    /// <summary>
+    /// The program reads its sheets from style_sheets/ in its own folder (Application.StartupPath),
+    /// which under the test host is the host's: the sheets built beside DesignApp.exe go there.
+    /// </summary>
+    private static string CopySheets()
+    {
         string sheets = Path.Combine(Application.StartupPath, "style_sheets");
         Directory.CreateDirectory(sheets);
         foreach (string shipped in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "style_sheets")))
             File.Copy(shipped, Path.Combine(sheets, Path.GetFileName(shipped)), true);
+        return sheets;
+    }
+
+    [Fact]
+    public void LayoutEditedOnTheStylePageIsSavedAndExportedAsPages()
+    {
+        DesignFormat format = FormatOfARun();
+        string first = format.k(0, 0), below = format.k(0, 1), right = format.k(1, 0);
+        Assert.NotEqual("", right);
+
+        string sheets = CopySheets();
         string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "formattests-" + Guid.NewGuid().ToString("N"))).FullName;
         try
         {
@@ -141,18 +156,9 @@ public class FormatWindowTests
     [Fact]
     public void FirstPickOfAStyleSheetIsStoredWhenTheDesignsSheetIsNotListed()
     {
-        DesignNode step = new IterativeSearch(EngineTests.SmallDesign(false)) { TimeLimitEnabled = true, TimeLimitSeconds = 1 };
-        DesignModel model = new DesignModel();
-        model.a(step);
-        model.d();
-        DesignFormat format = new DesignFormat();
-        format.a(step.dmf);
-        format.c(step.dmf.Model.Text);
-        format.x(step.dmf);
+        DesignFormat format = FormatOfARun();
         format.StyleSheet = Path.Combine(Path.GetTempPath(), "missing.css");
-        string sheets = Path.Combine(Application.StartupPath, "style_sheets");
-        Directory.CreateDirectory(sheets);
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "style_sheets", "3-column_style_horiz_chart.css"), Path.Combine(sheets, "3-column_style_horiz_chart.css"), true);
+        string sheets = CopySheets();
         try
         {
             using (TableDesignForm editor = new TableDesignForm(format))
